@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIRechargeWaiting : UIWaiting
+{
+    void Awake()
+    {
+        base.Awake();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public abstract class BossPartEffectObj : MonoBehaviour {
+
+    public virtual void BossPartEffect() {
+
+    }
+
+}

@@ -1,0 +1,15 @@
+using FrameWork;
+using UnityEngine;
+
+public class UIActivityTitleButton : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

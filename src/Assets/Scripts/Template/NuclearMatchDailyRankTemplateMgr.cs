@@ -1,0 +1,11 @@
+using FrameWork;
+using OrgLitJson;
+using SimpleJson;
+
+public class NuclearMatchDailyRankTemplateMgr : TemplateMgr<NuclearMatchDailyRankTemplateMgr,NuclearMatchDailyRankTemplate>
+{
+	public NuclearMatchDailyRankTemplateMgr()
+	{
+		Load("nuclearMatchDailyRank");
+	}
+}

@@ -1,0 +1,10 @@
+using SimpleJson;
+using FrameWork;
+
+public class SignTemplateMgr : TemplateMgr<SignTemplateMgr,SignTemplate>
+{
+	public SignTemplateMgr()
+	{
+		Load ("signAward");
+	}
+}

@@ -1,0 +1,10 @@
+using FrameWork;
+using OrgLitJson;
+
+public class TaskTemplateMgr : TemplateMgr<TaskTemplateMgr,TaskTemplate>
+{
+	public TaskTemplateMgr()
+	{
+		Load ("task");
+	}
+}

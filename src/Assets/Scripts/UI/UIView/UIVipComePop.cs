@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIVipComePop : MonoBehaviour 
+{
+	public void OnFinished ()
+	{
+        DestroyObject(gameObject);
+	}
+}

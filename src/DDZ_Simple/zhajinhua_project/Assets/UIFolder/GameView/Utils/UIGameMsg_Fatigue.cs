@@ -1,0 +1,32 @@
+using UnityEngine;
+using FrameWork;
+
+/// <summary>
+/// 刷新疲劳度
+/// </summary>
+[RequireComponent(typeof(UILabel))]
+public class UIGameMsg_Fatigue : MonoBehaviour 
+{
+    private UILabel uilabel;
+
+    void Awake()
+    {
+        uilabel = GetComponent<UILabel>();
+        Utils.Register(UIGameMsgType.UINotify_Change_Fatigue, this, Refresh);
+    }
+
+    void OnEnable()
+    {
+        Refresh();
+    }
+
+    void Refresh(object o = null)
+    {
+        if (!gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        uilabel.text = Utils.FormartGoldNum(Singleton<GameMgr>.Instance().Self.Fatigue);
+    }
+
+}

@@ -1,0 +1,7 @@
+using FrameWork;
+using UnityEngine;
+
+public class ScriptsMgr : Singleton<ScriptsMgr>
+{
+    
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using FrameWork;
+
+
+public class UIInitView : MonoBehaviour
+{
+
+    void Start()
+    {
+        MonoSingleton<SceneLoadManager>.Instance().LoadSceneRightNow("Loading", null, false);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIActivityButton : UIOpenHelper {
+
+    protected override void Onload()
+    {
+        gameObject.SetActive(Singleton<VersionSwitch>.Instance().OpenActive);
+    }
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class AwardRankTemplateMgr : TemplateMgr<AwardRankTemplateMgr, AwardRankTemplate>
+{
+    public AwardRankTemplateMgr()
+    {
+        Load("rankAwardPool");
+    }
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class AwardTemplateMgr : TemplateMgr<AwardTemplateMgr, AwardTemplate>
+{
+    public AwardTemplateMgr()
+    {
+        Load("awardConfig");
+    }
+}

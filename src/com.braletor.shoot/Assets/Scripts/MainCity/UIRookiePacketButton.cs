@@ -1,0 +1,20 @@
+using UnityEngine;
+using FrameWork;
+using FrameWork.Net;
+/// <summary>
+/// 左侧按钮:新手礼包
+/// </summary>
+public class UIRookiePacketButton : UIOpenHelper
+{
+    protected override void Onload()
+    {
+        this.gameObject.SetActive(MonoSingleton<RechargeCommonApi>.Instance().mRookiePackageInfo.isActive);
+
+        Utils.Register(UIGameMsgType.UINotify_Close_RookiePackage, this, OnCloseRookiePackage);
+    }
+
+    void OnCloseRookiePackage(object obj)
+    {
+        this.gameObject.SetActive(false);
+    }
+}
