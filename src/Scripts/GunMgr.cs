@@ -16,7 +16,7 @@ public class GunMgr : MonoSingletonDes<GunMgr>
     public void InitGunMgr()
     {
         InitBulletIdPool();
-        TemplateMgr<RoomTemplateMgr, RoomTemplate>.Dic.CheckAndGet(Singleton<GameMgr>.Instance().RoomId, out m_curRoom);
+        TemplateMgr<RoomTemplateMgr, RoomTemplate>.Dic.CheckAndGet(Singleton<GameMgr>.Instance().RoomId, ref m_curRoom);
 
     }
     /// <summary>

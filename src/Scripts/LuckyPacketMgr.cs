@@ -74,7 +74,7 @@ public class LuckyPaketMgr:GameData<LuckyPaketMgr,uint,LuckyPacket>
                     LuckyPacket pp = new LuckyPacket(uint.Parse(i.Key.ToString()), Int32.Parse(i.Key.ToString()));
                     pp.Status = (PacketStatus)Int32.Parse(i.Value.ToString());
                     data[pp.Id] = pp;
-                    if (pp.Status == PacketStatus.CanOpen)
+                    if (pp.Status == PacketStatus.Gain)
                     {
                         ishas = true;
                     }

@@ -105,7 +105,7 @@ public class UILotteryBar : MonoBehaviour
     void SetInfomation()
     {
         m_ButtonShine.gameObject.SetActive(LotteryMgr.Instance().CanGet);
-        if (LotteryMgr.Instance().m_State == LotteryMgr.State.LOTTERY_STATE_UNOPEN)
+        if (LotteryMgr.Instance().m_State == LotteryState.CanNotGet)
         {
             m_uiSlider.value = 0;
             m_silderLabel.text = "0/1";

@@ -43,7 +43,7 @@ public class UINuclearWarRoom : UIFishingRoom
     protected override void ResetRoom(bool isReconnect)
     {
         base.ResetRoom(isReconnect);
-        ChangeScene.GetSingleton().ChangeCurrentScene(GameType.NuclearWarRoom, isReconnect);
+        ChangeScene.GetSingleton().ChangeCurrentScene((int)GameType.Nuclear_War, isReconnect);
 
         if (!isReconnect)
         {

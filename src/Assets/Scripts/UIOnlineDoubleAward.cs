@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using FrameWork;
 
 // 在新的领取在线奖励时双倍领取
 public class UIOnlineDoubleAward : MonoBehaviour 

@@ -13,6 +13,8 @@ namespace FrameWork
     public enum WelFareAwardStatus
     {
         MISS = 0,
+        HAVENOTGET = MISS,
+        NOTGET = MISS,
         CANGET = 1,
         HASGET = 2,
     }

@@ -4,7 +4,6 @@ using FrameWork;
 using SimpleJson;
 using System;
 using System.Text;
-using Common;
 /// <summary>
 /// 公共方法扩展
 /// </summary>
@@ -382,7 +381,7 @@ public static class Utils
     /// <typeparam name="T"></typeparam>
     /// <param name="target"></param>
     /// <param name="active"></param>
-    public static void SetActive<T>(this T target, bool active) where T : Component
+    public static void SetActive<T>(this T target, bool active, bool flag1 = false, bool flag2 = false) where T : Component
     {
         target.gameObject.SetActive(active);
     }
@@ -853,7 +852,7 @@ public static class Utils
     /// </summary>
     /// <param name="second"></param>
     /// <returns></returns>
-    public static string FomatTime(int second)
+    public static string FomatTime(this int second)
     {
         TimeSpan span = new TimeSpan(0, 0, second);
 
@@ -970,6 +969,14 @@ public static class Utils
     }
 
     /// <summary>
+    /// 字符串格式化的扩展
+    /// </summary>
+    public static string FormatString(this string format, params object[] args)
+    {
+        return string.Format(format, args);
+    }
+
+    /// <summary>
     /// 把金币数量转化为带有汉字/Kw计数的字符串
     /// </summary>
     /// <param name="numbers"></param>
@@ -1004,7 +1011,7 @@ public static class Utils
     /// </summary>
     /// <param name="num"></param>
     /// <returns></returns>
-    public static string FormartGoldNum(ulong num)
+    public static string FormartGoldNum(this ulong num)
     {
         if (num < 0)
         {
@@ -1580,7 +1587,7 @@ public static class Utils
         /// <param name="localPosition"></param>
         /// <param name="gameobjectName"></param>
         /// <returns></returns>
-        public T Create(object keyWords, Transform parent, Vector3 localPosition, string gameobjectName = null)
+        public T Create(object keyWords, Transform parent, Vector3 localPosition = default(Vector3), string gameobjectName = null)
         {
             if (!Dic.ContainsKey(keyWords) || Dic[keyWords] == null)
             {

@@ -42,7 +42,7 @@ namespace PopGame
 		
 		public void OnUseItem(GameObject go)
 		{
-			if (Singleton<PopGameMgr>.Instance().main.status == EN_POP_STUTAS.NORMAL)
+			if (Singleton<PopGameMgr>.Instance().main.status == EN_POP_GAME_STUTAS.WAITING)
 			{
 				switch (mUseItem.ItemId)
 				{

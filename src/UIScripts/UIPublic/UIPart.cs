@@ -1,4 +1,5 @@
 using UnityEngine;
+using FrameWork;
 
 /// <summary>
 /// Base UI part ,Contains a transform array.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FrameWork;
-using FrameWork.Data;
 
 public class UIBagItemList : MonoBehaviour
 {

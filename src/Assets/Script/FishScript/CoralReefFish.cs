@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using FrameWork;
 public class CoralReefFish : NormalFish {
 	Transform m_transform;
 	Transform m_coral;

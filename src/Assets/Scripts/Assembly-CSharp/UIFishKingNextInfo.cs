@@ -11,7 +11,7 @@ public class UIFishKingNextInfo : UIOpenHelper
 	protected override void Onload()
 	{
 		NguiBuf.Instance.DeSerilize(this, base.gameObject);
-		Utils.Register(UIGameMsgType.UINotify_Fresh_Time, this, OnRefreshTime);
+		Utils.Register(FrameWork.UIGameMsgType.UINotify_Fresh_Time, this, OnRefreshTime);
 	}
 
 	private void OnRefreshTime(object obj)

@@ -19,7 +19,7 @@ public class Guide : MonoSingleton<Guide> {
 		for(int i=0;i<m_action.Count;i++){
 			if(m_action[i].Instance!=null){		
 				if(m_action[i].CallBack!=null){
-					if(m_action[i].Instance.activeInHierarchy){
+					if(((GameObject)m_action[i].Instance).activeInHierarchy){
 						idxs.Add(i);
 					}
 				}

@@ -16,11 +16,11 @@ public class RoundOnPlayer : MonoBehaviour
         string roundFishText  =fTemp.FishName.ToString();
         FishType fishType = (FishType)fTemp.FishType;
 
-        if (fishType >= FishType.purpleFish && fishType <= FishType.combination_AllFiveStarShark)
+        if (fishType >= FishType.similarBomb_Shrimp && fishType <= FishType.similarBomb_Turtle)
         {
             roundFishText = "TEXT_ROUND_FISH_01";
         }
-        else if (fishType >= FishType.combination_BlueAlgae && fishType <= FishType.combination_DiscountA)
+        else if (fishType >= FishType.combination_BlueAlgae && fishType <= FishType.combination_Turtle)
         {
             if ((fishType == FishType.combination_BlueAlgae) || (fishType == FishType.combination_Ugly) ||
                 (fishType == FishType.combination_Turtle))

@@ -405,7 +405,7 @@ namespace PopGame
                     }
                 }
                 //点击
-                if (mData.CanClick && !state && PopGameMgr.Instance().main.status == EN_POPGAME_STATUS.NULL)
+                if (mData.CanClick && !state && PopGameMgr.Instance().main.status == EN_POP_GAME_STUTAS.WAITING)
                 {
                     Destory();
                 }

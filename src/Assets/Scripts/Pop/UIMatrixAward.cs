@@ -157,7 +157,7 @@ public class UIMatrixAward : MonoBehaviour
                 {
                     if (!TemplateMgr<ItemTemplateMgr, ItemTemplate>.Dic.CheckID(curId)) return;
                     UIMatrixAwardItem matrixAwardItem = m_matrixAwardPool.Create(curId + "_" + k, m_grid.transform, Vector3.zero, curId + "_" + k);
-                    matrixAwardItem.InitView(new Item(curId), k == itemTypeShow[i] / 2, itemTypeReal[i], endPos);
+                    matrixAwardItem.InitView(new Item(curId, itemTypeReal[i]), k == itemTypeShow[i] / 2, itemTypeReal[i], endPos);
                 });
             }
         });

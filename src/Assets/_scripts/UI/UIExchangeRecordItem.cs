@@ -1,7 +1,6 @@
 using UnityEngine;
 using FrameWork;
 using SimpleJson;
-using Cmd;
 
 public class UIExchangeRecordItem : MonoBehaviour
 {

@@ -75,7 +75,7 @@ public class UIPrecious : MonoBehaviour
 	}
 	private IEnumerator GetAward()
 	{
-		Singleton<FishDeadActionMgr>.Instance().GetActionResult(EN_FISH_DEAD_ACTION.PRECIOUS);
+		Singleton<FishDeadActionMgr>.Instance().GetActionResult(EN_FISH_DEAD_ACTION.PRECIOUS, null);
 		yield return new WaitForSeconds(1.5f);
 		Singleton<UIPopsMgr>.Instance().CreateAwardPop(lastAward);
 		if (isAutoFire)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Utils;
+using static Utils;
 using System.Collections.Generic;
 using System;
 using SimpleJson;
@@ -286,7 +286,7 @@ public class Ranking : MonoBehaviour {
             // 排行信息
             WrapInit_Clone(m_Grid_HasCanJin.transform, Singleton<RankMgr>.Instance().Data[rankType].rankItems,
                                           (int)rankType, m_pool_HasCanJin, rankMsg.awardPoolValue,
-                                           rankMsg.selfRank, rankMsg.selfValue);
+                                           rankMsg.selfRank, (long)rankMsg.selfValue);
             m_ScrollView_HasCanJin.ResetPosition();
 
             // 上周冠军信息
@@ -322,7 +322,7 @@ public class Ranking : MonoBehaviour {
 
             m_Title_NoCanJin.text = Singleton<RankMgr>.Instance().RankDicInfo[rankType][1];
             WrapInit(m_Grid_NoCanJin.transform, Singleton<RankMgr>.Instance().Data[rankType].rankItems,
-                                          (int)rankType, m_pool_NoCanJin, rankMsg.selfRank, rankMsg.selfValue);
+                                          (int)rankType, m_pool_NoCanJin, rankMsg.selfRank, (long)rankMsg.selfValue);
             m_ScrollView_NoCanJin.ResetPosition();
 
             RankItem lastWeekMessage = Singleton<RankMgr>.Instance().Data[rankType].lastWeekChampion;

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FrameWork;
-using FrameWork.UI;
-using FrameWork.Template;
 using PopGame;
 
 public class PopGoalsItem : MonoBehaviour

@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using SimpleJson;
 using FrameWork;
-using FrameWork.UI;
-using FrameWork.Template;
-using FrameWork.Response;
 
 public class PopSelectSameTop : MonoBehaviour
 {

@@ -1,9 +1,9 @@
 using UnityEngine;
-using Module.Log;
 
 public enum EN_MUSIC_TYPE
 {
     MUSIC_NONE = 0,
+    MUSIC_000 = MUSIC_NONE,
     MUSIC_FLAG3 = 1,
     MUSIC_023_FISH_SPECH = 2,
     MUSIC_SKILL_EFFECT_09 = 3,

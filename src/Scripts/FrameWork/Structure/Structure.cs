@@ -160,6 +160,7 @@ namespace FrameWork
         public const int VIP_INVITE = 1050;
         public const int NUCLEAR_MATCH = 1060;
         public const int NUCLEAR_WAR = 1070;
+        public const int INVALID = 65535;   //不指定桌子
     }
 
     public enum FISH_COMING
@@ -367,7 +368,8 @@ namespace FrameWork
     {
         None,
 		Dizzy,
-		Clear
+		Clear,
+		Burn
     }
 
     /// <summary>

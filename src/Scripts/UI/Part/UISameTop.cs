@@ -239,7 +239,7 @@ public class UISameTop : MonoBehaviour {
 
     void OnLeavlLevel(GameObject obj)
     {
-        if (PopGameMgr.Instance().main.status == PopGameStatus.Normal)
+        if (PopGameMgr.Instance().main.status == EN_POP_GAME_STUTAS.WAITING)
         {
             MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.POPPASEVIEW).GetComponent<PopGame.PopPaseView>().InitPopPaseView(GetGoal(),FrameWork.TemplateMgr<PopGameDataTemplateMgr, PopGame.PopGameDataTemplate>.Dic[PopGameMgr.Instance().CurSelectLevel].Cost,true);
         }
@@ -250,7 +250,7 @@ public class UISameTop : MonoBehaviour {
     /// </summary>
     void OnPause()
     {
-        if (PopGameMgr.Instance().main.status == PopGameStatus.Normal)
+        if (PopGameMgr.Instance().main.status == EN_POP_GAME_STUTAS.WAITING)
         {
            MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.POPPASEVIEW).GetComponent<PopGame.PopPaseView>().InitPopPaseView(GetGoal(), FrameWork.TemplateMgr<PopGameDataTemplateMgr, PopGame.PopGameDataTemplate>.Dic[PopGameMgr.Instance().CurSelectLevel].Cost,false);
         }

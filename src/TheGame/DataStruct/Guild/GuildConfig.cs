@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-
+using FrameWork;
 using SimpleJson;
 using UnityEngine;
 

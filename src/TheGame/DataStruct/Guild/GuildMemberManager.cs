@@ -1,4 +1,5 @@
 using SimpleJson;
+using FrameWork;
 
 public class GuildInfo {
 	public int ID {

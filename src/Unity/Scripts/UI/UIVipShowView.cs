@@ -100,7 +100,7 @@ public class UIVipShowView : UIPopView
     {
         poolDes.DestoryAll();
         int index = 0;
-        foreach (var item in template.StringArryList)
+        foreach (string item in template.StringArryList)
         {
             Transform trans = poolDes.Create((index++).ToString(), m_desGrid.transform, Vector3.zero, index.ToString());
 

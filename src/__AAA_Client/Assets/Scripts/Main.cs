@@ -128,7 +128,7 @@ public class Main :MonoSingleton<Main>
         }
     }
 
-    public void OnCTSLogin(string account, string pwd, bool isQuickLogin)
+    public void OnCTSLogin(string account, string pwd, bool isQuickLogin = false)
     {
         m_acount = account;
         m_PassWord = pwd;

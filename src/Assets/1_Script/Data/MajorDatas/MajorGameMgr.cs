@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using FrameWork;
-using DataCenter;
 
 /// <summary>
 /// 管理武器世界

@@ -1,6 +1,6 @@
 using SimpleJson;
 using UnityEngine;
-using Debuger = Utils.Debuger;
+using Debuger = FrameWork.Debuger;
 using FrameWork;
 
 [AddComponentMenu("Game/UIBossRoom")]

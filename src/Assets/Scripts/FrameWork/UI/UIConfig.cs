@@ -1,6 +1,5 @@
 using UnityEngine;
 using FrameWork;
-using FrameWork.Debuger;
 
 public enum UIOpenParamsType
 {

@@ -1,5 +1,4 @@
 using FrameWork;
-using Utils;
 using UnityEngine;
 using MiniJSON;
 
@@ -49,9 +48,9 @@ public class UIBossRoomCard : MonoBehaviour
 
         m_bt = TemplateMgr<RoomTemplateMgr, RoomTemplate>.Dic[r.RoomID];
         if (m_bt.Limit.ContainsKey("1001"))
-            m_level.text = Utils.Utils.GetString(m_bt.Limit, "1001");
+            m_level.text = Utils.GetString(m_bt.Limit, "1001");
         if (m_bt.Limit.ContainsKey("1004"))
-            m_gold.text = Utils.Utils.GetString(m_bt.Limit, "1004");
+            m_gold.text = Utils.GetString(m_bt.Limit, "1004");
 
         m_des.text = m_bt.Desc;
         m_bossNameLabel.text = template.Name;
@@ -77,8 +76,8 @@ public class UIBossRoomCard : MonoBehaviour
 
     void OnEnterBossRoom(GameObject obj)
     {
-        int needLevelLimit = m_bt.Limit.ContainsKey("1001") ? Utils.Utils.GetInt(m_bt.Limit, "1001", -1) : 0;
-        int needGoldLimit = m_bt.Limit.ContainsKey("1004") ? Utils.Utils.GetInt(m_bt.Limit, "1004", -1) : 0;
+        int needLevelLimit = m_bt.Limit.ContainsKey("1001") ? Utils.GetInt(m_bt.Limit, "1001", -1) : 0;
+        int needGoldLimit = m_bt.Limit.ContainsKey("1004") ? Utils.GetInt(m_bt.Limit, "1004", -1) : 0;
         if (player.Level >= needLevelLimit)
         {
             if (player.Money >= (ulong)needGoldLimit)
@@ -129,7 +128,7 @@ public class UIBossRoomCard : MonoBehaviour
                 obj01.okKey = "TEXT_LABEL_RORECHARGE";
                 obj01.CallBack = delegate(object o)
                 {
-                    Utils.Utils.Notify(UIGameMsgType.UINotify_Open_RechargeView, CHARGE_TYPE.Gold);
+                    Utils.Notify(UIGameMsgType.UINotify_Open_RechargeView, CHARGE_TYPE.Gold);
                 };
                 Singleton<UIPopsMgr>.Instance().CreatePop(obj01);
             }
@@ -151,7 +150,7 @@ public class UIBossRoomCard : MonoBehaviour
                 obj01.okKey = "TEXT_LABEL_RORECHARGE";
                 obj01.CallBack = o =>
                 {
-                    Utils.Utils.Notify(UIGameMsgType.UINotify_Open_RechargeView, CHARGE_TYPE.Gold);
+                    Utils.Notify(UIGameMsgType.UINotify_Open_RechargeView, CHARGE_TYPE.Gold);
                 };
                 Singleton<UIPopsMgr>.Instance().CreatePop(obj01);
             }

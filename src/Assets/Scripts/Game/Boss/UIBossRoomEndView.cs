@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using FrameWork;
 using UnityEngine;
-using Debuger = Utils.Debuger;
+using Debuger = FrameWork.Debuger;
 using SimpleJson;
 using System.Collections;
+using static Utils;
 
 public class UIBossRoomEndView : MonoBehaviour
 {
@@ -76,7 +77,7 @@ public class UIBossRoomEndView : MonoBehaviour
         m_fail.gameObject.SetActive(true);
         m_success.gameObject.SetActive(false);
         m_dark.gameObject.SetActive(true);
-        Utils.Utils.OnClick(m_failButton, OnEnsure, EN_MUSIC_TYPE.MUSIC_001_BUTTON);
+        Utils.OnClick(m_failButton, OnEnsure, EN_MUSIC_TYPE.MUSIC_001_BUTTON);
         m_failJiangLi.text = m_jingBi.ToString();
         m_failPaiMing.text = m_rank.ToString();
         m_failBossName.text = bossId == 2001 ? "TEXT_BOSSNAME_01" : "TEXT_BOSSNAME_02";
@@ -102,7 +103,7 @@ public class UIBossRoomEndView : MonoBehaviour
         {
             JsonObject award = message["Award"] as JsonObject;
             m_awardItemStringList = Item.CreateItemListFromJson(award);
-            m_jingBi = Utils.Utils.GetInt(award, "1001", -1);
+            m_jingBi = Utils.GetInt(award, "1001", -1);
         }
         
         m_awardMsgComing = true;
@@ -142,11 +143,11 @@ public class UIBossRoomEndView : MonoBehaviour
         m_success.gameObject.SetActive(true);
         m_dark.gameObject.SetActive(true);
         m_shareButton.gameObject.SetActive(false);
-        Utils.Utils.OnClick(m_successButton, OnEnsure, EN_MUSIC_TYPE.MUSIC_001_BUTTON);
-        Utils.Utils.OnClick(m_shareButton, OnShare, EN_MUSIC_TYPE.MUSIC_001_BUTTON);
+        Utils.OnClick(m_successButton, OnEnsure, EN_MUSIC_TYPE.MUSIC_001_BUTTON);
+        Utils.OnClick(m_shareButton, OnShare, EN_MUSIC_TYPE.MUSIC_001_BUTTON);
         m_success.gameObject.SetActive(true);
         m_mingCiLabel.GetComponent<UILabel>().text = m_rank.ToString();
-        Utils.Utils.GetAllComponents<TweenScale>(m_successBossSuccess, null).ForEach(ts =>
+        Utils.GetAllComponents<TweenScale>(m_successBossSuccess, null).ForEach(ts =>
         {
             ts.Replay();
         });

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using FrameWork;
 using UnityEngine;
-using Debuger = Utils.Debuger;
+using Debuger = FrameWork.Debuger;
 
 [AddComponentMenu("Game/UIBossRoomRank")]
 public class UIBossRoomRank : MonoBehaviour
@@ -110,7 +110,7 @@ public class UIBossRoomRank : MonoBehaviour
         {
             return;
         }
-        OnchangeTime(Utils.Utils.FomatTime(clock.leftSecond));
+        OnchangeTime(Utils.FomatTime(clock.leftSecond));
         if ((clock.leftSecond <= 30) && (clock.leftSecond >= 0) && (m_isBossDie == false))
         {
             m_countDown.gameObject.SetActive(true);
@@ -121,7 +121,7 @@ public class UIBossRoomRank : MonoBehaviour
             m_countDown.GetComponent<TweenAlpha>().PlayForward();
             m_countDown.GetComponent<TweenScale>().PlayForward();
             m_countLabel.text = Mathf.FloorToInt(clock.leftSecond).ToString();
-            OnchangeTime(Utils.Utils.FomatTime(clock.leftSecond));
+            OnchangeTime(Utils.FomatTime(clock.leftSecond));
             if ((clock.leftSecond == 0) || (m_isBossDie == true))
             {
                 m_countDown.gameObject.SetActive(false);
@@ -234,7 +234,7 @@ public class UIBossRoomRank : MonoBehaviour
             rank.gameObject.SetActive(true);
             rank.FindChild("username").GetComponent<UILabel>().text = player.NickName;
             rank.FindChild("score").GetComponent<UILabel>().text = player.Score.ToString();
-            rank.FindChild("icon").GetComponent<UISprite>().spriteName = Utils.Utils.GetFaceId(player.Icon);
+            rank.FindChild("icon").GetComponent<UISprite>().spriteName = Utils.GetFaceId(player.Icon);
             i++;
         }
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using FrameWork;
 
 public class UITomorrowAward : UIActionBase
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Text;
+using FrameWork;
 
 public class UIWebView : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using SimpleJson;
+using FrameWork;
 
 
 public class UIAwardRoomItemDesc : MonoBehaviour

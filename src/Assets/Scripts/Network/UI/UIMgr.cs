@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using FrameWork;
-using LevelSystem;
-using AppRecommend;
-using LuckyPacketNameSpace;
-using InviteFriendsHomaPageSpace;
-using FrameWork.Equipments;
 using SimpleJson;
 
 [AddComponentMenu("Game/UIMgr")]
@@ -62,7 +57,7 @@ public class UIMgr : MonoSingleton<UIMgr>
             go = Resources.Load<GameObject>(UIDefine.uiDic[uiType]);
             if (isNeedInstantiate)
             {	
-				go = Utils.Clone(go.transform,UIRoot,Vector3.zero).gameObject;
+				go = Utils.Clone<Transform>(go.transform,UIRoot,Vector3.zero).gameObject;
             }
             MyAdd(uiType, go);
         }
@@ -319,13 +314,13 @@ public class UIMgr : MonoSingleton<UIMgr>
     {
         if(obj != null)
         {
-            NuclearWarMgr.Instance().GetLimitEnergyMes(execute: (bool IsSucc, LimitEnergyMessage _LimitEnergyMessge) =>
+            NuclearWarMgr.Instance().GetLimitEnergyMes((bool IsSucc, LimitEnergyMessage _LimitEnergyMessge) =>
             {
                 if (IsSucc == true && _LimitEnergyMessge != null)
                 {
                     CreateUI(EN_UI_TYPE.UILIMITEDENERGY).GetComponent<UILimitedEnergy>().InitView(_LimitEnergyMessge);
                 }
-            }, updateType: 0);
+            }, 0);
             
         }
         else
@@ -339,13 +334,13 @@ public class UIMgr : MonoSingleton<UIMgr>
     {
         if (obj != null)
         {
-            NuclearWarMgr.Instance().GetLimitEnergyMes(execute: (bool IsSucc, LimitEnergyMessage _LimitEnergyMessge) =>
+            NuclearWarMgr.Instance().GetLimitEnergyMes((bool IsSucc, LimitEnergyMessage _LimitEnergyMessge) =>
             {
                 if (IsSucc == true && _LimitEnergyMessge != null)
                 {
                     CreateUI(EN_UI_TYPE.UILIMITEDENERGY).GetComponent<UILimitedEnergy>().InitView(_LimitEnergyMessge);
                 }
-            }, updateType: 0);
+            }, 0);
         }
         else
         {

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SimpleJson;
+using FrameWork;
 
 public class UIShareView : MonoBehaviour {
     //UI initial variable

@@ -441,7 +441,7 @@ public class UIBullectSKill : MonoBehaviour
                     Item item = new Item(Utils.TryParseInt(k), Utils.TryParseInt(v));
 
                     m_price.text = v.ToString();
-                    Utils.SetIcon(m_priceIcon, item.ItemTemplateId);
+                    Utils.SetIcon(m_priceIcon, item);
 
                 });
 

@@ -3,6 +3,19 @@ using System.Collections.Generic;
 using SimpleJson;
 public class RankMgr:GameData<RankMgr,EN_RANKLSITTYPE,PlayerRankInfo> {
 
+	//榜单类型，值为 EN_RANKLSITTYPE
+	public static class CaiJinType
+	{
+		public const int TYPE_RICH = (int)EN_RANKLSITTYPE.RANKBUTTON1;	//捐献
+		public const int TYPE_CHARGE = (int)EN_RANKLSITTYPE.RANKBUTTON2;	//充值
+		public const int TYPE_DESTROY = (int)EN_RANKLSITTYPE.RANKBUTTON3;	//讨伐
+		public const int TYPE_LEVEL = (int)EN_RANKLSITTYPE.RANKBUTTON4;	//等级
+	}
+
+	public static class ERankType
+	{
+		public const int TYPE_LEVEL = (int)EN_RANKLSITTYPE.RANKBUTTON4;
+	}
 
 	public string RankPoolName;
 	

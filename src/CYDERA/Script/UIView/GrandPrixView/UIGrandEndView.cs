@@ -7,6 +7,7 @@ using SimpleJson;
 using UnityEngine;
 
 using Object = System.Object;
+using FrameWork;
 
 
 /// <summary>

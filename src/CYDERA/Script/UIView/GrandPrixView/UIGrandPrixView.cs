@@ -1,4 +1,5 @@
 using UnityEngine;
+using FrameWork;
 public class UIGrandPrixView : UIFishingRoom
 {
 
@@ -38,7 +39,7 @@ public class UIGrandPrixView : UIFishingRoom
         {
             m_playerScore.text = "0000";
             m_playerRank.text = "00";
-            MusicMngr.Instance().PlayBGM(UnityEngine.Random.Range(1, 3) == 1 ? EN_MUSIC_TYPE.PrizeRoomBg1 : EN_MUSIC_TYPE.PrizeRoomBg2);
+            MusicMngr.Instance().PlayBGM(UnityEngine.Random.Range(1, 3) == 1 ? EN_MUSIC_TYPE.MUSIC_BG_BISAIFANG_01 : EN_MUSIC_TYPE.MUSIC_BG_BISAIFANG_02);
         }
     }
     /// <summary>

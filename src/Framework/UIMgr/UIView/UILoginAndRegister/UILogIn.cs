@@ -108,7 +108,7 @@ class UILogIn : MonoBehaviour
 
     void OnQuickLogin()
     {
-        if (MonoSingleton<Main>.Instance().GameStatus == EN_GAME_STATUS.NULL)
+        if (MonoSingleton<Main>.Instance().GameStatus == GameStatus.GameStatus_AccountUnLogin)
         {
             MonoSingleton<PlayerHandleGet>.Instance().UpLoad(EN_PLAYER_HANDLE_TYPE.ButtonClick, "快速开始按钮");
             TimeDebug.Log("点击快速登录，时间：{0}");
@@ -179,7 +179,7 @@ class UILogIn : MonoBehaviour
 
     void OnWechatLogin()
     {
-        if (MonoSingleton<Main>.Instance().GameStatus == EN_GAME_STATUS.NULL)
+        if (MonoSingleton<Main>.Instance().GameStatus == GameStatus.GameStatus_AccountUnLogin)
         {
             MonoSingleton<PlayerHandleGet>.Instance().UpLoad(EN_PLAYER_HANDLE_TYPE.ButtonClick, "快速开始按钮");
             TimeDebug.Log("点击快速登录，时间：{0}");
@@ -194,7 +194,7 @@ class UILogIn : MonoBehaviour
 
     void OnQQLogin()
     {
-        if (MonoSingleton<Main>.Instance().GameStatus == EN_GAME_STATUS.NULL)
+        if (MonoSingleton<Main>.Instance().GameStatus == GameStatus.GameStatus_AccountUnLogin)
         {
             MonoSingleton<PlayerHandleGet>.Instance().UpLoad(EN_PLAYER_HANDLE_TYPE.ButtonClick, "快速开始按钮");
             TimeDebug.Log("点击快速登录，时间：{0}");

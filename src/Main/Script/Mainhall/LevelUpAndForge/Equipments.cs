@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using FrameWork;
 using SimpleJson;
-using FrameWork.Equipment;
 using UnityEngine;
 
 /*

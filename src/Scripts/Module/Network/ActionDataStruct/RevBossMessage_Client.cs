@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SimpleJson;
+using FrameWork;
 
 public class ON_DELETEFISH
 {

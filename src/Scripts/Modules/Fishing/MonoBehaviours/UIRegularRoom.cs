@@ -68,7 +68,7 @@ public class UIRegularRoom : UIFishingRoom {
 			if (Singleton<GameMgr> .Instance ().RoomId == 1060) {
 				MusicMngr.Instance().PlayBGM(EN_MUSIC_TYPE.MUSIC_BG_NUCLEARMATCH, true);			
 			} else {
-				MusicMngr.Instance ().PlayBGM ((UnityEngine.Random.Range (1, 3) == 1 ? EN_MUSIC_TYPE.MUSIC_BG_1 : EN_MUSIC_TYPE.MUSIC_BG_2), true);				
+				MusicMngr.Instance ().PlayBGM ((UnityEngine.Random.Range (1, 3) == 1 ? EN_MUSIC_TYPE.MUSIC_BG_LILIANCHANG_01 : EN_MUSIC_TYPE.MUSIC_BG_LILIANCHANG_02), true);				
 			}
 		}
 		//显示暴击

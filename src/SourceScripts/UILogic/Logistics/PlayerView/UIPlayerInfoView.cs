@@ -229,7 +229,7 @@ public class UIPlayerInfoView : MonoBehaviour
     {
         if (Singleton<AccountMgr>.Instance().AuthenType == AccountMgr.Authen_Type.adult || Singleton<AccountMgr>.Instance().AuthenType == AccountMgr.Authen_Type.kid)
         {
-            Singleton<FrameWork.UIPopsMgr>.Instance().CreateNormalPop("TEXT_PLAYERMSG_ALREADY_AUTHEN");
+            Singleton<UIPopsMgr>.Instance().CreateNormalPop("TEXT_PLAYERMSG_ALREADY_AUTHEN");
             return;
         }
 

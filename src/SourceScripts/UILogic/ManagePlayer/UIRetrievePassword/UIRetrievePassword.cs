@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using FrameWork;
-using LinkCenter;
 
 /// <summary>
 /// Name : UIRetrievePassword
@@ -70,7 +69,7 @@ public class UIRetrievePassword : MonoBehaviour
 
         if (mPhoneNum.value != mBindPhoneNum)
         {
-            Singleton<FrameWork.UIPopsMgr>.Instance().CreateNormalPop("TEXT_ERRO_PHONE");
+            Singleton<UIPopsMgr>.Instance().CreateNormalPop("TEXT_ERRO_PHONE");
             return;
         }
 
@@ -123,7 +122,7 @@ public class UIRetrievePassword : MonoBehaviour
                 {
                     Singleton<AccountMgr>.Instance().AddAccount(Singleton<AccountMgr>.Instance().LastLoginAccount, "", EN_ACCOUNT_TYPE.Account, "", false);
                 };
-                Singleton<FrameWork.UIPopsMgr>.Instance().CreatePop(popobj);
+                Singleton<UIPopsMgr>.Instance().CreatePop(popobj);
             });
     }
 }

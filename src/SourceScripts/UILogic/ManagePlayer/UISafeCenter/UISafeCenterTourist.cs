@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using FrameWork;
-using LinkCenter;
 
 /// <summary>
 /// Name : UISafeCenterTourist
@@ -98,10 +97,10 @@ public class UISafeCenterTourist : MonoBehaviour
                     GameMgr.Instance().Notify(UIGameMsgType.UINotify_Player_BindPhone, null);
                     if (!b)
                     {
-                        Singleton<FrameWork.UIPopsMgr>.Instance().CreateNormalPop("BindingPhone01");
+                        Singleton<UIPopsMgr>.Instance().CreateNormalPop("BindingPhone01");
                     }
                 };
-                Singleton<FrameWork.UIPopsMgr>.Instance().CreatePop(popobj);
+                Singleton<UIPopsMgr>.Instance().CreatePop(popobj);
             }
             );
     }

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using FrameWork;
-using FrameWork.Net;
 
 public class UIDailySignButton : MonoBehaviour 
 {

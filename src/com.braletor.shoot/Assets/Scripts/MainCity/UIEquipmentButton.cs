@@ -14,7 +14,7 @@ public class UIEquipmentButton : UIOpenHelper
     {
         m_equipmentIcon = this.transform.FindChild("icon").GetComponent<UISprite>();
 
-        Utils.Register(UIGameMsgType.UINotify_Change_GunType,this, OnChangeGunType);
+        Utils.Register(FrameWork.UIGameMsgType.UINotify_Change_GunType,this, OnChangeGunType);
 
         OnChangeGunType();
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FrameWork;
-using FrameWork.Net;
 
 /// <summary>
 /// 主界面下方15鲜血抽取按钮

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using FrameWork;
-using FrameWork.Net;
 
 /// <summary>
 /// 核武器,限时充能

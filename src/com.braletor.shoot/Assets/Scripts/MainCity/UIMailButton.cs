@@ -14,7 +14,7 @@ public class UIMailButton : UIOpenHelper
     {
         mNew = transform.FindChild("new");
         Utils.SetActive(mNew, !Singleton<EmailMgr>.Instance().IsEmpty);
-        Utils.Register(UIGameMsgType.UINotify_New_Email, this, OnTipNewEmail);
+        Utils.Register(FrameWork.UIGameMsgType.UINotify_New_Email, this, OnTipNewEmail);
 
 		this.gameObject.SetActive (Singleton<ServerSwitch>.Instance ().OpenEmail);
     }

@@ -25,7 +25,7 @@ public class UIMailHallButton : UIOpenHelper
         mbc.enabled = false;
 
         if (Singleton<ServerSwitch>.Instance().OpenEmail)
-            Utils.Register(UIGameMsgType.UINotify_New_Email, this, OnTipNewEmail);
+            Utils.Register(FrameWork.UIGameMsgType.UINotify_New_Email, this, OnTipNewEmail);
     }
 
     void OnTipNewEmail(object ob)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FrameWork;
-using FrameWork.Net;
 /// <summary>
 /// 左侧按钮:新手礼包
 /// </summary>
@@ -10,7 +9,7 @@ public class UIRookiePacketButton : UIOpenHelper
     {
         this.gameObject.SetActive(MonoSingleton<RechargeCommonApi>.Instance().mRookiePackageInfo.isActive);
 
-        Utils.Register(UIGameMsgType.UINotify_Close_RookiePackage, this, OnCloseRookiePackage);
+        Utils.Register(FrameWork.UIGameMsgType.UINotify_Close_RookiePackage, this, OnCloseRookiePackage);
     }
 
     void OnCloseRookiePackage(object obj)

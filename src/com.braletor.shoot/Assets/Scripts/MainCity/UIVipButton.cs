@@ -1,6 +1,5 @@
 using UnityEngine;
 using FrameWork;
-using FrameWork.Net;
 
 /// <summary>
 /// VIP按钮

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SimpleJson;
-using Data;
 using FrameWork;
 
 public class SkillForgeItem : MonoBehaviour

@@ -51,7 +51,7 @@ namespace PopGame
             Goal = TemplateMgr<PopGameGoalTemplateMgr, PopGameGoalTemplate>.Dic[js.GetInt("target")];
             Singleton<GameMgr>.Instance().AddIntoLogoutDelegate(() =>
             {
-                if (SelfRank != null)
+                if (SelfRank.nickName != null)
                 {
                     SelfRank.Clear();
                 }

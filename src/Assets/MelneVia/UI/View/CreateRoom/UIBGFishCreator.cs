@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Game.UI;
 
 //鱼生成器
 public class UIBGFishCreator : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FrameWork;
-using FrameWork.Data;
 
 public class UIADFView : MonoBehaviour {
 

@@ -1,7 +1,6 @@
 using FrameWork;
-using Utils;
 using UnityEngine;
-using Debuger = Utils.Debuger;
+using Debuger = FrameWork.Debuger;
 using System.Collections.Generic;
 using System.Collections;
 
@@ -28,7 +27,7 @@ public class UIBossRoomView : MonoBehaviour
     {
         m_transform = transform;
         m_bossCard = m_transform.Find("View/BossRoom/Grid");
-        Utils.Utils.Register(UIGameMsgType.UINotify_Change_BossRoom_State, this, ReFreshSingleBossCard);
+        Utils.Register(UIGameMsgType.UINotify_Change_BossRoom_State, this, ReFreshSingleBossCard);
     }
 
     private void ReFreshSingleBossCard(object obj)
@@ -62,7 +61,7 @@ public class UIBossRoomView : MonoBehaviour
         m_rooms[0].ShowBossListUI(Singleton<RoomMgr>.Instance().BossRoomById(2002), TemplateMgr<BossTemplateMgr, BossTemplate>.Dic[2002]);
         m_rooms[1].ShowBossListUI(Singleton<RoomMgr>.Instance().BossRoomById(2001), TemplateMgr<BossTemplateMgr, BossTemplate>.Dic[2001]);
         m_rooms[2].EmptyCard();
-        Utils.Utils.SetActive<UIBossRoomCard>(m_rooms[2], !Singleton<VersionSwitch>.Instance().OpenAppraisal);
+        Utils.SetActive<UIBossRoomCard>(m_rooms[2], !Singleton<VersionSwitch>.Instance().OpenAppraisal);
     }
 
     #endregion

@@ -1,7 +1,7 @@
 using UnityEngine;
 using SimpleJson;
-using Item = FrameWork.Item;
 using System.Collections.Generic;
+using FrameWork;
 
 public class UIActivityBoxItem : MonoBehaviour
 {

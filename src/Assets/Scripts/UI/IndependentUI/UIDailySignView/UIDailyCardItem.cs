@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJson;
-using Item =  FrameWork.Item;
+using FrameWork;
 
 public class UIDailyCardItem : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SimpleJson;
-using Item = FrameWork.Item;
 
 public class UIDailySignView : UIActionBase
 {
@@ -103,11 +102,11 @@ public class UIDailySignView : UIActionBase
 
             if (i == FrameWork.TemplateMgr<SignTemplateMgr, SignTemplate>.Dic.Count - 1)
             {
-                cardItem = Utils.Clone(m_signSevenCard, m_signGrid).GetComponent<UIDailyCardItem>();
+                cardItem = Utils.Clone<Transform>(m_signSevenCard, m_signGrid, Vector3.zero).GetComponent<UIDailyCardItem>();
             }
             else
             {
-                cardItem = Utils.Clone(m_signCard, m_signGrid).GetComponent<UIDailyCardItem>();
+                cardItem = Utils.Clone<Transform>(m_signCard, m_signGrid, Vector3.zero).GetComponent<UIDailyCardItem>();
             }
 
             cardItem.Initview(signT.ID);

@@ -113,7 +113,7 @@ public class UIPlayerInfo : MonoBehaviour
             return;
         }
 
-        m_icon.spriteName = FrameWork.Utils.GetFaceId(m_player.Icon);
+        m_icon.spriteName = Utils.GetFaceId(m_player.Icon);
         m_name.text = m_player.NickName;
         InitAchieve(m_player.Title);
         InitLevel(m_player.Level);
@@ -122,7 +122,7 @@ public class UIPlayerInfo : MonoBehaviour
 
     private void InitAchieve(int title)
     {
-        FrameWork.AchieveTemplate template = FrameWork.TemplateMgr<FrameWork.AchieveTemplateMgr, FrameWork.AchieveTemplate>.Dic[title];
+        AchieveTemplate template = FrameWork.TemplateMgr<AchieveTemplateMgr, AchieveTemplate>.Dic[title];
         if (template != null)
         {
             m_euipmentFaceIcon.spriteName = template.FaceIcon;

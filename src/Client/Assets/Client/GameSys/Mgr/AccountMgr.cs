@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using FrameWork;
-using DataModel;
-using NetLib;
 using System;
 using SimpleJson;
 
@@ -50,7 +48,7 @@ public class AccountMgr : GameData<AccountMgr,int, AccountInfo>
     /// <param name="s"></param>
     /// <param name="needPop"></param>
     /// <returns></returns>
-    public static bool CheckAccount(string s, bool needPop)
+    public static bool CheckAccount(string s, bool needPop = true)
     {
         if (string.IsNullOrEmpty(s))
         {
@@ -76,7 +74,7 @@ public class AccountMgr : GameData<AccountMgr,int, AccountInfo>
     /// <param name="s"></param>
     /// <param name="needPop"></param>
     /// <returns></returns>
-    public static bool CheckPassWord(string s, bool needPop)
+    public static bool CheckPassWord(string s, bool needPop = true)
     {
         if (string.IsNullOrEmpty(s))
         {

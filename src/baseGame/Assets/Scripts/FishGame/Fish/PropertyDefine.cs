@@ -83,12 +83,6 @@ public struct Insert
     public int rightInset;
 }
 
-public enum UniWebViewOrientation
-{
-    Portrait,
-    LandScape
-}
-
 #region 魔炮相关
 /// <summary>核武器（魔炮）状态</summary>
 public enum NuclearPaoStatus
@@ -250,9 +244,12 @@ public enum LoginMode
     //服务器强制走账号密码的方式
     NormalLogin,
 
-    SDKLogin
+    SDKLogin,
+
+    SDKPayCheck
 }
 
+#if false // duplicate: GameStatus is declared in src/__AAA_Client/Assets/Scripts/Main.cs
 public enum GameStatus
 {
     GameStatus_AccountUnLogin,//账号没有登录
@@ -285,12 +282,14 @@ public enum GameStatus
 
     GameStatus_ReconnectFailed,//重连失败
 }
+#endif
 #endregion
 
 #region 腾讯SDK参数设定
 //是否使用腾讯SDK
 public enum SDK_PLATFORM
 {
+    NONE = -1,
     NORMAL = 0,   //普通方式
     TENCENT = 1,   //腾讯SDK方式
 }
@@ -300,6 +299,7 @@ public enum SDK_PLATFORM
 /// </summary>
 public enum SDK_QUICKLOGIN_TYPE
 {
+    NONE = -1,
     quick,              //当天免登陆
     sdk,             //腾讯微信qq登陆的
     quickAndSdk      //当天免登陆和普通固定账号的
@@ -323,6 +323,7 @@ public enum TencentLoginType
 /// </summary>
 public enum SDK_PAY_TYPE
 {
+    none = -1,
     normal,         //腾讯须知边充值边发货      
     clientCheck,    //腾讯后端检查后充值        
     serverCheck     //绕开腾讯后端自己检查后充值     
@@ -332,6 +333,7 @@ public enum SDK_PAY_TYPE
 public enum SDKResult
 {
     SUCCESS,
+    SUCCEED = SUCCESS,
     FAILED,
     CANCEL,
     OTHER = 9,

@@ -62,7 +62,7 @@ public class RageSkillMgr : GameData<RageSkillMgr, EN_RAGESKILL_TYPE, SinglRageS
                 if (player != null)
                 {
                     // 非自己，没有缓存技能的数据
-                    SinglRageSkill singleRageSkill = new SinglRageSkill(skillID, skillValue);
+                    SinglRageSkill singleRageSkill = new SinglRageSkill(skillID, skillValue, true);
                     if (singleRageSkill.isValid)
                     {
                         return;
@@ -102,7 +102,7 @@ public class RageSkillMgr : GameData<RageSkillMgr, EN_RAGESKILL_TYPE, SinglRageS
         DeleteAll();
         rageSkills.ForEach(delegate (EN_RAGESKILL_TYPE skillType) 
         {
-            Add(skillType, new SinglRageSkill(skillType));
+            Add(skillType, new SinglRageSkill(skillType, 0, 0, false));
         });
         float maxEnergy = 0;
         Utils.ForEach(js, delegate (string k, object v) 

@@ -199,7 +199,7 @@ public class UILottery : UIPopView
 		{
 			m_tabPar.GetChild(i).FindChild("ShowCanGet").gameObject.SetActive(false);
 		}
-		if(Singleton<LotteryMgr>.Instance().m_State == LotteryState.LessFish)
+		if(Singleton<LotteryMgr>.Instance().m_State == LotteryState.CanNotGet)
 		{
 			m_slider.value = 0;
 			if(Define.LAUGUAGEFILE == "Language_xj")

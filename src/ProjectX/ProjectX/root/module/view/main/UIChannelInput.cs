@@ -1,6 +1,4 @@
-using GM;
 using System;
-using Solvoria;
 using UnityEngine;
 using FrameWork;
 

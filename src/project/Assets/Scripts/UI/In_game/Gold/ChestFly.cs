@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using FrameWork;
 
 public class FlyObj : MonoBehaviour {
 	public AnimationCurve jumpType;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using FrameWork;
 
 [AddComponentMenu("Game/UINBAchieveComeView")]
 public class UINBAchieveComeView : MonoBehaviour

@@ -99,7 +99,7 @@ public class UIEquipmentItem : MonoBehaviour {
         }
         else if (m_equipment.EquipmentState == EquipmentState.AlreadyHava)
         {
-            Singleton<Equipments>.Instance().ChangeEquipment(m_equipment.GunTemplate.ID, null);
+            Singleton<Equipments>.Instance().ChangeEquipment(m_equipment.GunTemplate.ID);
         }
     }
 

@@ -1,6 +1,4 @@
 using FrameWork;
-using GameProtocol;
-using Solvoria;
 using UnityEngine;
 
 public class UIItemIcon : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using FrameWork;
-using GameProtocol;
 
 public class UIFixScreenCD : MonoBehaviour
 {

@@ -1,12 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using FrameWork;
-using GameProtocol;
-using Protocol;
 using System.Collections.Generic;
 using System;
 using SimpleJson;
-using back;
 
 public class UIChat : MonoBehaviour
 {

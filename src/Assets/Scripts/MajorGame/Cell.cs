@@ -1,0 +1,100 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// 武器世界、玛丽世界里的一个格子：图标类型，动画状态（normal、gray、flash、celebrate），边框
+/// </summary>
+public class Cell : MonoBehaviour
+{
+    //庆祝动画播放一次的时长
+    public const float CELEBRATE_TIME = 3.2f;
+
+    /// <summary>
+    /// 一次庆祝动画播完
+    /// </summary>
+    public Action<Cell> onCelebrateEnd;
+
+    private CellType m_cellType = CellType.None;
+    private bool m_rolling;
+    private Border m_border;
+
+    public CellType CellType
+    {
+        get { return m_cellType; }
+    }
+
+    void Awake()
+    {
+        m_border = transform.FindChild("Border").GetComponent<Border>();
+    }
+
+    void Update()
+    {
+        //转动中，不停换图标
+        if (m_rolling)
+        {
+            m_cellType = MajorDefine.RandomType;
+        }
+    }
+
+    /// <summary>
+    /// 设置格子的图标，停止转动，播放常规动画
+    /// </summary>
+    public void ResetCell(CellType type)
+    {
+        m_rolling = false;
+        m_cellType = type;
+        PlayState(MajorDefine.NORMAL);
+    }
+
+    /// <summary>
+    /// 播放动画状态，type 不为 None 时换成该图标
+    /// </summary>
+    public void PlayState(string state, CellType type = CellType.None)
+    {
+        if (type != CellType.None)
+        {
+            m_cellType = type;
+        }
+        CancelInvoke("CelebrateEnd");
+        if (state == MajorDefine.CELEBRATE)
+        {
+            Invoke("CelebrateEnd", CELEBRATE_TIME);
+        }
+    }
+
+    void CelebrateEnd()
+    {
+        if (onCelebrateEnd != null)
+        {
+            onCelebrateEnd(this);
+        }
+    }
+
+    public void RolllingStart()
+    {
+        HideBorder();
+        PlayState(MajorDefine.NORMAL);
+        m_rolling = true;
+    }
+
+    public void RollingEnd(CellType type)
+    {
+        ResetCell(type);
+    }
+
+    public void ShowBorder(EN_BORDER_COLOR color)
+    {
+        m_border.Show(color);
+    }
+
+    public void HideBorder()
+    {
+        m_border.Hide();
+    }
+
+    public bool SameAs(Cell other)
+    {
+        return other != null && m_cellType == other.m_cellType;
+    }
+}

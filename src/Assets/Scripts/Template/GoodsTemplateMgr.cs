@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class GoodsTemplateMgr : TemplateMgr<GoodsTemplateMgr,GoodsTemplate>
+{
+	public GoodsTemplateMgr()
+	{
+		Load ("goods");
+	}
+}

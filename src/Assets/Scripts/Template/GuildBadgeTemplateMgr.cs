@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class GuildBadgeTemplateMgr : TemplateMgr<GuildBadgeTemplateMgr,GuildBadgeTemplate>
+{
+	public GuildBadgeTemplateMgr()
+	{
+		Load ("guildBadge");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class GuildLevelTemplateMgr : TemplateMgr<GuildLevelTemplateMgr,GuildLevelTemplate>
+{
+	public GuildLevelTemplateMgr()
+	{
+		Load ("guildLevel");
+	}
+}

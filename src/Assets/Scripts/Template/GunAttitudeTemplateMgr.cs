@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class GunAttitudeTemplateMgr : TemplateMgr<GunAttitudeTemplateMgr,GunAttitudeTemplate>
+{
+	public GunAttitudeTemplateMgr()
+	{
+		Load ("gunAttitude");
+	}
+}

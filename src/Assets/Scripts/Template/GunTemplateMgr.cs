@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class GunTemplateMgr : TemplateMgr<GunTemplateMgr,GunTemplate>
+{
+	public GunTemplateMgr()
+	{
+		Load ("gun");
+	}
+}

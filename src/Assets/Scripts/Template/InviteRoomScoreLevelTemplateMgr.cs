@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class InviteRoomScoreLevelTemplateMgr : TemplateMgr<InviteRoomScoreLevelTemplateMgr,InviteRoomScoreLevelTemplate>
+{
+	public InviteRoomScoreLevelTemplateMgr()
+	{
+		Load ("inviteRoomScoreLevel");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class ItemTemplateMgr : TemplateMgr<ItemTemplateMgr,ItemTemplate>
+{
+	public ItemTemplateMgr()
+	{
+		Load ("item");
+	}
+}

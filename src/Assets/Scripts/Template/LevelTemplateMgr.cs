@@ -1,0 +1,10 @@
+namespace FrameWork
+{
+	public class LevelTemplateMgr : TemplateMgr<LevelTemplateMgr,LevelTemplate>
+	{
+		public LevelTemplateMgr()
+		{
+			Load ("level");
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class LotteryTemplateMgr : TemplateMgr<LotteryTemplateMgr,LotteryTemplate>
+{
+	public LotteryTemplateMgr()
+	{
+		Load ("lottery");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class LuckyPacketTemplateMgr : TemplateMgr<LuckyPacketTemplateMgr,LuckyPacketTemplate>
+{
+	public LuckyPacketTemplateMgr()
+	{
+		Load ("luckyPacket");
+	}
+}

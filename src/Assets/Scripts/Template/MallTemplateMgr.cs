@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class MallTemplateMgr : TemplateMgr<MallTemplateMgr,MallTemplate>
+{
+	public MallTemplateMgr()
+	{
+		Load ("mall");
+	}
+}

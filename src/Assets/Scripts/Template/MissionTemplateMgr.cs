@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class MissionTemplateMgr : TemplateMgr<MissionTemplateMgr,MissionTemplate>
+{
+	public MissionTemplateMgr()
+	{
+		Load ("mission");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class MonthCardTemplateMgr : TemplateMgr<MonthCardTemplateMgr,MonthCardTemplate>
+{
+	public MonthCardTemplateMgr()
+	{
+		Load ("monthCard");
+	}
+}

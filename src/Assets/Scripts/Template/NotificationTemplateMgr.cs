@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class NotificationTemplateMgr : TemplateMgr<NotificationTemplateMgr,NotificationTemplate>
+{
+	public NotificationTemplateMgr()
+	{
+		Load ("notification");
+	}
+}

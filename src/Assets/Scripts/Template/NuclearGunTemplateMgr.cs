@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class NuclearGunTemplateMgr : TemplateMgr<NuclearGunTemplateMgr,NuclearGunTemplate>
+{
+	public NuclearGunTemplateMgr()
+	{
+		Load ("nuclearGun");
+	}
+}

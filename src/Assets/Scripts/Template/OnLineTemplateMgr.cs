@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class OnLineTemplateMgr : TemplateMgr<OnLineTemplateMgr,OnLineTemplate>
+{
+	public OnLineTemplateMgr()
+	{
+		Load ("onLine");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class PlayerIconTemplateMgr : TemplateMgr<PlayerIconTemplateMgr,PlayerIconTemplate>
+{
+	public PlayerIconTemplateMgr()
+	{
+		Load ("playerIcon");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class PuzzleTemplateMgr : TemplateMgr<PuzzleTemplateMgr,PuzzleTemplate>
+{
+	public PuzzleTemplateMgr()
+	{
+		Load ("puzzle");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class QuickchatTemplateMgr : TemplateMgr<QuickchatTemplateMgr,QuickchatTemplate>
+{
+	public QuickchatTemplateMgr()
+	{
+		Load ("quickchat");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class RankTemplateMgr : TemplateMgr<RankTemplateMgr,RankTemplate>
+{
+	public RankTemplateMgr()
+	{
+		Load ("rank");
+	}
+}

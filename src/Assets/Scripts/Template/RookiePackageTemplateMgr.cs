@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class RookiePackageTemplateMgr : TemplateMgr<RookiePackageTemplateMgr,RookiePackageTemplate>
+{
+	public RookiePackageTemplateMgr()
+	{
+		Load ("rookiePackage");
+	}
+}

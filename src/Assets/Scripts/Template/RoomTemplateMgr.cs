@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class RoomTemplateMgr : TemplateMgr<RoomTemplateMgr,RoomTemplate>
+{
+	public RoomTemplateMgr()
+	{
+		Load ("room");
+	}
+}

@@ -1,0 +1,9 @@
+using FrameWork;
+
+public class GametypeTempalteMgr : TemplateMgr<GametypeTempalteMgr, GametypeTempalte>
+{
+    public GametypeTempalteMgr()
+    {
+        Load("gameType");
+    }
+}

@@ -1,0 +1,51 @@
+// Stands in for Simple Waypoint System's iMove: follows pathContainer's waypoints on the frame loop,
+// speed seconds for each stretch between two waypoints; currentPoint is the waypoint last reached
+// (where a move starts).
+// sizeToAdd_x is kept for the game to set; the stand-in's movement does not use it.
+using SimpleWaypointSystem;
+using UnityEngine;
+
+public class iMove : MonoBehaviour
+{
+    public PathManager pathContainer;
+    public bool onStart = true;
+    public bool moveToPath;
+    public int currentPoint;
+    public float speed = 5f;
+    public float sizeToAdd_x;
+
+    [System.NonSerialized]
+    PathWalker m_walker;
+
+    PathWalker Walker
+    {
+        get { return m_walker ?? (m_walker = new PathWalker()); }
+    }
+
+    public void Start()
+    {
+        if (onStart)
+        {
+            StartMove();
+        }
+    }
+
+    public void StartMove()
+    {
+        if (pathContainer == null)
+        {
+            return;
+        }
+        currentPoint = Walker.Begin(transform, pathContainer, currentPoint, moveToPath);
+    }
+
+    public void Stop()
+    {
+        Walker.moving = false;
+    }
+
+    void Update()
+    {
+        currentPoint = Walker.Step(transform, Time.deltaTime, len => speed, currentPoint);
+    }
+}

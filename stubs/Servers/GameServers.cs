@@ -1,0 +1,56 @@
+// Stands in for the game's servers: one program on 127.0.0.1 that runs the HTTP side (CDN files, hot-fix web,
+// account API) and the Pomelo gate and connector, all over one in-memory store of accounts and players.
+using System;
+using System.Net;
+using System.Net.Sockets;
+
+namespace Servers
+{
+    /// <summary>The servers' stand-in, started in-process by a test or by Program. Dispose stops it.</summary>
+    public sealed class GameServers : IDisposable
+    {
+        public const int DefaultHttpPort = 8700;
+        public const int DefaultGatePort = 3014;
+        public const int DefaultConnectorPort = 3050;
+
+        HttpServer m_http;
+        PomeloServer m_gate;
+        PomeloServer m_connector;
+
+        public int HttpPort { get; private set; }
+        public int GatePort { get; private set; }
+        public int ConnectorPort { get; private set; }
+
+        /// <summary>Starts all three on 127.0.0.1. A port of 0 takes a free one (read it back from the properties).
+        /// hotfixDir, when given, holds the hot-fix files: hotfixDir/&lt;type&gt;/&lt;path&gt; (type: config, active, texture...).</summary>
+        public static GameServers Start(int httpPort = DefaultHttpPort, int gatePort = DefaultGatePort, int connectorPort = DefaultConnectorPort, string hotfixDir = null)
+        {
+            GameServers servers = new GameServers();
+            Store store = new Store();
+            Routes routes = new Routes(store);
+            servers.m_connector = new PomeloServer(connectorPort, routes.Connector, store);
+            servers.ConnectorPort = routes.ConnectorPort = servers.m_connector.Port;
+            servers.m_gate = new PomeloServer(gatePort, routes.Gate, store);
+            servers.GatePort = servers.m_gate.Port;
+            servers.HttpPort = httpPort != 0 ? httpPort : FreePort();
+            servers.m_http = new HttpServer(servers.HttpPort, store, servers.GatePort, hotfixDir);
+            return servers;
+        }
+
+        static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            m_http.Dispose();
+            m_gate.Dispose();
+            m_connector.Dispose();
+        }
+    }
+}

@@ -1,0 +1,174 @@
+// Stand-in for the Unity engine: WWW and WWWForm over real HTTP (HttpClient), finished inside the frame loop.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        static readonly HttpClient s_http = new HttpClient(new SocketsHttpHandler { UseProxy = false, AutomaticDecompression = DecompressionMethods.All }) { Timeout = TimeSpan.FromSeconds(30) };
+        static readonly List<WWW> s_running = new List<WWW>();
+
+        sealed class Result
+        {
+            public byte[] bytes;
+            public string error;
+            public Dictionary<string, string> headers = new Dictionary<string, string>();
+        }
+
+        readonly string m_url;
+        Task<Result> m_task;
+        bool m_done;
+        byte[] m_bytes = new byte[0];
+        string m_error, m_text;
+        Texture2D m_texture;
+        Dictionary<string, string> m_headers = new Dictionary<string, string>();
+
+        public WWW(string url) : this(url, (byte[])null, null) { }
+        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+        WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            m_url = url;
+            m_task = Task.Run(() => Fetch(url, postData, headers));
+            lock (s_running) s_running.Add(this);
+        }
+
+        static async Task<Result> Fetch(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            Result r = new Result();
+            try
+            {
+                if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+                {
+                    string path = Uri.UnescapeDataString(url.Substring(7));
+                    if (File.Exists(path)) r.bytes = File.ReadAllBytes(path);
+                    else r.error = "Couldn't open file " + path;
+                    return r;
+                }
+                HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
+                if (postData != null) req.Content = new ByteArrayContent(postData);
+                if (headers != null)
+                    foreach (KeyValuePair<string, string> h in headers)
+                    {
+                        if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
+                        {
+                            if (req.Content != null) req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                        }
+                        else req.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                    }
+                using (HttpResponseMessage resp = await s_http.SendAsync(req).ConfigureAwait(false))
+                {
+                    r.bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    r.headers["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
+                    foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+                    foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Content.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+                    if ((int)resp.StatusCode >= 400) r.error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+                }
+            }
+            catch (Exception e)
+            {
+                r.error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host (" + e.Message + ")";
+            }
+            return r;
+        }
+
+        // called by the frame loop: waits (up to the driver's bound) for running requests, then ends the finished ones
+        internal static void FinishRequests()
+        {
+            WWW[] running;
+            lock (s_running) running = s_running.ToArray();
+            if (running.Length == 0) return;
+            List<Task> tasks = new List<Task>();
+            foreach (WWW w in running) tasks.Add(w.m_task);
+            try { Task.WaitAll(tasks.ToArray(), UnityStandIn.Engine.NetWaitMilliseconds); }
+            catch (AggregateException) { }
+            foreach (WWW w in running)
+            {
+                if (!w.m_task.IsCompleted) continue;
+                Result r = w.m_task.Result;
+                w.m_bytes = r.bytes ?? new byte[0];
+                w.m_error = r.error;
+                w.m_headers = r.headers;
+                w.m_done = true;
+                lock (s_running) s_running.Remove(w);
+            }
+        }
+
+        internal static void Clear() { lock (s_running) s_running.Clear(); }
+
+        public override bool keepWaiting { get { return !m_done; } }
+        public string url { get { return m_url; } }
+        public bool isDone { get { return m_done; } }
+        public float progress { get { return m_done ? 1f : 0f; } }
+        public string error { get { return m_error; } }
+        public byte[] bytes { get { return m_bytes; } }
+        public string text
+        {
+            get
+            {
+                if (!m_done) return "";
+                if (m_text == null)
+                {
+                    int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+                    m_text = Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
+                }
+                return m_text;
+            }
+        }
+        public Texture2D texture
+        {
+            get
+            {
+                if (m_texture == null)
+                {
+                    m_texture = new Texture2D(2, 2);
+                    if (m_done) m_texture.LoadImage(m_bytes);
+                }
+                return m_texture;
+            }
+        }
+
+        public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(m_bytes); }
+
+        public void Dispose() { lock (s_running) s_running.Remove(this); }
+
+        internal static string EscapeURL(string s)
+        {
+            if (s == null) return null;
+            StringBuilder sb = new StringBuilder();
+            foreach (byte b in Encoding.UTF8.GetBytes(s))
+            {
+                char c = (char)b;
+                if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
+                else if (c == ' ') sb.Append('+');
+                else sb.Append('%').Append(b.ToString("x2"));
+            }
+            return sb.ToString();
+        }
+    }
+
+    // the fields go out as application/x-www-form-urlencoded, each name and value percent-encoded
+    public class WWWForm
+    {
+        readonly StringBuilder m_body = new StringBuilder();
+
+        public void AddField(string fieldName, string value)
+        {
+            if (m_body.Length > 0) m_body.Append('&');
+            m_body.Append(WWW.EscapeURL(fieldName)).Append('=').Append(WWW.EscapeURL(value ?? ""));
+        }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+
+        internal Dictionary<string, string> headers
+        {
+            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
+        }
+
+        public byte[] data { get { return Encoding.UTF8.GetBytes(m_body.ToString()); } }
+    }
+}
