@@ -51,11 +51,8 @@ namespace Servers
 
         public JsonObject Info()
         {
-            JsonObject equipment = new JsonObject();
-            foreach (int id in Guns.Keys)
-            {
-                equipment[id.ToString()] = id == EquippedGun ? 1 : 0;
-            }
+            // no "equipment" here: the client reads its guns from myAllGun after the entry (Player.SetPlayerData
+            // would look the equipped gun up in Equipments before that list has come)
             return new JsonObject
             {
                 ["uid"] = Uid,
@@ -68,7 +65,6 @@ namespace Servers
                 ["vip_exp"] = VipExp,
                 ["gold"] = Gold,
                 ["diamond"] = Diamond,
-                ["equipment"] = equipment,
             };
         }
 

@@ -1,19 +1,16 @@
-// Stand-in for the Unity engine: the Android bridge, which answers nothing (there is no device), and the namespaces only imported.
+// Stand-in for the Unity engine: the Android bridge (there is no device: as off Android, making one throws) and the namespaces only imported.
 using System;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className) { }
+        // the game's callers catch this and keep their default answer
+        public AndroidJavaObject(string className) { throw new InvalidOperationException("no Android device: " + className); }
 
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
-        // an inert object for GetStatic<AndroidJavaObject>, the default for anything else
-        public T GetStatic<T>(string fieldName)
-        {
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T);
-        }
+        public T GetStatic<T>(string fieldName) { return default(T); }
         public void Dispose() { }
     }
 

@@ -12,7 +12,7 @@ namespace UnityEngine
         internal Transform m_transform;
         internal bool m_activeSelf = true;
         internal bool m_asset;          // a loaded prefab: no lifecycle, not found by Find
-        internal bool m_placeholder;    // creates missing children and components on demand
+        internal bool m_placeholder;    // part of a placeholder prefab: makes missing children and components on demand
         internal bool m_dontDestroy;
         string m_tag = "Untagged";
 
@@ -45,16 +45,6 @@ namespace UnityEngine
             }
         }
 
-        internal bool IsPlaceholder
-        {
-            get
-            {
-                for (Transform t = m_transform; (object)t != null; t = t.m_parent)
-                    if (t.m_go.m_placeholder) return true;
-                return false;
-            }
-        }
-
         public void SetActive(bool value)
         {
             if (m_activeSelf == value) return;
@@ -78,7 +68,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_comps)
                 if (type.IsInstanceOfType(c)) return c;
-            if (IsPlaceholder && World.CanAddOnDemand(type))
+            if (m_placeholder && World.CanAddOnDemand(type))
                 return AddComponent(type);
             return null;
         }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour, the script base with coroutines and Invoke.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -55,7 +54,6 @@ namespace UnityEngine
         internal bool m_awoken;
         internal bool m_started;
         internal bool m_onEnabled;
-
 
         public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.Object with Unity's null rules, Instantiate, Destroy, DontDestroyOnLoad, FindObjectOfType.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -9,17 +8,15 @@ namespace UnityEngine
         static int s_nextId;
         internal int m_instanceId = NextId();
         internal bool m_destroyed;
+        internal string m_name = "";
 
         internal static int NextId() { return System.Threading.Interlocked.Increment(ref s_nextId); }
-        internal string m_name = "";
 
         public string name
         {
-            get { Component c = this as Component; return c != null && (object)c.m_go != null ? c.m_go.m_name : m_name; }
-            set { Component c = this as Component; if (c != null && (object)c.m_go != null) c.m_go.m_name = value; else m_name = value; }
+            get { Component c = this as Component; return (object)c != null && (object)c.m_go != null ? c.m_go.m_name : m_name; }
+            set { Component c = this as Component; if ((object)c != null && (object)c.m_go != null) c.m_go.m_name = value; else m_name = value; }
         }
-
-
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { Object o = other as Object; return o == this; }

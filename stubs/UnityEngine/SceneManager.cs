@@ -10,6 +10,7 @@ namespace UnityEngine.SceneManagement
         internal string m_name;
 
         public string name { get { return m_name; } }
+
         internal GameObject[] GetRootGameObjects()
         {
             List<GameObject> l = new List<GameObject>();
@@ -26,6 +27,7 @@ namespace UnityEngine.SceneManagement
         static string s_loadingName;
 
         public static Scene GetActiveScene() { return s_active; }
+
         static int IndexOf(string name)
         {
             for (int i = 0; i < s_table.Count; i++) if (s_table[i].Key == name) return i;

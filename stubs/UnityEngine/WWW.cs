@@ -18,27 +18,26 @@ namespace UnityEngine
         {
             public byte[] bytes;
             public string error;
-            public Dictionary<string, string> headers = new Dictionary<string, string>();
         }
 
         readonly string m_url;
-        Task<Result> m_task;
+        readonly Task<Result> m_task;
         bool m_done;
         byte[] m_bytes = new byte[0];
         string m_error, m_text;
         Texture2D m_texture;
-        Dictionary<string, string> m_headers = new Dictionary<string, string>();
 
-        public WWW(string url) : this(url, (byte[])null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        public WWW(string url) : this(url, null) { }
+        // with a form: a POST of its fields; without: a GET
+        public WWW(string url, WWWForm form)
         {
             m_url = url;
-            m_task = Task.Run(() => Fetch(url, postData, headers));
+            byte[] body = form != null ? form.data : null;
+            m_task = Task.Run(() => Fetch(url, body));
             lock (s_running) s_running.Add(this);
         }
 
-        static async Task<Result> Fetch(string url, byte[] postData, Dictionary<string, string> headers)
+        static async Task<Result> Fetch(string url, byte[] postData)
         {
             Result r = new Result();
             try
@@ -51,22 +50,14 @@ namespace UnityEngine
                     return r;
                 }
                 HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
-                if (postData != null) req.Content = new ByteArrayContent(postData);
-                if (headers != null)
-                    foreach (KeyValuePair<string, string> h in headers)
-                    {
-                        if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase))
-                        {
-                            if (req.Content != null) req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                        }
-                        else req.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                    }
+                if (postData != null)
+                {
+                    req.Content = new ByteArrayContent(postData);
+                    req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+                }
                 using (HttpResponseMessage resp = await s_http.SendAsync(req).ConfigureAwait(false))
                 {
                     r.bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    r.headers["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Content.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                     if ((int)resp.StatusCode >= 400) r.error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 }
             }
@@ -93,7 +84,6 @@ namespace UnityEngine
                 Result r = w.m_task.Result;
                 w.m_bytes = r.bytes ?? new byte[0];
                 w.m_error = r.error;
-                w.m_headers = r.headers;
                 w.m_done = true;
                 lock (s_running) s_running.Remove(w);
             }
@@ -163,11 +153,6 @@ namespace UnityEngine
             m_body.Append(WWW.EscapeURL(fieldName)).Append('=').Append(WWW.EscapeURL(value ?? ""));
         }
         public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-        internal Dictionary<string, string> headers
-        {
-            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-        }
 
         public byte[] data { get { return Encoding.UTF8.GetBytes(m_body.ToString()); } }
     }

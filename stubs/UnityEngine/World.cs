@@ -255,8 +255,9 @@ namespace UnityEngine
                     if (c.m_go.m_name == seg) { next = c; break; }
                 if ((object)next == null)
                 {
-                    if (!cur.m_go.IsPlaceholder) return null;
+                    if (!cur.m_go.m_placeholder) return null;
                     GameObject g = new GameObject(seg, cur.m_go.m_asset);
+                    g.m_placeholder = true;
                     g.layer = cur.m_go.layer;
                     g.m_transform.m_parent = cur;
                     cur.m_children.Add(g.m_transform);
@@ -533,7 +534,6 @@ namespace UnityEngine
             try
             {
                 clone = CloneTree(src, map);
-                clone.m_placeholder = src.IsPlaceholder;
                 clone.m_name = src.m_name + "(Clone)";
                 foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
                     if (kv.Key is Component && !(kv.Key is Transform)) CopyComponent((Component)kv.Key, (Component)kv.Value, map);

@@ -17,13 +17,13 @@ public class Localization
         Init();
     }
 
+    // Until a language file is loaded, each look-up tries the settings' language again.
     static void Init()
     {
         if (m_loaded)
         {
             return;
         }
-        m_loaded = true;
         TextAsset config = Resources.Load<TextAsset>("DefineConfig");
         string lang = null;
         if (config != null)

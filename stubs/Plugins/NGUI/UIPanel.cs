@@ -37,6 +37,7 @@ public class UIPanel : UIRect
         return new Vector2(Screen.width, Screen.height);
     }
 
+    // Called back when the panel's draw calls are sorted; nothing is drawn here, so they never are.
     public void AddToRenderSort(RenderQueueDeleg del)
     {
         m_renderSort.Add(del);
@@ -45,14 +46,6 @@ public class UIPanel : UIRect
     public void RemoveRenderSort(RenderQueueDeleg del)
     {
         m_renderSort.Remove(del);
-    }
-
-    void LateUpdate()
-    {
-        for (int i = 0; i < m_renderSort.Count; i++)
-        {
-            m_renderSort[i]();
-        }
     }
 }
 

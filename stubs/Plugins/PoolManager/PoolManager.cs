@@ -1,7 +1,8 @@
-// Stands in for PoolManager: PoolManager.Pools[name] is the pool of that name (made on first use,
-// an object of that name in the scene, gone with the scene). Spawn takes a despawned copy of the
-// prefab or instantiates a new one, under the pool's object and active; Despawn deactivates it and
-// keeps it for the next Spawn of the same prefab.
+// Stands in for PoolManager: PoolManager.Pools[name] is the pool of that name, made on first use on
+// the scene's object of that name (as the game's scenes carry their pools) or on a new object
+// of that name; it goes with its scene. Spawn takes a despawned copy of the prefab or instantiates
+// a new one, under the pool's object and active; Despawn deactivates it and keeps it for the next
+// Spawn of the same prefab.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,7 +21,8 @@ public static class PoolManager
                 SpawnPool pool;
                 if (!m_pools.TryGetValue(poolName, out pool) || pool == null)
                 {
-                    pool = new GameObject(poolName).AddComponent<SpawnPool>();
+                    GameObject go = GameObject.Find(poolName) ?? new GameObject(poolName);
+                    pool = go.AddComponent<SpawnPool>();
                     pool.poolName = poolName;
                     m_pools[poolName] = pool;
                 }

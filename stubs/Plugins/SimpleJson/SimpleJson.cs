@@ -14,10 +14,6 @@ namespace SimpleJson
 {
     public class JsonObject : Dictionary<string, object>
     {
-        public JsonObject() { }
-
-        public JsonObject(IEqualityComparer<string> comparer) : base(comparer) { }
-
         public override string ToString()
         {
             return SimpleJson.SerializeObject(this);
@@ -28,7 +24,7 @@ namespace SimpleJson
     {
         public JsonArray() { }
 
-        public JsonArray(int capacity) : base(capacity) { }
+        internal JsonArray(int capacity) : base(capacity) { }
 
         public override string ToString()
         {

@@ -2,7 +2,8 @@
 // speed is the time in seconds the whole path takes (ChangeSpeed changes it, originSpeed keeps the
 // value the move started with); currentPoint is the waypoint last reached (where a move starts).
 // Disabling the mover (the game does so before it gives a fish back to its pool) stops it and
-// sends it back to the path's start.
+// sends it back to the path's start. onStart is set, as on the game's fish and boss prefabs:
+// the game calls Start() to set a mover going once it has given it a path.
 using SimpleWaypointSystem;
 using UnityEngine;
 

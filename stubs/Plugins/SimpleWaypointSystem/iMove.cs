@@ -1,6 +1,7 @@
 // Stands in for Simple Waypoint System's iMove: follows pathContainer's waypoints on the frame loop,
 // speed seconds for each stretch between two waypoints; currentPoint is the waypoint last reached
-// (where a move starts).
+// (where a move starts). onStart is set, as on the game's boss and shadow prefabs: the game calls
+// Start() to set a mover going once it has given it a path.
 // sizeToAdd_x is kept for the game to set; the stand-in's movement does not use it.
 using SimpleWaypointSystem;
 using UnityEngine;

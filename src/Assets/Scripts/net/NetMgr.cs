@@ -251,7 +251,6 @@ public class NetMgr : MonoSingleton<NetMgr>
         else if (Singleton<GameMgr>.Instance().CurScene == EN_SCENE_TYPE.HALL)
         {
             Utils.Notify(UIGameMsgType.UINotify_Enter_Ragular_Result, (int)result);
-            Singleton<UIPopsMgr>.Instance().CreateNormalPop("EnterRoomResult" + (int)result);
         }
         else if (Singleton<GameMgr>.Instance().CurScene == EN_SCENE_TYPE.FISHING)
         {
@@ -394,31 +393,29 @@ public class NetMgr : MonoSingleton<NetMgr>
     }
 
     /// <summary>
-    /// 比赛场报名
+    /// 比赛场报名，isEnterRoom为true时报名成功后直接入座
     /// </summary>
-    public void RequestRegistration(int roomId, bool isShowTip)
+    public void RequestRegistration(int roomId, bool isEnterRoom)
     {
         JsonObject js = new JsonObject();
         js["roomID"] = roomId;
         Net.Request(RequestPro.registration, js, (res) =>
         {
             registration msg = new registration(res);
-            if (msg.result == 0)
+            if (msg.result != (int)REGISTER_RES.SUCCESS)
             {
-                PrizeRoom room = Singleton<RoomMgr>.Instance().PrizeRoomById(roomId);
-                if (room != null)
-                {
-                    room.IsRegistration = 1;
-                }
-                Utils.Notify(UIGameMsgType.UINotify_Registration_Success, roomId);
-                if (isShowTip)
-                {
-                    Singleton<UIPopsMgr>.Instance().CreateNormalPop("REGISTER_RES" + msg.result);
-                }
+                Utils.Notify(UIGameMsgType.UINotify_PrizeRoom_JumpAnother_Tip, ((REGISTER_RES)msg.result).ToString());
+                return;
             }
-            else
+            PrizeRoom room = Singleton<RoomMgr>.Instance().PrizeRoomById(roomId);
+            if (room != null)
             {
-                Singleton<UIPopsMgr>.Instance().CreateNormalPop("REGISTER_RES" + msg.result);
+                room.IsRegistration = 1;
+            }
+            Utils.Notify(UIGameMsgType.UINotify_Registration_Success, roomId);
+            if (isEnterRoom)
+            {
+                RequestSitdown(roomId);
             }
         }, true, false);
     }
@@ -553,6 +550,10 @@ public class NetMgr : MonoSingleton<NetMgr>
     #region 房间推送
     void OnAddFish(JsonObject js)
     {
+        if (FishPoolMngr.Instance() == null)
+        {
+            return;
+        }
         ON_ADDFISH msg = new ON_ADDFISH(js);
         Fish fish = new Fish();
         fish.FishType = msg.FishType;
@@ -585,7 +586,7 @@ public class NetMgr : MonoSingleton<NetMgr>
                 awards.Add(item != null ? Utils.GetInt(item, "award", 0) : 0);
             }
         }
-        for (int i = 0; i < fishes.Count; i++)
+        for (int i = 0; i < fishes.Count && FishPoolMngr.Instance() != null; i++)
         {
             Fish fish = fishes[i];
             switch (fish.FishType)
@@ -749,6 +750,10 @@ public class NetMgr : MonoSingleton<NetMgr>
 
     void OnRageSkillFish(JsonObject js)
     {
+        if (FishPoolMngr.Instance() == null)
+        {
+            return;
+        }
         FishPoolMngr.Instance().AddThunderBuff(Utils.GetJson(js, "fishIDs"), (EN_RAGESKILL_TYPE)Utils.GetInt(js, "skillType", 0), Utils.GetInt(js, "fishID", -1));
     }
 

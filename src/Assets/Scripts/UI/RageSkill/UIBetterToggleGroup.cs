@@ -23,7 +23,7 @@ public class UIBetterToggleGroup : MonoBehaviour
         m_toggles.ForEach(t => t.m_group = this);
     }
 
-    public void OnSelect(UIBetterToggle toggle)
+    internal void OnSelect(UIBetterToggle toggle)
     {
         m_toggles.ForEach(t =>
         {

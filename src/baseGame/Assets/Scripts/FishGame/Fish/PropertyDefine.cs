@@ -289,7 +289,7 @@ public enum GameStatus
 //是否使用腾讯SDK
 public enum SDK_PLATFORM
 {
-    NONE = -1,
+    NONE = 0,     //未配置SDK平台：普通方式
     NORMAL = 0,   //普通方式
     TENCENT = 1,   //腾讯SDK方式
 }

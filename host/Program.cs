@@ -1,0 +1,182 @@
+// The start: does Unity's part and no more. It registers the scene table, loads the first
+// scene, runs the frame loop and reads typed commands from standard input (see README).
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityStandIn;
+
+namespace Host
+{
+    // the scenes of the game: each holds the UI root with its camera and the scene's own script
+    public static class Scenes
+    {
+        public const string First = "Init";
+
+        public static void Register()
+        {
+            Engine.RegisterScene(First, Scene(typeof(UIInitView)));
+            Engine.RegisterScene("Loading", Scene(typeof(UILoadingView)));
+            Engine.RegisterScene("Login", Scene(typeof(UILoginView)));
+            Engine.RegisterScene("MainMenu", Scene(typeof(UIMainScene)));
+            Engine.RegisterScene("FishGame", Scene(typeof(UIFishScene)));
+            Engine.RegisterScene("MajorGame", Scene(typeof(UIMajorScene)));
+            Engine.RegisterScene("PopGame", Scene(typeof(UIPopScene)));
+        }
+
+        static SceneObject[] Scene(Type script)
+        {
+            return new[]
+            {
+                new SceneObject("UI Root", typeof(UIRoot), typeof(UIPanel)),
+                new SceneObject("UI Root/Camera", typeof(Camera), typeof(UICamera)) { Tag = "MainCamera" },
+                new SceneObject("UI Root/" + script.Name, script),
+            };
+        }
+    }
+
+    public static class Program
+    {
+        static int s_exceptionsShown;
+
+        public static int Main(string[] args)
+        {
+            string root = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
+            Engine.ResourcesPath = Path.Combine(root, "Resources");
+            string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FishGame");
+            Directory.CreateDirectory(data);
+            Engine.PersistentDataPath = data;
+            Scenes.Register();
+            Engine.LoadScene(Scenes.First);
+
+            var commands = new BlockingCollection<string>();
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null) commands.Add(line);
+                commands.CompleteAdding();
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | quit");
+            var clock = Stopwatch.StartNew();
+            while (!Engine.QuitRequested)
+            {
+                string command;
+                if (commands.TryTake(out command))
+                {
+                    if (!Run(command, clock)) break;
+                    continue;
+                }
+                if (commands.IsCompleted) break;
+                Frame(clock);
+            }
+            return 0;
+        }
+
+        // one frame, paced to real time so that the servers' answers arrive as they would
+        static void Frame(Stopwatch clock)
+        {
+            Engine.Step();
+            ShowExceptions();
+            double ahead = Time.realtimeSinceStartup - clock.Elapsed.TotalSeconds;
+            if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(ahead));
+        }
+
+        static void ShowExceptions()
+        {
+            var list = Engine.Exceptions;
+            for (; s_exceptionsShown < list.Count; s_exceptionsShown++)
+                Console.Error.WriteLine("exception: " + list[s_exceptionsShown]);
+        }
+
+        static bool Run(string line, Stopwatch clock)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return true;
+            string rest = words.Length > 1 ? words[1] : "";
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "tree":
+                    var text = new StringBuilder();
+                    foreach (GameObject go in Engine.Roots()) Print(go.transform, 0, text);
+                    Console.Write(text);
+                    break;
+                case "wait":
+                    double seconds;
+                    if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                    {
+                        Console.WriteLine("wait <seconds>");
+                        break;
+                    }
+                    int frames = (int)Math.Ceiling(seconds / Engine.FrameTime);
+                    for (int i = 0; i < frames && !Engine.QuitRequested; i++) Frame(clock);
+                    break;
+                case "click":
+                    GameObject target = Find(rest);
+                    if (target == null) Console.WriteLine("no active object " + rest);
+                    else UICamera.Click(target);
+                    break;
+                case "type":
+                    // the path is the longest start of the line that names an active object (paths may hold spaces)
+                    GameObject field = null;
+                    int split = rest.Length;
+                    while (split > 0 && (field = Find(rest.Substring(0, split))) == null)
+                        split = rest.LastIndexOf(' ', split - 1);
+                    if (field == null) Console.WriteLine("no active object at " + rest);
+                    else field.GetComponent<UIInput>().value = split + 1 < rest.Length ? rest.Substring(split + 1) : "";
+                    break;
+                default:
+                    Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | quit");
+                    break;
+            }
+            return true;
+        }
+
+        // an active object by its path from a root, without making placeholder children
+        static GameObject Find(string path)
+        {
+            string[] names = path.Trim().Split('/');
+            foreach (GameObject go in Engine.Roots())
+            {
+                if (go.name != names[0] || !go.activeInHierarchy) continue;
+                Transform t = go.transform;
+                for (int i = 1; i < names.Length && t != null; i++)
+                {
+                    Transform next = null;
+                    for (int c = 0; c < t.childCount && next == null; c++)
+                    {
+                        Transform child = t.GetChild(c);
+                        if (child.name == names[i] && child.gameObject.activeInHierarchy) next = child;
+                    }
+                    t = next;
+                }
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        static void Print(Transform t, int depth, StringBuilder text)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            text.Append(' ', depth * 2).Append(t.name);
+            // looked up among the components it has: GetComponent would add one to a placeholder
+            foreach (Component c in t.gameObject.GetComponents<Component>())
+            {
+                if (c is UILabel) text.Append("  label \"").Append(((UILabel)c).text.Replace("\n", "\\n")).Append('"');
+                else if (c is UISprite && !string.IsNullOrEmpty(((UISprite)c).spriteName)) text.Append("  sprite ").Append(((UISprite)c).spriteName);
+                else if (c is UIInput) text.Append("  input \"").Append(((UIInput)c).value).Append('"');
+                else if (c is UIToggle) text.Append("  toggle ").Append(((UIToggle)c).value ? "on" : "off");
+                else if (c is UIProgressBar) text.Append("  value ").Append(((UIProgressBar)c).value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+            }
+            text.Append('\n');
+            for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, text);
+        }
+    }
+}
