@@ -41,6 +41,7 @@ namespace Host
     public static class Program
     {
         static int s_exceptionsShown;
+        static double s_gameSeconds;
 
         public static int Main(string[] args)
         {
@@ -83,7 +84,8 @@ namespace Host
         {
             Engine.Step();
             ShowExceptions();
-            double ahead = Time.realtimeSinceStartup - clock.Elapsed.TotalSeconds;
+            s_gameSeconds += Engine.FrameTime;
+            double ahead = s_gameSeconds - clock.Elapsed.TotalSeconds;
             if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(ahead));
         }
 

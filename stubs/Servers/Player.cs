@@ -51,8 +51,11 @@ namespace Servers
 
         public JsonObject Info()
         {
-            // no "equipment" here: the client reads its guns from myAllGun after the entry (Player.SetPlayerData
-            // would look the equipped gun up in Equipments before that list has come)
+            JsonObject equipment = new JsonObject();
+            foreach (int id in Guns.Keys)
+            {
+                equipment[id.ToString()] = id == EquippedGun ? 1 : 0;
+            }
             return new JsonObject
             {
                 ["uid"] = Uid,
@@ -65,6 +68,7 @@ namespace Servers
                 ["vip_exp"] = VipExp,
                 ["gold"] = Gold,
                 ["diamond"] = Diamond,
+                ["equipment"] = equipment,
             };
         }
 

@@ -743,8 +743,17 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            RunDestroys(true);
-            DestroyScene(true);
+            // a script's OnDisable/OnDestroy may make new objects (a singleton asked for again): those go too
+            for (int pass = 0; pass < 10 && Objects().Count > 0; pass++)
+            {
+                RunDestroys(true);
+                DestroyScene(true);
+            }
+            foreach (GameObject go in Objects())
+            {
+                foreach (Component c in go.m_comps) c.m_destroyed = true;
+                go.m_destroyed = true;
+            }
             s_objects.Clear();
             s_behaviours.Clear();
             s_coroutines.Clear();

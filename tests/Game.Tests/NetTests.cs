@@ -81,6 +81,8 @@ public class NetTests
             Assert.Equal(1000UL, self.Money);
             Assert.Equal(0UL, self.Diamond);
             Assert.True(self.Uid > 0);
+            Assert.Equal(6001, self.Equipment.GunTemplate.ID);
+            Assert.Empty(Engine.Exceptions);
         }
     }
 

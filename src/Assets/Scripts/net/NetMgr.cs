@@ -122,6 +122,10 @@ public class NetMgr : MonoSingleton<NetMgr>
     public void OnInitPlayerInfo(JsonObject js)
     {
         Singleton<GameMgr>.Instance().InitPlayer();
+        if (js.ContainsKey("equipment"))
+        {
+            Singleton<Equipments>.Instance().Refresh(Utils.GetJson(js, "equipment"));
+        }
         Self.SetPlayerData(js);
         if (js.ContainsKey("nuclearGun"))
         {
@@ -299,7 +303,7 @@ public class NetMgr : MonoSingleton<NetMgr>
         }
         if (scene == SceneName.FISH && gameMgr.CurScene == EN_SCENE_TYPE.FISHING)
         {
-            EnterFishRoom(true);
+            EnterFishRoom(isReconnect);
         }
         else
         {
