@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using FrameWork;
 using UnityEngine;
 using UnityStandIn;
@@ -9,32 +8,11 @@ using Xunit;
 // The game's framework classes (Clock, SecurityUtils, ResLoadManager) through the game's own callers.
 public class FrameworkTests
 {
-    static string RepoPath([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
-    }
-
     static void StartWorld()
     {
-        Engine.Reset();
-        Engine.Log = null;
-        Engine.ResourcesPath = Path.Combine(RepoPath(), "Resources");
-        Engine.PersistentDataPath = Directory.CreateTempSubdirectory("game-tests-framework").FullName;
-        if (PrefabDefine.uiDic.Count == 0)
-            PrefabDefine.Register();
-        if (MusicDefine.uiDic.Count == 0)
-            MusicDefine.Register();
-        if (UIDefine.uiDic.Count == 0)
-            UIDefine.Register();
+        GameWorld.Start("UIRoot");
         Localization.LoadCSV(Resources.Load<TextAsset>("Language_zh").bytes);
-        new GameObject("UIRoot").AddComponent<UIRoot>();
         MonoSingleton<UIMgr>.Instance();
-    }
-
-    static string PopText()
-    {
-        GameObject pop = MonoSingleton<UIMgr>.Instance().GetLoad(EN_UI_TYPE.NORMALPOP);
-        return pop != null && pop.activeInHierarchy ? pop.transform.Find("Label").GetComponent<UILabel>().text : null;
     }
 
     [Fact]
@@ -99,10 +77,10 @@ public class FrameworkTests
         {
             Define.WEB_SERVER_URL = "127.0.0.1:" + servers.HttpPort;
             MonoSingleton<Main>.Instance().OnCTSLogin("nobody42", "123456", false);
-            Assert.True(Engine.RunUntil(() => PopText() != null, 20f));
+            Assert.True(Engine.RunUntil(() => GameWorld.PopText() != null, 20f));
 
             // an unknown account (result 3), not a packet the server could not open (result 1)
-            Assert.Equal(Localization.Get("Tip_No_Account"), PopText());
+            Assert.Equal(Localization.Get("Tip_No_Account"), GameWorld.PopText());
         }
     }
 }

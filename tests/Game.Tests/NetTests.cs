@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text;
-using System.Threading;
 using FrameWork;
 using SimpleJson;
 using UnityEngine;
@@ -14,47 +12,11 @@ using Xunit;
 // The game's network: Main's login through Net (Pomelo client) against the servers' stand-in, and Net's request timeout.
 public class NetTests
 {
-    static string RepoPath([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
-    }
-
     static void Boot()
     {
-        Engine.Reset();
-        Engine.Log = null;
-        Engine.ResourcesPath = Path.Combine(RepoPath(), "Resources");
-        string data = Path.Combine(Path.GetTempPath(), "game-tests-net");
-        Directory.CreateDirectory(data);
-        Engine.PersistentDataPath = data;
-        if (UIDefine.uiDic.Count == 0)
-        {
-            PrefabDefine.Register();
-            MusicDefine.Register();
-            UIDefine.Register();
-        }
-        new GameObject("UI Root").AddComponent<UIRoot>();
+        GameWorld.Start();
         MonoSingleton<UIMgr>.Instance();
         Engine.Step();
-    }
-
-    // frames run while the servers answer in real time
-    static bool Pump(Func<bool> done, int milliseconds = 20000)
-    {
-        long end = Environment.TickCount64 + milliseconds;
-        while (!done())
-        {
-            if (Environment.TickCount64 > end) return false;
-            Engine.Step();
-            Thread.Sleep(1);
-        }
-        return true;
-    }
-
-    static string PopText()
-    {
-        GameObject pop = MonoSingleton<UIMgr>.Instance().GetLoad(EN_UI_TYPE.NORMALPOP);
-        return pop == null ? null : pop.transform.Find("Label").GetComponent<UILabel>().text;
     }
 
     [Fact]
@@ -66,7 +28,7 @@ public class NetTests
             Define.WEB_SERVER_URL = "127.0.0.1:" + servers.HttpPort;
             Main main = MonoSingleton<Main>.Instance();
             main.OnCTSNormalRegister("netplayer1", "secret1");
-            Assert.True(Pump(() => main.GameStatus == GameStatus.GameStatus_AccountLogined));
+            Assert.True(GameWorld.Pump(() => main.GameStatus == GameStatus.GameStatus_AccountLogined));
 
             // a fresh player on the client, then the game's own login with the registered account
             Singleton<GameMgr>.Instance().InitPlayer();
@@ -74,7 +36,7 @@ public class NetTests
             Singleton<GameMgr>.Instance().Self.Diamond = 7;
             main.GameStatus = GameStatus.GameStatus_AccountUnLogin;
             main.OnCTSLogin("netplayer1", "secret1", false);
-            Assert.True(Pump(() => main.GameStatus == GameStatus.GameStatus_AccountLogined));
+            Assert.True(GameWorld.Pump(() => main.GameStatus == GameStatus.GameStatus_AccountLogined));
 
             Player self = Singleton<GameMgr>.Instance().Self;
             Assert.Equal("netplayer1", self.NickName);
@@ -95,12 +57,12 @@ public class NetTests
             Define.WEB_SERVER_URL = "127.0.0.1:" + servers.HttpPort;
             Main main = MonoSingleton<Main>.Instance();
             main.OnCTSNormalRegister("netplayer2", "secret2");
-            Assert.True(Pump(() => main.GameStatus == GameStatus.GameStatus_AccountLogined));
+            Assert.True(GameWorld.Pump(() => main.GameStatus == GameStatus.GameStatus_AccountLogined));
 
             main.GameStatus = GameStatus.GameStatus_AccountUnLogin;
             MonoSingleton<UIMgr>.Instance().DestoryUI(EN_UI_TYPE.NORMALPOP);
             main.OnCTSLogin("netplayer2", "wrong22", false);
-            Assert.True(Pump(() => PopText() == Localization.Get("Account_Pwd_NoMatch")));
+            Assert.True(GameWorld.Pump(() => GameWorld.PopText() == Localization.Get("Account_Pwd_NoMatch")));
             Assert.Equal(GameStatus.GameStatus_AccountUnLogin, main.GameStatus);
         }
     }
@@ -135,7 +97,7 @@ public class NetTests
             bool connected = false;
             net.On(Net.ON_CONNECTED, (msg) => connected = true);
             net.Connect("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
-            Assert.True(Pump(() => connected));
+            Assert.True(GameWorld.Pump(() => connected));
 
             bool answered = false, timedOut = false;
             Assert.True(net.Request(RequestPro.getRoomList, new JsonObject(), (res) => answered = true, false, false, string.Empty, () => timedOut = true, 0.5f));
@@ -144,7 +106,7 @@ public class NetTests
             Engine.Step();
             Assert.False(timedOut);
 
-            Assert.True(Pump(() => timedOut, 5000));
+            Assert.True(GameWorld.Pump(() => timedOut, 5000));
             Assert.False(answered);
             Assert.True(net.Request(RequestPro.getRoomList, new JsonObject()));
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using FrameWork;
 using UnityEngine;
 using UnityStandIn;
@@ -9,26 +8,9 @@ using Xunit;
 // The game's NGUI use: clicks wired by Utils, a pop that hides when its tween ends, a grid of icons a view lays out.
 public class NguiTests
 {
-    static string RepoPath([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
-    }
-
     static void Boot()
     {
-        Engine.Reset();
-        Engine.Log = null;
-        Engine.ResourcesPath = Path.Combine(RepoPath(), "Resources");
-        string data = Path.Combine(Path.GetTempPath(), "game-tests-ngui");
-        Directory.CreateDirectory(data);
-        Engine.PersistentDataPath = data;
-        if (UIDefine.uiDic.Count == 0)
-        {
-            PrefabDefine.Register();
-            MusicDefine.Register();
-            UIDefine.Register();
-        }
-        new GameObject("UI Root").AddComponent<UIRoot>();
+        GameWorld.Start();
         Singleton<GameMgr>.Instance().InitPlayer();
         Engine.Step();
     }

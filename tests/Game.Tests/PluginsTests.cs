@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using FrameWork;
 using SimpleJson;
 using UnityEngine;
@@ -11,26 +10,9 @@ using Xunit;
 // through SimpleJson, a view closed by its iTween callback, fish following their path out of the pool.
 public class PluginsTests
 {
-    static string RepoPath([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
-    }
-
     static void Boot()
     {
-        Engine.Reset();
-        Engine.Log = null;
-        Engine.ResourcesPath = Path.Combine(RepoPath(), "Resources");
-        string data = Path.Combine(Path.GetTempPath(), "game-tests-plugins");
-        Directory.CreateDirectory(data);
-        Engine.PersistentDataPath = data;
-        if (UIDefine.uiDic.Count == 0)
-        {
-            PrefabDefine.Register();
-            MusicDefine.Register();
-            UIDefine.Register();
-        }
-        new GameObject("UI Root").AddComponent<UIRoot>();
+        GameWorld.Start();
         Singleton<GameMgr>.Instance().InitPlayer();
         Engine.Step();
     }

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using FrameWork;
 using UnityEngine;
 using UnityStandIn;
@@ -13,22 +11,17 @@ public class StartTests : IDisposable
     // the settings go back to the repository's, for the tests that read them after these
     public void Dispose()
     {
-        Engine.ResourcesPath = Path.Combine(RepoPath(), "Resources");
+        Engine.ResourcesPath = GameWorld.ResourcesPath;
         Singleton<DefineReader>.Instance().Load();
-    }
-
-    static string RepoPath([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
     }
 
     // a copy of Resources/ whose settings point at the servers' stand-in on its free port
     static void Boot(Servers.GameServers servers)
     {
         string resources = Directory.CreateTempSubdirectory("game-tests-start").FullName;
-        foreach (string file in Directory.GetFiles(Path.Combine(RepoPath(), "Resources"), "*", SearchOption.AllDirectories))
+        foreach (string file in Directory.GetFiles(GameWorld.ResourcesPath, "*", SearchOption.AllDirectories))
         {
-            string copy = Path.Combine(resources, Path.GetRelativePath(Path.Combine(RepoPath(), "Resources"), file));
+            string copy = Path.Combine(resources, Path.GetRelativePath(GameWorld.ResourcesPath, file));
             Directory.CreateDirectory(Path.GetDirectoryName(copy));
             File.Copy(file, copy);
         }
@@ -48,19 +41,6 @@ public class StartTests : IDisposable
         Engine.LoadScene(Host.Scenes.First);
     }
 
-    // frames run while the servers answer in real time
-    static bool Pump(Func<bool> done, int milliseconds = 30000)
-    {
-        long end = Environment.TickCount64 + milliseconds;
-        while (!done())
-        {
-            if (Environment.TickCount64 > end) return false;
-            Engine.Step();
-            Thread.Sleep(1);
-        }
-        return true;
-    }
-
     static GameObject Screen(EN_UI_TYPE type)
     {
         GameObject go = MonoSingleton<UIMgr>.Instance().GetLoad(type);
@@ -75,7 +55,7 @@ public class StartTests : IDisposable
             Boot(servers);
             Assert.Equal(Host.Scenes.First, Engine.ActiveScene);
 
-            Assert.True(Pump(() => Engine.ActiveScene == "Login" && Screen(EN_UI_TYPE.UILOGIN) != null));
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && Screen(EN_UI_TYPE.UILOGIN) != null));
             Assert.True(Screen(EN_UI_TYPE.UILOGIN).transform.Find("Btn_QuickLogIn").gameObject.activeInHierarchy);
             Assert.True(Screen(EN_UI_TYPE.UILOGIN).transform.Find("Btn_NormalLogIn").gameObject.activeInHierarchy);
             // the settings and the language were read on the way
@@ -96,7 +76,7 @@ public class StartTests : IDisposable
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
             Boot(servers);
-            Assert.True(Pump(() => Engine.ActiveScene == "Login" && Screen(EN_UI_TYPE.UILOGIN) != null));
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && Screen(EN_UI_TYPE.UILOGIN) != null));
 
             UICamera.Click(Child(EN_UI_TYPE.UILOGIN, "Toggle_Agreement").gameObject);
             UICamera.Click(Child(EN_UI_TYPE.UILOGIN, "Btn_NormalLogIn").gameObject);
@@ -107,7 +87,7 @@ public class StartTests : IDisposable
             Engine.Step();
             UICamera.Click(Child(EN_UI_TYPE.UIUSERAGREEMENT, "m_btnConfirm").gameObject);
 
-            Assert.True(Pump(() => Engine.ActiveScene == "MainMenu" && Screen(EN_UI_TYPE.MAINVIEW) != null));
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && Screen(EN_UI_TYPE.MAINVIEW) != null));
             Engine.RunSeconds(0.1f);
             Assert.Equal("hallplayer", Child(EN_UI_TYPE.MAINVIEW, "Top/PlayerInfo/name").GetComponent<UILabel>().text);
             Assert.Equal(Utils.FormartGoldNum(1000UL), Child(EN_UI_TYPE.MAINVIEW, "Top/money/num").GetComponent<UILabel>().text);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 using FrameWork;
 using PopGame;
@@ -12,25 +11,11 @@ using Xunit;
 // The config tables (Resources/Json) as the game reads them: through each template manager.
 public class TemplateTests
 {
-    static readonly string s_resources = Path.Combine(RepoPath(), "Resources");
-
-    static string RepoPath([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
-    }
+    static readonly string s_resources = GameWorld.ResourcesPath;
 
     public TemplateTests()
     {
-        Engine.Reset();
-        Engine.Log = null;
-        Engine.ResourcesPath = s_resources;
-        if (UIDefine.uiDic.Count == 0)
-        {
-            PrefabDefine.Register();
-            MusicDefine.Register();
-            UIDefine.Register();
-        }
-        new GameObject("UI Root").AddComponent<UIRoot>();
+        GameWorld.Start();
         Singleton<GameMgr>.Instance().InitPlayer();
         Engine.Step();
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using FrameWork;
 using PopGame;
 using SimpleJson;
@@ -11,29 +10,12 @@ using Xunit;
 // The views the game opens through UIPopsMgr / UIMgr.CreateUI: opened the game's way, frames pumped, widgets read.
 public class ViewTests
 {
-    static string RepoPath([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
-    }
-
     // a fresh frame loop with the UI root and the tables the loading screen registers, and a signed-in player
     static void Boot()
     {
-        Engine.Reset();
-        Engine.Log = null;
-        Engine.ResourcesPath = Path.Combine(RepoPath(), "Resources");
-        string data = Path.Combine(Path.GetTempPath(), "game-tests-views");
-        Directory.CreateDirectory(data);
-        Engine.PersistentDataPath = data;
-        if (PrefabDefine.uiDic.Count == 0)
-            PrefabDefine.Register();
-        if (MusicDefine.uiDic.Count == 0)
-            MusicDefine.Register();
-        if (UIDefine.uiDic.Count == 0)
-            UIDefine.Register();
+        GameWorld.Start();
         UIPopBase.ClearAction();
         UIPopView.Count = 0;
-        new GameObject("UI Root").AddComponent<UIRoot>();
         Singleton<GameMgr>.Instance().InitPlayer();
         MonoSingleton<UIMgr>.Instance();
         Engine.Step();

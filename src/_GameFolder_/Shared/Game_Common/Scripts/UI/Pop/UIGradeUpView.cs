@@ -7,9 +7,14 @@ public class UIGradeUpView : UIPopBase
 {
     private UILabel m_level;
 
+    protected virtual string LevelPath
+    {
+        get { return "Level"; }
+    }
+
     void Awake()
     {
-        m_level = transform.FindChild("Level").GetComponent<UILabel>();
+        m_level = transform.FindChild(LevelPath).GetComponent<UILabel>();
         Utils.OnClick(transform, o => Close(), EN_MUSIC_TYPE.MUSIC_001_BUTTON);
     }
 

@@ -1,34 +1,10 @@
-using UnityEngine;
-
 /// <summary>
-/// VIP升级动画弹框：显示新VIP等级，点击或3秒后关闭并播放下一个弹框
+/// VIP升级动画弹框：同升级弹框，显示新VIP等级
 /// </summary>
-public class UIGradeVipLevel : UIPopBase
+public class UIGradeVipLevel : UIGradeUpView
 {
-    private UILabel m_level;
-
-    void Awake()
+    protected override string LevelPath
     {
-        m_level = transform.FindChild("VipLevel").GetComponent<UILabel>();
-        Utils.OnClick(transform, o => Close(), EN_MUSIC_TYPE.MUSIC_001_BUTTON);
-    }
-
-    public void SetUpType(int level)
-    {
-        isPlaying = true;
-        MusicMngr.Instance().PlayUISound(EN_MUSIC_TYPE.MUSIC_022_SHENGJI);
-        m_level.text = level.ToString();
-        Invoke("Close", 3f);
-    }
-
-    protected override void OnDisable()
-    {
-        base.OnDisable();
-        CancelInvoke("Close");
-    }
-
-    private void Close()
-    {
-        OnClose();
+        get { return "VipLevel"; }
     }
 }
