@@ -45,8 +45,8 @@ namespace Host
 
         public static int Main(string[] args)
         {
-            string root = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
-            Engine.ResourcesPath = Path.Combine(root, "Resources");
+            // started from the repository root (see README)
+            Engine.ResourcesPath = Path.Combine(Directory.GetCurrentDirectory(), "Resources");
             string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FishGame");
             Directory.CreateDirectory(data);
             Engine.PersistentDataPath = data;

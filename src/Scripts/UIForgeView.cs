@@ -582,7 +582,7 @@ public class UIForgeView : UIPopView
         mEquipmentDic.Clear();
         foreach (var item in mEquipmentList.Values)
         {
-            Transform equipmentTrans = ResLoadManager<EN_PREFAB_TYPE, Transform>.Create(item.GunTemplate.gunPath).Clone<Transform>(mGrid.transform, Vector3.zero);
+            Transform equipmentTrans = ResLoadManager<EN_PREFAB_TYPE, Transform>.Create(item.GunTemplate.gunPath).Clone(mGrid.transform, Vector3.zero);
             DestroyImmediate(equipmentTrans.GetComponent<UIBarrel>());
             equipmentTrans.gameObject.AddComponent<ForgeGunItem>();
             equipmentTrans.transform.name = item.GunTemplate.ID.ToString();

@@ -106,25 +106,19 @@ namespace Servers
             return Result(0);
         }
 
+        /// <summary>The device model after a login: nothing here reads it; 3 no such account.</summary>
         JsonObject Model(Dictionary<string, string> form, JsonObject data, string host)
         {
-            Account account = m_store.Find(Json.Str(data, "UN"));
-            if (account == null)
-                return Result(3);
-            account.Model = Json.Str(data, "Model");
-            return Result(0);
+            return Result(m_store.Find(Json.Str(data, "UN")) == null ? 3 : 0);
         }
 
-        /// <summary>Sends a code (there is no SMS here: the code is logged and given back as messageCode); -1 when
-        /// the phone is not 11 digits or a code went to it less than a minute ago.</summary>
+        /// <summary>Sends a code (there is no SMS here: the code is logged); -1 when the phone is not 11 digits or a
+        /// code went to it less than a minute ago.</summary>
         JsonObject SendCode(string phone, Dictionary<string, string> form)
         {
             int codeType;
             int.TryParse(Field(form, "codeType"), out codeType);
-            string code = IsPhone(phone) ? m_store.SendCode(phone, codeType) : null;
-            if (code == null)
-                return Result(-1);
-            return new JsonObject { ["result"] = 0, ["messageCode"] = code };
+            return Result(IsPhone(phone) && m_store.SendCode(phone, codeType) ? 0 : -1);
         }
 
         static bool IsPhone(string phone)

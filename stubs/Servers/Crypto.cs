@@ -44,11 +44,6 @@ namespace Servers
             return Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(text)));
         }
 
-        public static string Md5(byte[] data)
-        {
-            return Convert.ToHexStringLower(MD5.HashData(data));
-        }
-
         /// <summary>Opens a signed packet {time, sign, data}: null when the sign is not MD5(time+data) or data does not decrypt.</summary>
         public static string Open(string time, string sign, string data)
         {

@@ -1,5 +1,5 @@
-// Stands in for the game's servers: one program on 127.0.0.1 that runs the HTTP side (CDN files, hot-fix web,
-// account API) and the Pomelo gate and connector, all over one in-memory store of accounts and players.
+// Stands in for the game's servers: one program on 127.0.0.1 that runs the HTTP side (hot-fix web, account API)
+// and the Pomelo gate and connector, all over one in-memory store of accounts and players.
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -21,9 +21,8 @@ namespace Servers
         public int GatePort { get; private set; }
         public int ConnectorPort { get; private set; }
 
-        /// <summary>Starts all three on 127.0.0.1. A port of 0 takes a free one (read it back from the properties).
-        /// hotfixDir, when given, holds the hot-fix files: hotfixDir/&lt;type&gt;/&lt;path&gt; (type: config, active, texture...).</summary>
-        public static GameServers Start(int httpPort = DefaultHttpPort, int gatePort = DefaultGatePort, int connectorPort = DefaultConnectorPort, string hotfixDir = null)
+        /// <summary>Starts all three on 127.0.0.1. A port of 0 takes a free one (read it back from the properties).</summary>
+        public static GameServers Start(int httpPort, int gatePort, int connectorPort)
         {
             GameServers servers = new GameServers();
             Store store = new Store();
@@ -33,7 +32,7 @@ namespace Servers
             servers.m_gate = new PomeloServer(gatePort, routes.Gate, store);
             servers.GatePort = servers.m_gate.Port;
             servers.HttpPort = httpPort != 0 ? httpPort : FreePort();
-            servers.m_http = new HttpServer(servers.HttpPort, store, servers.GatePort, hotfixDir);
+            servers.m_http = new HttpServer(servers.HttpPort, store, servers.GatePort);
             return servers;
         }
 

@@ -1,5 +1,5 @@
-// Stands in for the game's servers: the HTTP side on 127.0.0.1 — the account API (POST, form fields), the CDN's
-// version/notice/message files and the hot-fix web (GET).
+// Stands in for the game's servers: the HTTP side on 127.0.0.1 — the account API (POST, form fields) and the
+// hot-fix web (GET).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,14 +14,12 @@ namespace Servers
     {
         readonly HttpListener m_listener = new HttpListener();
         readonly AccountApi m_accounts;
-        readonly HotFixWeb m_hotFix;
         readonly Store m_store;
 
-        public HttpServer(int port, Store store, int gatePort, string hotfixDir)
+        public HttpServer(int port, Store store, int gatePort)
         {
             m_store = store;
             m_accounts = new AccountApi(store, gatePort);
-            m_hotFix = new HotFixWeb(hotfixDir);
             m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             m_listener.Start();
             Task.Run(Loop);
@@ -69,7 +67,7 @@ namespace Servers
                 }
                 else
                 {
-                    answer = m_hotFix.Get(path, host);
+                    answer = HotFixWeb.Get(path, host);
                     Console.WriteLine("GET " + path + (answer == null ? " -> 404" : ""));
                 }
             }

@@ -1,5 +1,6 @@
 // Stands in for the game's servers: one player's state on the server, and its shapes as the client reads them
 // (playerInfo -> Player.SetPlayerData, bagInfo -> Bag.Refresh, myAllGun -> Equipments.GetEquipmengList).
+// What no request of the client changes here (sex, exp, VIP, diamond, items) is left out: the client keeps its zeros.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -8,39 +9,22 @@ namespace Servers
     internal sealed class Gun
     {
         public int Level = 1;
-        public int AwardLevel;
-    }
-
-    internal sealed class Mission
-    {
-        public int Status;
-        public int Progress;
     }
 
     internal sealed class Player
     {
-        /// <summary>Bag ids the client reads as gold and diamond.</summary>
+        /// <summary>Bag id the client reads as gold.</summary>
         public const int GoldId = 1001;
-        public const int DiamondId = 2001;
         /// <summary>The gun every player starts with (the client's default equipment).</summary>
         public const int FirstGun = 6001;
 
         public int Uid;
         public string NickName;
-        public int Sex;
         public int FaceId = 1;
         public int Level = 1;
-        public long Exp;
-        public int Vip;
-        public int VipExp;
         public long Gold = 1000;
-        public long Diamond;
-        public readonly Dictionary<int, int> Items = new Dictionary<int, int>();
         public int EquippedGun = FirstGun;
         public readonly Dictionary<int, Gun> Guns = new Dictionary<int, Gun>();
-        public readonly Dictionary<int, Mission> Missions = new Dictionary<int, Mission>();
-        /// <summary>Age from the real-name check; 0 while the player has not passed it.</summary>
-        public int Age;
 
         public Player(int uid, string nickName)
         {
@@ -60,28 +44,19 @@ namespace Servers
             {
                 ["uid"] = Uid,
                 ["nickName"] = NickName,
-                ["sex"] = Sex,
                 ["faceID"] = FaceId,
                 ["level"] = Level,
-                ["exp"] = Exp,
-                ["vip_level"] = Vip,
-                ["vip_exp"] = VipExp,
                 ["gold"] = Gold,
-                ["diamond"] = Diamond,
                 ["equipment"] = equipment,
             };
         }
 
         public JsonObject Bag()
         {
-            JsonObject bag = new JsonObject { [GoldId.ToString()] = Gold, [DiamondId.ToString()] = Diamond };
-            foreach (KeyValuePair<int, int> item in Items)
-            {
-                bag[item.Key.ToString()] = item.Value;
-            }
-            return bag;
+            return new JsonObject { [GoldId.ToString()] = Gold };
         }
 
+        /// <summary>No gun here has had a level award (awardLv 0) or has skills.</summary>
         public JsonObject AllGuns()
         {
             JsonObject guns = new JsonObject();
@@ -91,22 +66,12 @@ namespace Servers
                 {
                     ["state"] = gun.Key == EquippedGun ? 1 : 0,
                     ["lv"] = gun.Value.Level,
-                    ["awardLv"] = gun.Value.AwardLevel,
+                    ["awardLv"] = 0,
                     ["skillAwardLv"] = new JsonArray(),
                     ["skillId"] = new JsonArray(),
                 };
             }
             return guns;
-        }
-
-        public JsonObject AllMissions()
-        {
-            JsonObject missions = new JsonObject();
-            foreach (KeyValuePair<int, Mission> mission in Missions)
-            {
-                missions[mission.Key.ToString()] = new JsonObject { ["status"] = mission.Value.Status, ["progress"] = mission.Value.Progress };
-            }
-            return missions;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for the game's servers: a Pomelo server (the gate or the connector) speaking the plain Pomelo protocol
-// over TCP with JSON bodies: handshake, ack, heartbeat, request/response, notify, push and kick.
+// over TCP with JSON bodies: handshake, ack, heartbeat, request/response, notify and kick.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,7 +84,7 @@ namespace Servers
         public const int Heartbeat = 10;
 
         const byte PkgHandshake = 1, PkgHandshakeAck = 2, PkgHeartbeat = 3, PkgData = 4, PkgKick = 5;
-        const int MsgRequest = 0, MsgResponse = 2, MsgPush = 3;
+        const int MsgRequest = 0, MsgResponse = 2;
 
         readonly PomeloServer m_server;
         readonly TcpClient m_client;
@@ -220,19 +220,6 @@ namespace Servers
                 data.Write(json, 0, json.Length);
                 Send(PkgData, data.ToArray());
             }
-        }
-
-        /// <summary>Sends a push of a NotifyPro route to this client.</summary>
-        public void Push(string route, JsonObject msg)
-        {
-            byte[] name = Encoding.UTF8.GetBytes(route);
-            byte[] json = Encoding.UTF8.GetBytes(Json.Text(msg));
-            byte[] data = new byte[2 + name.Length + json.Length];
-            data[0] = MsgPush << 1;
-            data[1] = (byte)name.Length;
-            name.CopyTo(data, 2);
-            json.CopyTo(data, 2 + name.Length);
-            Send(PkgData, data);
         }
 
         public void Kick(string reason)

@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N [--hotfix DIR].
+// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N.
 using System;
 using System.Threading;
 
@@ -9,7 +9,6 @@ namespace Servers
         static int Main(string[] args)
         {
             int http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
-            string hotfix = null;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -18,13 +17,12 @@ namespace Servers
                     case "--http": http = int.Parse(value); i++; break;
                     case "--gate": gate = int.Parse(value); i++; break;
                     case "--connector": connector = int.Parse(value); i++; break;
-                    case "--hotfix": hotfix = value; i++; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--hotfix DIR]");
+                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N]");
                         return 1;
                 }
             }
-            using (GameServers servers = GameServers.Start(http, gate, connector, hotfix))
+            using (GameServers servers = GameServers.Start(http, gate, connector))
             {
                 Console.WriteLine("servers on 127.0.0.1: http " + servers.HttpPort + ", gate " + servers.GatePort + ", connector " + servers.ConnectorPort);
                 ManualResetEvent quit = new ManualResetEvent(false);

@@ -1,7 +1,5 @@
 // Stands in for the game's servers: gate entry, connector entry and reconnect, and the requests the client sends
 // right after entering (Main._requestConnectorEnterCallBack and the managers it starts).
-using System;
-using System.Globalization;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -38,16 +36,16 @@ namespace Servers
                 ["昵称修改"] = true, ["邮寄道具"] = true, ["公会系统"] = true,
             });
             Bound("gameFrame.getRewardHandler.isXinShou", (player, msg) => new JsonObject { ["result"] = 0 });
-            Bound("gameFrame.missionHandler.getAllMissions", (player, msg) => player.AllMissions());
+            // no missions are given out here
+            Bound("gameFrame.missionHandler.getAllMissions", (player, msg) => new JsonObject());
             Bound("gameFrame.missionHandler.getRookieMissionId", (player, msg) => new JsonObject { ["rookieMissionId"] = -1 });
             Bound("gameFrame.mailHandler.addPush", (player, msg) => new JsonObject { ["result"] = 0 });
             Bound("gameFrame.skillHandler.getSkillInfo", (player, msg) => new JsonObject { ["code"] = 0, ["data"] = new JsonObject() });
             Bound("gameFrame.frameHandler.getTomorrowGiftInfo", (player, msg) => new JsonObject { ["isShow"] = false });
             Bound("plaza.plazaHandler.dealLuckyDraw", (player, msg) => new JsonObject { ["result"] = 0 });
             Bound("guild.guildHandler.hGetSelfGuild", (player, msg) => new JsonObject { ["result"] = 1 });
-            Bound("gameFrame.playerHandler.queryPreventAddictionInfo", (player, msg) =>
-                player.Age > 0 ? new JsonObject { ["status"] = 0, ["age"] = player.Age } : new JsonObject { ["status"] = -1 });
-            Bound("gameFrame.playerHandler.preventAddiction", PreventAddiction);
+            // the real-name check is sent only with the SDK's data (there is no SDK here): nobody has passed it
+            Bound("gameFrame.playerHandler.queryPreventAddictionInfo", (player, msg) => new JsonObject { ["status"] = -1 });
             Bound("gameFrame.playerHandler.myAllGun", (player, msg) => new JsonObject { ["status"] = 0, ["data"] = player.AllGuns() });
             Bound("gameFrame.playerHandler.getRookiePackageID", (player, msg) => new JsonObject { ["id"] = -1 });
             Bound("gameFrame.frameHandler.getMonthCardInfo", (player, msg) => new JsonObject());
@@ -70,22 +68,6 @@ namespace Servers
                 return staleToken;
             m_store.Bind(session, account.Uid);
             return Success;
-        }
-
-        /// <summary>Real-name check: a name and an 18-character ID whose 7th..14th characters are the birth date.</summary>
-        JsonObject PreventAddiction(Player player, JsonObject msg)
-        {
-            string id = Json.Str(msg, "ID");
-            DateTime birth = DateTime.MinValue;
-            bool valid = Json.Str(msg, "realName").Length > 0 && id.Length == 18
-                && DateTime.TryParseExact(id.Substring(6, 8), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out birth)
-                && birth < DateTime.Today;
-            if (valid)
-            {
-                DateTime today = DateTime.Today;
-                player.Age = Math.Max(1, today.Year - birth.Year - (today < birth.AddYears(today.Year - birth.Year) ? 1 : 0));
-            }
-            return new JsonObject { ["result"] = valid };
         }
     }
 }

@@ -18,7 +18,6 @@ namespace Servers
         public string Phone = string.Empty;
         public bool EverBind;
         public string Token = string.Empty;
-        public string Model = string.Empty;
     }
 
     internal sealed class Store
@@ -99,19 +98,19 @@ namespace Servers
             return m_random.Next(10000000, 100000000).ToString();
         }
 
-        /// <summary>Makes a code for a phone and a code type; null when one was sent less than a minute ago.</summary>
-        public string SendCode(string phone, int codeType)
+        /// <summary>Makes a code for a phone and a code type and logs it; false when one was sent less than a minute ago.</summary>
+        public bool SendCode(string phone, int codeType)
         {
             string key = phone + ":" + codeType;
             SmsCode last;
             if (m_codes.TryGetValue(key, out last) && DateTime.UtcNow - last.Sent < CodeGap)
             {
-                return null;
+                return false;
             }
             SmsCode code = new SmsCode { Code = m_random.Next(100000, 1000000).ToString(), Sent = DateTime.UtcNow };
             m_codes[key] = code;
             Console.WriteLine("sms code " + code.Code + " to " + phone + " (type " + codeType + ")");
-            return code.Code;
+            return true;
         }
 
         /// <summary>0 when the code is the one sent (and uses it up), 7 when none was sent or it expired, 3 when it differs.</summary>

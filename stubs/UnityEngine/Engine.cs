@@ -18,8 +18,6 @@ namespace UnityStandIn
         public string Path { get; private set; }
         public Type[] Scripts { get; private set; }
         public string Tag { get; set; }                   // e.g. "MainCamera" for Camera.main
-        public bool Active { get; set; } = true;
-        public bool Placeholder { get; set; } = true;     // scene objects make missing children/components on demand
     }
 
     public static class Engine
@@ -42,10 +40,7 @@ namespace UnityStandIn
         }
 
         // game seconds a frame lasts (Time.deltaTime); FixedUpdate runs every 0.02 s
-        public static float FrameTime { get; set; } = 0.02f;
-
-        // how long a frame waits for running WWW requests before it goes on without them
-        public static int NetWaitMilliseconds { get; set; } = 10000;
+        public static float FrameTime { get; } = 0.02f;
 
         // where Debug.Log goes (default: standard output); null silences it
         public static Action<string> Log { get; set; } = Console.WriteLine;

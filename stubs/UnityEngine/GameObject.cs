@@ -16,7 +16,6 @@ namespace UnityEngine
         internal bool m_dontDestroy;
         string m_tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool asset)

@@ -14,12 +14,10 @@ namespace UnityEngine
 
         public bool CompareTag(string t) { return m_go.CompareTag(t); }
 
-        public Component GetComponent(Type type) { return m_go.GetComponent(type); }
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
         public Component GetComponent(string type) { return m_go.GetComponent(type); }
         public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
@@ -71,9 +69,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { World.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return World.IsInvoking(this, null); }
         public bool IsInvoking(string methodName) { return World.IsInvoking(this, methodName); }
     }
 }

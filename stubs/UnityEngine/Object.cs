@@ -33,15 +33,10 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        public static Object Instantiate(Object original) { return World.Instantiate(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return World.Instantiate(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return World.Instantiate(original, null, true, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)World.Instantiate(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)World.Instantiate(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)World.Instantiate(original, null, true, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)World.Instantiate(original, null, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)World.Instantiate(original, position, rotation); }
 
         public static void Destroy(Object obj) { World.Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { World.Destroy(obj, t); }
         public static void DestroyObject(Object obj) { World.Destroy(obj, 0f); }
         public static void DestroyObject(Object obj, float t) { World.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }

@@ -77,13 +77,10 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    public class Mesh : Object { }
-
     public class Renderer : Component
     {
         Material m_material;
 
-        public bool enabled { get; set; } = true;
         public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
@@ -97,23 +94,20 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
+    // draws nothing, and nothing reads its points back
     public class LineRenderer : Renderer
     {
-        Vector3[] m_positions = new Vector3[0];
-
-        public void SetVertexCount(int count) { Array.Resize(ref m_positions, Math.Max(0, count)); }
-        public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < m_positions.Length) m_positions[index] = position; }
-        public void SetPositions(Vector3[] positions) { m_positions = (Vector3[])positions.Clone(); }
+        public void SetVertexCount(int count) { }
+        public void SetPosition(int index, Vector3 position) { }
+        public void SetPositions(Vector3[] positions) { }
         public void SetWidth(float start, float end) { }
         public void SetColors(Color start, Color end) { }
     }
 
-    // orthographic: the camera sees orthographicSize world units above and below its centre
+    // orthographic: the camera sees one world unit above and below its centre
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 1f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
 
         public static Camera main
         {
@@ -128,76 +122,37 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 l = transform.InverseTransformPoint(p);
-            float h = orthographicSize, w = h * Screen.width / Screen.height;
-            return new Vector3((l.x / w + 1f) * 0.5f * Screen.width, (l.y / h + 1f) * 0.5f * Screen.height, l.z);
+            float w = (float)Screen.width / Screen.height;
+            return new Vector3((l.x / w + 1f) * 0.5f * Screen.width, (l.y + 1f) * 0.5f * Screen.height, l.z);
         }
         public Vector3 ScreenToWorldPoint(Vector3 s)
         {
-            float h = orthographicSize, w = h * Screen.width / Screen.height;
-            return transform.TransformPoint(new Vector3((s.x / Screen.width * 2f - 1f) * w, (s.y / Screen.height * 2f - 1f) * h, s.z));
+            float w = (float)Screen.width / Screen.height;
+            return transform.TransformPoint(new Vector3((s.x / Screen.width * 2f - 1f) * w, s.y / Screen.height * 2f - 1f, s.z));
         }
         public Ray ScreenPointToRay(Vector3 s) { return new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0f)), transform.rotation * Vector3.forward); }
     }
 
-    public class AudioClip : Object
-    {
-        public float length { get; internal set; }
-    }
+    public class AudioClip : Object { }
 
-    // plays nothing: isPlaying holds from Play until the clip's length has passed (zero for blank clips)
+    // plays nothing: clips are blank (no length), so only a looping source is still playing after Play
     public class AudioSource : Behaviour
     {
-        float m_stopAt = -1f;
+        bool m_playing;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool isPlaying { get { return m_stopAt >= 0f && (loop || Time.time < m_stopAt); } }
+        public bool isPlaying { get { return m_playing && loop; } }
 
-        public void Play() { m_stopAt = Time.time + (clip != null ? clip.length : 0f); }
-        public void Stop() { m_stopAt = -1f; }
-        public void Pause() { m_stopAt = -1f; }
+        public void Play() { m_playing = true; }
+        public void Stop() { m_playing = false; }
     }
 
+    // a curve set in Unity's inspector; none is made here (no prefab carries one), so it has no keys
     [Serializable]
-    public struct Keyframe
-    {
-        public float time;
-        public float value;
-        public float inTangent;
-        public float outTangent;
-
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
-    }
-
-    [Serializable]
-    public class AnimationCurve
-    {
-        public Keyframe[] keys;
-
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-
-        public int length { get { return keys.Length; } }
-
-        // Hermite interpolation between neighbouring keys, as Unity does
-        public float Evaluate(float t)
-        {
-            if (keys.Length == 0) return 0f;
-            if (t <= keys[0].time) return keys[0].value;
-            for (int i = 0; i < keys.Length - 1; i++)
-            {
-                Keyframe a = keys[i], b = keys[i + 1];
-                if (t > b.time) continue;
-                float dt = b.time - a.time;
-                if (dt <= 0f) return b.value;
-                float s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
-                return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * a.outTangent * dt
-                    + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * b.inTangent * dt;
-            }
-            return keys[keys.Length - 1].value;
-        }
-    }
+    public class AnimationCurve { }
 
     public struct AnimatorStateInfo
     {
@@ -205,10 +160,9 @@ namespace UnityEngine
         public bool IsName(string name) { return Animator.StringToHash(name) == m_hash; }
     }
 
-    // keeps its parameters and the state last played; there are no clips to run
+    // keeps the state last played; there are no clips to run
     public class Animator : Behaviour
     {
-        readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
         int m_state;
 
         public float speed { get; set; } = 1f;
@@ -216,12 +170,8 @@ namespace UnityEngine
 
         internal static int StringToHash(string name) { int h = 0; foreach (char c in name) h = h * 31 + c; return h; }
 
-        public void SetBool(string name, bool v) { m_params[StringToHash(name)] = v; }
-        public bool GetBool(string name) { object v; return m_params.TryGetValue(StringToHash(name), out v) && (bool)v; }
-        public void SetFloat(string name, float v) { m_params[StringToHash(name)] = v; }
-        public void SetTrigger(string name) { m_params[StringToHash(name)] = true; }
+        public void SetTrigger(string name) { }
         public void Play(string stateName) { m_state = StringToHash(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { m_state = StringToHash(stateName); }
         public void Play(int stateNameHash) { m_state = stateNameHash; }
         public void Stop() { m_state = 0; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
@@ -232,23 +182,15 @@ namespace UnityEngine
         }
     }
 
-    // no particles are simulated: the play state and settings are kept
+    // no particles are simulated: the settings are kept
     public class ParticleSystem : Component
     {
-        bool m_playing;
-        float m_playedAt;
-
-        public float duration { get; set; } = 5f;
-        public bool loop { get; set; } = true;
         public float startDelay { get; set; }
         public int maxParticles { get; set; } = 1000;
         public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get { return m_playing && (loop || Time.time - m_playedAt < duration); } }
 
-        public bool IsAlive() { return isPlaying; }
-        public void Play() { m_playing = true; m_playedAt = Time.time; }
-        public void Stop() { m_playing = false; }
-        public void Pause() { m_playing = false; }
+        public void Play() { }
+        public void Stop() { }
         public void Clear() { }
         public void Emit(int count) { }
     }
@@ -266,7 +208,7 @@ namespace UnityEngine
         public Texture2D background { get; set; }
     }
 
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum TextAnchor { LowerRight }
 
     public sealed class GUILayoutOption { }
 

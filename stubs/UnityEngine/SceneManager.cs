@@ -79,7 +79,7 @@ namespace UnityEngine.SceneManagement
                         go = new GameObject(segs[0], false);
                         made.Add(go);
                     }
-                    go.m_placeholder = so.Placeholder;
+                    go.m_placeholder = true;       // scene objects make missing children and components on demand
                     for (int i = 1; i < segs.Length; i++)
                     {
                         Transform t = null;
@@ -92,10 +92,9 @@ namespace UnityEngine.SceneManagement
                             t = g.m_transform;
                         }
                         go = t.m_go;
-                        go.m_placeholder = so.Placeholder;
+                        go.m_placeholder = true;
                     }
                     if (so.Tag != null) go.tag = so.Tag;
-                    go.m_activeSelf = so.Active;
                     foreach (Type t in so.Scripts) World.AddComponent(go, t, false);
                 }
             }

@@ -9,10 +9,11 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient s_http = new HttpClient(new SocketsHttpHandler { UseProxy = false, AutomaticDecompression = DecompressionMethods.All }) { Timeout = TimeSpan.FromSeconds(30) };
         static readonly List<WWW> s_running = new List<WWW>();
+        const int WaitMilliseconds = 10000;     // how long a frame waits for running requests before it goes on without them
 
         sealed class Result
         {
@@ -68,7 +69,7 @@ namespace UnityEngine
             return r;
         }
 
-        // called by the frame loop: waits (up to the driver's bound) for running requests, then ends the finished ones
+        // called by the frame loop: waits (up to WaitMilliseconds) for running requests, then ends the finished ones
         internal static void FinishRequests()
         {
             WWW[] running;
@@ -76,7 +77,7 @@ namespace UnityEngine
             if (running.Length == 0) return;
             List<Task> tasks = new List<Task>();
             foreach (WWW w in running) tasks.Add(w.m_task);
-            try { Task.WaitAll(tasks.ToArray(), UnityStandIn.Engine.NetWaitMilliseconds); }
+            try { Task.WaitAll(tasks.ToArray(), WaitMilliseconds); }
             catch (AggregateException) { }
             foreach (WWW w in running)
             {
@@ -102,12 +103,7 @@ namespace UnityEngine
             get
             {
                 if (!m_done) return "";
-                if (m_text == null)
-                {
-                    int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
-                    m_text = Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
-                }
-                return m_text;
+                return m_text ?? (m_text = TextAsset.Decode(m_bytes));
             }
         }
         public Texture2D texture
@@ -124,8 +120,6 @@ namespace UnityEngine
         }
 
         public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(m_bytes); }
-
-        public void Dispose() { lock (s_running) s_running.Remove(this); }
 
         internal static string EscapeURL(string s)
         {

@@ -425,7 +425,7 @@ namespace UnityEngine
         internal static bool IsInvoking(MonoBehaviour mb, string method)
         {
             foreach (InvokeEntry e in s_invokes)
-                if (!e.removed && (object)e.target == (object)mb && (method == null || e.method == method)) return true;
+                if (!e.removed && (object)e.target == (object)mb && e.method == method) return true;
             return false;
         }
 
@@ -516,7 +516,7 @@ namespace UnityEngine
 
         // ---------- Instantiate ----------
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original, Vector3? pos, Quaternion? rot)
         {
             if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject;
@@ -538,19 +538,6 @@ namespace UnityEngine
                 foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
                     if (kv.Key is Component && !(kv.Key is Transform)) CopyComponent((Component)kv.Key, (Component)kv.Value, map);
                 Transform ct = clone.m_transform;
-                if ((object)parent != null)
-                {
-                    Vector3 wp = src.m_transform.position, ws = src.m_transform.lossyScale;
-                    Quaternion wr = src.m_transform.rotation;
-                    ct.m_parent = parent;
-                    parent.m_children.Add(ct);
-                    if (worldStays && pos == null)
-                    {
-                        ct.position = wp;
-                        ct.rotation = wr;
-                        ct.localScale = Vector3.Scale(ws, Inverse(parent.lossyScale));
-                    }
-                }
                 if (pos != null) ct.position = pos.Value;
                 if (rot != null) ct.rotation = rot.Value;
             }
@@ -559,8 +546,6 @@ namespace UnityEngine
             object r;
             return original is Component && map.TryGetValue(original, out r) ? (Object)r : clone;
         }
-
-        static Vector3 Inverse(Vector3 s) { return new Vector3(s.x != 0f ? 1f / s.x : 0f, s.y != 0f ? 1f / s.y : 0f, s.z != 0f ? 1f / s.z : 0f); }
 
         static readonly MethodInfo s_clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 

@@ -1,5 +1,6 @@
 public enum EquipmentState{
     NotHave = 0,
+    NOT_ATTAIN = NotHave,
     AlreadyHava = 1,
     Equipped = 2,
 }

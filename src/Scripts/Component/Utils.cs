@@ -151,6 +151,14 @@ public static class Utils
     }
 
     /// <summary>
+    /// 克隆，返回克隆的 Transform
+    /// </summary>
+    public static Transform Clone(this Transform instantiate, Transform parent, Vector3 location = default(Vector3))
+    {
+        return instantiate.Clone<Transform>(parent, location);
+    }
+
+    /// <summary>
     /// 列表的尝试添加
     /// </summary>
     /// <typeparam name="T"></typeparam>

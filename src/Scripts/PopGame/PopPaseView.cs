@@ -40,7 +40,7 @@ namespace PopGame
 		{
 			Utils.CheckLimitInPopGame(Singleton<PopGameMgr>.Instance().CurSelectLevel.Get_PopGameDataTemplate().Cost, true, type=> 
 			{
-				if(type == CHARGE_TYPE.None)
+				if(type == CHARGE_TYPE.SUCCESS)
 				{
 					Singleton<PopGameMgr>.Instance().EnterLevel(Singleton<PopGameMgr>.Instance().CurSelectLevel);
 					transform.gameObject.SetActive(false);

@@ -51,7 +51,7 @@ public class UIInputRoomNo : UIPopView
        
         for (int i = 0; i < m_saKeyName.Length; i++)
         {
-            var buttonNode = m_btnKey.Clone<Transform>(m_gridKeyboard.transform, Vector3.zero);
+            var buttonNode = m_btnKey.Clone(m_gridKeyboard.transform);
             var keyValue = m_saKeyName[i];
             buttonNode.name = keyValue;
             var buttonSprite = buttonNode.GetComponent<UISprite>();

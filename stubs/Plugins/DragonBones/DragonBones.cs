@@ -33,10 +33,10 @@ namespace DragonBones
 
         public string name { get; private set; }
         public float totalTime { get; private set; }
-        public int playTimes { get; private set; }
-        public int currentPlayTimes { get; internal set; }
-        public float currentTime { get; internal set; }
-        public bool isPlaying { get; internal set; }
+        internal int playTimes { get; private set; }
+        internal int currentPlayTimes { get; set; }
+        internal float currentTime { get; set; }
+        internal bool isPlaying { get; set; }
     }
 
     public class Animation

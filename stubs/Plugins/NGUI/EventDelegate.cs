@@ -1,5 +1,5 @@
 // Stands in for NGUI's EventDelegate: a callback kept in a widget's event list
-// (onSubmit, onChange, onFinished, onClick), given as a delegate or as a target and a method name.
+// (onSubmit, onChange, onFinished), given as a delegate or as a target and a method name.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;

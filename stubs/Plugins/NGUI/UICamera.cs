@@ -1,5 +1,5 @@
-// Stands in for NGUI's event side: UICamera (the current touch and camera, and the events a tap sends),
-// UIEventListener (per-object delegates) and UIButton (an onClick EventDelegate list).
+// Stands in for NGUI's event side: UICamera (the current touch and camera, and the events a tap sends)
+// and UIEventListener (per-object delegates).
 // A host or a test taps an object with UICamera.Click(go): the object gets OnPress(true), OnPress(false), OnClick.
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,8 +15,6 @@ public class UICamera : MonoBehaviour
     static MouseOrTouch m_touch = new MouseOrTouch();
     static Camera m_currentCamera;
 
-    public static UICamera current;
-    public static MouseOrTouch currentTouch;
     public static Vector3 lastWorldPosition;
 
     // The camera of the last event, else the first UI camera.
@@ -30,7 +28,7 @@ public class UICamera : MonoBehaviour
         get { return m_list.Count > 0 ? m_list[0].cachedCamera : null; }
     }
 
-    public Camera cachedCamera
+    Camera cachedCamera
     {
         get { return NGUITools.Find<Camera>(gameObject); }
     }
@@ -62,15 +60,12 @@ public class UICamera : MonoBehaviour
         {
             return;
         }
-        current = m_list.Count > 0 ? m_list[0] : null;
-        m_currentCamera = current != null ? current.cachedCamera : null;
+        m_currentCamera = mainCamera;
         lastWorldPosition = go.transform.position;
         m_touch.pos = m_currentCamera != null ? (Vector2)m_currentCamera.WorldToScreenPoint(lastWorldPosition) : (Vector2)lastWorldPosition;
-        currentTouch = m_touch;
         Notify(go, "OnPress", true);
         Notify(go, "OnPress", false);
         Notify(go, "OnClick", null);
-        currentTouch = null;
     }
 
     // Sends funcName to every script of go that has it, as Unity's SendMessage does.
@@ -121,32 +116,5 @@ public class UIEventListener : MonoBehaviour
         {
             onPress(gameObject, isPressed);
         }
-    }
-
-    void OnDragOver()
-    {
-        if (onDragOver != null)
-        {
-            onDragOver(gameObject);
-        }
-    }
-}
-
-public class UIButton : MonoBehaviour
-{
-    public static UIButton current;
-
-    public List<EventDelegate> onClick = new List<EventDelegate>();
-
-    void OnClick()
-    {
-        if (!enabled)
-        {
-            return;
-        }
-        UIButton prev = current;
-        current = this;
-        EventDelegate.Execute(onClick);
-        current = prev;
     }
 }

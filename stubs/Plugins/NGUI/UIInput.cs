@@ -1,16 +1,14 @@
 // Stands in for NGUI's input controls: UIInput, UIToggle, UIToggledObjects, UIProgressBar, UISlider, UIScrollBar.
-// Each keeps its value and runs its EventDelegate lists when the value changes or is submitted.
+// Each keeps its value; a toggle runs its onChange list when its value changes.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-    public static UIInput current;
-
     public string defaultText = "";
     public GameObject selectOnTab;
+    // There is no keyboard here: nothing is ever submitted.
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
-    public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField]
     string m_value = "";
@@ -18,30 +16,7 @@ public class UIInput : MonoBehaviour
     public string value
     {
         get { return m_value; }
-        set
-        {
-            string v = value ?? "";
-            if (v == m_value)
-            {
-                return;
-            }
-            m_value = v;
-            Run(onChange);
-        }
-    }
-
-    // What the Enter key does: the typed value is handed to onSubmit.
-    public void Submit()
-    {
-        Run(onSubmit);
-    }
-
-    void Run(List<EventDelegate> list)
-    {
-        UIInput prev = current;
-        current = this;
-        EventDelegate.Execute(list);
-        current = prev;
+        set { m_value = value ?? ""; }
     }
 }
 
@@ -52,7 +27,6 @@ public class UIToggle : MonoBehaviour
 
     // Toggles sharing a group other than 0 are exclusive: one on at a time.
     public int group;
-    public bool optionCanBeNone;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField]
@@ -80,7 +54,7 @@ public class UIToggle : MonoBehaviour
         {
             return;
         }
-        if (group != 0 && m_isActive && !optionCanBeNone)
+        if (group != 0 && m_isActive)
         {
             return;
         }
@@ -140,29 +114,13 @@ public class UIToggledObjects : MonoBehaviour
 
 public class UIProgressBar : MonoBehaviour
 {
-    public static UIProgressBar current;
-
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-
     [SerializeField]
     float m_value = 1f;
 
     public float value
     {
         get { return m_value; }
-        set
-        {
-            float v = Mathf.Clamp01(value);
-            if (v == m_value)
-            {
-                return;
-            }
-            m_value = v;
-            UIProgressBar prev = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = prev;
-        }
+        set { m_value = Mathf.Clamp01(value); }
     }
 }
 

@@ -20,8 +20,6 @@ public class UIPanel : UIRect
     public Vector2 clipOffset;
     public Vector4 baseClipRegion;
 
-    List<RenderQueueDeleg> m_renderSort = new List<RenderQueueDeleg>();
-
     public override float alpha
     {
         get { return m_alpha; }
@@ -40,12 +38,10 @@ public class UIPanel : UIRect
     // Called back when the panel's draw calls are sorted; nothing is drawn here, so they never are.
     public void AddToRenderSort(RenderQueueDeleg del)
     {
-        m_renderSort.Add(del);
     }
 
     public void RemoveRenderSort(RenderQueueDeleg del)
     {
-        m_renderSort.Remove(del);
     }
 }
 
@@ -107,12 +103,6 @@ public class UIGrid : MonoBehaviour
 {
     public delegate void OnReposition();
 
-    public enum Arrangement
-    {
-        Horizontal,
-        Vertical,
-    }
-
     public enum Sorting
     {
         None,
@@ -122,12 +112,10 @@ public class UIGrid : MonoBehaviour
         Custom,
     }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
     public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool hideInactive = true;
     public bool repositionNow;
     public OnReposition onReposition;
     public Comparison<Transform> onCustomSort;
@@ -145,14 +133,14 @@ public class UIGrid : MonoBehaviour
         }
     }
 
-    // The children in layout order: the active ones (all if hideInactive is off), sorted as asked.
+    // The children in layout order: the active ones, sorted as asked.
     public List<Transform> GetChildList()
     {
         List<Transform> list = new List<Transform>();
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf)
+            if (t.gameObject.activeSelf)
             {
                 list.Add(t);
             }
@@ -200,7 +188,7 @@ public class UIGrid : MonoBehaviour
         return GetChildList().IndexOf(trans);
     }
 
-    // Puts each child in its cell: along a line cellWidth (or cellHeight) apart, a new line after maxPerLine.
+    // Puts each child in its cell: along a row cellWidth apart, a new row cellHeight below after maxPerLine.
     public void Reposition()
     {
         repositionNow = false;
@@ -211,9 +199,7 @@ public class UIGrid : MonoBehaviour
         {
             Transform t = list[i];
             float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
+            t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
             if (++x >= maxPerLine && maxPerLine > 0)
             {
                 x = 0;

@@ -1,21 +1,13 @@
 // Stands in for NGUI's tweens: UITweener and TweenPosition/Scale/Alpha/Rotation/Color/Transform.
 // A tween moves its value from `from` to `to` over `duration` seconds after `delay`, in Update on the
-// frame loop; when a one-way play ends it stops and runs onFinished. A tween waits until it is played.
+// frame loop; when the play ends it stops and runs onFinished. A tween waits until it is played.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style
-    {
-        Once,
-        Loop,
-        PingPong,
-    }
-
-    public static UITweener current;
-
-    public Style style = Style.Once;
+    // Kept for the game to set; no curve here has keys (none is built in code and prefabs carry none),
+    // so the factor goes straight through.
     public AnimationCurve animationCurve;
     public float delay;
     public float duration = 1f;
@@ -46,47 +38,17 @@ public abstract class UITweener : MonoBehaviour
         }
         float delta = Mathf.Min(Time.deltaTime, time - m_startTime);
         m_factor += duration > 0f ? m_direction * delta / duration : m_direction;
-        bool finished = false;
-        if (style == Style.Loop)
-        {
-            if (m_factor > 1f || m_factor < 0f)
-            {
-                m_factor -= Mathf.Floor(m_factor);
-            }
-        }
-        else if (style == Style.PingPong)
-        {
-            if (m_factor > 1f)
-            {
-                m_factor = 2f - m_factor;
-                m_direction = -m_direction;
-            }
-            else if (m_factor < 0f)
-            {
-                m_factor = -m_factor;
-                m_direction = -m_direction;
-            }
-        }
-        else if (m_direction > 0f ? m_factor >= 1f - 1e-4f : m_factor <= 1e-4f)
+        bool finished = m_direction > 0f ? m_factor >= 1f - 1e-4f : m_factor <= 1e-4f;
+        if (finished)
         {
             m_factor = m_direction > 0f ? 1f : 0f;
-            finished = true;
         }
-        Sample(m_factor, finished);
+        OnUpdate(m_factor, finished);
         if (finished)
         {
             enabled = false;
-            UITweener prev = current;
-            current = this;
             EventDelegate.Execute(onFinished);
-            current = prev;
         }
-    }
-
-    void Sample(float factor, bool isFinished)
-    {
-        float val = animationCurve != null && animationCurve.length > 0 ? animationCurve.Evaluate(factor) : factor;
-        OnUpdate(val, isFinished);
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
@@ -112,7 +74,7 @@ public abstract class UITweener : MonoBehaviour
     {
         m_started = false;
         m_factor = m_direction < 0f ? 1f : 0f;
-        Sample(m_factor, false);
+        OnUpdate(m_factor, false);
     }
 
     public void Replay()

@@ -33,15 +33,7 @@ public class UIWidget : UIRect
 {
     public enum Pivot
     {
-        TopLeft,
-        Top,
-        TopRight,
-        Left,
         Center,
-        Right,
-        BottomLeft,
-        Bottom,
-        BottomRight,
     }
 
     public Color color = Color.white;
@@ -77,10 +69,6 @@ public class UIBasicSprite : UIWidget
     public enum Type
     {
         Simple,
-        Sliced,
-        Tiled,
-        Filled,
-        Advanced,
     }
 
     [SerializeField]
@@ -99,16 +87,6 @@ public class UISprite : UIBasicSprite
 {
     public string spriteName;
     public UIAtlas atlas;
-
-    public override void MakePixelPerfect()
-    {
-        UISpriteData sd = atlas != null ? atlas.GetSprite(spriteName) : null;
-        if (sd != null && sd.width > 0 && sd.height > 0)
-        {
-            width = sd.width;
-            height = sd.height;
-        }
-    }
 }
 
 public class UITexture : UIBasicSprite
@@ -127,23 +105,19 @@ public class UITexture : UIBasicSprite
 
 public class UISpriteData
 {
-    public string name;
-    public int width;
-    public int height;
 }
 
+// Art is blank: an atlas holds no sprites.
 public class UIAtlas : MonoBehaviour
 {
-    public List<UISpriteData> spriteList = new List<UISpriteData>();
-
     public UISpriteData GetSprite(string name)
     {
-        return spriteList.Find(s => s.name == name);
+        return null;
     }
 
     public List<string> GetListOfSprites()
     {
-        return spriteList.ConvertAll(s => s.name);
+        return new List<string>();
     }
 }
 
@@ -152,9 +126,7 @@ public class UILabel : UIWidget
     public enum Effect
     {
         None,
-        Shadow,
         Outline,
-        Outline8,
     }
 
     [SerializeField]

@@ -42,7 +42,7 @@ public static class PoolManager
 
     public class SpawnPool : MonoBehaviour
     {
-        public string poolName;
+        internal string poolName;
 
         readonly List<Transform> m_spawned = new List<Transform>();
         readonly Dictionary<Transform, Transform> m_prefabOf = new Dictionary<Transform, Transform>();

@@ -16,7 +16,6 @@ namespace cn.sharesdk.unity3d
 
     public enum ContentType
     {
-        TEXT = 0,
         IMAGE = 1,
     }
 

@@ -113,21 +113,7 @@ namespace SimpleJson
             if (v is double d) { sb.Append(d.ToString("R", CultureInfo.InvariantCulture)); return; }
             if (v is float f) { sb.Append(f.ToString("R", CultureInfo.InvariantCulture)); return; }
             if (v is IConvertible && v.GetType().IsPrimitive || v is decimal) { sb.Append(((IFormattable)v).ToString(null, CultureInfo.InvariantCulture)); return; }
-            if (v is IDictionary<string, object> gd)
-            {
-                sb.Append('{');
-                bool first = true;
-                foreach (KeyValuePair<string, object> kv in gd)
-                {
-                    if (!first) sb.Append(',');
-                    first = false;
-                    WriteString(sb, kv.Key);
-                    sb.Append(':');
-                    Write(sb, kv.Value);
-                }
-                sb.Append('}');
-                return;
-            }
+            // JsonObject, Dictionary and Hashtable alike
             if (v is IDictionary dic)
             {
                 sb.Append('{');

@@ -2,36 +2,26 @@
 // speed is the time in seconds the whole path takes (ChangeSpeed changes it, originSpeed keeps the
 // value the move started with); currentPoint is the waypoint last reached (where a move starts).
 // Disabling the mover (the game does so before it gives a fish back to its pool) stops it and
-// sends it back to the path's start. onStart is set, as on the game's fish and boss prefabs:
-// the game calls Start() to set a mover going once it has given it a path.
+// sends it back to the path's start. As on the game's fish and boss prefabs, a mover starts on its
+// own; the game calls Start() to set one going once it has given it a path.
 using SimpleWaypointSystem;
 using UnityEngine;
 
 public class hoMove : MonoBehaviour
 {
     public PathManager pathContainer;
-    public bool onStart = true;
     public bool moveToPath;
     public int currentPoint;
     public float speed = 5f;
 
-    [System.NonSerialized]
-    PathWalker m_walker;
+    readonly PathWalker m_walker = new PathWalker();
     float m_pathLength;
 
     public float originSpeed { get; private set; }
 
-    PathWalker Walker
-    {
-        get { return m_walker ?? (m_walker = new PathWalker()); }
-    }
-
     public void Start()
     {
-        if (onStart)
-        {
-            StartMove();
-        }
+        StartMove();
     }
 
     public void StartMove()
@@ -47,12 +37,12 @@ public class hoMove : MonoBehaviour
         {
             m_pathLength += Vector3.Distance(wps[i - 1].position, wps[i].position);
         }
-        currentPoint = Walker.Begin(transform, pathContainer, currentPoint, moveToPath);
+        currentPoint = m_walker.Begin(transform, pathContainer, currentPoint, moveToPath);
     }
 
     public void Stop()
     {
-        Walker.moving = false;
+        m_walker.moving = false;
     }
 
     public void Reset()
@@ -67,12 +57,12 @@ public class hoMove : MonoBehaviour
 
     public void Pause()
     {
-        Walker.paused = true;
+        m_walker.paused = true;
     }
 
     public void Resume()
     {
-        Walker.paused = false;
+        m_walker.paused = false;
     }
 
     public void ChangeSpeed(float value)
@@ -88,6 +78,6 @@ public class hoMove : MonoBehaviour
 
     void Update()
     {
-        currentPoint = Walker.Step(transform, Time.deltaTime, len => m_pathLength > 0f ? len * speed / m_pathLength : 0f, currentPoint);
+        currentPoint = m_walker.Step(transform, Time.deltaTime, len => m_pathLength > 0f ? len * speed / m_pathLength : 0f, currentPoint);
     }
 }

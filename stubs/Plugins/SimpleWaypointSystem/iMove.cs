@@ -15,13 +15,7 @@ public class iMove : MonoBehaviour
     public float speed = 5f;
     public float sizeToAdd_x;
 
-    [System.NonSerialized]
-    PathWalker m_walker;
-
-    PathWalker Walker
-    {
-        get { return m_walker ?? (m_walker = new PathWalker()); }
-    }
+    readonly PathWalker m_walker = new PathWalker();
 
     public void Start()
     {
@@ -37,16 +31,16 @@ public class iMove : MonoBehaviour
         {
             return;
         }
-        currentPoint = Walker.Begin(transform, pathContainer, currentPoint, moveToPath);
+        currentPoint = m_walker.Begin(transform, pathContainer, currentPoint, moveToPath);
     }
 
     public void Stop()
     {
-        Walker.moving = false;
+        m_walker.moving = false;
     }
 
     void Update()
     {
-        currentPoint = Walker.Step(transform, Time.deltaTime, len => speed, currentPoint);
+        currentPoint = m_walker.Step(transform, Time.deltaTime, len => speed, currentPoint);
     }
 }

@@ -164,7 +164,7 @@ public class iTween : MonoBehaviour
             case Kind.Move:
             case Kind.Shake:
                 m_from = m_local ? m_tr.localPosition : m_tr.position;
-                m_to = Target("position", t => m_local ? t.localPosition : t.position);
+                m_to = Target("position");
                 if (m_kind == Kind.Shake)
                 {
                     m_to = (Vector3)m_args["amount"];
@@ -172,11 +172,11 @@ public class iTween : MonoBehaviour
                 break;
             case Kind.Scale:
                 m_from = m_tr.localScale;
-                m_to = Target("scale", t => t.localScale);
+                m_to = Target("scale");
                 break;
             case Kind.Rotate:
                 m_from = m_local ? m_tr.localEulerAngles : m_tr.eulerAngles;
-                m_to = Target("rotation", t => m_local ? t.localEulerAngles : t.eulerAngles);
+                m_to = Target("rotation");
                 // by the shortest way round on each axis
                 m_to = new Vector3(m_from.x + Turn(m_from.x, m_to.x), m_from.y + Turn(m_from.y, m_to.y), m_from.z + Turn(m_from.z, m_to.z));
                 break;
@@ -187,16 +187,15 @@ public class iTween : MonoBehaviour
         }
     }
 
-    Vector3 Target(string key, Func<Transform, Vector3> read)
+    // the end value given whole, or the start value with the axes given one by one ("x", "z")
+    Vector3 Target(string key)
     {
         if (m_args.ContainsKey(key))
         {
-            object v = m_args[key];
-            return v is Transform ? read((Transform)v) : (Vector3)v;
+            return (Vector3)m_args[key];
         }
         Vector3 to = m_from;
         if (m_args.ContainsKey("x")) to.x = Convert.ToSingle(m_args["x"]);
-        if (m_args.ContainsKey("y")) to.y = Convert.ToSingle(m_args["y"]);
         if (m_args.ContainsKey("z")) to.z = Convert.ToSingle(m_args["z"]);
         return to;
     }

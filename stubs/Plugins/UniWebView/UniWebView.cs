@@ -83,7 +83,6 @@ public struct UniWebViewEdgeInsets
 public struct UniWebViewMessage
 {
     public string rawMessage;
-    public string scheme;
     public string path;
     public Dictionary<string, string> args;
 }

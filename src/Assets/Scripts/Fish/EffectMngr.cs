@@ -51,11 +51,7 @@ public class EffectMngr : MonoSingleton<EffectMngr>
     /// </summary>
     public Vector3 SceneToUiPos(Vector3 pos)
     {
-        Vector3 screen = Camera.main.WorldToScreenPoint(pos);
-        screen.z = 0;
-        Vector3 ui = UICamera.currentCamera.ScreenToWorldPoint(screen);
-        ui.z = 0;
-        return ui;
+        return ToCamera(Camera.main, UICamera.currentCamera, pos);
     }
 
     /// <summary>
@@ -63,11 +59,16 @@ public class EffectMngr : MonoSingleton<EffectMngr>
     /// </summary>
     public Vector3 UiToScenePos(Vector3 pos)
     {
-        Vector3 screen = UICamera.currentCamera.WorldToScreenPoint(pos);
+        return ToCamera(UICamera.currentCamera, Camera.main, pos);
+    }
+
+    private Vector3 ToCamera(Camera from, Camera to, Vector3 pos)
+    {
+        Vector3 screen = from.WorldToScreenPoint(pos);
         screen.z = 0;
-        Vector3 scene = Camera.main.ScreenToWorldPoint(screen);
-        scene.z = 0;
-        return scene;
+        Vector3 world = to.ScreenToWorldPoint(screen);
+        world.z = 0;
+        return world;
     }
 
     /// <summary>

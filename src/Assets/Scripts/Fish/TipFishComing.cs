@@ -27,7 +27,7 @@ public class TipFishComing : MonoBehaviour
     public void GetTipType(FishType type)
     {
         FishPoolMngr pool = FishPoolMngr.Instance();
-        bool isBoss = pool != null && (pool.BossFishList.Contains(type) || pool.SuperBossFishList.Contains(type) || pool.FishKingList.Contains(type));
+        bool isBoss = pool.BossFishList.Contains(type) || pool.SuperBossFishList.Contains(type) || pool.FishKingList.Contains(type);
         m_bossFish.gameObject.SetActive(isBoss);
         m_fishFormation.gameObject.SetActive(!isBoss);
 

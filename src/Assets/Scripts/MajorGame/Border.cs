@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class Border : MonoBehaviour
 {
-    private EN_BORDER_COLOR m_color;
-
     /// <summary>
     /// 随机一个边框颜色
     /// </summary>
@@ -18,14 +16,8 @@ public class Border : MonoBehaviour
         }
     }
 
-    public EN_BORDER_COLOR Color
-    {
-        get { return m_color; }
-    }
-
     public void Show(EN_BORDER_COLOR color)
     {
-        m_color = color;
         gameObject.SetActive(true);
     }
 

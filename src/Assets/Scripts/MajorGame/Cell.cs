@@ -7,7 +7,7 @@ using UnityEngine;
 public class Cell : MonoBehaviour
 {
     //庆祝动画播放一次的时长
-    public const float CELEBRATE_TIME = 3.2f;
+    private const float CELEBRATE_TIME = 3.2f;
 
     /// <summary>
     /// 一次庆祝动画播完
@@ -95,6 +95,6 @@ public class Cell : MonoBehaviour
 
     public bool SameAs(Cell other)
     {
-        return other != null && m_cellType == other.m_cellType;
+        return m_cellType == other.m_cellType;
     }
 }

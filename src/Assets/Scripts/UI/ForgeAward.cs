@@ -57,7 +57,7 @@ public class ForgeAward : MonoBehaviour {
 			Utils.SetActive(mLevelAwardList[i],true);
 			Utils.SetActive(mForgeAwardList[i],true);
 			mMaxT[i].gameObject.SetActive(false);
-			if (eq.EquipmentState==EquipmentState.NotHave) {
+			if (eq.EquipmentState==EquipmentState.NOT_ATTAIN) {
 				template=TemplateMgr<GunAttitudeTemplateMgr,GunAttitudeTemplate>.Dic [Utils.TryParseInt (eq.GunTemplate.ID.ToString () + (eq.EquipmentGetAwardLevel + 2 + i).ToString ())]; 
 				if (template != null) {
 					mLevelAwardList [i].InitItem (i == 0, template.Awards [0],eq,AWARDTYPE.EQUIPMENTLEVEL,GrowBtnSatues.NOT_ATTAIN);
@@ -100,7 +100,7 @@ public class ForgeAward : MonoBehaviour {
 
 			}
 			SkillTemplate skillTemplate=null;
-			if (TemplateMgr<SkillTemplateMgr,SkillTemplate>.Dic [eq.SkillGetAwardID-1]==null&&eq.EquipmentState==EquipmentState.NotHave) {
+			if (TemplateMgr<SkillTemplateMgr,SkillTemplate>.Dic [eq.SkillGetAwardID-1]==null&&eq.EquipmentState==EquipmentState.NOT_ATTAIN) {
 				skillTemplate=TemplateMgr<SkillTemplateMgr,SkillTemplate>.Dic[eq.SKill.ID+(TemplateMgr<SkillTemplateMgr,SkillTemplate>.Dic[eq.SKill.ID].level+1+i)];
 				if (skillTemplate != null) {
 					mForgeAwardList [i].InitItem (i == 0,skillTemplate.Awards[0],eq,AWARDTYPE.FORGELEVEL,GrowBtnSatues.NOT_ATTAIN);

@@ -117,14 +117,12 @@ public class Net : MonoSingleton<Net>
         pending.Deadline = Time.realtimeSinceStartup + timeOut;
         pending.ShowWaiting = isShowWaiting;
         pending.TimeOut = timeOutCallBack;
-        Debuger.Log("Request " + route + " " + msg);
         bool sent = m_client.Request(route, msg, (res) =>
         {
             if (!m_pending.Remove(pending))
             {
                 return;
             }
-            Debuger.Log("Response " + route + " " + res);
             EndWaiting(pending);
             if (callback != null)
             {
@@ -210,7 +208,6 @@ public class Net : MonoSingleton<Net>
         List<Action<JsonObject>> list;
         if (!m_handlers.TryGetValue(eventName, out list))
         {
-            Debuger.Log("No handler for " + eventName + " " + msg);
             return;
         }
         foreach (Action<JsonObject> handler in list.ToArray())

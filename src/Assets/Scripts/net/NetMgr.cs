@@ -11,8 +11,6 @@ public class NetMgr : MonoSingleton<NetMgr>
 {
     const string COMMIT_BUG = "gameFrame.playerHandler.commitBug";
 
-    const int ANY_TABLE = 65535;
-
     private JsonObject m_annouceJson;
     private JsonObject m_paoMaDengJson;
     private int m_fishArray;
@@ -189,7 +187,7 @@ public class NetMgr : MonoSingleton<NetMgr>
     /// <summary>
     /// 请求进入房间并入座
     /// </summary>
-    public void RequestSitdown(int roomId, Action<JsonObject> callBack = null, int tableId = ANY_TABLE, string gameFrameId = "", int zoneId = -1)
+    public void RequestSitdown(int roomId, Action<JsonObject> callBack = null, int tableId = RoomType.INVALID, string gameFrameId = "", int zoneId = -1)
     {
         JsonObject js = new JsonObject();
         js["roomID"] = roomId;
@@ -377,7 +375,7 @@ public class NetMgr : MonoSingleton<NetMgr>
         js["roomID"] = roomId;
         Net.Request(RequestPro.enterPrizeRoomAgain, js, (res) =>
         {
-            RequestEnterRoomBack(res, roomId, callBack, ANY_TABLE, string.Empty, -1);
+            RequestEnterRoomBack(res, roomId, callBack, RoomType.INVALID, string.Empty, -1);
         }, true, false);
     }
     #endregion
@@ -780,11 +778,7 @@ public class NetMgr : MonoSingleton<NetMgr>
 
     void OnKickByServer(JsonObject js)
     {
-        PopObj pop = new PopObj();
-        pop.Type = PopType.Button1PopView;
-        pop.TextKey = "GameStatus_Kicked";
-        pop.CallBack = (o) => { MonoSingleton<SDKManager>.Instance().Logout(); };
-        Singleton<UIPopsMgr>.Instance().CreatePop(pop);
+        MonoSingleton<SDKManager>.Instance().Logout();
     }
 
     void OnMission(JsonObject js)
@@ -912,17 +906,9 @@ public class NetMgr : MonoSingleton<NetMgr>
         js["data"] = data ?? new JsonObject();
         Net.Request(RequestPro.UseProp, js, (res) =>
         {
-            UseProp msg = new UseProp(res);
-            if (msg.result == 0)
+            if (new UseProp(res).result == 0 && action != null)
             {
-                if (action != null)
-                {
-                    action();
-                }
-            }
-            else
-            {
-                Singleton<UIPopsMgr>.Instance().CreateNormalPop("TEXT_USEPROP_FAIL");
+                action();
             }
         }, false, true);
     }
@@ -940,17 +926,9 @@ public class NetMgr : MonoSingleton<NetMgr>
         js["chairID"] = Self.ChairId;
         Net.Request(RequestPro.useMultiProps, js, (res) =>
         {
-            useMultiProps msg = new useMultiProps(res);
-            if (msg.result == EN_USEMULTIPROPS_RESULT.SUCCESS)
+            if (new useMultiProps(res).result == EN_USEMULTIPROPS_RESULT.SUCCESS && action != null)
             {
-                if (action != null)
-                {
-                    action();
-                }
-            }
-            else
-            {
-                Singleton<UIPopsMgr>.Instance().CreateNormalPop("EN_USEMULTIPROPS_RESULT_" + msg.result);
+                action();
             }
         }, false, true);
     }

@@ -94,7 +94,7 @@ public class UIGuildMessage : MonoBehaviour {
     void AddSystemTime(GuildMessage msg) {
         if (m_lastMessageTime == DateTime.MinValue 
             || Utils.DataDiff(m_lastMessageTime, msg.SystemTime) > 900) {
-            Transform tf = Utils.Clone<Transform>(m_tfSystemTime, m_scrollview.transform, Vector3.zero);
+            Transform tf = Utils.Clone(m_tfSystemTime, m_scrollview.transform, Vector3.zero);
             tf.name = "SystemTime";
             tf.FindChild("Content").GetComponent<UILabel>().text = Utils.FormatSystemTime(msg.SystemTime);
             ResetMessagePosition(tf);
@@ -103,7 +103,7 @@ public class UIGuildMessage : MonoBehaviour {
     }
 
     void AddSystemMessage(GuildMessage msg) {
-        Transform tfItem = Utils.Clone<Transform>(m_tfSystemMessage, m_scrollview.transform, Vector3.zero);
+        Transform tfItem = Utils.Clone(m_tfSystemMessage, m_scrollview.transform, Vector3.zero);
         tfItem.FindChild("Content").GetComponent<UILabel>().text = msg.Content;
         ResetMessagePosition(tfItem);
         m_count+=1;
@@ -111,14 +111,14 @@ public class UIGuildMessage : MonoBehaviour {
 
     void AddInivteMessage(GuildMessage msg) {    
             
-        Transform tf = Utils.Clone<Transform>(m_tfInviteMessage, m_scrollview.transform, Vector3.zero);
+        Transform tf = Utils.Clone(m_tfInviteMessage, m_scrollview.transform, Vector3.zero);
         tf.GetComponent<UIGuildInviteMessage>().InitView(msg);
         ResetMessagePosition(tf);
         m_count+=1;
     }
 
     void AddExchangeMessage(GuildMessage msg){
-        Transform tf=Utils.Clone<Transform>(m_tfExchangeMessage, m_scrollview.transform, Vector3.zero);
+        Transform tf=Utils.Clone(m_tfExchangeMessage, m_scrollview.transform, Vector3.zero);
         tf.GetComponent<UIGuildExchangeMessage>().InitView(msg);
         ResetMessagePosition(tf);
         m_count+=1;

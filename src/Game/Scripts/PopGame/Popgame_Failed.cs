@@ -143,7 +143,7 @@ public class PopChallengeFailed: MonoBehaviour
 			FrameWork.TemplateMgr<PopGame.PopGameDataTemplateMgr, PopGame.PopGameDataTemplate>.Dic[
 				PopGame.PopGameMgr.Instance().CurSelectLevel].Cost, true, (type) =>
 				{
-					if (type == CHARGE_TYPE.None)
+					if (type == CHARGE_TYPE.NONE_ERROR)
 					{
 						PopGame.PopGameMgr.Instance().EnterLevel(PopGame.PopGameMgr.Instance().CurSelectLevel);
 						
@@ -377,7 +377,7 @@ public class PopChallengeSucceed:MonoBehaviour
 			FrameWork.TemplateMgr<PopGame.PopGameDataTemplateMgr, PopGame.PopGameDataTemplate>.Dic[
 				PopGame.PopGameMgr.Instance().CurSelectLevel].Cost, true, (type) =>
 				{
-					if (type == CHARGE_TYPE.None)
+					if (type == CHARGE_TYPE.NONE_ERROR)
 					{
 						PopGame.PopGameMgr.Instance().EnterLevel(PopGame.PopGameMgr.Instance().CurSelectLevel);
 						

@@ -210,6 +210,8 @@ namespace FrameWork
     public enum CHARGE_TYPE
     {
         None,       // 从充值界面金币按钮
+        NONE_ERROR = None,
+        SUCCESS = None,
         Gold,       // 金币不足
         Diamod,     // 钻石不足
         Vip,        // 充值换取VIP产品

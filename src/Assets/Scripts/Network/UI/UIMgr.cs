@@ -57,7 +57,7 @@ public class UIMgr : MonoSingleton<UIMgr>
             go = Resources.Load<GameObject>(UIDefine.uiDic[uiType]);
             if (isNeedInstantiate)
             {	
-				go = Utils.Clone<Transform>(go.transform,UIRoot,Vector3.zero).gameObject;
+				go = Utils.Clone(go.transform,UIRoot,Vector3.zero).gameObject;
             }
             MyAdd(uiType, go);
         }

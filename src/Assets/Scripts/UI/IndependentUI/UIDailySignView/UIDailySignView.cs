@@ -102,11 +102,11 @@ public class UIDailySignView : UIActionBase
 
             if (i == FrameWork.TemplateMgr<SignTemplateMgr, SignTemplate>.Dic.Count - 1)
             {
-                cardItem = Utils.Clone<Transform>(m_signSevenCard, m_signGrid, Vector3.zero).GetComponent<UIDailyCardItem>();
+                cardItem = Utils.Clone(m_signSevenCard, m_signGrid).GetComponent<UIDailyCardItem>();
             }
             else
             {
-                cardItem = Utils.Clone<Transform>(m_signCard, m_signGrid, Vector3.zero).GetComponent<UIDailyCardItem>();
+                cardItem = Utils.Clone(m_signCard, m_signGrid).GetComponent<UIDailyCardItem>();
             }
 
             cardItem.Initview(signT.ID);

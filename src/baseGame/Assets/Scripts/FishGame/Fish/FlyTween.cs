@@ -165,7 +165,6 @@ public class FlyTween : MonoBehaviour
         {
             case FlyTweenType.WORLDPOSITON: return transform.position;
             case FlyTweenType.LOCALPOSITON: return transform.localPosition;
-            case FlyTweenType.WORLDROTATION: return transform.eulerAngles;
             case FlyTweenType.LOCALROTATION: return transform.localEulerAngles;
             case FlyTweenType.SCALE: return transform.localScale;
         }
@@ -189,7 +188,6 @@ public class FlyTween : MonoBehaviour
         {
             case FlyTweenType.WORLDPOSITON: transform.position = v; break;
             case FlyTweenType.LOCALPOSITON: transform.localPosition = v; break;
-            case FlyTweenType.WORLDROTATION: transform.eulerAngles = v; break;
             case FlyTweenType.LOCALROTATION: transform.localEulerAngles = v; break;
             case FlyTweenType.SCALE: transform.localScale = v; break;
         }

@@ -1,17 +1,9 @@
 namespace DragonBones
 {
     /// <summary>
-    /// 动画时钟：累计推进的时间
+    /// 动画时钟（IAnimateble.clock 的类型）
     /// </summary>
-    public class WorldClock : IAnimateble
+    public class WorldClock
     {
-        public float time;
-
-        public WorldClock clock { get; set; }
-
-        public void AdvanceTime(float passedTime)
-        {
-            time += passedTime;
-        }
     }
 }

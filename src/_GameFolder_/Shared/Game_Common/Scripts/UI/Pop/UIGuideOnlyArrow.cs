@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class UIGuideOnlyArrow : MonoBehaviour
 {
-    protected Transform m_arrow;
+    private Transform m_arrow;
     private Transform m_target;
     private Vector3 m_offset;
 
