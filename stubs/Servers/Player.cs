@@ -11,7 +11,7 @@ namespace Servers
         public int Level = 1;
     }
 
-    internal sealed class Player
+    internal sealed partial class Player
     {
         /// <summary>Bag id the client reads as gold.</summary>
         public const int GoldId = 1001;

@@ -20,7 +20,7 @@ namespace Servers
         public string Token = string.Empty;
     }
 
-    internal sealed class Store
+    internal sealed partial class Store
     {
         /// <summary>How long an SMS code stays valid, and the least time between two codes to one phone.</summary>
         static readonly TimeSpan CodeLife = TimeSpan.FromMinutes(5);
