@@ -47,7 +47,7 @@ namespace Host
         {
             // started from the repository root (see README)
             Engine.ResourcesPath = Path.Combine(Directory.GetCurrentDirectory(), "Resources");
-            string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FishGame");
+            string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "FishGame");
             Directory.CreateDirectory(data);
             Engine.PersistentDataPath = data;
             Scenes.Register();
