@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using FrameWork;
 using UnityEngine;
 using UnityStandIn;
 
 // What the tests start from: a fresh frame loop reading the repository's Resources/, with the tables the
-// loading screen registers and the UI root; frames pumped while the servers answer in real time.
+// loading screen registers and the UI root; or the start as the host runs it, against the servers' stand-in,
+// up to a registered player in the hall. Frames are pumped while the servers answer in real time.
 static class GameWorld
 {
     static string RepoPath([CallerFilePath] string file = "")
@@ -22,6 +24,8 @@ static class GameWorld
         Engine.Log = null;
         Engine.ResourcesPath = ResourcesPath;
         Engine.PersistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
+        // the repository's settings again, after a Boot read its copy's
+        Singleton<DefineReader>.Instance().Load();
         if (PrefabDefine.uiDic.Count == 0)
             PrefabDefine.Register();
         if (MusicDefine.uiDic.Count == 0)
@@ -29,6 +33,61 @@ static class GameWorld
         if (UIDefine.uiDic.Count == 0)
             UIDefine.Register();
         new GameObject(uiRootName).AddComponent<UIRoot>();
+    }
+
+    // a copy of Resources/ whose settings point at the servers' stand-in on its free port, and the host's start
+    public static void Boot(Servers.GameServers servers)
+    {
+        string resources = Directory.CreateTempSubdirectory("game-tests-start").FullName;
+        foreach (string file in Directory.GetFiles(ResourcesPath, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(resources, Path.GetRelativePath(ResourcesPath, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        string config = Path.Combine(resources, "DefineConfig.txt");
+        File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8700", "127.0.0.1:" + servers.HttpPort));
+
+        Engine.Reset();
+        Engine.Log = null;
+        Engine.ResourcesPath = resources;
+        Engine.PersistentDataPath = Directory.CreateTempSubdirectory("game-tests-start-data").FullName;
+        Singleton<DefineReader>.Instance().Load();
+        // the start registers these tables once a process: a second start in this one begins without them
+        PrefabDefine.uiDic.Clear();
+        MusicDefine.uiDic.Clear();
+        UIDefine.uiDic.Clear();
+        Host.Scenes.Register();
+        Engine.LoadScene(Host.Scenes.First);
+    }
+
+    // the screen of that type while it shows
+    public static GameObject Screen(EN_UI_TYPE type)
+    {
+        GameObject go = MonoSingleton<UIMgr>.Instance().GetLoad(type);
+        return go != null && go.activeInHierarchy ? go : null;
+    }
+
+    public static Transform Child(EN_UI_TYPE screen, string path)
+    {
+        return Screen(screen).transform.Find(path);
+    }
+
+    // after Boot: registers an account on the login screen, as a player taps it, and waits for the hall
+    public static bool EnterHall(string account)
+    {
+        if (!Pump(() => Engine.ActiveScene == "Login" && Screen(EN_UI_TYPE.UILOGIN) != null)) return false;
+        UICamera.Click(Child(EN_UI_TYPE.UILOGIN, "Toggle_Agreement").gameObject);
+        UICamera.Click(Child(EN_UI_TYPE.UILOGIN, "Btn_NormalLogIn").gameObject);
+        Engine.Step();
+        Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_Register/AccountLabel").GetComponent<UIInput>().value = account;
+        Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_Register/PassWordLabel").GetComponent<UIInput>().value = "secret01";
+        UICamera.Click(Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_Register/Btn_Register").gameObject);
+        Engine.Step();
+        UICamera.Click(Child(EN_UI_TYPE.UIUSERAGREEMENT, "m_btnConfirm").gameObject);
+        if (!Pump(() => Engine.ActiveScene == "MainMenu" && Screen(EN_UI_TYPE.MAINVIEW) != null)) return false;
+        Engine.RunSeconds(0.1f);
+        return true;
     }
 
     public static bool Pump(Func<bool> done, int milliseconds = 30000)

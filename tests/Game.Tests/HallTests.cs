@@ -1,0 +1,79 @@
+using System;
+using FrameWork;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+// The hall (MainMenu) from the start, against the servers' stand-in: room kinds, room list and quick start.
+public class HallTests
+{
+    static Servers.GameServers InHall(string account)
+    {
+        Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        GameWorld.Boot(servers);
+        Assert.True(GameWorld.EnterHall(account));
+        return servers;
+    }
+
+    static void Click(EN_UI_TYPE screen, string path)
+    {
+        UICamera.Click(GameWorld.Child(screen, path).gameObject);
+    }
+
+    static string Label(EN_UI_TYPE screen, string path)
+    {
+        return GameWorld.Child(screen, path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void ALockedRoomKindPopsItsLevel_TheRegularKindOpensTheServersRoomList()
+    {
+        using (InHall("kindplayer"))
+        {
+            GameType before = Singleton<GameMgr>.Instance().RoomKindId;
+            Assert.True(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1001/lock").gameObject.activeSelf);
+            Click(EN_UI_TYPE.MAINVIEW, "Rooms/1001");
+            Assert.Equal(string.Format(Localization.Get("UNLOCK_LEVEL_1"), 8), GameWorld.PopText());
+            Engine.RunSeconds(0.5f);
+            Assert.Equal(before, Singleton<GameMgr>.Instance().RoomKindId);
+
+            Assert.False(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1003/lock").gameObject.activeSelf);
+            Click(EN_UI_TYPE.MAINVIEW, "Rooms/1003");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST) != null));
+            Engine.Step();
+            Assert.Equal(3, Singleton<RoomMgr>.Instance().RegularRoomList.Count);
+            Assert.Equal("新手渔场", Label(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1010/RoomInfo/RoomName"));
+            Assert.Equal(Utils.FormartGoldNum(100000), Label(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1020/RoomInfo/limitRange"));
+            Assert.True(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Top/TurnBack").gameObject.activeSelf);
+
+            // back: the list closes and the hall's own view returns
+            Click(EN_UI_TYPE.MAINVIEW, "Top/TurnBack");
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST));
+            Assert.True(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "OnMainView").gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ARoomAboveThePlayersGoldPopsTheLimit_QuickStartAsksToEnterTheBestRoomThePlayerMeets()
+    {
+        using (InHall("quickplayer"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Rooms/1003");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST) != null));
+            Engine.Step();
+            Click(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1030");
+            Assert.Equal(Localization.Get("TEXT_UTILSLIMIT_04") + Utils.FormartGoldNum(1000000), GameWorld.PopText());
+
+            // the new player's 1000 gold meets only the first room's limits
+            Click(EN_UI_TYPE.REGULARROOMLIST, "Tween/quickStart");
+            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().RoomId == 1010));
+
+            // level 5 and 200 000 gold meet the middle room's, not the top one's
+            Player self = Singleton<GameMgr>.Instance().Self;
+            self.Level = 5;
+            self.Money = 200000;
+            Assert.Equal(1020, Singleton<RoomMgr>.Instance().GetQuickStartRoom());
+        }
+    }
+}
