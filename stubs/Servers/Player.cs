@@ -1,6 +1,6 @@
 // Stands in for the game's servers: one player's state on the server, and its shapes as the client reads them
 // (playerInfo -> Player.SetPlayerData, bagInfo -> Bag.Refresh, myAllGun -> Equipments.GetEquipmengList).
-// What no request of the client changes here (sex, exp, VIP, diamond, items) is left out: the client keeps its zeros.
+// What no request of the client changes here (sex, exp, VIP) is left out: the client keeps its zeros.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -47,13 +47,20 @@ namespace Servers
                 ["faceID"] = FaceId,
                 ["level"] = Level,
                 ["gold"] = Gold,
+                ["diamond"] = Diamond,
+                ["achievementID"] = Title,
                 ["equipment"] = equipment,
             };
         }
 
         public JsonObject Bag()
         {
-            return new JsonObject { [GoldId.ToString()] = Gold };
+            JsonObject bag = new JsonObject { [GoldId.ToString()] = Gold, [DiamondId.ToString()] = Diamond };
+            foreach (KeyValuePair<int, long> item in Items)
+            {
+                bag[item.Key.ToString()] = item.Value;
+            }
+            return bag;
         }
 
         /// <summary>No gun here has had a level award (awardLv 0) or has skills.</summary>

@@ -1,5 +1,5 @@
 // Stands in for the game's servers: a Pomelo server (the gate or the connector) speaking the plain Pomelo protocol
-// over TCP with JSON bodies: handshake, ack, heartbeat, request/response, notify and kick.
+// over TCP with JSON bodies: handshake, ack, heartbeat, request/response, notify, push and kick.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,7 +84,7 @@ namespace Servers
         public const int Heartbeat = 10;
 
         const byte PkgHandshake = 1, PkgHandshakeAck = 2, PkgHeartbeat = 3, PkgData = 4, PkgKick = 5;
-        const int MsgRequest = 0, MsgResponse = 2;
+        const int MsgRequest = 0, MsgResponse = 2, MsgPush = 3;
 
         readonly PomeloServer m_server;
         readonly TcpClient m_client;
@@ -220,6 +220,20 @@ namespace Servers
                 data.Write(json, 0, json.Length);
                 Send(PkgData, data.ToArray());
             }
+        }
+
+        /// <summary>Sends a push (a message the client did not ask for) on a route of the client's NotifyPro.</summary>
+        public void Push(string route, JsonObject msg)
+        {
+            Console.WriteLine("push " + route + " " + Json.Text(msg));
+            MemoryStream data = new MemoryStream();
+            data.WriteByte(MsgPush << 1);
+            byte[] name = Encoding.UTF8.GetBytes(route);
+            data.WriteByte((byte)name.Length);
+            data.Write(name, 0, name.Length);
+            byte[] json = Encoding.UTF8.GetBytes(Json.Text(msg));
+            data.Write(json, 0, json.Length);
+            Send(PkgData, data.ToArray());
         }
 
         public void Kick(string reason)

@@ -20,12 +20,19 @@ namespace Servers
             m_store = store;
             AddLogin();
             AddHall();
+            AddMissions();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>
         void Bound(string route, System.Func<Player, JsonObject, JsonObject> handler)
         {
             Connector[route] = (session, msg) => session.Player == null ? new JsonObject { ["code"] = 500 } : handler(session.Player, msg);
+        }
+
+        /// <summary>The same, for a handler that also pushes to the client.</summary>
+        void Bound(string route, System.Func<Session, Player, JsonObject, JsonObject> handler)
+        {
+            Connector[route] = (session, msg) => session.Player == null ? new JsonObject { ["code"] = 500 } : handler(session, session.Player, msg);
         }
     }
 }

@@ -130,6 +130,12 @@ namespace Servers
             return 0;
         }
 
+        /// <summary>Every connector session bound to a player.</summary>
+        public IEnumerable<Session> Sessions
+        {
+            get { return m_sessions.Values; }
+        }
+
         /// <summary>Binds a connector session to a player; an older session of the same player is kicked.</summary>
         public void Bind(Session session, int uid)
         {

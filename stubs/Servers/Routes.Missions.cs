@@ -1,0 +1,66 @@
+// Stands in for the game's servers: missions (list, claim an award) and achievements (list, seen, equip as a title).
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    internal sealed partial class Routes
+    {
+        /// <summary>MissionGainResult: the award is paid, or it is not to be had (not finished, already claimed, unknown).</summary>
+        const int GainSuccess = 0, GainFailed = 1;
+
+        void AddMissions()
+        {
+            Bound("gameFrame.missionHandler.getAllMissions", (player, msg) =>
+            {
+                // entering the game counts for the daily login mission
+                player.FindMission(Player.LoginMission).Add(1);
+                return player.MissionList();
+            });
+            Bound("gameFrame.missionHandler.getRookieMissionId", (player, msg) =>
+            {
+                Mission rookie = player.RookieMission;
+                return rookie == null ? new JsonObject { ["rookieMissionId"] = -1 } : new JsonObject { ["rookieMissionId"] = rookie.Id, ["mission"] = rookie.Info() };
+            });
+            Bound("gameFrame.missionHandler.getMissionAward", (session, player, msg) =>
+            {
+                Mission mission = player.FindMission(Json.Int(msg, "missionId"));
+                if (mission == null || mission.Status != Mission.Finished)
+                    return new JsonObject { ["result"] = GainFailed };
+                mission.Status = Mission.Gained;
+                foreach (KeyValuePair<int, int> item in mission.Award)
+                {
+                    player.Add(item.Key, item.Value);
+                }
+                session.Push("onModifyBag", player.Bag());
+                return new JsonObject { ["result"] = GainSuccess };
+            });
+
+            Bound("gameFrame.playerHandler.getAchievementList", (player, msg) => new JsonObject { ["achievementList"] = player.AchievementList() });
+            Bound("gameFrame.playerHandler.achievementPlayed", (player, msg) =>
+            {
+                foreach (Achievement achievement in player.Achievements.Values)
+                {
+                    achievement.Tipped = true;
+                }
+                return new JsonObject { ["result"] = true };
+            });
+            // equipping a title is broadcast to everyone online, as a title shows when its holder comes online
+            Bound("gameFrame.playerHandler.changeAchievement", (player, msg) =>
+            {
+                int id = Json.Int(msg, "achievementID");
+                if (!player.Achievements.ContainsKey(id))
+                    return new JsonObject { ["result"] = false };
+                foreach (KeyValuePair<int, Achievement> achievement in player.Achievements)
+                {
+                    achievement.Value.Equipped = achievement.Key == id;
+                }
+                foreach (Session session in m_store.Sessions)
+                {
+                    session.Push("onActivityTitleOnline", new JsonObject { ["uid"] = player.Uid, ["nickName"] = player.NickName, ["achievementID"] = id });
+                }
+                return new JsonObject { ["result"] = true };
+            });
+        }
+    }
+}
