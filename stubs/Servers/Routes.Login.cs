@@ -40,7 +40,6 @@ namespace Servers
             Bound("gameFrame.skillHandler.getSkillInfo", (player, msg) => new JsonObject { ["code"] = 0, ["data"] = new JsonObject() });
             Bound("gameFrame.frameHandler.getTomorrowGiftInfo", (player, msg) => new JsonObject { ["isShow"] = false });
             Bound("plaza.plazaHandler.dealLuckyDraw", (player, msg) => new JsonObject { ["result"] = 0 });
-            Bound("guild.guildHandler.hGetSelfGuild", (player, msg) => new JsonObject { ["result"] = 1 });
             // the real-name check is sent only with the SDK's data (there is no SDK here): nobody has passed it
             Bound("gameFrame.playerHandler.queryPreventAddictionInfo", (player, msg) => new JsonObject { ["status"] = -1 });
             Bound("gameFrame.playerHandler.myAllGun", (player, msg) => new JsonObject { ["status"] = 0, ["data"] = player.AllGuns() });

@@ -21,6 +21,7 @@ namespace Servers
             AddLogin();
             AddHall();
             AddMissions();
+            AddGuild();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

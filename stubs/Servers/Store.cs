@@ -149,6 +149,21 @@ namespace Servers
             session.Player = GetPlayer(uid);
         }
 
+        /// <summary>Sends a push to the player's session, when the player is online.</summary>
+        public void Push(int uid, string route, System.Text.Json.Nodes.JsonObject body)
+        {
+            Session session;
+            if (m_sessions.TryGetValue(uid, out session))
+            {
+                session.Push(route, body);
+            }
+        }
+
+        public bool Online(int uid)
+        {
+            return m_sessions.ContainsKey(uid);
+        }
+
         public void Unbind(Session session)
         {
             Session current;

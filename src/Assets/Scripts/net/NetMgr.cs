@@ -100,6 +100,8 @@ public class NetMgr : MonoSingleton<NetMgr>
         Net.On(NotifyPro.ON_LoopMessage, OnPaoMaDengMsg);
         Net.On(NotifyPro.ON_NotifyMaintainTime, OnPaoMaDengMsg);
         Net.On(NotifyPro.ON_SendChatMsgNew, OnChatMsg);
+        Net.On(NotifyPro.ON_GuildMessage, js => Singleton<GuildMgr>.Instance().AddMessageQueue(GuildMessage.CreateFromJsonObject(js)));
+        Net.On(NotifyPro.ON_GuildTask, js => Singleton<GuildMgr>.Instance().ChangeMissionList(GuildMissionInfo.CreateListFromJsonObject(js)));
 
         Net.On(NotifyPro.ON_ChangeBossRoomState, OnChangeBossRoomState);
         Net.On(NotifyPro.ON_ChangePrizeRoomStatus, OnChangePrizeRoomStatus);

@@ -41,7 +41,7 @@ public class UIExchangeRecordItem : MonoBehaviour
 		else
 		{
 			m_labIncomeName.text = "我";
-			m_labConsumeName.text = Utils.GetString(Utils.GetJson(PlayerList, ExRecord.Uid.ToString()), "nickName", "");
+			m_labConsumeName.text = Utils.GetString(Utils.GetJson(PlayerList, ExRecord.Customer.ToString()), "nickName", "");
 		}
 	}
 }
