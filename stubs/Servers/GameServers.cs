@@ -1,4 +1,4 @@
-// Stands in for the game's servers: one program on 127.0.0.1 that runs the HTTP side (hot-fix web, account API)
+// Stands in for the game's servers: one program on 127.0.0.1 that runs the HTTP side (CDN files, hot-fix web, account API)
 // and the Pomelo gate and connector, all over one in-memory store of accounts and players.
 using System;
 using System.Net;
@@ -16,10 +16,13 @@ namespace Servers
         HttpServer m_http;
         PomeloServer m_gate;
         PomeloServer m_connector;
+        readonly CdnFiles m_cdn = new CdnFiles();
 
         public int HttpPort { get; private set; }
         public int GatePort { get; private set; }
         public int ConnectorPort { get; private set; }
+        /// <summary>hotFix.type of the CDN version file: 0 none, 1 an update notice, 2 a forced update.</summary>
+        public int UpdateType { get { return m_cdn.UpdateType; } set { m_cdn.UpdateType = value; } }
 
         /// <summary>Starts all three on 127.0.0.1. A port of 0 takes a free one (read it back from the properties).</summary>
         public static GameServers Start(int httpPort, int gatePort, int connectorPort)
@@ -32,7 +35,8 @@ namespace Servers
             servers.m_gate = new PomeloServer(gatePort, routes.Gate, store);
             servers.GatePort = servers.m_gate.Port;
             servers.HttpPort = httpPort != 0 ? httpPort : FreePort();
-            servers.m_http = new HttpServer(servers.HttpPort, store, servers.GatePort);
+            servers.m_cdn.HttpPort = servers.HttpPort;
+            servers.m_http = new HttpServer(servers.HttpPort, store, servers.GatePort, servers.m_cdn);
             return servers;
         }
 

@@ -1,9 +1,11 @@
-// Stands in for the game's servers: the HTTP side on 127.0.0.1 — the account API (POST, form fields) and the
-// hot-fix web (GET).
+// Stands in for the game's servers: the HTTP side on 127.0.0.1 — the account API (POST, form fields), the
+// hot-fix web and the CDN files (GET). It also takes requests in proxy form (an absolute URL in the request
+// line) for any host, so that a client whose http_proxy names this port reaches it for every web host it asks.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -12,15 +14,17 @@ namespace Servers
 {
     internal sealed class HttpServer : IDisposable
     {
-        readonly HttpListener m_listener = new HttpListener();
+        readonly TcpListener m_listener;
         readonly AccountApi m_accounts;
         readonly Store m_store;
+        readonly CdnFiles m_cdn;
 
-        public HttpServer(int port, Store store, int gatePort)
+        public HttpServer(int port, Store store, int gatePort, CdnFiles cdn)
         {
             m_store = store;
+            m_cdn = cdn;
             m_accounts = new AccountApi(store, gatePort);
-            m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            m_listener = new TcpListener(IPAddress.Loopback, port);
             m_listener.Start();
             Task.Run(Loop);
         }
@@ -29,64 +33,95 @@ namespace Servers
         {
             while (true)
             {
-                HttpListenerContext context;
+                TcpClient client;
                 try
                 {
-                    context = await m_listener.GetContextAsync();
+                    client = await m_listener.AcceptTcpClientAsync();
                 }
                 catch (Exception)
                 {
                     return;
                 }
-                _ = Task.Run(() => Serve(context));
+                _ = Task.Run(() => Serve(client));
             }
         }
 
-        void Serve(HttpListenerContext context)
+        // one request a connection: request line, headers, a body of Content-Length bytes
+        void Serve(TcpClient client)
         {
-            HttpListenerRequest request = context.Request;
-            string path = request.Url.AbsolutePath;
-            string host = request.Url.Authority;
-            byte[] answer;
-            try
+            using (client)
             {
-                if (request.HttpMethod == "POST" && m_accounts.Has(path))
+                NetworkStream stream = client.GetStream();
+                stream.ReadTimeout = 10000;
+                string method = null, path = null;
+                int status = 200;
+                byte[] answer;
+                try
                 {
-                    string body;
-                    using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                    string[] head = ReadHead(stream).Split("\r\n");
+                    string[] line = head[0].Split(' ');
+                    method = line[0];
+                    string host = "127.0.0.1", length = "0";
+                    foreach (string header in head)
                     {
-                        body = reader.ReadToEnd();
+                        int colon = header.IndexOf(':');
+                        string name = colon < 0 ? "" : header.Substring(0, colon).Trim().ToLowerInvariant();
+                        if (name == "host") host = header.Substring(colon + 1).Trim();
+                        else if (name == "content-length") length = header.Substring(colon + 1).Trim();
                     }
-                    JsonObject result;
-                    lock (m_store.Lock)
+                    Uri url = line[1].StartsWith("/") ? new Uri("http://" + host + line[1]) : new Uri(line[1]);
+                    path = url.AbsolutePath;
+                    byte[] body = new byte[int.Parse(length)];
+                    stream.ReadExactly(body, 0, body.Length);
+                    if (method == "POST" && m_accounts.Has(path))
                     {
-                        result = m_accounts.Handle(path, Form(body), request.LocalEndPoint.Address.ToString());
+                        JsonObject result;
+                        lock (m_store.Lock)
+                        {
+                            result = m_accounts.Handle(path, Form(Encoding.UTF8.GetString(body)), ((IPEndPoint)client.Client.LocalEndPoint).Address.ToString());
+                        }
+                        Console.WriteLine("POST " + path + " -> " + Json.Text(result));
+                        answer = Encoding.UTF8.GetBytes(Json.Text(result));
                     }
-                    Console.WriteLine("POST " + path + " -> " + Json.Text(result));
-                    answer = Encoding.UTF8.GetBytes(Json.Text(result));
+                    else
+                    {
+                        answer = HotFixWeb.Get(path, url.Authority) ?? m_cdn.Get(path);
+                        Console.WriteLine("GET " + url.Authority + path + (answer == null ? " -> 404" : ""));
+                        if (answer == null) status = 404;
+                    }
                 }
-                else
+                catch (Exception e)
                 {
-                    answer = HotFixWeb.Get(path, host);
-                    Console.WriteLine("GET " + path + (answer == null ? " -> 404" : ""));
+                    Console.WriteLine(method + " " + path + " failed: " + e);
+                    status = 500;
+                    answer = null;
+                }
+                try
+                {
+                    answer = answer ?? new byte[0];
+                    byte[] response = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + (status == 200 ? " OK" : status == 404 ? " Not Found" : " Internal Server Error")
+                        + "\r\nContent-Length: " + answer.Length + "\r\nConnection: close\r\n\r\n");
+                    stream.Write(response, 0, response.Length);
+                    stream.Write(answer, 0, answer.Length);
+                }
+                catch (IOException)
+                {
                 }
             }
-            catch (Exception e)
+        }
+
+        // the request line and headers, up to the empty line
+        static string ReadHead(Stream stream)
+        {
+            StringBuilder head = new StringBuilder();
+            int b;
+            while ((b = stream.ReadByte()) >= 0)
             {
-                Console.WriteLine(request.HttpMethod + " " + path + " failed: " + e);
-                context.Response.StatusCode = 500;
-                context.Response.Close();
-                return;
+                head.Append((char)b);
+                if (head.Length >= 4 && head[head.Length - 1] == '\n' && head.ToString(head.Length - 4, 4) == "\r\n\r\n")
+                    return head.ToString(0, head.Length - 4);
             }
-            if (answer == null)
-            {
-                context.Response.StatusCode = 404;
-                context.Response.Close();
-                return;
-            }
-            context.Response.ContentLength64 = answer.Length;
-            context.Response.OutputStream.Write(answer, 0, answer.Length);
-            context.Response.Close();
+            throw new IOException("connection closed in the request head");
         }
 
         /// <summary>application/x-www-form-urlencoded fields.</summary>
@@ -104,7 +139,7 @@ namespace Servers
 
         public void Dispose()
         {
-            m_listener.Close();
+            m_listener.Stop();
         }
     }
 }

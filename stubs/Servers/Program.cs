@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N.
+// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N.
 using System;
 using System.Threading;
 
@@ -8,7 +8,7 @@ namespace Servers
     {
         static int Main(string[] args)
         {
-            int http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
+            int update = 0, http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -17,13 +17,15 @@ namespace Servers
                     case "--http": http = int.Parse(value); i++; break;
                     case "--gate": gate = int.Parse(value); i++; break;
                     case "--connector": connector = int.Parse(value); i++; break;
+                    case "--update": update = int.Parse(value); i++; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N]");
+                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2]");
                         return 1;
                 }
             }
             using (GameServers servers = GameServers.Start(http, gate, connector))
             {
+                servers.UpdateType = update;
                 Console.WriteLine("servers on 127.0.0.1: http " + servers.HttpPort + ", gate " + servers.GatePort + ", connector " + servers.ConnectorPort);
                 ManualResetEvent quit = new ManualResetEvent(false);
                 Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: WWW and WWWForm over real HTTP (HttpClient), finished inside the frame loop.
+// Like Unity's, it goes through the proxy that the standard http_proxy variable names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,9 +12,22 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction
     {
-        static readonly HttpClient s_http = new HttpClient(new SocketsHttpHandler { UseProxy = false, AutomaticDecompression = DecompressionMethods.All }) { Timeout = TimeSpan.FromSeconds(30) };
+        static readonly HttpClient s_http = new HttpClient(new SocketsHttpHandler { Proxy = new EnvironmentProxy(), AutomaticDecompression = DecompressionMethods.All }) { Timeout = TimeSpan.FromSeconds(30) };
         static readonly List<WWW> s_running = new List<WWW>();
         const int WaitMilliseconds = 10000;     // how long a frame waits for running requests before it goes on without them
+
+        // http_proxy, read at each request: the proxy for http:// URLs while it is set
+        sealed class EnvironmentProxy : IWebProxy
+        {
+            public ICredentials Credentials { get; set; }
+            public Uri GetProxy(Uri destination)
+            {
+                string proxy = Environment.GetEnvironmentVariable("http_proxy");
+                if (string.IsNullOrEmpty(proxy) || destination.Scheme != "http") return null;
+                return new Uri(proxy.Contains("://") ? proxy : "http://" + proxy);
+            }
+            public bool IsBypassed(Uri host) { return GetProxy(host) == null; }
+        }
 
         sealed class Result
         {

@@ -24,8 +24,7 @@ static class GameWorld
         Engine.Log = null;
         Engine.ResourcesPath = ResourcesPath;
         Engine.PersistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
-        // the repository's settings again, after a Boot read its copy's
-        Singleton<DefineReader>.Instance().Load();
+        Environment.SetEnvironmentVariable("http_proxy", null);
         if (PrefabDefine.uiDic.Count == 0)
             PrefabDefine.Register();
         if (MusicDefine.uiDic.Count == 0)
@@ -35,24 +34,14 @@ static class GameWorld
         new GameObject(uiRootName).AddComponent<UIRoot>();
     }
 
-    // a copy of Resources/ whose settings point at the servers' stand-in on its free port, and the host's start
+    // the start as the README runs it: the game's web requests go through the servers' stand-in, its http_proxy
     public static void Boot(Servers.GameServers servers)
     {
-        string resources = Directory.CreateTempSubdirectory("game-tests-start").FullName;
-        foreach (string file in Directory.GetFiles(ResourcesPath, "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(resources, Path.GetRelativePath(ResourcesPath, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
-        string config = Path.Combine(resources, "DefineConfig.txt");
-        File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8700", "127.0.0.1:" + servers.HttpPort));
-
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + servers.HttpPort);
         Engine.Reset();
         Engine.Log = null;
-        Engine.ResourcesPath = resources;
-        Engine.PersistentDataPath = Directory.CreateTempSubdirectory("game-tests-start-data").FullName;
-        Singleton<DefineReader>.Instance().Load();
+        Engine.ResourcesPath = ResourcesPath;
+        Engine.PersistentDataPath = Directory.CreateTempSubdirectory("game-tests-start").FullName;
         // the start registers these tables once a process: a second start in this one begins without them
         PrefabDefine.uiDic.Clear();
         MusicDefine.uiDic.Clear();

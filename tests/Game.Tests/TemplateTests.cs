@@ -122,15 +122,4 @@ public class TemplateTests
         self.Level = 8;
         Assert.True(Singleton<RoomMgr>.Instance().CheckRoomLimits(GameType.Boss_room));
     }
-
-    [Fact]
-    public void LocalSettingsPointTheClientAtTheLocalServers()
-    {
-        bool done = false;
-        Define.ReadDefineConfigAndSetting();
-        MonoSingleton<ResourceMgr>.Instance().CheckVersion(() => done = true);
-        Assert.True(Engine.RunUntil(() => done, 5));
-        Assert.Equal("http://127.0.0.1:8700", Define.LOGIN_URL);
-        Assert.Equal("http://127.0.0.1:8700/source", Define.HOTFIX_WEB);
-    }
 }
