@@ -22,6 +22,7 @@ namespace Servers
             AddHall();
             AddMissions();
             AddGuild();
+            AddMail();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

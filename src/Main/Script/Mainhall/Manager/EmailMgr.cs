@@ -34,6 +34,38 @@ public class EmailMgr : GameData<EmailMgr, int, EmailMessage>
         MonoSingleton<Net>.Instance().Request(RequestPro.addPush, null, Refresh, true, true, string.Empty, null, 60f);
 
     }
+    /// <summary>
+    /// 邮件列表（mails 以邮件id为键，sendTime 为发送时间毫秒）
+    /// </summary>
+    public override void Refresh(JsonObject js)
+    {
+        DeleteAll();
+        JsonObject mails = Utils.GetJson(js, "mails");
+        foreach (var key in mails.Keys)
+        {
+            JsonObject mail = Utils.GetJson(mails, key);
+            EmailMessage em = new EmailMessage();
+            em.mailId = Utils.TryParseInt(key);
+            em.haveGoods = Utils.GetInt(mail, "haveGoods", 0);
+            em.typeId = Utils.GetInt(mail, "typeId");
+            em.args = SwitchReamainTime(Utils.GetString(mail, "sendTime", "0"));
+            em.rank = Utils.GetInt(mail, "rank", 0);
+            em.roomName = Utils.GetString(mail, "roomName");
+            em.nickName = Utils.GetString(mail, "nickName");
+            em.propName = Utils.GetString(mail, "propName");
+            em.propNums = Utils.GetString(mail, "propNums");
+            em.desc = Utils.GetString(mail, "desc");
+            em.effectiveDays = Utils.GetInt(mail, "effectiveDays", 0);
+            em.achievementName = Utils.GetString(mail, "achievementName");
+            em.score = Utils.GetULong(mail, "score");
+            em.code = Utils.GetString(mail, "code");
+            em.totalFishScore = Utils.GetULong(mail, "totalFishScore");
+            em.rate = Utils.GetString(mail, "rate");
+            em.goodsObj = Utils.GetJson(mail, "goods");
+            Add(em.mailId, em);
+        }
+        Utils.Notify(UIGameMsgType.UINotify_Refresh_EmailView, null);
+    }
     string[] SwitchReamainTime(string tsStr)
     {
         string[] tsArray = new string[3];//返回有效时间，剩余天数，发送日。
