@@ -62,9 +62,22 @@ namespace Servers
             return new JsonObject { ["result"] = result };
         }
 
-        /// <summary>0 with the gate's address and a new token; 2 wrong password; 3 no such account.</summary>
+        /// <summary>0 with the gate's address and a new token; 2 wrong password; 3 no such account; 10 in maintenance
+        /// (routine maintenance, its window; nobody here is on the white list).</summary>
         JsonObject Login(Dictionary<string, string> form, JsonObject data, string host)
         {
+            if (m_store.InMaintenance)
+            {
+                JsonObject maintenance = Result(10);
+                maintenance["maintenanceInfo"] = new JsonObject
+                {
+                    ["isWhiteList"] = 0,
+                    ["maintenanceType"] = 3,
+                    ["openTime"] = m_store.MaintenanceStart.ToString("yyyy/MM/dd HH:mm:ss"),
+                    ["closeTime"] = m_store.MaintenanceEnd.ToString("yyyy/MM/dd HH:mm:ss"),
+                };
+                return maintenance;
+            }
             Account account = m_store.Find(Json.Str(data, "UN"));
             if (account == null)
                 return Result(3);

@@ -17,6 +17,7 @@ namespace Servers
         PomeloServer m_gate;
         PomeloServer m_connector;
         readonly CdnFiles m_cdn = new CdnFiles();
+        Store m_store;
 
         public int HttpPort { get; private set; }
         public int GatePort { get; private set; }
@@ -28,7 +29,7 @@ namespace Servers
         public static GameServers Start(int httpPort, int gatePort, int connectorPort)
         {
             GameServers servers = new GameServers();
-            Store store = new Store();
+            Store store = servers.m_store = new Store();
             Routes routes = new Routes(store);
             servers.m_connector = new PomeloServer(connectorPort, routes.Connector, store);
             servers.ConnectorPort = routes.ConnectorPort = servers.m_connector.Port;
@@ -38,6 +39,16 @@ namespace Servers
             servers.m_cdn.HttpPort = servers.HttpPort;
             servers.m_http = new HttpServer(servers.HttpPort, store, servers.GatePort, servers.m_cdn);
             return servers;
+        }
+
+        /// <summary>A maintenance window from now on, for that many minutes: logins answer 10 until it ends.</summary>
+        public void Maintain(int minutes)
+        {
+            lock (m_store.Lock)
+            {
+                m_store.MaintenanceStart = DateTime.Now;
+                m_store.MaintenanceEnd = DateTime.Now.AddMinutes(minutes);
+            }
         }
 
         static int FreePort()

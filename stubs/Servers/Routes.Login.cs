@@ -39,12 +39,44 @@ namespace Servers
             Bound("gameFrame.skillHandler.getSkillInfo", (player, msg) => new JsonObject { ["code"] = 0, ["data"] = new JsonObject() });
             Bound("gameFrame.frameHandler.getTomorrowGiftInfo", (player, msg) => new JsonObject { ["isShow"] = false });
             Bound("plaza.plazaHandler.dealLuckyDraw", (player, msg) => new JsonObject { ["result"] = 0 });
-            // the real-name check is sent only with the SDK's data (there is no SDK here): nobody has passed it
-            Bound("gameFrame.playerHandler.queryPreventAddictionInfo", (player, msg) => new JsonObject { ["status"] = -1 });
+            // the real-name check: status 0 and the age once a real name and a valid ID passed it, -1 before
+            Bound("gameFrame.playerHandler.queryPreventAddictionInfo", (player, msg) =>
+                player.Age > 0 ? new JsonObject { ["status"] = 0, ["age"] = player.Age } : new JsonObject { ["status"] = -1 });
+            Bound("gameFrame.playerHandler.preventAddiction", (player, msg) =>
+            {
+                int age = IdCardAge(Json.Str(msg, "ID"));
+                bool passed = Json.Str(msg, "realName").Trim().Length > 0 && age > 0;
+                if (passed)
+                    player.Age = age;
+                return new JsonObject { ["result"] = passed };
+            });
             Bound("gameFrame.playerHandler.myAllGun", (player, msg) => new JsonObject { ["status"] = 0, ["data"] = player.AllGuns() });
             Bound("gameFrame.playerHandler.getRookiePackageID", (player, msg) => new JsonObject { ["id"] = -1 });
             Bound("gameFrame.frameHandler.getMonthCardInfo", (player, msg) => new JsonObject());
             Bound("gameFrame.playerHandler.getAllChargeStatus", (player, msg) => new JsonObject { ["result"] = new JsonObject() });
+        }
+
+        /// <summary>The holder's age from an 18-character resident ID (17 digits, then a check digit or X over them,
+        /// the birth date at 6..13); 0 when it is not one.</summary>
+        static int IdCardAge(string id)
+        {
+            int[] weights = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
+            if (id.Length != 18)
+                return 0;
+            int sum = 0;
+            for (int i = 0; i < 17; i++)
+            {
+                if (id[i] < '0' || id[i] > '9')
+                    return 0;
+                sum += (id[i] - '0') * weights[i];
+            }
+            System.DateTime birth;
+            if (char.ToUpperInvariant(id[17]) != "10X98765432"[sum % 11]
+                || !System.DateTime.TryParseExact(id.Substring(6, 8), "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out birth)
+                || birth > System.DateTime.Today)
+                return 0;
+            int age = System.DateTime.Today.Year - birth.Year;
+            return birth.AddYears(age) > System.DateTime.Today ? age - 1 : age;
         }
 
         /// <summary>Checks the signed, encrypted tokenInfo {uid, token, times} against the token of the last HTTP login
