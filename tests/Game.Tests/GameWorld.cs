@@ -46,6 +46,9 @@ static class GameWorld
         PrefabDefine.uiDic.Clear();
         MusicDefine.uiDic.Clear();
         UIDefine.uiDic.Clear();
+        // and HotFix checks each type once a run: a second start checks them again
+        foreach (string once in new[] { "checkFixOver", "alreadyCheckThisTime" })
+            ((System.Collections.IDictionary)typeof(HotFix).GetField(once, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
         Host.Scenes.Register();
         Engine.LoadScene(Host.Scenes.First);
     }

@@ -14,7 +14,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void TheGameRunsFromItsFirstSceneThroughLoadingToTheLoginScreen()
+    public void TheGameRunsFromItsFirstSceneThroughLoadingAndItsHotUpdateToTheLoginScreen()
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
@@ -27,6 +27,9 @@ public class StartTests
             // the settings and the language were read on the way
             Assert.Equal("http://127.0.0.1:" + servers.HttpPort, Define.LOGIN_URL);
             Assert.Equal("快速登录", Localization.Get("TEXT_UILOGINANDRE_02"));
+            // the hot update fetched the stand-in's changed file, and the login screen the CDN's notice
+            Assert.Contains("外挂", File.ReadAllText(HotFix.GetDataPath(FIX_TYPE.config) + "source/SensitiveWord.txt"));
+            Assert.True(GameWorld.Pump(() => MonoSingleton<NetMgr>.Instance().AnnouceJson != null));
             Assert.Empty(Engine.Exceptions);
         }
     }
