@@ -1,5 +1,5 @@
-// Stands in for the game's servers: the HTTP side on 127.0.0.1 — the account API (POST, form fields), the
-// hot-fix web and the CDN files (GET). It also takes requests in proxy form (an absolute URL in the request
+// Stands in for the game's servers: the HTTP side on 127.0.0.1 — the account API and the recharge web (POST,
+// form fields), the hot-fix web and the CDN files (GET). It also takes requests in proxy form (an absolute URL in the request
 // line) for any host, so that a client whose http_proxy names this port reaches it for every web host it asks.
 using System;
 using System.Collections.Generic;
@@ -16,6 +16,7 @@ namespace Servers
     {
         readonly TcpListener m_listener;
         readonly AccountApi m_accounts;
+        readonly RechargeWeb m_recharge;
         readonly Store m_store;
         readonly CdnFiles m_cdn;
 
@@ -24,6 +25,7 @@ namespace Servers
             m_store = store;
             m_cdn = cdn;
             m_accounts = new AccountApi(store, gatePort);
+            m_recharge = new RechargeWeb(store);
             m_listener = new TcpListener(IPAddress.Loopback, port);
             m_listener.Start();
             Task.Run(Loop);
@@ -73,12 +75,14 @@ namespace Servers
                     path = url.AbsolutePath;
                     byte[] body = new byte[int.Parse(length)];
                     stream.ReadExactly(body, 0, body.Length);
-                    if (method == "POST" && m_accounts.Has(path))
+                    bool recharge = path == RechargeWeb.Root || path.StartsWith(RechargeWeb.Root + "/");
+                    if (method == "POST" && (m_accounts.Has(path) || recharge))
                     {
                         JsonObject result;
                         lock (m_store.Lock)
                         {
-                            result = m_accounts.Handle(path, Form(Encoding.UTF8.GetString(body)), ((IPEndPoint)client.Client.LocalEndPoint).Address.ToString());
+                            string form = Encoding.UTF8.GetString(body);
+                            result = recharge ? m_recharge.Handle(path, Form(form)) : m_accounts.Handle(path, Form(form), ((IPEndPoint)client.Client.LocalEndPoint).Address.ToString());
                         }
                         Console.WriteLine("POST " + path + " -> " + Json.Text(result));
                         answer = Encoding.UTF8.GetBytes(Json.Text(result));

@@ -31,6 +31,8 @@ namespace Servers
             Uid = uid;
             NickName = nickName;
             Guns[FirstGun] = new Gun();
+            Items[ExchangePointId] = StartingExchangePoints;
+            Items[PhoneCardId] = StartingPhoneCards;
         }
 
         public JsonObject Info()
@@ -48,6 +50,7 @@ namespace Servers
                 ["level"] = Level,
                 ["gold"] = Gold,
                 ["diamond"] = Diamond,
+                ["entityScore"] = Count(ExchangePointId),
                 ["achievementID"] = Title,
                 ["equipment"] = equipment,
             };

@@ -51,9 +51,6 @@ namespace Servers
                 return new JsonObject { ["result"] = passed };
             });
             Bound("gameFrame.playerHandler.myAllGun", (player, msg) => new JsonObject { ["status"] = 0, ["data"] = player.AllGuns() });
-            Bound("gameFrame.playerHandler.getRookiePackageID", (player, msg) => new JsonObject { ["id"] = -1 });
-            Bound("gameFrame.frameHandler.getMonthCardInfo", (player, msg) => new JsonObject());
-            Bound("gameFrame.playerHandler.getAllChargeStatus", (player, msg) => new JsonObject { ["result"] = new JsonObject() });
         }
 
         /// <summary>The holder's age from an 18-character resident ID (17 digits, then a check digit or X over them,

@@ -23,6 +23,7 @@ namespace Servers
             AddMissions();
             AddGuild();
             AddMail();
+            AddShop();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

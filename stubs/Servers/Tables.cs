@@ -28,5 +28,11 @@ namespace Servers
                 return table;
             }
         }
+
+        /// <summary>A row of a table by its id, or null.</summary>
+        public static JsonObject Row(string name, int id)
+        {
+            return Get(name)[id.ToString()] as JsonObject;
+        }
     }
 }

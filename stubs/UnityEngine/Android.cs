@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: the Android bridge and the namespaces only imported. Off a device, making a Java
-// object throws. The environment variable ANDROID_META_DATA ("KEY=value,KEY=value") stands for a device whose app
-// manifest holds that meta-data: the activity then answers getMetaData from it, and no other call, since no
-// channel SDK is on it (each throws as a missing method does).
+// object throws, but for the Unity player, through which the billing SDK is reached. The environment variable
+// ANDROID_META_DATA ("KEY=value,KEY=value") stands for a device whose app manifest holds that meta-data: the
+// activity then answers getMetaData from it. No channel SDK is on it: every other call throws as a missing method
+// does, but the billing SDK's doPay, which answers unpaid (a payment never succeeds here).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,12 +11,14 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        const string UnityPlayer = "com.unity3d.player.UnityPlayer";
         readonly Dictionary<string, string> m_metaData;
 
         // the game's callers catch what this throws and keep their default answer
         public AndroidJavaObject(string className)
         {
             string manifest = Environment.GetEnvironmentVariable("ANDROID_META_DATA");
+            if (manifest == null && className == UnityPlayer) return;
             if (manifest == null) throw new InvalidOperationException("no Android device: " + className);
             m_metaData = new Dictionary<string, string>();
             foreach (string pair in manifest.Split(',', StringSplitOptions.RemoveEmptyEntries))
@@ -25,13 +28,31 @@ namespace UnityEngine
             }
         }
 
-        public void Call(string methodName, params object[] args) { throw NoMethod(methodName); }
+        // doPay(order): the billing SDK answers as UnityPlayer.UnitySendMessage does, PayResult on the game object
+        // that asked (SDKManager), with code 1 (failed) and the order's number
+        public void Call(string methodName, params object[] args)
+        {
+            if (methodName != "doPay") throw NoMethod(methodName);
+            string order = OrderNo(args.Length > 0 ? args[0] as string : null);
+            GameObject sdk = GameObject.Find("SDKManager");
+            if (sdk != null) sdk.SendMessage("PayResult", "{\"code\":1,\"orderNo\":\"" + order + "\",\"message\":\"unpaid\"}");
+        }
+
+        // the orderNo of doPay's JSON argument
+        static string OrderNo(string json)
+        {
+            const string key = "\"orderNo\":\"";
+            int start = json == null ? -1 : json.IndexOf(key, StringComparison.Ordinal);
+            if (start < 0) return string.Empty;
+            start += key.Length;
+            return json.Substring(start, json.IndexOf('"', start) - start);
+        }
 
         // getMetaData(key, default)
         public T Call<T>(string methodName, params object[] args)
         {
             string value;
-            if (methodName != "getMetaData" || args.Length < 2) throw NoMethod(methodName);
+            if (m_metaData == null || methodName != "getMetaData" || args.Length < 2) throw NoMethod(methodName);
             return m_metaData.TryGetValue((string)args[0], out value) ? (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture) : (T)args[1];
         }
 
