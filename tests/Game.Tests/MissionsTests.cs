@@ -55,4 +55,38 @@ public class MissionsTests
             Assert.Empty(Engine.Exceptions);
         }
     }
+
+    [Fact]
+    public void AchievementsAreListedOneIsViewedAndEquippedAsATitleWhichIsBroadcast()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.EnterHall("achieve01"));
+            Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Top/PlayerInfo/Achieve_Button/BG"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ACHIEVEVIEW) != null));
+
+            // the normal ones by group (the first of group 1 here), then the time-limited one
+            Transform scroll = GameWorld.Child(EN_UI_TYPE.ACHIEVEVIEW, "ScrollView");
+            Assert.Equal("捕鱼新手", Existing(scroll, "1").Find("name").GetComponent<UILabel>().text);
+            Assert.Null(Existing(scroll, "2"));
+            Assert.NotNull(Existing(scroll, "4"));
+
+            // one not held cannot be equipped
+            Click(Existing(scroll, "4"));
+            Transform detail = GameWorld.Child(EN_UI_TYPE.ACHIEVEVIEW, "Pops/achieveDetail");
+            Assert.False(detail.Find("equipBtn").gameObject.activeSelf);
+            Click(Existing(scroll, "1"));
+            Assert.Equal("捕获100条鱼", detail.Find("ScrollView1/unlockDes").GetComponent<UILabel>().text);
+            Assert.True(detail.Find("equipBtn").gameObject.activeSelf);
+
+            Click(detail.Find("equipBtn"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ACHIEVEBROADCAST) != null));
+            Assert.Equal("装备成功", GameWorld.PopText());
+            Assert.True(Existing(scroll, "1").Find("equipTag").gameObject.activeSelf);
+            Assert.Equal(1, Singleton<GameMgr>.Instance().Self.Title);
+            Assert.Equal("【achieve01】捕鱼新手", GameWorld.Child(EN_UI_TYPE.ACHIEVEBROADCAST, "Tween/Label1").GetComponent<UILabel>().text);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
 }
