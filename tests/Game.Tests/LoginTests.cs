@@ -1,11 +1,13 @@
 using System;
+using System.IO;
+using System.Text.RegularExpressions;
 using FrameWork;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
 // Login and accounts from the start, against the servers' stand-in: account login, remembered accounts, quick login,
-// the agreement, maintenance, the SDK, the real-name check.
+// the agreement, maintenance, the SDK, the real-name check, the safe center and the forgotten password.
 public class LoginTests
 {
     // the game started again on the same device (its saved settings), up to the login screen
@@ -178,6 +180,135 @@ public class LoginTests
             Assert.Null(GameWorld.Screen(EN_UI_TYPE.UIAUTHENTICATION));
             Assert.True(GameWorld.Pump(() => Singleton<AccountMgr>.Instance().AuthenType == AccountMgr.Authen_Type.adult));
             Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    // the stand-in sends no SMS: it writes each code on its console
+    static string SmsCode(StringWriter console)
+    {
+        Assert.True(GameWorld.Pump(() => GameWorld.PopText() == Localization.Get("TEXT_SAFECENTERCODE_07")));
+        MatchCollection codes = Regex.Matches(console.ToString(), @"sms code (\d+)");
+        return codes[codes.Count - 1].Groups[1].Value;
+    }
+
+    // the one-button pop that follows a success, and its button
+    static string Confirm()
+    {
+        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ONEBUTTONPOP) != null));
+        string text = GameWorld.Child(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText").GetComponent<UILabel>().text;
+        Click(EN_UI_TYPE.ONEBUTTONPOP, "Frame/ensure");
+        return text;
+    }
+
+    static string Title()
+    {
+        return GameWorld.Child(EN_UI_TYPE.UISAFECENTER, "Account/Title").GetComponent<UILabel>().text;
+    }
+
+    // in the hall: the safe center, as the player view's button opens it, binds the phone with the code sent to it
+    static void BindPhone(StringWriter console, string phone)
+    {
+        MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.UISAFECENTER).GetComponent<UISafeCenterView>().Init();
+        Click(EN_UI_TYPE.UISAFECENTER, "Account/PhoneNum");
+        Input(EN_UI_TYPE.UISAFECENTER, "Bind/MobileNum").value = phone;
+        Click(EN_UI_TYPE.UISAFECENTER, "Bind/IdentifyCode/getIndentifyCode");
+        Input(EN_UI_TYPE.UISAFECENTER, "Bind/IdentifyCode").value = SmsCode(console);
+        Click(EN_UI_TYPE.UISAFECENTER, "Bind/Modify");
+        Assert.Equal(string.Format(Localization.Get("CecurityCenter19"), Singleton<AccountMgr>.Instance().LastLoginAccount), Confirm());
+    }
+
+    [Fact]
+    public void TheSafeCenterBindsAPhone_ChangesThePasswordWithItsCode_AndUnbindsIt()
+    {
+        TextWriter output = Console.Out;
+        StringWriter console = new StringWriter();
+        Console.SetOut(console);
+        try
+        {
+            using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+            {
+                GameWorld.Boot(servers);
+                Assert.True(GameWorld.EnterHall("safeplayer"));
+                BindPhone(console, "13800138000");
+                Assert.Equal("账号：safeplayer  已绑定手机：138****8000", Title());
+                Assert.Equal("13800138000", Singleton<AccountMgr>.Instance().Get(1).BindPhone);
+
+                // with a phone the password changes by its code; the confirmation must match first
+                Click(EN_UI_TYPE.UISAFECENTER, "Account/ModifyPassWord");
+                Input(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/MobileNum").value = "13800138000";
+                Input(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/OldPassWord").value = "secret01";
+                Input(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/PassWord").value = "secret02";
+                Input(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/IdentifyPassWord").value = "secret03";
+                Click(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/Modify");
+                Assert.Equal(Localization.Get("CecurityCenter13"), GameWorld.PopText());
+                Input(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/IdentifyPassWord").value = "secret02";
+                Click(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/IdentifyCode/getIndentifyCode");
+                Input(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/IdentifyCode").value = SmsCode(console);
+                Click(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord/Modify");
+                Assert.Equal(Localization.Get("TEXT_SAFECENTERCODE_18"), Confirm());
+                Assert.False(GameWorld.Child(EN_UI_TYPE.UISAFECENTER, "ModifyPassWord").gameObject.activeSelf);
+
+                // unbinding sends its code to the bound phone
+                Click(EN_UI_TYPE.UISAFECENTER, "Account/PhoneNum");
+                Assert.Equal("已绑定手机：138****8000", GameWorld.Child(EN_UI_TYPE.UISAFECENTER, "UnBind/Title").GetComponent<UILabel>().text);
+                Click(EN_UI_TYPE.UISAFECENTER, "UnBind/Modify");
+                Assert.Equal(Localization.Get("TEXT_SAFECENTERCODE_14"), GameWorld.PopText());
+                Click(EN_UI_TYPE.UISAFECENTER, "UnBind/IdentifyCode/getIndentifyCode");
+                Input(EN_UI_TYPE.UISAFECENTER, "UnBind/IdentifyCode").value = SmsCode(console);
+                Click(EN_UI_TYPE.UISAFECENTER, "UnBind/Modify");
+                Assert.Equal(Localization.Get("TEXT_SAFECENTERCODE_17"), Confirm());
+                Assert.Equal("账号：safeplayer", Title());
+                Assert.Equal(string.Empty, Singleton<AccountMgr>.Instance().Get(1).BindPhone);
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+        finally
+        {
+            Console.SetOut(output);
+        }
+    }
+
+    [Fact]
+    public void AForgottenPasswordIsResetByTheCodeSentToTheBoundPhone_AndTheNewOneLogsIn()
+    {
+        TextWriter output = Console.Out;
+        StringWriter console = new StringWriter();
+        Console.SetOut(console);
+        try
+        {
+            using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+            {
+                GameWorld.Boot(servers);
+                Assert.True(GameWorld.EnterHall("forgetplayer"));
+                BindPhone(console, "13900139000");
+                Restart(servers, Engine.PersistentDataPath);
+
+                Click(EN_UI_TYPE.UILOGIN, "Btn_NormalLogIn");
+                Click(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/PassWordLabel/ForgetPassword");
+                Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UISAFECENTER) != null));
+                Input(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mPhoneNum").value = "13900139001";
+                Click(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mGetIndentifyCode");
+                Assert.Equal(Localization.Get("TEXT_ERRO_PHONE"), GameWorld.PopText());
+                Input(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mPhoneNum").value = "13900139000";
+                Click(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mGetIndentifyCode");
+                Input(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mIdentifyCode").value = SmsCode(console);
+                Input(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mNewPassword").value = "newpass1";
+                Input(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mNewPasswordCheck").value = "newpass2";
+                Click(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mConfirm");
+                Assert.Equal(Localization.Get("CecurityCenter13"), GameWorld.PopText());
+                Input(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mNewPasswordCheck").value = "newpass1";
+                Click(EN_UI_TYPE.UISAFECENTER, "RetrievePassword/mConfirm");
+                Assert.Equal(Localization.Get("TEXT_SAFECENTERCODE_16"), Confirm());
+
+                Input(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/PassWordLabel").value = "newpass1";
+                Click(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/Btn_Login");
+                Assert.True(InHallAs("forgetplayer"));
+                Assert.Empty(Engine.Exceptions);
+            }
+        }
+        finally
+        {
+            Console.SetOut(output);
         }
     }
 }

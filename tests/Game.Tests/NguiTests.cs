@@ -47,7 +47,7 @@ public class NguiTests
 
         GameObject pop = MonoSingleton<UIMgr>.Instance().GetLoad(EN_UI_TYPE.NORMALPOP);
         Transform label = pop.transform.Find("Label");
-        Assert.Equal("该手机号已绑定过其他账号", label.GetComponent<UILabel>().text);
+        Assert.Equal("该账号绑定过手机，不再发放绑定奖励", label.GetComponent<UILabel>().text);
         TweenAlpha fade = label.GetComponent<TweenAlpha>();
         float seconds = fade.delay + fade.duration;
 
