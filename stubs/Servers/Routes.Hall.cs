@@ -12,6 +12,10 @@ namespace Servers
             [1003] = new[] { 1010, 1020, 1030 },
         };
 
+        /// <summary>The gift codes the stand-in hands out (code -> gold), each once a player; packageCode's results.</summary>
+        static readonly Dictionary<string, long> s_giftCodes = new Dictionary<string, long> { ["FISH2024"] = 5000 };
+        const int CodeRedeemed = 0, NoSuchCode = 1, CodeUsed = 2;
+
         void AddHall()
         {
             Bound("plaza.plazaHandler.requestFishKingTime", (player, msg) => new JsonObject { ["howLong"] = -1, ["fishType"] = new JsonArray() });
@@ -28,6 +32,25 @@ namespace Servers
                 return new JsonObject { ["infoArray"] = list };
             });
             Bound("gameFrame.frameHandler.leaveServer", (player, msg) => new JsonObject { ["result"] = 0 });
+            Connector["gameFrame.playerHandler.packageCode"] = (session, msg) =>
+            {
+                Player player = session.Player;
+                string code = Json.Str(msg, "code").Trim().ToUpperInvariant();
+                long gold;
+                if (player == null || !s_giftCodes.TryGetValue(code, out gold))
+                    return new JsonObject { ["result"] = NoSuchCode };
+                if (!player.RedeemedCodes.Add(code))
+                    return new JsonObject { ["result"] = CodeUsed };
+                player.Gold += gold;
+                session.Push("onChangeGold", new JsonObject { ["gold"] = player.Gold });
+                return new JsonObject { ["result"] = CodeRedeemed };
+            };
+            // feedback goes to the stand-in's log
+            Bound("gameFrame.playerHandler.commitBug", (player, msg) =>
+            {
+                System.Console.WriteLine("feedback from " + player.Uid + ": " + Json.Str(msg, "content"));
+                return new JsonObject { ["result"] = 0 };
+            });
         }
     }
 }

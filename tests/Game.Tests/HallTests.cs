@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-// The hall (MainMenu) from the start, against the servers' stand-in: room kinds, room list and quick start.
+// The hall (MainMenu) from the start, against the servers' stand-in: room kinds, room list and quick start,
+// settings and help.
 public class HallTests
 {
     static Servers.GameServers InHall(string account)
@@ -74,6 +75,82 @@ public class HallTests
             self.Level = 5;
             self.Money = 200000;
             Assert.Equal(1020, Singleton<RoomMgr>.Instance().GetQuickStartRoom());
+        }
+    }
+
+    [Fact]
+    public void TheMusicAndSoundSwitchesAreSavedAndReadAgainAfterARestart_AboutShowsTheVersion()
+    {
+        using (InHall("setplayer"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Top/Setting");
+            Assert.Equal("V2.0.19", Label(EN_UI_TYPE.SETTING, "Frame/versionNum"));
+            Assert.True(GameWorld.Child(EN_UI_TYPE.SETTING, "Set/music/ON_OFF").GetComponent<UIToggle>().value);
+            Click(EN_UI_TYPE.SETTING, "Set/music/ON_OFF/Thumb");
+            Click(EN_UI_TYPE.SETTING, "Set/sound/ON_OFF/Thumb");
+            Engine.RunSeconds(0.3f);
+            Assert.False(GameWorld.Child(EN_UI_TYPE.SETTING, "Set/music/ON_OFF").GetComponent<UIToggle>().value);
+            Assert.False(MusicMngr.Instance().isPlayingBGM);
+
+            // a restart reads the saved settings again
+            Engine.PersistentDataPath = Engine.PersistentDataPath;
+            Assert.False(Singleton<SetMgr>.Instance().LoadFormDB(Toggle.Music, true));
+            Assert.False(Singleton<SetMgr>.Instance().LoadFormDB(Toggle.Sound, true));
+            Assert.True(Singleton<SetMgr>.Instance().LoadFormDB(Toggle.pmd, true));
+        }
+    }
+
+    [Fact]
+    public void AGiftCodeIsRedeemedOnceForGold_AnEmptyOneIsRefused()
+    {
+        using (InHall("codeplayer"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Top/Setting");
+            Click(EN_UI_TYPE.SETTING, "Help/ButtonGrid/CDKey");
+            Click(EN_UI_TYPE.SETTING, "Help/Pops/CDKeyInputPanel/CDkey/Exchange");
+            Assert.Equal(Localization.Get("cdkey_noExist"), GameWorld.PopText());
+
+            GameWorld.Child(EN_UI_TYPE.SETTING, "Help/Pops/CDKeyInputPanel/CDkey/CDkey").GetComponent<UIInput>().value = "fish2024";
+            Click(EN_UI_TYPE.SETTING, "Help/Pops/CDKeyInputPanel/CDkey/Exchange");
+            Assert.True(GameWorld.Pump(() => GameWorld.PopText() == Localization.Get("cdkey_0")));
+            Assert.True(GameWorld.Pump(() => Label(EN_UI_TYPE.MAINVIEW, "Top/money/num") == Utils.FormartGoldNum(6000UL)));
+            Engine.RunSeconds(0.5f);
+            Click(EN_UI_TYPE.SETTING, "Help/Pops/CDKeyInputPanel/CDkey/Exchange");
+            Assert.True(GameWorld.Pump(() => GameWorld.PopText() == Localization.Get("cdkey_2")));
+        }
+    }
+
+    [Fact]
+    public void FeedbackIsSentAndTheViewCloses_EmptyFeedbackIsRefused()
+    {
+        using (InHall("bugplayer"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Top/Setting");
+            Click(EN_UI_TYPE.SETTING, "Help/ButtonGrid/UserFeedback");
+            Click(EN_UI_TYPE.UIUSERFEEDBACK, "m_tfCommit");
+            Assert.Equal(Localization.Get("CommitBugTip-1"), GameWorld.PopText());
+
+            GameWorld.Child(EN_UI_TYPE.UIUSERFEEDBACK, "m_iptContent").GetComponent<UIInput>().value = "炮台太少了";
+            Engine.Step();
+            Assert.Equal(string.Format(Localization.Get("TEXT_UISET_BUG_WORD"), 5), Label(EN_UI_TYPE.UIUSERFEEDBACK, "m_labTotalChar"));
+            Click(EN_UI_TYPE.UIUSERFEEDBACK, "m_tfCommit");
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.UIUSERFEEDBACK));
+            Assert.True(GameWorld.Pump(() => GameWorld.PopText() == Localization.Get("CommitBugTip0")));
+        }
+    }
+
+    [Fact]
+    public void LogOutAsksFirst_ConfirmingGoesBackToTheLoginScreen()
+    {
+        using (InHall("byeplayer"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Top/Setting");
+            Click(EN_UI_TYPE.SETTING, "Help/Logout");
+            Assert.Equal(Localization.Get("TEXT_LOGOUT"), Label(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg"));
+            Click(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure");
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && GameWorld.Screen(EN_UI_TYPE.UILOGIN) != null));
+            Assert.Null(Singleton<GameMgr>.Instance().Self);
+            Assert.Empty(Engine.Exceptions);
         }
     }
 }
