@@ -125,7 +125,10 @@ public class PluginsTests
     public void ClickSounds_ComeFromTheSoundPool_AndGoBackWhenDone()
     {
         Boot();
-        new GameObject("MusicMngr").AddComponent<MusicMngr>();
+        // as its prefab: with the AudioSource the music plays on (a later test's hall may still reach this one)
+        GameObject music = new GameObject("MusicMngr");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<MusicMngr>();
         MusicMngr.Instance().isPlayingSound = true;
 
         MusicMngr.Instance().PlayUISound(EN_MUSIC_TYPE.MUSIC_001_BUTTON);
