@@ -19,7 +19,7 @@ namespace Servers
     {
         public const int ExchangePointId = 3001, PhoneCardId = 8201;
         public const int RookiePackage = 31;
-        public const int StartingExchangePoints = 600, StartingPhoneCards = 10;
+        public const int StartingExchangePoints = 150, StartingPhoneCards = 10;
 
         /// <summary>When the player was made (ms): the rookie package runs from then.</summary>
         public readonly long Created = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();

@@ -33,14 +33,38 @@ public class ShopTests
         return names.ToArray();
     }
 
+    static Player Self
+    {
+        get { return Singleton<GameMgr>.Instance().Self; }
+    }
+
+    // the stand-in on free ports, and a newly registered player in the hall
+    static Servers.GameServers Hall(string account)
+    {
+        Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        GameWorld.Boot(servers);
+        Assert.True(GameWorld.EnterHall(account));
+        return servers;
+    }
+
+    // the shop on its real-goods tab, reached from the hall's charge button and the guide's "other" button
+    static void OpenExchangeTab()
+    {
+        Click(EN_UI_TYPE.MAINVIEW, "Bottom/Charge");
+        Click(EN_UI_TYPE.UIRECHARGEGUIDE, "ChargeFrame/OtherChargeButton");
+        Click(EN_UI_TYPE.RECHARGEVIEW, "TopFrame/EntityConversionToggle");
+        Assert.True(GameWorld.Pump(() => Shown(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid").Length == 4));
+    }
+
     [Fact]
     public void RechargeShop_ListsThePacksOfItsTab_AndAPaymentComesBackUnpaid_NothingCredited()
     {
-        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        using (Hall("shopper01"))
         {
-            GameWorld.Boot(servers);
-            Assert.True(GameWorld.EnterHall("shopper01"));
+            // a new player sees the first-charge offer: goods 30015, the awards of goods 88888
             Click(EN_UI_TYPE.MAINVIEW, "Bottom/Charge");
+            Assert.Equal(string.Format(Localization.Get("TEXT_CHARGEGUIDE_05"), 6), Text(EN_UI_TYPE.UIRECHARGEGUIDE, "ChargeFrame/Promotion/Label"));
+            Assert.Equal(3, Shown(EN_UI_TYPE.UIRECHARGEGUIDE, "AwardList/Grid").Length);
             Click(EN_UI_TYPE.UIRECHARGEGUIDE, "ChargeFrame/OtherChargeButton");
             Assert.Equal(new[] { "111", "112" }, Shown(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid"));
             Click(EN_UI_TYPE.RECHARGEVIEW, "TopFrame/DiamondToggle");
@@ -51,9 +75,103 @@ public class ShopTests
             Assert.True(GameWorld.Pump(() => View(EN_UI_TYPE.ONEBUTTONPOP) != null));
             Assert.Equal(Localization.Get("TEXT_CHARGE_FAIL"), Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
             Assert.Null(View(EN_UI_TYPE.UIRECHARGEWAITING));
-            Assert.Equal(0UL, Singleton<GameMgr>.Instance().Self.Diamond);
-            Assert.False(Singleton<GameMgr>.Instance().Self.FirstAcitivity);
+            Assert.Equal(0UL, Self.Diamond);
+            Assert.False(Self.FirstAcitivity);
             Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void GoldForDiamonds_WithTooFewDiamonds_OffersTheDiamondTab()
+    {
+        using (Hall("shopper02"))
+        {
+            Utils.Notify(UIGameMsgType.UINotify_Open_RechargeView, CHARGE_TYPE.Gold);
+            Click(EN_UI_TYPE.RECHARGEVIEW, "TopFrame/ExchangeToggle");
+            Click(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid/113/Buy");
+            Assert.Equal(Localization.Get("TEXT_NOENOUGHT_GEM"), Text(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg"));
+            Click(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure");
+            Assert.True(GameWorld.Child(EN_UI_TYPE.RECHARGEVIEW, "TopFrame/DiamondToggle").GetComponent<UIToggle>().value);
+        }
+    }
+
+    [Fact]
+    public void RookiePackage_ShowsItsItemsAndPrice_AndBuyingItComesBackUnpaid()
+    {
+        using (Hall("shopper03"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Left/RookiePackage");
+            Assert.Equal(new[] { "PriBattery(Clone)", "UIItemIcon(Clone)", "UIItemIcon(Clone)" }, Shown(EN_UI_TYPE.ROOKIEPACKAGE, "UIFrame/Package/PriGrid"));
+            Assert.Equal(string.Format(Localization.Get("TEXT_CHARGESUCCESS_05"), 6), Text(EN_UI_TYPE.ROOKIEPACKAGE, "UIFrame/PriPurchase/PriPrice"));
+            Click(EN_UI_TYPE.ROOKIEPACKAGE, "UIFrame/PriPurchase");
+            Assert.True(GameWorld.Pump(() => View(EN_UI_TYPE.ONEBUTTONPOP) != null));
+            Assert.Equal(Localization.Get("TEXT_CHARGE_FAIL"), Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
+            Assert.True(RechargeCommonApi.Instance().mRookiePackageInfo.isActive);
+        }
+    }
+
+    [Fact]
+    public void MonthCard_TheHeldCardsDailyAwardIsClaimedOnce_AndCredited()
+    {
+        using (Hall("shopper04"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Left/MonthCard");
+            Assert.True(GameWorld.Pump(() => Text(EN_UI_TYPE.UIMONTHCARD, "Go/50001/Days") == "30"));
+            Assert.Equal(Localization.Get("TEXT_MONTHCARD_02"), Text(EN_UI_TYPE.UIMONTHCARD, "Go/50000/Button/Label"));
+            Assert.Equal(Localization.Get("TEXT_ONLINE_02"), Text(EN_UI_TYPE.UIMONTHCARD, "Go/50001/Button/Label"));
+
+            Click(EN_UI_TYPE.UIMONTHCARD, "Go/50001/Button");
+            Assert.True(GameWorld.Pump(() => Text(EN_UI_TYPE.UIMONTHCARD, "Go/50001/Days") == "29"));
+            Assert.Equal(21000UL, Self.Money);
+            Assert.Equal(10UL, Self.Diamond);
+            Assert.NotNull(View(EN_UI_TYPE.GETITEMANI));
+            // claimed today: the button buys (renews) the card now
+            Assert.Equal(Localization.Get("TEXT_MONTHCARD_01"), Text(EN_UI_TYPE.UIMONTHCARD, "Go/50001/Button/Label"));
+        }
+    }
+
+    [Fact]
+    public void ExchangeShop_PhoneCreditNeedsTheSameNumberTwice_ThenIsRedeemedAndListedInTheHistory()
+    {
+        using (Hall("shopper05"))
+        {
+            OpenExchangeTab();
+            Assert.Equal(string.Format(Localization.Get("EXCHANGEPHONECARD"), 10), Text(EN_UI_TYPE.RECHARGEVIEW, "EntityConversionPart/PboneItemAmount"));
+            Click(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid/4/Buy");
+            GameWorld.Child(EN_UI_TYPE.EXCHANGEPHONE, "m_Phone_type2").GetComponent<UIInput>().value = "13800138000";
+            GameWorld.Child(EN_UI_TYPE.EXCHANGEPHONE, "m_Phone_Again_type2").GetComponent<UIInput>().value = "13800138001";
+            Click(EN_UI_TYPE.EXCHANGEPHONE, "m_Confirm_type2");
+            Assert.Equal(Localization.Get("TEXT_SAME_PHONE"), GameWorld.PopText());
+
+            GameWorld.Child(EN_UI_TYPE.EXCHANGEPHONE, "m_Phone_Again_type2").GetComponent<UIInput>().value = "13800138000";
+            Click(EN_UI_TYPE.EXCHANGEPHONE, "m_Confirm_type2");
+            Assert.True(GameWorld.Pump(() => View(EN_UI_TYPE.ONEBUTTONPOP) != null));
+            Assert.Equal(Localization.Get("EXCHANGEHINT_003"), Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
+            Assert.Equal(0, Singleton<Bag>.Instance().GetItemNum(8201));
+            Assert.Equal(string.Format(Localization.Get("EXCHANGECOUNT_001"), 2, 3), Text(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid/4/Exchange/Limit"));
+
+            Click(EN_UI_TYPE.RECHARGEVIEW, "EntityConversionPart/recordButton");
+            Assert.True(GameWorld.Pump(() => View(EN_UI_TYPE.EXCHANGERECORDVIEW) != null));
+            Transform grid = GameWorld.Child(EN_UI_TYPE.EXCHANGERECORDVIEW, "Container/Scroll View/Grid");
+            Assert.EndsWith("兑换了1元话费×1", grid.GetChild(0).GetComponent<UILabel>().text);
+            Assert.Equal(string.Format(Localization.Get("EXCHANGEPHONERECORD_001"), "13800138000"), grid.GetChild(1).GetComponent<UILabel>().text);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ExchangeShop_GoldForExchangePoints_IsRedeemedUntilThePointsRunShort()
+    {
+        using (Hall("shopper06"))
+        {
+            OpenExchangeTab();
+            Click(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid/1/Buy");
+            Click(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure");
+            Assert.True(GameWorld.Pump(() => Self.Money == 101000UL));
+            Assert.Equal(50, Self.ExchangePoint);
+
+            Click(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid/1/Buy");
+            Assert.Equal(string.Format(Localization.Get("EXCHANGEHINT_009"), "渔卡"), GameWorld.PopText());
         }
     }
 }
