@@ -55,11 +55,11 @@ namespace Servers
         {
             foreach (KeyValuePair<string, JsonNode> item in cost)
             {
-                if (player.Count(int.Parse(item.Key)) < (long)item.Value)
+                if (player.Count(int.Parse(item.Key)) < long.Parse(item.Value.ToString()))
                     return false;
             }
             foreach (KeyValuePair<string, JsonNode> item in cost)
-                player.Add(int.Parse(item.Key), -(long)item.Value);
+                player.Add(int.Parse(item.Key), -long.Parse(item.Value.ToString()));
             m_store.PushBag(player);
             return true;
         }

@@ -21,13 +21,20 @@ public class GuildTests
         return servers;
     }
 
-    // registers and signs in a new account; its level on the client is the one given
+    static readonly System.Collections.Generic.HashSet<string> s_accounts = new System.Collections.Generic.HashSet<string>();
+
+    // signs in, registering the account the first time; the player's level on the client is the one given
     internal static void SignIn(string name, int level = 10)
     {
         Main main = MonoSingleton<Main>.Instance();
         main.GameStatus = GameStatus.GameStatus_AccountUnLogin;
-        main.OnCTSNormalRegister(name, "secret1");
-        Wait(() => main.GameStatus == GameStatus.GameStatus_AccountLogined && Singleton<GameMgr>.Instance().Self.NickName == name);
+        // what the logout leaves of the guild (the real logout goes back to the login scene)
+        Singleton<GuildMgr>.Instance().IsGuildMember = false;
+        if (s_accounts.Add(name))
+            main.OnCTSNormalRegister(name, "secret1");
+        else
+            main.OnCTSLogin(name, "secret1", false);
+        Wait(() => main.GameStatus == GameStatus.GameStatus_AccountLogined && Singleton<GameMgr>.Instance().Self != null && Singleton<GameMgr>.Instance().Self.NickName == name);
         Singleton<GameMgr>.Instance().Self.Level = level;
     }
 
@@ -65,6 +72,42 @@ public class GuildTests
         Wait(() => GameWorld.PopText() == Localization.Get(key));
     }
 
+    // the signed-in player founds a guild through GuildMgr, as the create page does
+    internal static void Found(string name)
+    {
+        Singleton<GuildMgr>.Instance().CreateMine(new GuildInfo { Name = name, BadgeID = 2, MemberLevelLimit = 1 });
+        Wait(() => Singleton<GuildMgr>.Instance().IsGuildMember);
+    }
+
+    // a player applies to the guild and its president takes the player in
+    internal static void Join(string president, string member)
+    {
+        SignIn(member);
+        Singleton<GuildMgr>.Instance().ApplyToJoin(new[] { 100001 });
+        WaitPop("POPS_GUILD_OPERATE_SUCCESS");
+        SignIn(president);
+        Singleton<GuildMgr>.Instance().GetAgreeList(list => Singleton<GuildMgr>.Instance().ApplyHandle(list[0].GameID, true));
+        Wait(() => GameWorld.PopText() == null);
+    }
+
+    // the card in a grid whose label at that path reads the text
+    internal static Transform Card(EN_UI_TYPE type, string grid, string label, string text)
+    {
+        Transform parent = View(type).transform.Find(grid);
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            Transform card = parent.GetChild(i);
+            if (card.gameObject.activeSelf && card.Find(label).GetComponent<UILabel>().text == text) return card;
+        }
+        return null;
+    }
+
+    internal static void Tap(Transform target)
+    {
+        UICamera.Click(target.gameObject);
+        Engine.Step();
+    }
+
     [Fact]
     public void APlayerCreatesAGuildWithABadge_FromTheHallButton_AndArrivesInTheGuildHall()
     {
@@ -93,6 +136,293 @@ public class GuildTests
             Assert.True(View(EN_UI_TYPE.UIGUILDHALL).transform.Find("m_btnSetting").gameObject.activeSelf);
             // the cost was paid in gold
             Assert.Equal(800UL, Singleton<GameMgr>.Instance().Self.Money);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnotherPlayerFindsTheGuildInTheRecommendedListAndApplies_ThePresidentApproves()
+    {
+        using (Boot())
+        {
+            SignIn("founder2");
+            Found("渔夫会");
+            SignIn("seeker2", 1);
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildEntry, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDENTRY) != null && View(EN_UI_TYPE.UIGUILDENTRY).transform.Find("m_pageApply/m_grid").childCount == 1);
+            Assert.Equal("渔夫会", Text(EN_UI_TYPE.UIGUILDENTRY, "m_pageApply/m_grid/0/m_labName"));
+            Assert.Equal("founder2", Text(EN_UI_TYPE.UIGUILDENTRY, "m_pageApply/m_tfGuildInfo/m_labPresidentName"));
+            Click(EN_UI_TYPE.UIGUILDENTRY, "m_pageApply/m_tfApplySingle");
+            WaitPop("POPS_GUILD_OPERATE_SUCCESS");
+
+            SignIn("founder2");
+            Wait(() => Singleton<GuildMgr>.Instance().HaveNewApply);
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildMembers, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDMEMBERS) != null);
+            Click(EN_UI_TYPE.UIGUILDMEMBERS, "m_btnAgreeList");
+            Wait(() => View(EN_UI_TYPE.UIGUILDAGREELIST).transform.Find("m_grid").childCount > 0);
+            Transform card = View(EN_UI_TYPE.UIGUILDAGREELIST).transform.Find("m_grid").GetChild(0);
+            Assert.Equal("seeker2", card.Find("m_labNickname").GetComponent<UILabel>().text);
+            UICamera.Click(card.Find("m_btnAgree").gameObject);
+            WaitPop("POPS_GUILD_OPERATE_SUCCESS");
+            Click(EN_UI_TYPE.UIGUILDAGREELIST, "m_btnClose");
+
+            // back in the member list, the new member is there
+            Wait(() => View(EN_UI_TYPE.UIGUILDMEMBERS).transform.Find("m_grid").childCount == 2);
+            Assert.Equal("2/30", Text(EN_UI_TYPE.UIGUILDMEMBERS, "m_labMemberNumber"));
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ThePresidentNamesAnAdmin_KicksAMember_AndHandsThePresidencyToTheAdmin()
+    {
+        using (Boot())
+        {
+            SignIn("founder3");
+            Found("三人行");
+            Join("founder3", "helper3");
+            Join("founder3", "idler3");
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildMembers, true);
+            Wait(() => Card(EN_UI_TYPE.UIGUILDMEMBERS, "m_grid", "m_labNickName", "idler3") != null);
+
+            Tap(Card(EN_UI_TYPE.UIGUILDMEMBERS, "m_grid", "m_labNickName", "helper3"));
+            Assert.True(View(EN_UI_TYPE.UIGUILDMEMBERS).transform.Find("m_tfPostChange/m_grid/m_btnPromote").gameObject.activeInHierarchy);
+            Assert.False(View(EN_UI_TYPE.UIGUILDMEMBERS).transform.Find("m_tfPostChange/m_grid/m_btnTransfer").gameObject.activeSelf);
+            Click(EN_UI_TYPE.UIGUILDMEMBERS, "m_tfPostChange/m_grid/m_btnPromote");
+            Confirm();
+            Wait(() => Card(EN_UI_TYPE.UIGUILDMEMBERS, "m_grid", "m_labNickName", "helper3").Find("m_tfAdmin").gameObject.activeSelf);
+
+            Tap(Card(EN_UI_TYPE.UIGUILDMEMBERS, "m_grid", "m_labNickName", "idler3"));
+            Click(EN_UI_TYPE.UIGUILDMEMBERS, "m_tfPostChange/m_grid/m_btnKickout");
+            Confirm();
+            Wait(() => Card(EN_UI_TYPE.UIGUILDMEMBERS, "m_grid", "m_labNickName", "idler3") == null);
+            Assert.Equal("2/30", Text(EN_UI_TYPE.UIGUILDMEMBERS, "m_labMemberNumber"));
+
+            Tap(Card(EN_UI_TYPE.UIGUILDMEMBERS, "m_grid", "m_labNickName", "helper3"));
+            Click(EN_UI_TYPE.UIGUILDMEMBERS, "m_tfPostChange/m_grid/m_btnTransfer");
+            Confirm();
+            Wait(() => Singleton<GuildMgr>.Instance().SelfMemberInfo.Post == GuildPost.Member);
+            Wait(() => Card(EN_UI_TYPE.UIGUILDMEMBERS, "m_grid", "m_labNickName", "helper3").Find("m_tfPresident").gameObject.activeSelf);
+            Assert.False(View(EN_UI_TYPE.UIGUILDMEMBERS).transform.Find("m_btnAgreeList").gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheGuildMissionsPayTheSignInTask_ThenTheFirstBoxOpensWithTheWeeksContribution()
+    {
+        using (Boot())
+        {
+            SignIn("founder4");
+            Found("任务会");
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDHALL) != null);
+            Click(EN_UI_TYPE.UIGUILDHALL, "m_btnMission");
+            Wait(() => View(EN_UI_TYPE.UIGUILDMISSION) != null);
+
+            // coming to the guild signed in: that task is done, the catch and donate tasks are under way
+            Assert.Equal("1 /1", Text(EN_UI_TYPE.UIGUILDMISSION, "m_missionGrid/1/m_labFinish"));
+            Assert.True(View(EN_UI_TYPE.UIGUILDMISSION).transform.Find("m_missionGrid/1/m_tfButtonStatus2").gameObject.activeSelf);
+            Assert.Equal("0 /200", Text(EN_UI_TYPE.UIGUILDMISSION, "m_missionGrid/2/m_labNotFinish"));
+            Click(EN_UI_TYPE.UIGUILDMISSION, "m_missionGrid/1/m_tfMissionBtn");
+            Wait(() => View(EN_UI_TYPE.GETITEMANI) != null && Text(EN_UI_TYPE.UIGUILDMISSION, "m_labWeekCBValue") == "10");
+            Assert.True(View(EN_UI_TYPE.UIGUILDMISSION).transform.Find("m_missionGrid/1/m_tfButtonStatus3").gameObject.activeSelf);
+            Assert.Equal(2800UL, Singleton<GameMgr>.Instance().Self.Money);
+
+            // the first box (10) opens, the second (40) shows its awards
+            Click(EN_UI_TYPE.UIGUILDMISSION, "m_boxGrid/0");
+            Wait(() => Singleton<GameMgr>.Instance().Self.Diamond == 50);
+            Click(EN_UI_TYPE.UIGUILDMISSION, "m_boxGrid/0");
+            WaitPop("POPS_GUILD_BOXGAINED");
+            Click(EN_UI_TYPE.UIGUILDMISSION, "m_boxGrid/1");
+            Assert.True(View(EN_UI_TYPE.UIGUILDMISSION).transform.Find("m_boxGrid/1/m_tfTip").gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ThePresidentEditsTheSettingsAndRenamesTheGuildForDiamonds()
+    {
+        using (Boot())
+        {
+            SignIn("founder5");
+            Found("旧名字");
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDHALL) != null);
+            Click(EN_UI_TYPE.UIGUILDHALL, "m_btnSetting");
+            Click(EN_UI_TYPE.UIGUILDSETTING, "m_tfBadgeChange");
+            Click(EN_UI_TYPE.UIGUILDBADGE, "m_grid/4");
+            Click(EN_UI_TYPE.UIGUILDBADGE, "m_tfConfirm");
+            Click(EN_UI_TYPE.UIGUILDSETTING, "m_tfLevelAdd");
+            Assert.Equal("等级2", Text(EN_UI_TYPE.UIGUILDSETTING, "m_labLevel"));
+            View(EN_UI_TYPE.UIGUILDSETTING).transform.Find("m_inputDeclaration").GetComponent<UIInput>().value = "一起捕鱼";
+            Click(EN_UI_TYPE.UIGUILDSETTING, "m_tfConfirm");
+            Wait(() => Text(EN_UI_TYPE.UIGUILDHALL, "m_tfGuildInfo/m_labDeclaration") == "一起捕鱼");
+            Assert.Null(View(EN_UI_TYPE.UIGUILDSETTING));
+            Assert.Equal("Badge_4", View(EN_UI_TYPE.UIGUILDHALL).transform.Find("m_tfGuildInfo/m_spBadge").GetComponent<UISprite>().spriteName);
+            Assert.Equal("等级2", Text(EN_UI_TYPE.UIGUILDHALL, "m_tfGuildInfo/m_labLevelLimit"));
+
+            // renaming costs 50 diamonds: none yet, then the sign-in task's first box pays them
+            Click(EN_UI_TYPE.UIGUILDHALL, "m_btnSetting");
+            Click(EN_UI_TYPE.UIGUILDSETTING, "m_tfNameChange");
+            View(EN_UI_TYPE.UIGUILDMODIFYNAME).transform.Find("m_oldName").GetComponent<UIInput>().value = "新名字";
+            Click(EN_UI_TYPE.UIGUILDMODIFYNAME, "m_tfEnsure");
+            Assert.Equal("钻石不足", GameWorld.PopText());
+            Singleton<GuildMgr>.Instance().GetMissionAward(1, ok => Singleton<GuildMgr>.Instance().GetMissionBoxAward(0));
+            Wait(() => Singleton<GameMgr>.Instance().Self.Diamond == 50);
+            Click(EN_UI_TYPE.UIGUILDMODIFYNAME, "m_tfEnsure");
+            Wait(() => Text(EN_UI_TYPE.UIGUILDHALL, "m_tfGuildInfo/m_labName") == "新名字");
+            Assert.Null(View(EN_UI_TYPE.UIGUILDMODIFYNAME));
+            Assert.Equal(0UL, Singleton<GameMgr>.Instance().Self.Diamond);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    // the signed-in member donates (the smaller promotion) and claims the sign-in and donate tasks: 40 guild experience
+    internal static void DoTasks()
+    {
+        GuildMgr guild = Singleton<GuildMgr>.Instance();
+        guild.ExchangePromotion("1", () => guild.GetMissionAward(1, a => guild.GetMissionAward(3, b => guild.GetSelfInfo())));
+        Wait(() => guild.SelfMemberInfo.Experience == 40);
+    }
+
+    [Fact]
+    public void ThePresidentUpgradesTheGuildOnceItHasTheExperience()
+    {
+        using (Boot())
+        {
+            SignIn("founder6");
+            Found("升级会");
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDHALL) != null);
+            Click(EN_UI_TYPE.UIGUILDHALL, "m_btnUpgrade");
+            Assert.Equal("0/40", Text(EN_UI_TYPE.UIGUILDUPGRADE, "m_percent"));
+            Assert.Equal("成员上限40", Text(EN_UI_TYPE.UIGUILDUPGRADE, "m_labLimitNext"));
+            Click(EN_UI_TYPE.UIGUILDUPGRADE, "m_confirm");
+            Assert.Equal(Localization.Get("POPS_GUILD_UPGRADE_NOENOUGH"), GameWorld.PopText());
+
+            DoTasks();
+            Assert.Equal("40/40", Text(EN_UI_TYPE.UIGUILDUPGRADE, "m_percent"));
+            Click(EN_UI_TYPE.UIGUILDUPGRADE, "m_confirm");
+            Confirm();
+            Wait(() => Text(EN_UI_TYPE.UIGUILDUPGRADE, "m_labLevelCurrent") == "Lv.2");
+            Assert.Equal("Lv.2", Text(EN_UI_TYPE.UIGUILDHALL, "m_tfGuildInfo/m_labLevel"));
+            // 1000 gold less the guild (200), the promotion (200) and the upgrade (200), with the sign-in task's 2000
+            Assert.Equal(2400UL, Singleton<GameMgr>.Instance().Self.Money);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ThePresidentPromotesTheGuildWithGold_AndItLeadsThePromotionRanking()
+    {
+        using (Boot())
+        {
+            SignIn("other7");
+            Found("别的会");
+            SignIn("founder7");
+            Found("晋升会");
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDHALL) != null);
+            Click(EN_UI_TYPE.UIGUILDHALL, "m_btnPromotion");
+            Wait(() => View(EN_UI_TYPE.UIGUILDPROMOTION).transform.Find("m_grid").childCount == 2);
+            Assert.Equal("2", Text(EN_UI_TYPE.UIGUILDPROMOTION, "m_labRanking"));
+            Assert.Equal("500", Text(EN_UI_TYPE.UIGUILDPROMOTION, "m_labExchangeQuantity"));
+
+            Click(EN_UI_TYPE.UIGUILDPROMOTION, "m_btnExchangeQuantity");
+            Confirm();
+            Wait(() => Text(EN_UI_TYPE.UIGUILDPROMOTION, "m_labRanking") == "1");
+            Assert.Equal("300", Text(EN_UI_TYPE.UIGUILDPROMOTION, "m_labValue"));
+            Assert.Equal("晋升会", Text(EN_UI_TYPE.UIGUILDPROMOTION, "m_grid/1/m_labName"));
+            Assert.Equal(300UL, Singleton<GameMgr>.Instance().Self.Money);
+
+            // a second one costs more gold than is left
+            Click(EN_UI_TYPE.UIGUILDPROMOTION, "m_btnExchangeQuantity");
+            Assert.Equal("金币不足", GameWorld.PopText());
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AMemberPoursRedPacketPiecesIntoTheGuildPool_AndLeadsItsRanking()
+    {
+        using (Boot())
+        {
+            SignIn("founder8");
+            Found("红包会");
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDHALL) != null);
+            Click(EN_UI_TYPE.UIGUILDHALL, "m_btnRedPacket");
+            Click(EN_UI_TYPE.UIGUILDREDPACKET, "m_btnInjecte");
+            Assert.Equal(Localization.Get("POPS_GUILD_REDPACKET_01"), GameWorld.PopText());
+            Click(EN_UI_TYPE.UIGUILDREDPACKET, "m_btnClose");
+
+            // the donate task pays a red-packet piece
+            DoTasks();
+            Click(EN_UI_TYPE.UIGUILDHALL, "m_btnRedPacket");
+            Assert.Equal("注入1个碎片", Text(EN_UI_TYPE.UIGUILDREDPACKET, "m_labInjecte"));
+            Click(EN_UI_TYPE.UIGUILDREDPACKET, "m_btnInjecte");
+            Confirm();
+            Wait(() => Text(EN_UI_TYPE.UIGUILDREDPACKET, "m_labCurrentScore") == "1");
+            Assert.Equal("1000/10.0万", Text(EN_UI_TYPE.UIGUILDREDPACKET, "m_labCurrentTotal"));
+            Assert.Equal("1", Text(EN_UI_TYPE.UIGUILDREDPACKET, "m_labCurrentRank"));
+            Wait(() => View(EN_UI_TYPE.UIGUILDREDPACKET).transform.Find("m_grid").childCount == 1);
+            Assert.Equal("founder8", Text(EN_UI_TYPE.UIGUILDREDPACKET, "m_grid/1/m_labName"));
+            Assert.Equal(0, Singleton<Bag>.Instance().GetItemNum(4701));
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheMessageFeedListsTheGuildsNews_AndANewOneLightsItsDotUntilOpened()
+    {
+        using (Boot())
+        {
+            SignIn("founder9");
+            Found("消息会");
+            Join("founder9", "friend9");
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDHALL) != null);
+            Transform feed = View(EN_UI_TYPE.UIGUILDHALL).transform.Find("m_tfMessage/m_scrollview");
+            Wait(() => feed.childCount == 3);
+            Assert.Equal("SystemTime", feed.GetChild(0).name);
+            Assert.Equal("friend9加入了公会", feed.GetChild(2).Find("Content").GetComponent<UILabel>().text);
+
+            DoTasks();
+            Singleton<GuildMgr>.Instance().UpgradeGuild();
+            Wait(() => feed.childCount == 4);
+            Assert.Equal("公会升到了2级", feed.GetChild(3).Find("Content").GetComponent<UILabel>().text);
+            Assert.True(View(EN_UI_TYPE.UIGUILDHALL).transform.Find("m_tfMessage/m_new").gameObject.activeSelf);
+            Click(EN_UI_TYPE.UIGUILDHALL, "m_tfMessage/m_btnShow");
+            Assert.False(View(EN_UI_TYPE.UIGUILDHALL).transform.Find("m_tfMessage/m_new").gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AMemberQuitsTheGuildFromTheMemberList()
+    {
+        using (Boot())
+        {
+            SignIn("founder10");
+            Found("来去会");
+            Join("founder10", "leaver10");
+            SignIn("leaver10", 1);
+            Wait(() => Singleton<GuildMgr>.Instance().IsGuildMember);
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildMembers, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDMEMBERS) != null);
+            Assert.False(View(EN_UI_TYPE.UIGUILDMEMBERS).transform.Find("m_btnAgreeList").gameObject.activeSelf);
+            Click(EN_UI_TYPE.UIGUILDMEMBERS, "m_btnQuitGuild");
+            Confirm();
+            Wait(() => !Singleton<GuildMgr>.Instance().IsGuildMember);
+            Assert.Null(View(EN_UI_TYPE.UIGUILDMEMBERS));
+            Assert.Null(View(EN_UI_TYPE.UIGUILDHALL));
+
+            // the guild button now leads to the entry
+            Singleton<GuildMgr>.Instance().GetSelfInfo(member => Utils.Notify(member ? UIGameMsgType.UINotify_Switch_GuildHall : UIGameMsgType.UINotify_Switch_GuildEntry, true));
+            Wait(() => View(EN_UI_TYPE.UIGUILDENTRY) != null);
             Assert.Empty(Engine.Exceptions);
         }
     }
