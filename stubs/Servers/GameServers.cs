@@ -51,6 +51,21 @@ namespace Servers
             }
         }
 
+        /// <summary>For a test's own call: sets the VIP level of the player with that nickname, which no payment
+        /// here can raise, and sends it to the player when online. False when there is no such player.</summary>
+        public bool SetVip(string nickName, int level)
+        {
+            lock (m_store.Lock)
+            {
+                Player player = m_store.FindByNickName(nickName);
+                if (player == null)
+                    return false;
+                player.Vip = level;
+                m_store.Push(player.Uid, "onModifyPlayers", player.Info());
+                return true;
+            }
+        }
+
         static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

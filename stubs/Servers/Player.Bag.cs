@@ -40,4 +40,17 @@ namespace Servers
             }
         }
     }
+
+    internal sealed partial class Store
+    {
+        public Player FindByNickName(string nickName)
+        {
+            foreach (Player player in m_players.Values)
+            {
+                if (player.NickName == nickName)
+                    return player;
+            }
+            return null;
+        }
+    }
 }

@@ -51,6 +51,7 @@ namespace Servers
                 ["gold"] = Gold,
                 ["diamond"] = Diamond,
                 ["entityScore"] = Count(ExchangePointId),
+                ["vip_level"] = Vip,
                 ["achievementID"] = Title,
                 ["equipment"] = equipment,
             };

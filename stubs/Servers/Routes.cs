@@ -24,6 +24,7 @@ namespace Servers
             AddGuild();
             AddMail();
             AddShop();
+            AddBag();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

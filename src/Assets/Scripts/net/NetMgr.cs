@@ -89,6 +89,7 @@ public class NetMgr : MonoSingleton<NetMgr>
         Net.On(NotifyPro.ON_ChangeGold, OnModifyPlayers);
         Net.On(NotifyPro.ON_ModifyBag, OnInitBag);
         Net.On(NotifyPro.ON_KickByServer, OnKickByServer);
+        Net.On(NotifyPro.ON_NotifyNewMail, OnNotifyNewMail);
         Net.On(NotifyPro.ON_Mission, OnMission);
         Net.On(NotifyPro.ON_AddAchieve, OnAddAchieve);
         Net.On(NotifyPro.ON_ModAchieve, OnModAchieve);
@@ -776,6 +777,14 @@ public class NetMgr : MonoSingleton<NetMgr>
         }
         Self.SetPlayerData(js);
         Utils.Notify(UIGameMsgType.UINotify_Change_Info);
+    }
+
+    /// <summary>
+    /// 新邮件：邮件按钮提示并重新获取邮件
+    /// </summary>
+    void OnNotifyNewMail(JsonObject js)
+    {
+        Utils.Notify(UIGameMsgType.UINotify_New_Email, true);
     }
 
     void OnKickByServer(JsonObject js)
