@@ -9,6 +9,11 @@ namespace Servers
     internal sealed class Gun
     {
         public int Level = 1;
+        /// <summary>The last level whose growth award was claimed (0: none yet).</summary>
+        public int AwardLevel;
+        /// <summary>The gun's weapon skill (a Skill table id), and the last skill level whose forge award was claimed.</summary>
+        public int SkillId;
+        public int SkillAward;
     }
 
     internal sealed partial class Player
@@ -30,7 +35,7 @@ namespace Servers
         {
             Uid = uid;
             NickName = nickName;
-            Guns[FirstGun] = new Gun();
+            Guns[FirstGun] = NewGun(FirstGun);
             Items[ExchangePointId] = StartingExchangePoints;
             Items[PhoneCardId] = StartingPhoneCards;
         }
@@ -67,7 +72,6 @@ namespace Servers
             return bag;
         }
 
-        /// <summary>No gun here has had a level award (awardLv 0) or has skills.</summary>
         public JsonObject AllGuns()
         {
             JsonObject guns = new JsonObject();
@@ -77,9 +81,9 @@ namespace Servers
                 {
                     ["state"] = gun.Key == EquippedGun ? 1 : 0,
                     ["lv"] = gun.Value.Level,
-                    ["awardLv"] = 0,
-                    ["skillAwardLv"] = new JsonArray(),
-                    ["skillId"] = new JsonArray(),
+                    ["awardLv"] = gun.Value.AwardLevel,
+                    ["skillAwardLv"] = new JsonArray(gun.Value.SkillAward),
+                    ["skillId"] = new JsonArray(gun.Value.SkillId),
                 };
             }
             return guns;

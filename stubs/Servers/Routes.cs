@@ -21,6 +21,7 @@ namespace Servers
             AddLogin();
             AddHall();
             AddMissions();
+            AddEquipment();
             AddGuild();
             AddMail();
             AddShop();

@@ -1,0 +1,145 @@
+using FrameWork;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+// Cannons, forge and rage skills, from the hall a registered player reaches, against the servers' stand-in.
+public class EquipmentTests
+{
+    static void Click(Transform button)
+    {
+        UICamera.Click(button.gameObject);
+        Engine.Step();
+    }
+
+    static string Text(EN_UI_TYPE screen, string path)
+    {
+        return GameWorld.Child(screen, path).GetComponent<UILabel>().text;
+    }
+
+    static void Hall(Servers.GameServers servers, string account)
+    {
+        GameWorld.Boot(servers);
+        Assert.True(GameWorld.EnterHall(account));
+    }
+
+    // the daily login mission's 5000 gold, claimed as the mission view does
+    static void ClaimLoginMission()
+    {
+        bool paid = false;
+        Singleton<MissionMgr>.Instance().GainAward(21001, (data) => paid = true);
+        Assert.True(GameWorld.Pump(() => paid && Singleton<GameMgr>.Instance().Self.Money == 6000UL));
+    }
+
+    static void OpenForge()
+    {
+        Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Left/Forge"));
+        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEVIEW) != null));
+        Engine.Step();
+    }
+
+    [Fact]
+    public void TheCannonListShowsOwnedAndBuyableCannonsOneIsBoughtWithGoldAndEquipped()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            Hall(servers, "cannons01");
+            Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Left/Equipment"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.EQUIPMENTVIEW) != null));
+            Engine.Step();
+
+            // cells are named by their order: the first cannon is equipped, the others say how they are had
+            Assert.Equal("已装备", Text(EN_UI_TYPE.EQUIPMENTVIEW, "EquipmentList/View/Grid/1/Button/Equipped/State"));
+            Assert.Equal("金币购买", Text(EN_UI_TYPE.EQUIPMENTVIEW, "EquipmentList/View/Grid/3/Button/NotHave/State"));
+
+            // 800 diamonds are not had: the game names what is short
+            Click(GameWorld.Child(EN_UI_TYPE.EQUIPMENTVIEW, "EquipmentList/View/Grid/4/Button"));
+            Assert.True(GameWorld.Pump(() => GameWorld.PopText() == "钻石不足"));
+
+            Click(GameWorld.Child(EN_UI_TYPE.EQUIPMENTVIEW, "EquipmentList/View/Grid/3/Button"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Child(EN_UI_TYPE.EQUIPMENTVIEW, "EquipmentList/View/Grid/3/Button/AlreadyHava").gameObject.activeSelf));
+            Assert.Equal(0UL, Singleton<GameMgr>.Instance().Self.Money);
+            Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
+
+            Click(GameWorld.Child(EN_UI_TYPE.EQUIPMENTVIEW, "EquipmentList/View/Grid/3/Button"));
+            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Equipment.GunTemplate.ID == 6003));
+            Assert.Equal("已装备", Text(EN_UI_TYPE.EQUIPMENTVIEW, "EquipmentList/View/Grid/3/Button/Equipped/State"));
+            Assert.Equal("装备", Text(EN_UI_TYPE.EQUIPMENTVIEW, "EquipmentList/View/Grid/1/Button/AlreadyHava/State"));
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheForgeLevelsUpACannonWithGoldAndAsksForDiamondsAndMaterialsItLacks()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            Hall(servers, "forge01");
+            ClaimLoginMission();
+            OpenForge();
+            Assert.Equal("初级炮台", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Top/PriName"));
+            Assert.Equal("6000/2000", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriSpendIcon/PriSpendCount"));
+
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriLevelUpBtn"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null));
+            Assert.Equal("炮台升至2级", Text(EN_UI_TYPE.FORGEPOP, "Title"));
+            Assert.Equal("2/3", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Top/PriCurLevel"));
+            Assert.Equal(4000UL, Singleton<GameMgr>.Instance().Self.Money);
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEPOP, "SureBtn"));
+
+            // the third level costs 100 diamonds: the game offers the recharge
+            Assert.Equal("0/100", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriSpendIcon/PriSpendCount"));
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriLevelUpBtn"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.TWOBUTTONPOPVIEW) != null));
+            Assert.Equal("升级材料不足，是否前往充值？", Text(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg"));
+            Click(GameWorld.Child(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Cancel"));
+
+            // the weapon skill's next level needs two 4201 the bag lacks; the button still asks the server
+            Assert.Equal("0/2", Text(EN_UI_TYPE.FORGEVIEW, "ForgeItem/SkillContent/LevelUpMaterialsGid/4201/count"));
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "ForgeItem/SkillContent/Other/forginUp"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.TWOBUTTONPOPVIEW) != null));
+            Assert.Equal("锻造材料不足，是否前往购买？", Text(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg"));
+            Assert.Equal("1", Text(EN_UI_TYPE.FORGEVIEW, "ForgeItem/SkillContent/skillName/skillLevel"));
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void GrowthAwardsAreClaimedForTheCannonLevelAndForTheForgedSkillLevel()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            Hall(servers, "growth01");
+            ClaimLoginMission();
+            OpenForge();
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriLevelUpBtn"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null));
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEPOP, "SureBtn"));
+
+            // level 2's award (two forge materials) can be had, level 3's not yet
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Bnts/AwardBtn"));
+            string levelAward = "ForgeAward/AwardContent/LevelAward/levelAwardGrid/0/";
+            Assert.Equal("2级奖励", Text(EN_UI_TYPE.FORGEVIEW, levelAward + "Title"));
+            Assert.Equal("btn_yellow", GameWorld.Child(EN_UI_TYPE.FORGEVIEW, levelAward + "Btn").GetComponent<UISprite>().spriteName);
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, levelAward + "Btn"));
+            Assert.True(GameWorld.Pump(() => Singleton<Bag>.Instance().GetItemNum(4201) == 2));
+            Assert.Equal("btn_green", GameWorld.Child(EN_UI_TYPE.FORGEVIEW, levelAward + "Btn").GetComponent<UISprite>().spriteName);
+            Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
+
+            // the materials forge the skill to level 2, whose award then can be had
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Bnts/ForgeBtn"));
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "ForgeItem/SkillContent/Other/forginUp"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null));
+            Assert.Equal("技能升至2级", Text(EN_UI_TYPE.FORGEPOP, "Title"));
+            Assert.Equal(0, Singleton<Bag>.Instance().GetItemNum(4201));
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEPOP, "SureBtn"));
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Bnts/AwardBtn"));
+            string forgeAward = "ForgeAward/AwardContent/SkillForgeAward/ForgeAwardGrid/0/";
+            Assert.Equal("锻造2级奖励", Text(EN_UI_TYPE.FORGEVIEW, forgeAward + "Title"));
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, forgeAward + "Btn"));
+            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Money == 14000UL));
+            Assert.Equal("btn_green", GameWorld.Child(EN_UI_TYPE.FORGEVIEW, forgeAward + "Btn").GetComponent<UISprite>().spriteName);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+}
