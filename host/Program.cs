@@ -63,7 +63,7 @@ namespace Host
             reader.IsBackground = true;
             reader.Start();
 
-            Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | quit");
+            Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
             var clock = Stopwatch.StartNew();
             while (!Engine.QuitRequested)
             {
@@ -134,8 +134,25 @@ namespace Host
                     if (field == null) Console.WriteLine("no active object at " + rest);
                     else field.GetComponent<UIInput>().value = split + 1 < rest.Length ? rest.Substring(split + 1) : "";
                     break;
+                case "back":
+                    Engine.PressKey(KeyCode.Escape);
+                    Frame(clock);
+                    break;
+                case "pause":
+                    // the app in the background that long: no frames, then back in front
+                    double away;
+                    if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out away))
+                    {
+                        Console.WriteLine("pause <seconds>");
+                        break;
+                    }
+                    Engine.Pause(true);
+                    Thread.Sleep(TimeSpan.FromSeconds(away));
+                    s_gameSeconds += away;
+                    Engine.Pause(false);
+                    break;
                 default:
-                    Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | quit");
+                    Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
                     break;
             }
             return true;

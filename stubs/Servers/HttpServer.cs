@@ -89,7 +89,7 @@ namespace Servers
                     }
                     else
                     {
-                        answer = HotFixWeb.Get(path, url.Authority) ?? m_cdn.Get(path);
+                        answer = m_cdn.Get(path) ?? HotFixWeb.Get(path, url.Authority);
                         Console.WriteLine("GET " + url.Authority + path + (answer == null ? " -> 404" : ""));
                         if (answer == null) status = 404;
                     }

@@ -26,6 +26,7 @@ namespace Servers
             AddMail();
             AddShop();
             AddBag();
+            AddStart();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, Time (advanced by the frame loop's fixed step), Screen, SystemInfo, Input (idle) and Debug.
+// Stand-in for the Unity engine: Application, Time (advanced by the frame loop's fixed step), Screen, SystemInfo, Input (the back key the driver presses, nothing else) and Debug.
 using System;
 using System.IO;
 
@@ -105,12 +105,14 @@ namespace UnityEngine
         public Vector2 position { get; set; }
     }
 
-    // there is no device: nothing is pressed or touched
+    // there is no device: nothing is pressed or touched but the key the driver presses for a frame
     public static class Input
     {
+        internal static KeyCode s_keyDown;
+
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == s_keyDown; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetButtonDown(string name) { return false; }
     }

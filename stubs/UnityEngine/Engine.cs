@@ -78,6 +78,12 @@ namespace UnityStandIn
 
         public static void Step() { World.Step(FrameTime); }
 
+        // a key held down for the next frame (a phone's back key is Escape)
+        public static void PressKey(KeyCode key) { Input.s_keyDown = key; }
+
+        // the app goes to the background (true) or comes back (false): the scripts hear OnApplicationPause
+        public static void Pause(bool paused) { World.SendToAll("OnApplicationPause", paused); }
+
         public static void Step(int frames)
         {
             for (int i = 0; i < frames; i++) Step();

@@ -702,6 +702,7 @@ namespace UnityEngine
             ForEach(si => si.LateUpdate);
             Resume(Phase.EndOfFrame);
             RunDestroys(false);
+            Input.s_keyDown = KeyCode.None;
         }
 
         internal static void SendToAll(string message, object value)

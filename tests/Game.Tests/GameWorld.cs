@@ -25,6 +25,7 @@ static class GameWorld
         Engine.ResourcesPath = ResourcesPath;
         Engine.PersistentDataPath = Directory.CreateTempSubdirectory("game-tests").FullName;
         Environment.SetEnvironmentVariable("http_proxy", null);
+        ForgetTheLastRun();
         if (PrefabDefine.uiDic.Count == 0)
             PrefabDefine.Register();
         if (MusicDefine.uiDic.Count == 0)
@@ -46,11 +47,18 @@ static class GameWorld
         PrefabDefine.uiDic.Clear();
         MusicDefine.uiDic.Clear();
         UIDefine.uiDic.Clear();
-        // and HotFix checks each type once a run: a second start checks them again
-        foreach (string once in new[] { "checkFixOver", "alreadyCheckThisTime" })
-            ((System.Collections.IDictionary)typeof(HotFix).GetField(once, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+        ForgetTheLastRun();
         Host.Scenes.Register();
         Engine.LoadScene(Host.Scenes.First);
+    }
+
+    // what the game works out once a run: the hot-fix checks of each type, the build type
+    static void ForgetTheLastRun()
+    {
+        const System.Reflection.BindingFlags Static = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        foreach (string once in new[] { "checkFixOver", "alreadyCheckThisTime" })
+            ((System.Collections.IDictionary)typeof(HotFix).GetField(once, Static).GetValue(null)).Clear();
+        typeof(Define).GetField("_VERSION_TYPE", Static).SetValue(null, VersionType.None);
     }
 
     // the screen of that type while it shows
@@ -66,7 +74,8 @@ static class GameWorld
     }
 
     // after Boot: registers an account on the login screen, as a player taps it, and waits for the hall
-    public static bool EnterHall(string account)
+    // (everyFrame looks on while the hall's scene loads)
+    public static bool EnterHall(string account, Action everyFrame = null)
     {
         if (!Pump(() => Engine.ActiveScene == "Login" && Screen(EN_UI_TYPE.UILOGIN) != null)) return false;
         UICamera.Click(Child(EN_UI_TYPE.UILOGIN, "Toggle_Agreement").gameObject);
@@ -77,7 +86,7 @@ static class GameWorld
         UICamera.Click(Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_Register/Btn_Register").gameObject);
         Engine.Step();
         UICamera.Click(Child(EN_UI_TYPE.UIUSERAGREEMENT, "m_tfMainView/m_btnConfirm").gameObject);
-        if (!Pump(() => Engine.ActiveScene == "MainMenu" && Screen(EN_UI_TYPE.MAINVIEW) != null)) return false;
+        if (!Pump(() => { everyFrame?.Invoke(); return Engine.ActiveScene == "MainMenu" && Screen(EN_UI_TYPE.MAINVIEW) != null; })) return false;
         Engine.RunSeconds(0.1f);
         return true;
     }

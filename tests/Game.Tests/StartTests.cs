@@ -111,6 +111,143 @@ public class StartTests
         }
     }
 
+    // the scene change after the login: the loading bar runs while the hall's scene loads, then goes
+    [Fact]
+    public void ASceneChangeShowsTheLoadingBarAndLandsInTheNewScene()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            GameWorld.Boot(servers);
+            float shown = 0;
+            Assert.True(GameWorld.EnterHall("sceneplayer", () =>
+            {
+                GameObject bar = GameWorld.Screen(EN_UI_TYPE.LOADSCENE);
+                if (bar != null)
+                    shown = Math.Max(shown, bar.transform.Find("LoadingPress").GetComponent<UISlider>().value);
+            }));
+            Assert.True(shown > 0.5f);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.LOADSCENE) == null));
+            Assert.Equal(EN_SCENE_TYPE.HALL, Singleton<GameMgr>.Instance().CurScene);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    static void Back()
+    {
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Step();
+    }
+
+    static string TwoButtonPopText()
+    {
+        return GameWorld.Child(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg").GetComponent<UILabel>().text;
+    }
+
+    // the back key: on the login screen it asks to quit the game; in the hall it closes the top screen, then asks
+    // to log out; while the loading bar or that pop shows it does nothing
+    [Fact]
+    public void TheBackKeyClosesTheTopScreenAndInTheHallAsksToLogOut()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && GameWorld.Screen(EN_UI_TYPE.UILOGIN) != null));
+            Back();
+            Assert.Equal(Localization.Get("TEXT_LEAVE_GAME"), TwoButtonPopText());
+            UICamera.Click(GameWorld.Child(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Cancel").gameObject);
+
+            Assert.True(GameWorld.EnterHall("backplayer"));
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.LOADSCENE));
+            Back();
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.LOADSCENE) == null));
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.UINOVICEAWARD));
+            Back();
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UINOVICEAWARD) == null));
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.TWOBUTTONPOPVIEW));
+            Back();
+            Assert.Equal(Localization.Get("TEXT_LOGOUT"), TwoButtonPopText());
+            Back();
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.TWOBUTTONPOPVIEW));
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+        }
+    }
+
+    // a lost connection (Main hands it to Net.Reconnect): the reconnect view shows while the game connects again,
+    // and the stand-in taking its token back, the view closes with the player still in the hall
+    [Fact]
+    public void AfterALostConnectionTheGameReconnectsBehindItsViewAndThePlayerStaysInTheHall()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.EnterHall("reconnectplayer"));
+            MonoSingleton<Net>.Instance().Reconnect();
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.RECONNECTINGTIP));
+
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.RECONNECTINGTIP) == null));
+            Assert.Equal(GameStatus.GameStatus_Reconnected, MonoSingleton<Main>.Instance().GameStatus);
+            Assert.Equal("MainMenu", Engine.ActiveScene);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    // the stand-in gone: the game's connection drops, it tries again behind its reconnect view, and refused, says
+    // so in a pop whose OK logs out to the login screen
+    [Fact]
+    public void WhenTheServersAreGoneTheReconnectEndsInAPopThatLogsOut()
+    {
+        Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        GameWorld.Boot(servers);
+        Assert.True(GameWorld.EnterHall("lostplayer"));
+        servers.Dispose();
+
+        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ONEBUTTONPOP) != null));
+        Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.RECONNECTINGTIP));
+        Assert.Equal(Localization.Get("GameStatus_NetworkException"), GameWorld.Child(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText").GetComponent<UILabel>().text);
+        UICamera.Click(GameWorld.Child(EN_UI_TYPE.ONEBUTTONPOP, "Frame/ensure").gameObject);
+        Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login"));
+    }
+
+    static void GM(string command)
+    {
+        GameWorld.Child(EN_UI_TYPE.UIGM, "Panel/Input").GetComponent<UIInput>().value = command;
+        UICamera.Click(GameWorld.Child(EN_UI_TYPE.UIGM, "Panel/BtnEnter").gameObject);
+    }
+
+    // a debug build on a test channel (the device's manifest says so): the channel input comes first, its debug
+    // toggle saved and QA chosen, so the QA CDN is asked; then a GM console on each screen: a command without "-"
+    // is refused, -setmoney sets the player's gold
+    [Fact]
+    public void ADebugBuildAsksForTheChannelThenKeepsAGMConsoleThatSetsTheGold()
+    {
+        Environment.SetEnvironmentVariable("ANDROID_META_DATA", "SDK_VERSION_TYPE=Debug,WM_GAME_CHANNEL_ID=1");
+        try
+        {
+            using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+            {
+                GameWorld.Boot(servers);
+                Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UICHANNELINPUT) != null));
+                UICamera.Click(GameWorld.Child(EN_UI_TYPE.UICHANNELINPUT, "m_toggleOpenNguiDebug").gameObject);
+                Assert.True(Singleton<SetMgr>.Instance().Get(Toggle.debug));
+                UICamera.Click(GameWorld.Child(EN_UI_TYPE.UICHANNELINPUT, "m_btnEnterQA").gameObject);
+                Assert.True(MonoSingleton<SDKManager>.Instance().IsQA);
+
+                Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && GameWorld.Screen(EN_UI_TYPE.UIGM) != null));
+                Assert.StartsWith("http://qa-auth.example:8003/", ResourceMgr.ResourceVersionURL);
+                GM("hello");
+                Assert.Equal(Localization.Get("TEXT_WRONG_GM"), GameWorld.PopText());
+
+                Assert.True(GameWorld.EnterHall("gmplayer"));
+                GM("-setmoney 5000");
+                Assert.True(GameWorld.Pump(() => GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Top/money/num").GetComponent<UILabel>().text == Utils.FormartGoldNum(5000UL)));
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("ANDROID_META_DATA", null);
+        }
+    }
+
     [Fact]
     public void AMonoSingletonIsMadeOnceAndOutlivesTheSceneChange()
     {
