@@ -1,6 +1,6 @@
 // Stands in for the game's servers: one player's state on the server, and its shapes as the client reads them
 // (playerInfo -> Player.SetPlayerData, bagInfo -> Bag.Refresh, myAllGun -> Equipments.GetEquipmengList).
-// What no request of the client changes here (sex, exp, VIP) is left out: the client keeps its zeros.
+// What no request of the client changes here (exp) is left out: the client keeps its zeros.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -51,6 +51,7 @@ namespace Servers
             {
                 ["uid"] = Uid,
                 ["nickName"] = NickName,
+                ["sex"] = Sex,
                 ["faceID"] = FaceId,
                 ["level"] = Level,
                 ["gold"] = Gold,

@@ -27,6 +27,7 @@ namespace Servers
             AddShop();
             AddBag();
             AddStart();
+            AddProfile();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>
