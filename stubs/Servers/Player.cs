@@ -38,6 +38,7 @@ namespace Servers
             Guns[FirstGun] = NewGun(FirstGun);
             Items[ExchangePointId] = StartingExchangePoints;
             Items[PhoneCardId] = StartingPhoneCards;
+            Items[StrongStoneId] = StartingStrongStones;
         }
 
         public JsonObject Info()
@@ -60,6 +61,7 @@ namespace Servers
                 ["vip_level"] = Vip,
                 ["achievementID"] = Title,
                 ["equipment"] = equipment,
+                ["nuclearGun"] = new JsonObject { [NuclearGunId.ToString()] = NuclearGunLevel },
             };
         }
 

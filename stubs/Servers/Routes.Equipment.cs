@@ -1,4 +1,6 @@
-// Stands in for the game's servers: the cannons: buy, equip, level up a gun or its weapon skill, claim their awards.
+// Stands in for the game's servers: the cannons: buy, equip, level up a gun or its weapon skill, claim their awards;
+// the rage skills: list, install, level up; the nuclear cannon's level up.
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -40,8 +42,20 @@ namespace Servers
                     return new JsonObject { ["status"] = ForgeRefused };
                 if (!Pay(player, next["upgrade"].AsObject()))
                     return new JsonObject { ["status"] = ForgeShort };
+                int[] locked = Player.RageKinds.Where(kind => !player.RageUnlocked(kind)).ToArray();
                 gun.Level++;
-                return new JsonObject { ["status"] = ForgeDone, ["data"] = new JsonArray(gun.SkillId) };
+                JsonObject answer = new JsonObject { ["status"] = ForgeDone, ["data"] = new JsonArray(gun.SkillId) };
+                // a rage skill this level unlocks: the first one is installed
+                JsonObject unlocked = new JsonObject();
+                foreach (int kind in locked.Where(player.RageUnlocked))
+                    unlocked[kind.ToString()] = 1;
+                if (unlocked.Count > 0)
+                {
+                    answer["unlockRageSkill"] = unlocked;
+                    if (player.RageSkill == 0)
+                        player.RageSkill = locked.First(player.RageUnlocked);
+                }
+                return answer;
             });
             Bound("gameFrame.playerHandler.updateMyGunLv", (player, msg) =>
             {
@@ -74,6 +88,52 @@ namespace Servers
                     return new JsonObject { ["status"] = ForgeRefused };
                 gun.SkillAward = Json.Int(Tables.Row("Skill", gun.SkillAward), "nextSkillId");
                 return Award(player, Tables.Row("Skill", gun.SkillAward)["award"].AsObject());
+            });
+        }
+
+        void AddNuclearGun()
+        {
+            // the stones of every level from the current one up to nextLv; the client sends its own sum, the server counts
+            Bound("gameFrame.playerHandler.updateNuclearGun", (player, msg) =>
+            {
+                int next = Json.Int(msg, "nextLv");
+                if (Json.Int(msg, "currLv") != player.NuclearGunLevel || next <= player.NuclearGunLevel || Tables.Row("nuclearGun", next) == null)
+                    return new JsonObject { ["result"] = 1 };
+                long stones = 0;
+                for (int level = player.NuclearGunLevel + 1; level <= next; level++)
+                    stones += Json.Int(Tables.Row("nuclearGun", level), "strongStoneNum");
+                if (!Pay(player, new JsonObject { [Player.StrongStoneId.ToString()] = stones }))
+                    return new JsonObject { ["result"] = 2 };
+                player.NuclearGunLevel = next;
+                return new JsonObject { ["result"] = 0, ["nuclearGun"] = new JsonObject { [Player.NuclearGunId.ToString()] = next } };
+            });
+        }
+
+        /// <summary>Answers of the rage skill requests: done, refused (locked, at the top), short of the cost.</summary>
+        const int RageDone = 0, RageRefused = 1, RageShort = 2;
+
+        void AddRageSkills()
+        {
+            Bound("gameFrame.skillHandler.getSkillInfo", (player, msg) => new JsonObject { ["code"] = RageDone, ["data"] = player.RageSkills() });
+            // skillId is kind * 1000 + level; the answers name the kind
+            Bound("gameFrame.skillHandler.changeSkill", (player, msg) =>
+            {
+                int kind = Json.Int(msg, "skillId") / 1000;
+                if (!player.RageLevels.ContainsKey(kind) || !player.RageUnlocked(kind))
+                    return new JsonObject { ["code"] = RageRefused };
+                player.RageSkill = kind;
+                return new JsonObject { ["code"] = RageDone, ["skillId"] = kind };
+            });
+            Bound("gameFrame.skillHandler.upgradeSkill", (player, msg) =>
+            {
+                int id = Json.Int(msg, "skillId"), kind = id / 1000;
+                JsonObject row = Tables.Row("pubSkill", id);
+                if (row == null || !player.RageUnlocked(kind) || player.RageLevels[kind] != id % 1000 || Tables.Row("pubSkill", id + 1) == null)
+                    return new JsonObject { ["code"] = RageRefused };
+                if (!Pay(player, row["upgrade"].AsObject()))
+                    return new JsonObject { ["code"] = RageShort };
+                player.RageLevels[kind]++;
+                return new JsonObject { ["code"] = RageDone, ["skillId"] = kind, ["lv"] = player.RageLevels[kind] };
             });
         }
 

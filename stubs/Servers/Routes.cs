@@ -22,6 +22,8 @@ namespace Servers
             AddHall();
             AddMissions();
             AddEquipment();
+            AddRageSkills();
+            AddNuclearGun();
             AddGuild();
             AddMail();
             AddShop();

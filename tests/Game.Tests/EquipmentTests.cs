@@ -81,7 +81,7 @@ public class EquipmentTests
             Assert.Equal("6000/2000", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriSpendIcon/PriSpendCount"));
 
             Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriLevelUpBtn"));
-            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null && Singleton<GameMgr>.Instance().Self.CurRageSkill != null));
             Assert.Equal("炮台升至2级", Text(EN_UI_TYPE.FORGEPOP, "Title"));
             Assert.Equal("2/3", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Top/PriCurLevel"));
             Assert.Equal(4000UL, Singleton<GameMgr>.Instance().Self.Money);
@@ -113,7 +113,8 @@ public class EquipmentTests
             ClaimLoginMission();
             OpenForge();
             Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriLevelUpBtn"));
-            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null));
+            // level 2 also unlocks a rage skill, which the game asks for before its guide shows
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null && Singleton<GameMgr>.Instance().Self.CurRageSkill != null));
             Click(GameWorld.Child(EN_UI_TYPE.FORGEPOP, "SureBtn"));
 
             // level 2's award (two forge materials) can be had, level 3's not yet
@@ -139,6 +140,72 @@ public class EquipmentTests
             Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, forgeAward + "Btn"));
             Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Money == 14000UL));
             Assert.Equal("btn_green", GameWorld.Child(EN_UI_TYPE.FORGEVIEW, forgeAward + "Btn").GetComponent<UISprite>().spriteName);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ARageSkillUnlockedByTheForgeIsGuidedToInstalledAndUpgraded()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            Hall(servers, "rage01");
+            // every rage skill is still locked; the first one's star costs 2000 gold, which a new player lacks
+            Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Left/RageSkill/m_Button"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIRAGESKILL) != null));
+            Assert.Equal("炮台2级解锁", Text(EN_UI_TYPE.UIRAGESKILL, "m_Button3"));
+            Click(GameWorld.Child(EN_UI_TYPE.UIRAGESKILL, "m_UpButton"));
+            Assert.Equal("升星材料不足", GameWorld.PopText());
+            Click(GameWorld.Child(EN_UI_TYPE.UIRAGESKILL, "m_BackButton"));
+
+            // a cannon at level 2 unlocks it: after the forge's pop, the first-time guide
+            ClaimLoginMission();
+            OpenForge();
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriLevelUpBtn"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null && Singleton<GameMgr>.Instance().Self.CurRageSkill != null));
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEPOP, "SureBtn"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIRAGEGUID) != null));
+            Assert.Equal("解锁怒气技能：狂怒飞弹", Text(EN_UI_TYPE.UIRAGEGUID, "m_Label"));
+            Click(GameWorld.Child(EN_UI_TYPE.UIRAGEGUID, "m_Box"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIRAGESKILL) != null));
+            Assert.True(GameWorld.Child(EN_UI_TYPE.UIRAGESKILL, "m_GuideHint1").gameObject.activeInHierarchy);
+            Assert.True(Singleton<RageGuideMgr>.Instance().CheckAcount("rageGuide_UI", Singleton<GameMgr>.Instance().Self.Uid));
+
+            Click(GameWorld.Child(EN_UI_TYPE.UIRAGESKILL, "m_Button1"));
+            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.CurRageSkill.type == EN_RAGESKILL_TYPE.KUANG_NU_FEI_DAN));
+            Click(GameWorld.Child(EN_UI_TYPE.UIRAGESKILL, "m_UpButton"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null));
+            Assert.Equal("狂怒飞弹升至2星", Text(EN_UI_TYPE.FORGEPOP, "Title"));
+            Assert.Equal(2, Singleton<RageSkillMgr>.Instance().Get(EN_RAGESKILL_TYPE.KUANG_NU_FEI_DAN).level);
+            Assert.Equal(2000UL, Singleton<GameMgr>.Instance().Self.Money);
+            Assert.Equal("TEXT_RAGESKILL_017", Text(EN_UI_TYPE.UIRAGESKILL, "m_upLabel"));
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheNuclearCannonIsUpgradedWithStonesUntilTheyRunShort()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            Hall(servers, "nuclear01");
+            Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Left/NuclearForge"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UINUCLEARBATTERYUPDATE) != null));
+            Assert.Equal("10", Text(EN_UI_TYPE.UINUCLEARBATTERYUPDATE, "m_labStoneNum"));
+            Assert.True(GameWorld.Child(EN_UI_TYPE.UINUCLEARBATTERYUPDATE, "m_paoGrid/1/m_tfLocked").gameObject.activeSelf);
+
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARBATTERYUPDATE, "m_paoGrid/2"));
+            Assert.Equal("消耗10个强化石，将核弹炮台提升至2000倍？", Text(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg"));
+            Click(GameWorld.Child(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure"));
+            Assert.True(GameWorld.Pump(() => Singleton<NuclearWarMgr>.Instance().GunLevel == 2));
+            Assert.Equal("核弹炮台已提升至2000倍", GameWorld.PopText());
+            Assert.Equal("0", Text(EN_UI_TYPE.UINUCLEARBATTERYUPDATE, "m_labStoneNum"));
+            Assert.True(GameWorld.Child(EN_UI_TYPE.UINUCLEARBATTERYUPDATE, "m_paoGrid/2/m_tfLocked").gameObject.activeSelf);
+
+            // level 3 needs 30 more stones
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARBATTERYUPDATE, "m_paoGrid/3"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ONEBUTTONPOP) != null));
+            Assert.Equal("强化石不足", Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
             Assert.Empty(Engine.Exceptions);
         }
     }
