@@ -41,13 +41,14 @@ namespace Servers
             return servers;
         }
 
-        /// <summary>A maintenance window from now on, for that many minutes: logins answer 10 until it ends.</summary>
-        public void Maintain(int minutes)
+        /// <summary>A maintenance window for that many minutes, from now on or from startsIn minutes on: logins answer 10
+        /// while it lasts, and a player who enters before it is told when it starts.</summary>
+        public void Maintain(int minutes, int startsIn = 0)
         {
             lock (m_store.Lock)
             {
-                m_store.MaintenanceStart = DateTime.Now;
-                m_store.MaintenanceEnd = DateTime.Now.AddMinutes(minutes);
+                m_store.MaintenanceStart = DateTime.Now.AddMinutes(startsIn);
+                m_store.MaintenanceEnd = m_store.MaintenanceStart.AddMinutes(minutes);
             }
         }
 

@@ -1,6 +1,6 @@
 // Stands in for the game's servers: the hot-fix web HotFix reads: the check {timestamp, url, hash} of each type, the
 // file list it points to and the files. The config type holds one changed file, the sensitive-word list that the
-// login loads (ResourceMgr.LoadResource); the other lists are empty.
+// login loads (ResourceMgr.LoadResource); the active type the hall's activity banners; the texture list is empty.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,6 +16,12 @@ namespace Servers
             ["config"] = new Dictionary<string, string>
             {
                 ["source/SensitiveWord.txt"] = "傻逼,操你妈,草泥马,fuck,shit,管理员,官方客服,系统公告,外挂,代练",
+            },
+            // the hall's activity banners, named after the feature each leads to (placeholder art)
+            ["active"] = new Dictionary<string, string>
+            {
+                ["source/PAOTAI.png"] = "blank",
+                ["source/CHONGZHI.png"] = "blank",
             },
         };
 

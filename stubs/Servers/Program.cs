@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N --maintenance MINUTES.
+// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N --maintenance MINUTES --maintenance-in MINUTES.
 using System;
 using System.Threading;
 
@@ -8,7 +8,7 @@ namespace Servers
     {
         static int Main(string[] args)
         {
-            int update = 0, maintenance = 0, http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
+            int update = 0, maintenance = 0, maintenanceIn = 0, http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -19,16 +19,18 @@ namespace Servers
                     case "--connector": connector = int.Parse(value); i++; break;
                     case "--update": update = int.Parse(value); i++; break;
                     case "--maintenance": maintenance = int.Parse(value); i++; break;
+                    case "--maintenance-in": maintenanceIn = int.Parse(value); i++; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2] [--maintenance MINUTES]");
+                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2] [--maintenance MINUTES] [--maintenance-in MINUTES]");
                         return 1;
                 }
             }
             using (GameServers servers = GameServers.Start(http, gate, connector))
             {
                 servers.UpdateType = update;
-                if (maintenance > 0)
-                    servers.Maintain(maintenance);
+                // a window that starts later lasts half an hour unless --maintenance says how long
+                if (maintenance > 0 || maintenanceIn > 0)
+                    servers.Maintain(maintenance > 0 ? maintenance : 30, maintenanceIn);
                 Console.WriteLine("servers on 127.0.0.1: http " + servers.HttpPort + ", gate " + servers.GatePort + ", connector " + servers.ConnectorPort);
                 ManualResetEvent quit = new ManualResetEvent(false);
                 Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };

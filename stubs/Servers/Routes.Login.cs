@@ -22,7 +22,7 @@ namespace Servers
                 return new JsonObject
                 {
                     ["result"] = Success,
-                    ["maintainTime"] = 0,
+                    ["maintainTime"] = m_store.MillisecondsToMaintenance,
                     ["playerInfo"] = session.Player.Info(),
                     ["bagInfo"] = session.Player.Bag(),
                 };

@@ -84,7 +84,7 @@ static class GameWorld
         Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_Register/AccountLabel").GetComponent<UIInput>().value = account;
         Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_Register/PassWordLabel").GetComponent<UIInput>().value = "secret01";
         UICamera.Click(Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_Register/Btn_Register").gameObject);
-        Engine.Step();
+        if (!Pump(() => Screen(EN_UI_TYPE.UIUSERAGREEMENT) != null)) return false;
         UICamera.Click(Child(EN_UI_TYPE.UIUSERAGREEMENT, "m_tfMainView/m_btnConfirm").gameObject);
         if (!Pump(() => { everyFrame?.Invoke(); return Engine.ActiveScene == "MainMenu" && Screen(EN_UI_TYPE.MAINVIEW) != null; })) return false;
         Engine.RunSeconds(0.1f);

@@ -1,11 +1,13 @@
 using System;
 using FrameWork;
+using SimpleJson;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-// The hall (MainMenu) from the start, against the servers' stand-in: room kinds, room list and quick start,
-// settings and help.
+// The hall (MainMenu) from the start, against the servers' stand-in: arrival pops, counters and guide arrows,
+// room kinds, room list and quick start, mini-game select, settings and help, announcements, activity banners,
+// the marquee and the maintenance countdown.
 public class HallTests
 {
     static Servers.GameServers InHall(string account)
@@ -151,6 +153,128 @@ public class HallTests
             Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && GameWorld.Screen(EN_UI_TYPE.UILOGIN) != null));
             Assert.Null(Singleton<GameMgr>.Instance().Self);
             Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    // the hall again, as the game enters it after a login (UIMainScene with nothing to come back to)
+    static void ArriveAgain()
+    {
+        MonoSingleton<SceneLoadManager>.Instance().LoadSceneRightNow("Login");
+        Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login"));
+        MonoSingleton<SceneLoadManager>.Instance().LoadSceneRightNow("MainMenu");
+        Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && GameWorld.Screen(EN_UI_TYPE.MAINVIEW) != null));
+        Engine.RunSeconds(0.5f);
+    }
+
+    [Fact]
+    public void ANewPlayerGetsTheNoviceGift_ALaterArrivalQueuesAnnouncementThenActivityBannersThenTheDailySign()
+    {
+        using (InHall("arriveplayer"))
+        {
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.UINOVICEAWARD));
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.ANNOUNCEMENT));
+
+            Singleton<GameMgr>.Instance().Self.Exp = 10;
+            ArriveAgain();
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.UINOVICEAWARD));
+            Transform scroll = GameWorld.Child(EN_UI_TYPE.ANNOUNCEMENT, "Scroll");
+            Assert.Equal("欢迎", scroll.GetChild(0).GetComponent<UILabel>().text);
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.UIACTIVITYSHOW));
+
+            Click(EN_UI_TYPE.ANNOUNCEMENT, "SureBtn");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIACTIVITYSHOW) != null));
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.DAILYSIGNTASK));
+            UICamera.Click(GameWorld.Screen(EN_UI_TYPE.UIACTIVITYSHOW).GetComponent<UIPart>().Get(7).gameObject);
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.DAILYSIGNTASK));
+        }
+    }
+
+    [Fact]
+    public void TheActivityBannersShowEachDownloadedPicture_GoOnTheRechargeBannerOpensTheShop()
+    {
+        using (InHall("bannerplayer"))
+        {
+            UIPart show = MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.UIACTIVITYSHOW).GetComponent<UIPart>();
+            Assert.True(GameWorld.Pump(() => show.Get(2).childCount == 2));
+            Transform recharge = show.Get(2).Find("CHONGZHI");
+            show.Get<UICenterOnChild>(2).CenterOn(recharge);
+            Assert.Equal(Localization.Get("TEXT_ACTIVITYSHOW_04"), show.Get<UILabel>(8).text);
+
+            UICamera.Click(show.Get(4).gameObject);
+            Assert.False(show.gameObject.activeSelf);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.RECHARGEVIEW) != null));
+        }
+    }
+
+    [Fact]
+    public void TheMarqueeLoopsTheHallMessages_WorldChatComesAsDanmakuOrAsABarByTheDanmakuSwitch()
+    {
+        using (InHall("pmdplayer"))
+        {
+            Transform pmd = GameWorld.Screen(EN_UI_TYPE.PAOMADENG).transform;
+            Assert.True(pmd.Find("Bg").gameObject.activeSelf);
+            Assert.Equal("欢迎来到捕鱼，祝您游戏愉快！", pmd.Find("Bg/Label/Label").GetComponent<UILabel>().text);
+            // no maintenance is planned: no countdown runs
+            Assert.False(Clock.CheckClock(EN_CLOCK_TYPE.MaintainTime));
+
+            JsonObject chat = new JsonObject();
+            chat["worldChat"] = "大家好";
+            Utils.Notify(UIGameMsgType.UINotify_PaoMaDengMsg, chat);
+            Transform pool = GameObject.Find("PaoMaDengPool").transform;
+            Assert.Equal("大家好", pool.GetChild(pool.childCount - 1).GetComponent<UILabel>().text);
+            Assert.False(pmd.Find("WorlChatBg").gameObject.activeSelf);
+
+            Singleton<SetMgr>.Instance().SaveToggleDB(Toggle.pmd, false);
+            chat["worldChat"] = "再见";
+            Utils.Notify(UIGameMsgType.UINotify_PaoMaDengMsg, chat);
+            Assert.Equal("再见", pmd.Find("WorlChatBg/Label/Label").GetComponent<UILabel>().text);
+            Assert.True(pmd.Find("WorlChatBg").gameObject.activeSelf);
+            Singleton<SetMgr>.Instance().SaveToggleDB(Toggle.pmd, true);
+        }
+    }
+
+    [Fact]
+    public void APlannedMaintenanceScrollsItsMinutes_TappingItShowsTheCountdown()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            servers.Maintain(30, 5);
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.EnterHall("fixplayer"));
+            Transform ticker = GameWorld.Child(EN_UI_TYPE.PAOMADENG, "MaintainBg/Label/Label");
+            Assert.True(GameWorld.Pump(() => ticker.gameObject.activeInHierarchy && ticker.GetComponent<UILabel>().text == string.Format(Localization.Get("TEXT_PMD_SP"), 5)));
+
+            UICamera.Click(ticker.gameObject);
+            Engine.RunSeconds(1.1f);
+            Clock clock = Clock.GetClock(EN_CLOCK_TYPE.MaintainTime);
+            Assert.Equal(Utils.FomatTime(clock.leftSecond), Label(EN_UI_TYPE.UIMAINTAINTIME, "m_CounhtDown"));
+            Assert.InRange(clock.leftSecond, 240, 300);
+            Click(EN_UI_TYPE.UIMAINTAINTIME, "m_SureButton");
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.UIMAINTAINTIME));
+        }
+    }
+
+    [Fact]
+    public void TheMiniGameSelectShowsItsGames_TheComingOneSaysSo_BackCloses()
+    {
+        using (InHall("miniplayer"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Bottom/SelectGame");
+            Assert.True(GameWorld.Child(EN_UI_TYPE.UISELECTGAMES, "Grid/Game1").gameObject.activeSelf);
+            Assert.True(GameWorld.Child(EN_UI_TYPE.UISELECTGAMES, "Grid/Game2").gameObject.activeSelf);
+            Click(EN_UI_TYPE.UISELECTGAMES, "Grid/Game3");
+            Assert.Equal(Localization.Get("TEXT_SELECTGAME_WAIT"), GameWorld.PopText());
+            Click(EN_UI_TYPE.UISELECTGAMES, "Back");
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.UISELECTGAMES));
+        }
+    }
+
+    [Fact]
+    public void TheHallsGuideArrowPointsANewPlayerAtTheGuild()
+    {
+        using (InHall("guideplayer"))
+        {
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIGUIDEARROW) != null && Label(EN_UI_TYPE.UIGUIDEARROW, "Info/Label") == Localization.Get("RANDOM_GUIDE_TIP_OPEN_GUILD")));
         }
     }
 }

@@ -387,7 +387,6 @@ public class Main :MonoSingleton<Main>
                                              }
 
                                              //跑马灯js解析打开维护
-                                             js.maintainTime = 100000000;
                                              if (js.maintainTime > 0)
                                              {
                                                  Singleton<PaoMaDengInfo>.Instance().mainTainTimer.Init(js.maintainTime);
