@@ -22,17 +22,23 @@ namespace Host
             Engine.RegisterScene("Loading", Scene(typeof(UILoadingView)));
             Engine.RegisterScene("Login", Scene(typeof(UILoginView)));
             Engine.RegisterScene("MainMenu", Scene(typeof(UIMainScene)));
-            Engine.RegisterScene("FishGame", Scene(typeof(UIFishScene)));
+            // the fishing scene: its UI is laid out in pixels (UI Root scaled as NGUI's UIRoot scales it), its own
+            // camera sees the sea 3.6 units high, the background lies under it
+            var fishing = new System.Collections.Generic.List<SceneObject>(Scene(typeof(UIFishScene), 2f / 720f, null));
+            fishing.Add(new SceneObject("MainCamera", typeof(Camera)) { Tag = "MainCamera", Scale = new Vector3(3.6f, 3.6f, 1f) });
+            fishing.Add(new SceneObject("BGs"));
+            Engine.RegisterScene("FishGame", fishing.ToArray());
             Engine.RegisterScene("MajorGame", Scene(typeof(UIMajorScene)));
             Engine.RegisterScene("PopGame", Scene(typeof(UIPopScene)));
         }
 
-        static SceneObject[] Scene(Type script)
+        // the stand-in's camera sees its local -1..1 in height: under a scaled UI Root it is scaled back
+        static SceneObject[] Scene(Type script, float uiScale = 1f, string cameraTag = "MainCamera")
         {
             return new[]
             {
-                new SceneObject("UI Root", typeof(UIRoot), typeof(UIPanel)),
-                new SceneObject("UI Root/Camera", typeof(Camera), typeof(UICamera)) { Tag = "MainCamera" },
+                new SceneObject("UI Root", typeof(UIRoot), typeof(UIPanel)) { Scale = Vector3.one * uiScale },
+                new SceneObject("UI Root/Camera", typeof(Camera), typeof(UICamera)) { Tag = cameraTag, Scale = Vector3.one / uiScale },
                 new SceneObject("UI Root/" + script.Name, script),
             };
         }
@@ -63,7 +69,7 @@ namespace Host
             reader.IsBackground = true;
             reader.Start();
 
-            Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
+            Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
             var clock = Stopwatch.StartNew();
             while (!Engine.QuitRequested)
             {
@@ -125,6 +131,17 @@ namespace Host
                     if (target == null) Console.WriteLine("no active object " + rest);
                     else UICamera.Click(target);
                     break;
+                case "tap":
+                case "press":
+                    // a touch at a screen point (pixels from the bottom left): the UI object under it gets it
+                    Vector2 point;
+                    if (!ScreenPoint(rest, out point)) Console.WriteLine(words[0] + " <x> <y>");
+                    else if (!UICamera.Press(point)) Console.WriteLine("nothing to touch at " + rest);
+                    else if (words[0] == "tap") UICamera.Release();
+                    break;
+                case "release":
+                    UICamera.Release();
+                    break;
                 case "type":
                     // the path is the longest start of the line that names an active object (paths may hold spaces)
                     GameObject field = null;
@@ -152,10 +169,30 @@ namespace Host
                     Engine.Pause(false);
                     break;
                 default:
-                    Console.WriteLine("commands: tree | click <path> | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
+                    Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
                     break;
             }
             return true;
+        }
+
+        // where a thing that touches or is touched (fish, bullet, touch area) is on the screen, in pixels as tap takes them
+        static string Where(Transform t)
+        {
+            Camera ui = UICamera.mainCamera;
+            Camera cam = ui != null && t.root == ui.transform.root ? ui : Camera.main;
+            Vector3 p = cam != null ? cam.WorldToScreenPoint(t.position) : t.position;
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0}, {1:0})", p.x, p.y);
+        }
+
+        static bool ScreenPoint(string text, out Vector2 point)
+        {
+            string[] xy = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            float x = 0f, y = 0f;
+            var invariant = System.Globalization.CultureInfo.InvariantCulture;
+            bool ok = xy.Length == 2 && float.TryParse(xy[0], System.Globalization.NumberStyles.Float, invariant, out x)
+                && float.TryParse(xy[1], System.Globalization.NumberStyles.Float, invariant, out y);
+            point = new Vector2(x, y);
+            return ok;
         }
 
         // an active object by its path from a root, without making placeholder children
@@ -193,6 +230,7 @@ namespace Host
                 else if (c is UIInput) text.Append("  input \"").Append(((UIInput)c).value).Append('"');
                 else if (c is UIToggle) text.Append("  toggle ").Append(((UIToggle)c).value ? "on" : "off");
                 else if (c is UIProgressBar) text.Append("  value ").Append(((UIProgressBar)c).value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+                else if (c is Collider && ((Collider)c).enabled) text.Append("  at ").Append(Where(t));
             }
             text.Append('\n');
             for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, text);

@@ -97,6 +97,11 @@ namespace Servers
         public int Uid;
         public Player Player;
 
+        public bool Closed
+        {
+            get { return m_closed; }
+        }
+
         public Session(PomeloServer server, TcpClient client)
         {
             m_server = server;
@@ -222,10 +227,12 @@ namespace Servers
             }
         }
 
-        /// <summary>Sends a push (a message the client did not ask for) on a route of the client's NotifyPro.</summary>
-        public void Push(string route, JsonObject msg)
+        /// <summary>Sends a push (a message the client did not ask for) on a route of the client's NotifyPro;
+        /// quiet leaves it out of the log (the many pushes of a fishing table).</summary>
+        public void Push(string route, JsonObject msg, bool quiet = false)
         {
-            Console.WriteLine("push " + route + " " + Json.Text(msg));
+            if (!quiet)
+                Console.WriteLine("push " + route + " " + Json.Text(msg));
             MemoryStream data = new MemoryStream();
             data.WriteByte(MsgPush << 1);
             byte[] name = Encoding.UTF8.GetBytes(route);

@@ -30,6 +30,7 @@ namespace Servers
             AddBag();
             AddStart();
             AddProfile();
+            AddFishing();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

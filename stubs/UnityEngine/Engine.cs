@@ -18,6 +18,7 @@ namespace UnityStandIn
         public string Path { get; private set; }
         public Type[] Scripts { get; private set; }
         public string Tag { get; set; }                   // e.g. "MainCamera" for Camera.main
+        public Vector3 Scale { get; set; } = Vector3.one;  // e.g. a camera's: it sees its local -1..1 in height
     }
 
     public static class Engine

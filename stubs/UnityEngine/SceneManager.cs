@@ -95,6 +95,7 @@ namespace UnityEngine.SceneManagement
                         go.m_placeholder = true;
                     }
                     if (so.Tag != null) go.tag = so.Tag;
+                    go.m_transform.localScale = so.Scale;
                     foreach (Type t in so.Scripts) World.AddComponent(go, t, false);
                 }
             }

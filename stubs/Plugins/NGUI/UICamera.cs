@@ -1,6 +1,8 @@
 // Stands in for NGUI's event side: UICamera (the current touch and camera, and the events a tap sends)
 // and UIEventListener (per-object delegates).
-// A host or a test taps an object with UICamera.Click(go): the object gets OnPress(true), OnPress(false), OnClick.
+// A host or a test taps an object with UICamera.Click(go): the object gets OnPress(true), OnPress(false), OnClick;
+// or touches a screen point with Press(pos) ... Release(): the UI object under it gets the same, the touch stays
+// at pos while held.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -66,6 +68,48 @@ public class UICamera : MonoBehaviour
         Notify(go, "OnPress", true);
         Notify(go, "OnPress", false);
         Notify(go, "OnClick", null);
+    }
+
+    static GameObject m_pressed;
+
+    // A touch held down at a screen point (pixels): the object it hits gets OnPress(true); false when none is hit.
+    public static bool Press(Vector2 pos)
+    {
+        m_currentCamera = mainCamera;
+        m_pressed = m_currentCamera != null ? Hit(m_currentCamera, pos) : null;
+        if (m_pressed == null)
+        {
+            return false;
+        }
+        m_touch.pos = pos;
+        lastWorldPosition = m_currentCamera.ScreenToWorldPoint(pos);
+        Notify(m_pressed, "OnPress", true);
+        return true;
+    }
+
+    // The held touch lifts: the object it pressed gets OnPress(false) and OnClick.
+    public static void Release()
+    {
+        GameObject go = m_pressed;
+        m_pressed = null;
+        Notify(go, "OnPress", false);
+        Notify(go, "OnClick", null);
+    }
+
+    // The UI object whose box collider holds the point: of several, the last in the UI's order (drawn on top).
+    static GameObject Hit(Camera cam, Vector2 pos)
+    {
+        Vector3 world = cam.ScreenToWorldPoint(pos);
+        GameObject hit = null;
+        foreach (BoxCollider box in cam.transform.root.GetComponentsInChildren<BoxCollider>())
+        {
+            Vector3 local = box.transform.InverseTransformPoint(world) - box.center;
+            if (box.enabled && Mathf.Abs(local.x) <= box.size.x / 2f && Mathf.Abs(local.y) <= box.size.y / 2f)
+            {
+                hit = box.gameObject;
+            }
+        }
+        return hit;
     }
 
     // Sends funcName to every script of go that has it, as Unity's SendMessage does.

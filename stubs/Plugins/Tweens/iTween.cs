@@ -120,8 +120,10 @@ public class iTween : MonoBehaviour
 
     void Update()
     {
-        if (m_stopped)
+        // one no tween launched (a placeholder's, made when the game looked for a running tween) goes again
+        if (m_stopped || m_args == null)
         {
+            if (m_args == null) Destroy(this);
             return;
         }
         if (!m_running)

@@ -84,6 +84,7 @@ public class UIFishingRoom : MonoBehaviour
     public void EnterRoom(bool isReconnet)
     {
         m_mainCamera.localEulerAngles = new Vector3(0f, 0f, Singleton<GameMgr>.Instance().IsRotated ? 180 : 0);
+        MonoSingletonDes<GunMgr>.Instance().InitGunMgr();
         for (int i = 0; i < 4; i++)
         {
             Singleton<GameMgr>.Instance().UIPlayerList[i] = m_players.FindChild("Player_" + Singleton<GameMgr>.Instance().GetPlayerPos(i)).GetComponent<UIPlayer>();

@@ -1,0 +1,197 @@
+// Stands in for the game's servers: a fishing table of a regular room and the rules the stand-in plays it by.
+// The player of the session sits at chair 0; the stand-in fills chair 1 with a robot (the client fires for it,
+// onAdminRobot) and chair 2 with another player it fires for itself. Fish swim in from a small sea, each shot
+// costs its bet, and a fish dies at its multiplier-th hit (its n-th hit for a fish worth n times the bet), paying
+// multiplier x bet to the seat whose bullet hit it.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace Servers
+{
+    internal sealed partial class Player
+    {
+        /// <summary>The table the player sits at; null outside a room.</summary>
+        public Table Table;
+    }
+
+    /// <summary>A seat at a table: the session's player, or a seat the stand-in plays (Player is null).</summary>
+    internal sealed class Seat
+    {
+        public int Chair;
+        public int Uid;
+        public string NickName;
+        public bool Robot;
+        public Player Player;
+        long m_gold;
+
+        /// <summary>The seat's gold: the player's own, for the session's player.</summary>
+        public long Gold
+        {
+            get { return Player != null ? Player.Gold : m_gold; }
+            set
+            {
+                if (Player != null)
+                    Player.Gold = value;
+                else
+                    m_gold = value;
+            }
+        }
+
+        /// <summary>The bet of each bullet in flight, by its id (gunID).</summary>
+        public readonly Dictionary<int, int> Bullets = new Dictionary<int, int>();
+
+        /// <summary>The seat's player as the sit-down list carries it (Player.SetPlayerData).</summary>
+        public JsonObject Info()
+        {
+            JsonObject info = Player != null ? Player.Info() : new JsonObject
+            {
+                ["uid"] = Uid,
+                ["nickName"] = NickName,
+                ["gold"] = Gold,
+                ["equipment"] = new JsonObject { [Player.FirstGun.ToString()] = 1 },
+            };
+            info["chairID"] = Chair;
+            return info;
+        }
+    }
+
+    internal sealed class SwimmingFish
+    {
+        public int Id;
+        public int Type;
+        public int Hits;
+        public DateTime Gone;
+    }
+
+    internal sealed class Table
+    {
+        /// <summary>How many fish paths the client has (the children of Path in Resources/PrefabsUI/FishPool/FishPool.prefab).</summary>
+        public const int PathCount = 4;
+        public const int MaxFish = 8;
+
+        /// <summary>The fish of the sea: type -> multiplier (expMin in Resources/Json/fishtemplate.json), and seconds on a path.</summary>
+        static readonly int[][] s_sea = { new[] { 3, 5, 12 }, new[] { 4, 8, 12 }, new[] { 5, 10, 14 }, new[] { 6, 20, 14 }, new[] { 10, 40, 18 } };
+        static int s_nextTableId = 1;
+
+        public readonly int RoomId;
+        public readonly int TableId = s_nextTableId++;
+        public readonly Seat[] Seats = new Seat[4];
+        public readonly Dictionary<int, SwimmingFish> Fish = new Dictionary<int, SwimmingFish>();
+        public Timer Timer;
+        public int Ticks;
+        readonly Random m_random = new Random();
+        int m_nextFishId = 1;
+        int m_nextBulletId;
+
+        public Table(int roomId, Player player)
+        {
+            RoomId = roomId;
+            Seats[0] = new Seat { Chair = 0, Player = player };
+            Seats[1] = new Seat { Chair = 1, Uid = 900001, NickName = "渔夫阿强", Gold = 5000, Robot = true };
+            Seats[2] = new Seat { Chair = 2, Uid = 900002, NickName = "渔夫小美", Gold = 5000 };
+        }
+
+        public Seat Seat(int chair)
+        {
+            return chair >= 0 && chair < Seats.Length ? Seats[chair] : null;
+        }
+
+        public JsonArray SeatList()
+        {
+            JsonArray list = new JsonArray();
+            foreach (Seat seat in Seats)
+            {
+                if (seat != null)
+                    list.Add(seat.Info());
+            }
+            return list;
+        }
+
+        static int[] Kind(int type)
+        {
+            return Array.Find(s_sea, k => k[0] == type);
+        }
+
+        /// <summary>Lets out the fish whose path has ended and, below MaxFish, lets in a new one: its onAddFish, else null.</summary>
+        public JsonObject Spawn(DateTime now)
+        {
+            List<int> gone = new List<int>();
+            foreach (SwimmingFish fish in Fish.Values)
+            {
+                if (fish.Gone <= now)
+                    gone.Add(fish.Id);
+            }
+            gone.ForEach(id => Fish.Remove(id));
+            if (Fish.Count >= MaxFish)
+                return null;
+            int[] kind = s_sea[m_random.Next(s_sea.Length)];
+            SwimmingFish born = new SwimmingFish { Id = m_nextFishId++, Type = kind[0], Gone = now.AddSeconds(kind[2] + 2) };
+            Fish[born.Id] = born;
+            return new JsonObject
+            {
+                ["fishType"] = born.Type,
+                ["fishIDs"] = new JsonArray(born.Id),
+                ["fishPath"] = m_random.Next(PathCount),
+                ["runTime"] = kind[2],
+            };
+        }
+
+        /// <summary>A shot of a seat: false when its gold can't pay the bet. The bullet is kept until it hits.</summary>
+        public bool Shoot(Seat seat, int bulletId, int bet)
+        {
+            if (bet <= 0 || seat.Gold < bet)
+                return false;
+            seat.Gold -= bet;
+            seat.Bullets[bulletId] = bet;
+            return true;
+        }
+
+        /// <summary>The other player's shot, as otherGunShoot carries it; null when its gold is out.</summary>
+        public JsonObject OtherShot()
+        {
+            Seat seat = Seats[2];
+            int bulletId = m_nextBulletId++ % 127;
+            if (!Shoot(seat, bulletId, 1))
+                return null;
+            seat.Bullets.Remove(bulletId);
+            return new JsonObject
+            {
+                ["chairID"] = seat.Chair,
+                ["gunID"] = bulletId,
+                ["gunAngleValue"] = m_random.Next(-60, 61),
+                ["gunTypeValue"] = Player.FirstGun,
+                ["gunValue"] = 1,
+                ["gold"] = seat.Gold,
+            };
+        }
+
+        /// <summary>A bullet of a seat hit these fish ({fishID: fishType}): the onDeleteFish of those it killed, or null
+        /// when the bullet was never shot or killed none.</summary>
+        public JsonObject Hit(Seat seat, int bulletId, JsonObject fishes)
+        {
+            int bet;
+            if (!seat.Bullets.TryGetValue(bulletId, out bet))
+                return null;
+            seat.Bullets.Remove(bulletId);
+            JsonArray dead = new JsonArray();
+            foreach (KeyValuePair<string, JsonNode> hit in fishes ?? new JsonObject())
+            {
+                SwimmingFish fish;
+                int id;
+                if (!int.TryParse(hit.Key, out id) || !Fish.TryGetValue(id, out fish))
+                    continue;
+                int multiplier = Kind(fish.Type)[1];
+                if (++fish.Hits < multiplier)
+                    continue;
+                Fish.Remove(id);
+                seat.Gold += (long)multiplier * bet;
+                dead.Add(new JsonObject { ["fishID"] = id, ["fishType"] = fish.Type, ["award"] = multiplier * bet });
+            }
+            if (dead.Count == 0)
+                return null;
+            return new JsonObject { ["chairID"] = seat.Chair, ["gold"] = seat.Gold, ["FishList"] = dead };
+        }
+    }
+}

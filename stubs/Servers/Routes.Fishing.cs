@@ -1,0 +1,108 @@
+// Stands in for the game's servers: the regular fishing rooms (NetMgr): entering a room of the hall's room list and sitting
+// down (answered, then pushed: sitDownSuccess, onAdminRobot), shots (gunShoot -> otherGunShoot for seats the client
+// does not play itself), hits (hurtFish -> onDeleteFish) and leaving. Once a player sits, the table's timer ticks
+// four times a second: it lets a fish in (onAddFish) while the sea has room, and every two seconds fires the other
+// player's shot.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace Servers
+{
+    internal sealed partial class Routes
+    {
+        void AddFishing()
+        {
+            Bound("gameFrame.frameHandler.entryRoom", (player, msg) =>
+            {
+                int roomId = Json.Int(msg, "roomID");
+                foreach (KeyValuePair<int, int[]> kind in s_rooms)
+                {
+                    if (Array.IndexOf(kind.Value, roomId) >= 0)
+                        return new JsonObject { ["result"] = 0, ["kindID"] = kind.Key, ["roomID"] = roomId, ["chairID"] = 0 };
+                }
+                return new JsonObject { ["result"] = -7 };
+            });
+            Connector["gameFrame.frameHandler.requestSitDown"] = (session, msg) =>
+            {
+                if (session.Player == null)
+                    return new JsonObject { ["code"] = 500 };
+                Leave(session.Player);
+                Table table = new Table(Json.Int(msg, "roomID"), session.Player);
+                session.Player.Table = table;
+                session.Push("sitDownSuccess", new JsonObject
+                {
+                    ["roomID"] = table.RoomId,
+                    ["tableID"] = table.TableId,
+                    ["chairID"] = 0,
+                    ["sceneID"] = 0,
+                    ["list"] = table.SeatList(),
+                });
+                session.Push("onAdminRobot", new JsonObject { ["robotChairIDs"] = new JsonArray(1) });
+                table.Timer = new Timer(state => Tick(session, table), null, 250, 250);
+                return new JsonObject { ["result"] = 0 };
+            };
+            Connector["gameFrame.frameHandler.gunShoot"] = (session, msg) =>
+            {
+                Seat seat = PlayedSeat(session, msg);
+                if (seat != null && session.Player.Table.Shoot(seat, Json.Int(msg, "gunID"), Json.Int(msg, "gunValue")) && seat.Player == null)
+                {
+                    msg["gold"] = seat.Gold;
+                    session.Push("otherGunShoot", msg, true);
+                }
+                return null;
+            };
+            Connector["gameFrame.frameHandler.hurtFish"] = (session, msg) =>
+            {
+                Seat seat = PlayedSeat(session, msg);
+                JsonObject dead = seat == null ? null : session.Player.Table.Hit(seat, Json.Int(msg, "gunID"), msg["fishes"] as JsonObject);
+                if (dead != null)
+                    session.Push("onDeleteFish", dead, true);
+                return null;
+            };
+            // the fish king's gold chest (FishKingMgr.GetGoldAward): none is waiting here (code 0 or 1 would carry it)
+            Bound("gameFrame.getRewardHandler.getBonusAward", (player, msg) => new JsonObject { ["code"] = 2 });
+            Bound("gameFrame.frameHandler.leaveRoom", (player, msg) =>
+            {
+                Leave(player);
+                return new JsonObject { ["result"] = 0 };
+            });
+        }
+
+        /// <summary>The seat a shot or hit is for, when the session plays it: its own, or a robot's.</summary>
+        static Seat PlayedSeat(Session session, JsonObject msg)
+        {
+            Table table = session.Player == null ? null : session.Player.Table;
+            Seat seat = table == null ? null : table.Seat(Json.Int(msg, "chairID"));
+            return seat != null && (seat.Player == session.Player || seat.Robot) ? seat : null;
+        }
+
+        static void Leave(Player player)
+        {
+            if (player.Table != null)
+            {
+                player.Table.Timer.Dispose();
+                player.Table = null;
+            }
+        }
+
+        void Tick(Session session, Table table)
+        {
+            lock (m_store.Lock)
+            {
+                if (session.Closed || session.Player == null || session.Player.Table != table)
+                {
+                    table.Timer.Dispose();
+                    return;
+                }
+                JsonObject fish = table.Spawn(DateTime.UtcNow);
+                if (fish != null)
+                    session.Push("onAddFish", fish, true);
+                JsonObject shot = ++table.Ticks % 8 == 0 ? table.OtherShot() : null;
+                if (shot != null)
+                    session.Push("otherGunShoot", shot, true);
+            }
+        }
+    }
+}
