@@ -53,7 +53,7 @@ namespace Servers
     {
         /// <summary>The daily login mission: finished by entering the game.</summary>
         public const int LoginMission = 21001;
-        /// <summary>The first achievement (捕鱼新手): every player starts with it, not yet seen.</summary>
+        /// <summary>The first achievement (捕鱼新手): had by claiming a first mission award.</summary>
         public const int FirstAchievement = 1;
 
         /// <summary>Daily (21xxx) and achievement (22xxx) missions, in the order the client lists them.</summary>
@@ -75,10 +75,7 @@ namespace Servers
         };
 
         /// <summary>achievement id -> state.</summary>
-        public readonly Dictionary<int, Achievement> Achievements = new Dictionary<int, Achievement>
-        {
-            [FirstAchievement] = new Achievement(),
-        };
+        public readonly Dictionary<int, Achievement> Achievements = new Dictionary<int, Achievement>();
 
         public Mission FindMission(int id)
         {

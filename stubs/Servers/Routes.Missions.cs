@@ -33,6 +33,12 @@ namespace Servers
                     player.Add(item.Key, item.Value);
                 }
                 session.Push("onModifyBag", player.Bag());
+                // the first award claimed gives the first achievement
+                if (!player.Achievements.ContainsKey(Player.FirstAchievement))
+                {
+                    player.Achievements[Player.FirstAchievement] = new Achievement();
+                    session.Push("onAddAchieve", new JsonObject { ["achievementID"] = Player.FirstAchievement });
+                }
                 return new JsonObject { ["result"] = GainSuccess };
             });
 

@@ -46,6 +46,8 @@ public class MissionsTests
             Click(login.Find("OnClick"));
             Assert.True(GameWorld.Pump(() => login.name == "3_21001"));
             Assert.Equal(Utils.FormartGoldNum(6000UL), GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Top/money/num").GetComponent<UILabel>().text);
+            // the award pop follows the first achievement's
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.GETITEMANI) != null));
             Assert.Equal("5000", GameWorld.Child(EN_UI_TYPE.GETITEMANI, "Award/Items").GetChild(0).Find("Num").GetComponent<UILabel>().text);
 
             // a claimed one is not paid twice: the game names its status
@@ -57,12 +59,17 @@ public class MissionsTests
     }
 
     [Fact]
-    public void AchievementsAreListedOneIsViewedAndEquippedAsATitleWhichIsBroadcast()
+    public void ANewAchievementPopsItIsListedViewedAndEquippedAsATitleWhichIsBroadcast()
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
             GameWorld.Boot(servers);
             Assert.True(GameWorld.EnterHall("achieve01"));
+            // the first mission award claimed gives the first achievement, which pops
+            Singleton<MissionMgr>.Instance().GainAward(21001);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.NEWACHIEVETIP) != null));
+            Assert.Equal("捕鱼新手", GameWorld.Child(EN_UI_TYPE.NEWACHIEVETIP, "dark/name").GetComponent<UILabel>().text);
+
             Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Top/PlayerInfo/Achieve_Button/BG"));
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ACHIEVEVIEW) != null));
 
@@ -77,7 +84,7 @@ public class MissionsTests
             Transform detail = GameWorld.Child(EN_UI_TYPE.ACHIEVEVIEW, "Pops/achieveDetail");
             Assert.False(detail.Find("equipBtn").gameObject.activeSelf);
             Click(Existing(scroll, "1"));
-            Assert.Equal("捕获100条鱼", detail.Find("ScrollView1/unlockDes").GetComponent<UILabel>().text);
+            Assert.Equal("领取首个任务奖励", detail.Find("ScrollView1/unlockDes").GetComponent<UILabel>().text);
             Assert.True(detail.Find("equipBtn").gameObject.activeSelf);
 
             Click(detail.Find("equipBtn"));
@@ -86,6 +93,22 @@ public class MissionsTests
             Assert.True(Existing(scroll, "1").Find("equipTag").gameObject.activeSelf);
             Assert.Equal(1, Singleton<GameMgr>.Instance().Self.Title);
             Assert.Equal("【achieve01】捕鱼新手", GameWorld.Child(EN_UI_TYPE.ACHIEVEBROADCAST, "Tween/Label1").GetComponent<UILabel>().text);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheHallShowsTheSbdTitleBadgesGreyWithTheirTipsWhileNotHeld()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.EnterHall("sbd01"));
+            Transform badges = GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Top/SBDTitle");
+            Assert.Equal(Define.Gray, badges.Find("m_spSpear").GetComponent<UISprite>().color);
+            UIEventListener.Get(badges.Find("m_spShield").gameObject).onPress(badges.Find("m_spShield").gameObject, true);
+            Assert.True(badges.Find("m_tfShield").gameObject.activeSelf);
+            Assert.Equal("盾之王称号：未获得", badges.Find("m_labShield").GetComponent<UILabel>().text);
             Assert.Empty(Engine.Exceptions);
         }
     }
