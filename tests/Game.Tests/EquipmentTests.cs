@@ -123,8 +123,9 @@ public class EquipmentTests
             Assert.Equal("2级奖励", Text(EN_UI_TYPE.FORGEVIEW, levelAward + "Title"));
             Assert.Equal("btn_yellow", GameWorld.Child(EN_UI_TYPE.FORGEVIEW, levelAward + "Btn").GetComponent<UISprite>().spriteName);
             Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, levelAward + "Btn"));
-            Assert.True(GameWorld.Pump(() => Singleton<Bag>.Instance().GetItemNum(4201) == 2));
-            Assert.Equal("btn_green", GameWorld.Child(EN_UI_TYPE.FORGEVIEW, levelAward + "Btn").GetComponent<UISprite>().spriteName);
+            // the bag's push comes before the answer that marks the award claimed
+            Assert.True(GameWorld.Pump(() => GameWorld.Child(EN_UI_TYPE.FORGEVIEW, levelAward + "Btn").GetComponent<UISprite>().spriteName == "btn_green"));
+            Assert.Equal(2, Singleton<Bag>.Instance().GetItemNum(4201));
             Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
 
             // the materials forge the skill to level 2, whose award then can be had
@@ -138,8 +139,8 @@ public class EquipmentTests
             string forgeAward = "ForgeAward/AwardContent/SkillForgeAward/ForgeAwardGrid/0/";
             Assert.Equal("锻造2级奖励", Text(EN_UI_TYPE.FORGEVIEW, forgeAward + "Title"));
             Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, forgeAward + "Btn"));
-            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Money == 14000UL));
-            Assert.Equal("btn_green", GameWorld.Child(EN_UI_TYPE.FORGEVIEW, forgeAward + "Btn").GetComponent<UISprite>().spriteName);
+            Assert.True(GameWorld.Pump(() => GameWorld.Child(EN_UI_TYPE.FORGEVIEW, forgeAward + "Btn").GetComponent<UISprite>().spriteName == "btn_green"));
+            Assert.Equal(14000UL, Singleton<GameMgr>.Instance().Self.Money);
             Assert.Empty(Engine.Exceptions);
         }
     }

@@ -88,7 +88,7 @@ public class MissionsTests
             Assert.True(detail.Find("equipBtn").gameObject.activeSelf);
 
             Click(detail.Find("equipBtn"));
-            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ACHIEVEBROADCAST) != null));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ACHIEVEBROADCAST) != null && GameWorld.PopText() != null));
             Assert.Equal("装备成功", GameWorld.PopText());
             Assert.True(Existing(scroll, "1").Find("equipTag").gameObject.activeSelf);
             Assert.Equal(1, Singleton<GameMgr>.Instance().Self.Title);
