@@ -119,4 +119,27 @@ public class ProfileTests
             Assert.Empty(Engine.Exceptions);
         }
     }
+
+    [Fact]
+    public void AVipPlayerEnteringARoomGetsTheGloryBannerWithNameAndVip()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.EnterHall("profile03"));
+            Assert.True(servers.SetVip("profile03", 4));
+            UICamera.Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1003").gameObject);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST) != null));
+            Engine.Step();
+            UICamera.Click(GameWorld.Child(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1010").gameObject);
+            Assert.True(GameWorld.Pump(() => Object.FindObjectOfType<UIGlory>() != null));
+            Transform info = Object.FindObjectOfType<UIGlory>().transform.Find("PlayerInfo");
+            Assert.True(info.gameObject.activeSelf);
+            Assert.Equal("profile03", Label(info.Find("PlayerName")));
+            Assert.Equal("成为VIP4", Label(info.Find("VipLevel")));
+            // the others at the table are not VIP: one banner, gone after its 8 s
+            Engine.RunSeconds(8.5f);
+            Assert.Null(Object.FindObjectOfType<UIGlory>());
+        }
+    }
 }
