@@ -41,6 +41,13 @@ namespace Servers
             return servers;
         }
 
+        /// <summary>New players count as registered this many days before today (0: today).</summary>
+        public int PlayerDays
+        {
+            get { lock (m_store.Lock) return m_store.NewPlayerDays; }
+            set { lock (m_store.Lock) m_store.NewPlayerDays = value; }
+        }
+
         /// <summary>A maintenance window for that many minutes, from now on or from startsIn minutes on: logins answer 10
         /// while it lasts, and a player who enters before it is told when it starts.</summary>
         public void Maintain(int minutes, int startsIn = 0)

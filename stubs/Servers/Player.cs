@@ -62,6 +62,10 @@ namespace Servers
                 ["achievementID"] = Title,
                 ["equipment"] = equipment,
                 ["nuclearGun"] = new JsonObject { [NuclearGunId.ToString()] = NuclearGunLevel },
+                ["loginDays"] = LoginDays,
+                ["isGetReward"] = DailyRewardTaken ? 1 : 0,
+                ["newUserPanTimes"] = PanTimes,
+                ["boxRewardId"] = BoxRewardId,
             };
         }
 

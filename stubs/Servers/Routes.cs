@@ -31,6 +31,7 @@ namespace Servers
             AddStart();
             AddProfile();
             AddFishing();
+            AddRewards();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

@@ -10,9 +10,10 @@ using Xunit;
 // the marquee and the maintenance countdown.
 public class HallTests
 {
-    static Servers.GameServers InHall(string account)
+    static Servers.GameServers InHall(string account, int days = 0)
     {
         Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        servers.PlayerDays = days;
         GameWorld.Boot(servers);
         Assert.True(GameWorld.EnterHall(account));
         return servers;
@@ -144,7 +145,8 @@ public class HallTests
     [Fact]
     public void LogOutAsksFirst_ConfirmingGoesBackToTheLoginScreen()
     {
-        using (InHall("byeplayer"))
+        // past the tomorrow gift's days: while it waits, logging out shows it first
+        using (InHall("byeplayer", 3))
         {
             Click(EN_UI_TYPE.MAINVIEW, "Top/Setting");
             Click(EN_UI_TYPE.SETTING, "Help/Logout");
@@ -169,7 +171,8 @@ public class HallTests
     [Fact]
     public void ANewPlayerGetsTheNoviceGift_ALaterArrivalQueuesAnnouncementThenActivityBannersThenTheDailySign()
     {
-        using (InHall("arriveplayer"))
+        // past the new player's wheel days: the day's reward is the daily sign
+        using (InHall("arriveplayer", 8))
         {
             Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.UINOVICEAWARD));
             Assert.Null(GameWorld.Screen(EN_UI_TYPE.ANNOUNCEMENT));
