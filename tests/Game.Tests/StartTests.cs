@@ -150,6 +150,8 @@ public class StartTests
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
+            // past the tomorrow gift's days: while it waits, logging out shows it first
+            servers.PlayerDays = 3;
             GameWorld.Boot(servers);
             Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && GameWorld.Screen(EN_UI_TYPE.UILOGIN) != null));
             Back();
