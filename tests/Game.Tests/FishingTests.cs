@@ -11,9 +11,10 @@ public class FishingTests
     const string Room = "UI Root/RegularRoom(Clone)";
 
     // from the hall: the regular kind, then the first room of its list, up to the seated room
-    static Servers.GameServers InRoom(string account)
+    static Servers.GameServers InRoom(string account, int days = 0)
     {
         Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        servers.PlayerDays = days;
         GameWorld.Boot(servers);
         Assert.True(GameWorld.EnterHall(account));
         UICamera.Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1003").gameObject);
@@ -176,7 +177,8 @@ public class FishingTests
     [Fact]
     public void OutOfGoldATapShowsTheBankruptPop_ItsGoLeavesForTheHallsFreeGold()
     {
-        using (InRoom("brokeplayer"))
+        // past the new player's wheel days, whose wheel would be the first free source
+        using (InRoom("brokeplayer", 8))
         {
             // no gold (as if spent) and no bullet in flight: a tap fires nothing and pops the first free source
             Chair(0).Money = 0;
