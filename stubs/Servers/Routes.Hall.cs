@@ -10,6 +10,8 @@ namespace Servers
         static readonly Dictionary<int, int[]> s_rooms = new Dictionary<int, int[]>
         {
             [1003] = new[] { 1010, 1020, 1030 },
+            [1006] = new[] { 1080 },
+            [1007] = new[] { 1090 },
         };
 
         /// <summary>The gift codes the stand-in hands out (code -> gold), each once a player; packageCode's results.</summary>

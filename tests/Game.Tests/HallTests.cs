@@ -143,7 +143,7 @@ public class HallTests
     }
 
     [Fact]
-    public void LogOutAsksFirst_ConfirmingGoesBackToTheLoginScreen()
+    public void LogOutAndQuitAskFirst_ConfirmingGoesBackToTheLoginScreen_ThenQuits()
     {
         // past the tomorrow gift's days: while it waits, logging out shows it first
         using (InHall("byeplayer", 3))
@@ -154,6 +154,15 @@ public class HallTests
             Click(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure");
             Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && GameWorld.Screen(EN_UI_TYPE.UILOGIN) != null));
             Assert.Null(Singleton<GameMgr>.Instance().Self);
+
+            // the back key on the login screen asks to quit the game, once
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Step();
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Step();
+            Assert.Equal(Localization.Get("TEXT_LEAVE_GAME"), Label(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg"));
+            Click(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure");
+            Assert.True(Engine.QuitRequested);
             Assert.Empty(Engine.Exceptions);
         }
     }
@@ -189,6 +198,25 @@ public class HallTests
             Assert.Null(GameWorld.Screen(EN_UI_TYPE.DAILYSIGNTASK));
             UICamera.Click(GameWorld.Screen(EN_UI_TYPE.UIACTIVITYSHOW).GetComponent<UIPart>().Get(7).gameObject);
             Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.DAILYSIGNTASK));
+        }
+    }
+
+    [Fact]
+    public void BackFromARegularRoomTheListOpensAgain_AfterBeingPutOutTheReasonPops()
+    {
+        using (InHall("backplayer"))
+        {
+            UIMainScene.IsNovice = false;
+            UIMainScene.BackFromAnotherGame = GameType.Regular_Room;
+            ArriveAgain();
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST) != null));
+            Assert.Equal(GameType.Room_Max, UIMainScene.BackFromAnotherGame);
+
+            UIMainScene.BackFromAnotherGame = GameType.Room_ForceQuit;
+            UIMainScene.ForceQuitType = QuitRoomType.INVITEROOM_KICKBYROOMOWNER;
+            ArriveAgain();
+            Assert.Equal(Localization.Get("TEXT_INVITEROOM_KICKBYROOMOWNER"), Label(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
+            Assert.False(Singleton<GameMgr>.Instance().IsPlaying);
         }
     }
 
@@ -258,17 +286,23 @@ public class HallTests
     }
 
     [Fact]
-    public void TheMiniGameSelectShowsItsGames_TheComingOneSaysSo_BackCloses()
+    public void TheMiniGameSelectAsksForGoldForWaterMargin_EntersPopThreeSecondsLater_TheComingOneSaysSo()
     {
         using (InHall("miniplayer"))
         {
             Click(EN_UI_TYPE.MAINVIEW, "Bottom/SelectGame");
-            Assert.True(GameWorld.Child(EN_UI_TYPE.UISELECTGAMES, "Grid/Game1").gameObject.activeSelf);
-            Assert.True(GameWorld.Child(EN_UI_TYPE.UISELECTGAMES, "Grid/Game2").gameObject.activeSelf);
             Click(EN_UI_TYPE.UISELECTGAMES, "Grid/Game3");
             Assert.Equal(Localization.Get("TEXT_SELECTGAME_WAIT"), GameWorld.PopText());
-            Click(EN_UI_TYPE.UISELECTGAMES, "Back");
-            Assert.Null(GameWorld.Screen(EN_UI_TYPE.UISELECTGAMES));
+            Click(EN_UI_TYPE.UISELECTGAMES, "Grid/Game2");
+            Click(EN_UI_TYPE.UISELECTGAMES, "Grid/Game1");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ONEBUTTONPOP) != null));
+            Assert.Equal(string.Format(Localization.Get("TEXT_CHECK_ENTER_MAJOR_GOLD"), 100000), Label(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
+            Engine.RunSeconds(1f);
+            Assert.NotEqual(GameType.Pop_Room, Singleton<GameMgr>.Instance().RoomKindId);
+
+            Engine.RunSeconds(2.1f);
+            Click(EN_UI_TYPE.UISELECTGAMES, "Grid/Game1");
+            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().RoomKindId == GameType.Pop_Room));
         }
     }
 
