@@ -25,6 +25,7 @@ namespace Servers
             AddRageSkills();
             AddNuclearGun();
             AddGuild();
+            AddPuzzle();
             AddMail();
             AddShop();
             AddBag();

@@ -426,4 +426,103 @@ public class GuildTests
             Assert.Empty(Engine.Exceptions);
         }
     }
+
+    [Fact]
+    public void ThePuzzleShowsTheCollectedPieces_PlacedOneByOne_AndTheFullBoardPaysItsAward()
+    {
+        using (Boot())
+        {
+            // the guild's second mission box holds a full set of pieces
+            SignIn("puzzler1");
+            Found("拼图会");
+            DoTasks();
+            Singleton<GuildMgr>.Instance().GetMissionBoxAward(1);
+            Wait(() => Singleton<Bag>.Instance().GetItemNum(9109) == 1);
+            MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.MAINVIEW);
+            Engine.Step();
+            Click(EN_UI_TYPE.MAINVIEW, "Left/Puzzle");
+            Wait(() => View(EN_UI_TYPE.UIPUZZLE) != null);
+            Assert.Equal("1", Text(EN_UI_TYPE.UIPUZZLE, "mSelectView/grid/5/Label"));
+            Assert.False(View(EN_UI_TYPE.UIPUZZLE).transform.Find("mGetAwardBtn").gameObject.activeSelf);
+
+            for (int i = 1; i <= 9; i++)
+            {
+                Click(EN_UI_TYPE.UIPUZZLE, "mSelectView/grid/" + i);
+                Click(EN_UI_TYPE.UIPUZZLE, "mPutBtn");
+                Wait(() => Text(EN_UI_TYPE.UIPUZZLE, "mSelectView/grid/" + i + "/Label") == "0");
+            }
+            Assert.Equal(Color.white, View(EN_UI_TYPE.UIPUZZLE).transform.Find("mMainGrid/9").GetComponent<UITexture>().color);
+            Click(EN_UI_TYPE.UIPUZZLE, "mSelectView/grid/1");
+            Click(EN_UI_TYPE.UIPUZZLE, "mPutBtn");
+            Assert.Equal(Localization.Get("ERROR_PUZZLE_02"), GameWorld.PopText());
+
+            Click(EN_UI_TYPE.UIPUZZLE, "mGetAwardBtn");
+            Wait(() => View(EN_UI_TYPE.GETITEMANI) != null);
+            Assert.Equal(100UL, Singleton<GameMgr>.Instance().Self.Diamond);
+            Assert.False(Singleton<PuzzleMgr>.Instance().CheckSinglePuzzleIsDown(1));
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    // the signed-in member earns the second box: one of each puzzle piece
+    internal static void EarnPieces()
+    {
+        DoTasks();
+        Singleton<GuildMgr>.Instance().GetMissionBoxAward(1);
+        Wait(() => Singleton<Bag>.Instance().GetItemNum(9109) == 1);
+    }
+
+    [Fact]
+    public void AGuildmateTakesAPuzzlePieceOffer_AndBothSeeItInTheExchangeRecords()
+    {
+        using (Boot())
+        {
+            SignIn("trader1");
+            Found("交换会");
+            Join("trader1", "trader2");
+            EarnPieces();
+            SignIn("trader2");
+            EarnPieces();
+            // trader1 offers the first piece for the second
+            SignIn("trader1");
+            Utils.Notify(UIGameMsgType.UINotify_Swich_PuzzleUI, true);
+            Wait(() => View(EN_UI_TYPE.UIPUZZLE) != null);
+            Click(EN_UI_TYPE.UIPUZZLE, "mSelectView/grid/1");
+            Click(EN_UI_TYPE.UIPUZZLE, "mDonateBtn");
+            Wait(() => View(EN_UI_TYPE.UIPUZZLE).transform.Find("m_SelectPuzzleView").gameObject.activeSelf);
+            Click(EN_UI_TYPE.UIPUZZLE, "m_SelectPuzzleView/m_tfEnsure");
+            Assert.Equal(Localization.Get("TEXT_GUILD_LABEL_49"), GameWorld.PopText());
+            Click(EN_UI_TYPE.UIPUZZLE, "m_SelectPuzzleView/mToggleGroup/2");
+            Click(EN_UI_TYPE.UIPUZZLE, "m_SelectPuzzleView/m_tfEnsure");
+            WaitPop("POPS_GUILD_PUZZLE_SENDSUCCESS");
+            Assert.Equal(0, Singleton<Bag>.Instance().GetItemNum(9101));
+
+            // trader2 takes it from the guild's message feed
+            SignIn("trader2");
+            Wait(() => Singleton<GuildMgr>.Instance().MessageQueue.Count == 3);
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
+            Wait(() => View(EN_UI_TYPE.UIGUILDHALL).transform.Find("m_tfMessage/m_scrollview").childCount == 4);
+            Transform offer = View(EN_UI_TYPE.UIGUILDHALL).transform.Find("m_tfMessage/m_scrollview").GetChild(3);
+            Assert.Equal("海洋拼图1", offer.Find("m_labPuzzleName0").GetComponent<UILabel>().text);
+            Assert.Equal("海洋拼图2", offer.Find("m_labPuzzleName1").GetComponent<UILabel>().text);
+            // one guild operation each 5 seconds on a client
+            Tap(offer);
+            Assert.Equal(Localization.Get("POPS_GUILD_OPERATE_FREQUENT"), GameWorld.PopText());
+            Engine.RunSeconds(5);
+            Tap(offer);
+            Confirm();
+            Wait(() => Singleton<Bag>.Instance().GetItemNum(9101) == 2 && Singleton<Bag>.Instance().GetItemNum(9102) == 0);
+
+            Utils.Notify(UIGameMsgType.UINotify_Switch_PuzzleExchange, true);
+            Wait(() => View(EN_UI_TYPE.UIPUZZLEEXCHANGE) != null && View(EN_UI_TYPE.UIPUZZLEEXCHANGE).transform.Find("m_grid").childCount == 1);
+            Assert.Equal("用海洋拼图1x1成功交换", Text(EN_UI_TYPE.UIPUZZLEEXCHANGE, "m_grid/1/m_labConsumeItemName"));
+            Assert.Equal("trader1", Text(EN_UI_TYPE.UIPUZZLEEXCHANGE, "m_grid/1/m_labIncomeName"));
+            Utils.Notify(UIGameMsgType.UINotify_Switch_PuzzleExchange, null);
+            SignIn("trader1");
+            Assert.Equal(2, Singleton<Bag>.Instance().GetItemNum(9102));
+            Utils.Notify(UIGameMsgType.UINotify_Switch_PuzzleExchange, true);
+            Wait(() => View(EN_UI_TYPE.UIPUZZLEEXCHANGE).transform.Find("m_grid/1/m_labConsumeName").GetComponent<UILabel>().text == "trader2");
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
 }

@@ -59,6 +59,7 @@ public class UIGuildMessage : MonoBehaviour {
     }
 
     void OnNewMessage(object obj) {
+        if (!gameObject.activeInHierarchy) return;  // OnEnable lists the queue again
         if (m_tween.transform.localPosition == m_tween.to)
             GuildMgr.Instance().HaveNewMessage = false;
         AddMessageItem((GuildMessage)obj);
