@@ -232,7 +232,8 @@ public class GuildTests
 
             // the first box (10) opens, the second (40) shows its awards
             Click(EN_UI_TYPE.UIGUILDMISSION, "m_boxGrid/0");
-            Wait(() => Singleton<GameMgr>.Instance().Self.Diamond == 50);
+            Wait(() => View(EN_UI_TYPE.UIGUILDMISSION).transform.Find("m_boxGrid/0/m_tfboxStatus2").gameObject.activeSelf);
+            Assert.Equal(50UL, Singleton<GameMgr>.Instance().Self.Diamond);
             Click(EN_UI_TYPE.UIGUILDMISSION, "m_boxGrid/0");
             WaitPop("POPS_GUILD_BOXGAINED");
             Click(EN_UI_TYPE.UIGUILDMISSION, "m_boxGrid/1");
