@@ -41,6 +41,12 @@ namespace Servers
             return servers;
         }
 
+        /// <summary>How long a leaderboard round lasts (a week unless set).</summary>
+        public TimeSpan RankRound
+        {
+            set { lock (m_store.Lock) m_store.RankRound = value; }
+        }
+
         /// <summary>New players count as registered this many days before today (0: today).</summary>
         public int PlayerDays
         {

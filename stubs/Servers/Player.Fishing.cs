@@ -187,6 +187,8 @@ namespace Servers
                     continue;
                 Fish.Remove(id);
                 seat.Gold += (long)multiplier * bet;
+                if (seat.Player != null)
+                    seat.Player.Goal += (long)multiplier * bet;
                 dead.Add(new JsonObject { ["fishID"] = id, ["fishType"] = fish.Type, ["award"] = multiplier * bet });
             }
             if (dead.Count == 0)

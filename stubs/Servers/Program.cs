@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N --maintenance MINUTES --maintenance-in MINUTES --days N.
+// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N --maintenance MINUTES --maintenance-in MINUTES --days N --rank-minutes N.
 using System;
 using System.Threading;
 
@@ -8,7 +8,7 @@ namespace Servers
     {
         static int Main(string[] args)
         {
-            int update = 0, maintenance = 0, maintenanceIn = 0, days = 0, http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
+            int update = 0, maintenance = 0, maintenanceIn = 0, days = 0, rankMinutes = 0, http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -21,8 +21,9 @@ namespace Servers
                     case "--maintenance": maintenance = int.Parse(value); i++; break;
                     case "--maintenance-in": maintenanceIn = int.Parse(value); i++; break;
                     case "--days": days = int.Parse(value); i++; break;
+                    case "--rank-minutes": rankMinutes = int.Parse(value); i++; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2] [--maintenance MINUTES] [--maintenance-in MINUTES] [--days N]");
+                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2] [--maintenance MINUTES] [--maintenance-in MINUTES] [--days N] [--rank-minutes N]");
                         return 1;
                 }
             }
@@ -30,6 +31,8 @@ namespace Servers
             {
                 servers.UpdateType = update;
                 servers.PlayerDays = days;
+                if (rankMinutes > 0)
+                    servers.RankRound = TimeSpan.FromMinutes(rankMinutes);
                 // a window that starts later lasts half an hour unless --maintenance says how long
                 if (maintenance > 0 || maintenanceIn > 0)
                     servers.Maintain(maintenance > 0 ? maintenance : 30, maintenanceIn);

@@ -26,6 +26,7 @@ namespace Servers
             AddNuclearGun();
             AddGuild();
             AddPuzzle();
+            AddRanks();
             AddMail();
             AddShop();
             AddBag();

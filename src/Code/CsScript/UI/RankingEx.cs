@@ -329,7 +329,7 @@ public class Ranking : MonoBehaviour {
             RankTemplate rankingTableMessage = TemplateMgr<RankTemplateMgr, RankTemplate>.Dic[(int)rankType];
 
             m_Last_Week_First_No.FindChild("Name").GetComponent<UILabel>().text = lastWeekMessage.Name;
-            m_LastWeekPalyerIcon_NoCaiJin.spriteName = Utils.GetFaceId(lastWeekMessage.FaceID);
+            m_LastWeekPalyerIcon_NoCaiJin.spriteName = Utils.GetFaceId(lastWeekMessage.Icon);
 
             AchieveTemplate achieveTable = TemplateMgr<AchieveTemplateMgr, AchieveTemplate>.Dic[rankingTableMessage.AwardTitleName];
             if (achieveTable == null) {
