@@ -1,6 +1,9 @@
-// Stands in for the game's servers: a player's missions (getAllMissions, getRookieMissionId, getMissionAward) and
-// achievements (getAchievementList, changeAchievement), with the part of the mission table the server needs.
+// Stands in for the game's servers: a player's missions (getAllMissions, getRookieMissionId, getMissionAward, the
+// onMission pushes of catches), read from the game's mission table, and achievements (getAchievementList,
+// changeAchievement).
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -9,32 +12,43 @@ namespace Servers
     {
         /// <summary>MissionStatus values the client reads.</summary>
         public const int Valid = 1, Finished = 2, Gained = 3;
+        /// <summary>The missions that count every fish caught (the others that count catches name a fishType).</summary>
+        static readonly int[] AnyFish = { 21002, 22001, 22002 };
 
         public readonly int Id;
-        public readonly int Goal;
-        public readonly int Next;
-        /// <summary>item id -> count, paid when the award is claimed.</summary>
-        public readonly Dictionary<int, int> Award;
+        /// <summary>Its row of the mission table: progress (the goal), award, next, fishType, time.</summary>
+        public readonly JsonObject Row;
         public int Status = Valid;
         public int Progress;
+        /// <summary>When a timed (real-time) mission runs out.</summary>
+        public DateTime Deadline = DateTime.MaxValue;
 
-        public Mission(int id, int goal, Dictionary<int, int> award, int next = -1)
+        public Mission(int id)
         {
             Id = id;
-            Goal = goal;
-            Award = award;
-            Next = next;
+            Row = Tables.Row("mission", id);
+        }
+
+        public int Goal
+        {
+            get { return Json.Int(Row, "progress"); }
         }
 
         /// <summary>Counts toward the goal; reaching it finishes the mission. True when the mission changed.</summary>
         public bool Add(int count)
         {
-            if (Status != Valid)
+            if (Status != Valid || DateTime.UtcNow > Deadline)
                 return false;
-            Progress = System.Math.Min(Goal, Progress + count);
+            Progress = Math.Min(Goal, Progress + count);
             if (Progress >= Goal)
                 Status = Finished;
             return true;
+        }
+
+        /// <summary>A fish of this type was caught: counts when the mission asks for it (or for any fish).</summary>
+        public bool Caught(int fishType)
+        {
+            return (Json.Int(Row, "fishType") == fishType || Array.IndexOf(AnyFish, Id) >= 0) && Add(1);
         }
 
         public JsonObject Info()
@@ -56,23 +70,18 @@ namespace Servers
         /// <summary>The first achievement (捕鱼新手): had by claiming a first mission award.</summary>
         public const int FirstAchievement = 1;
 
+        /// <summary>The real-time mission a room gives at the player's first catch there.</summary>
+        public const int RealTimeMission = 24001;
+
         /// <summary>Daily (21xxx) and achievement (22xxx) missions, in the order the client lists them.</summary>
-        public readonly List<Mission> Missions = new List<Mission>
-        {
-            new Mission(LoginMission, 1, new Dictionary<int, int> { [GoldId] = 5000, [1301] = 10 }),
-            new Mission(21002, 100, new Dictionary<int, int> { [GoldId] = 10000, [1301] = 20 }),
-            new Mission(21003, 3, new Dictionary<int, int> { [4011] = 1, [1301] = 10 }),
-            new Mission(22001, 500, new Dictionary<int, int> { [DiamondId] = 10 }, 22002),
-            new Mission(22002, 5000, new Dictionary<int, int> { [DiamondId] = 50 }),
-        };
+        public readonly List<Mission> Missions = new[] { LoginMission, 21002, 21003, 22001, 22002 }.Select(id => new Mission(id)).ToList();
 
         /// <summary>The rookie missions, one after another; the first not yet claimed is the current one.</summary>
-        public readonly List<Mission> RookieMissions = new List<Mission>
-        {
-            new Mission(23001, 5, new Dictionary<int, int> { [GoldId] = 2000 }),
-            new Mission(23002, 1, new Dictionary<int, int> { [GoldId] = 3000, [4011] = 2 }),
-            new Mission(23003, 10, new Dictionary<int, int> { [DiamondId] = 10 }),
-        };
+        public readonly List<Mission> RookieMissions = new[] { 23001, 23002, 23003 }.Select(id => new Mission(id)).ToList();
+
+        /// <summary>The running real-time mission, and the table whose room gave it (one a sitting).</summary>
+        public Mission RealTime;
+        public Table RealTimeTable;
 
         /// <summary>achievement id -> state.</summary>
         public readonly Dictionary<int, Achievement> Achievements = new Dictionary<int, Achievement>();

@@ -93,6 +93,8 @@ namespace Servers
 
         void AddNuclearGun()
         {
+            // the nuclear war room has one zone here
+            Bound("plaza.plazaHandler.hRandZone", (player, msg) => new JsonObject { ["result"] = 0, ["zoneID"] = 1 });
             // the stones of every level from the current one up to nextLv; the client sends its own sum, the server counts
             Bound("gameFrame.playerHandler.updateNuclearGun", (player, msg) =>
             {

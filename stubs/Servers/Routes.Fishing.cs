@@ -59,6 +59,8 @@ namespace Servers
                 JsonObject dead = seat == null ? null : session.Player.Table.Hit(seat, Json.Int(msg, "gunID"), msg["fishes"] as JsonObject);
                 if (dead != null)
                     session.Push("onDeleteFish", dead, true);
+                if (dead != null && seat.Player == session.Player)
+                    Caught(session, session.Player, dead["FishList"].AsArray());
                 return null;
             };
             // the fish king's gold chest (FishKingMgr.GetGoldAward): none is waiting here (code 0 or 1 would carry it)

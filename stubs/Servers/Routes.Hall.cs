@@ -12,6 +12,7 @@ namespace Servers
             [1003] = new[] { 1010, 1020, 1030 },
             [1006] = new[] { 1080 },
             [1007] = new[] { 1090 },
+            [1015] = new[] { 1070 },
         };
 
         /// <summary>The gift codes the stand-in hands out (code -> gold), each once a player; packageCode's results.</summary>

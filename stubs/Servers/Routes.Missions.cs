@@ -1,5 +1,8 @@
-// Stands in for the game's servers: missions (list, claim an award) and achievements (list, seen, equip as a title).
+// Stands in for the game's servers: missions (list, claim an award, the catches that count) and achievements (list,
+// seen, equip as a title).
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -28,10 +31,7 @@ namespace Servers
                 if (mission == null || mission.Status != Mission.Finished)
                     return new JsonObject { ["result"] = GainFailed };
                 mission.Status = Mission.Gained;
-                foreach (KeyValuePair<int, int> item in mission.Award)
-                {
-                    player.Add(item.Key, item.Value);
-                }
+                player.Add(mission.Row["award"].AsObject());
                 session.Push("onModifyBag", player.Bag());
                 // the first award claimed gives the first achievement
                 if (!player.Achievements.ContainsKey(Player.FirstAchievement))
@@ -67,6 +67,35 @@ namespace Servers
                 }
                 return new JsonObject { ["result"] = true };
             });
+        }
+
+        /// <summary>The player's own catches in a room (onDeleteFish's FishList): they count for the daily, achievement,
+        /// rookie and real-time missions that ask for them, each change pushed (onMission). The first catch at a table
+        /// starts its real-time mission, which pays its award itself when finished in time.</summary>
+        void Caught(Session session, Player player, JsonArray fishList)
+        {
+            foreach (JsonNode fish in fishList)
+            {
+                int type = Json.Int(fish.AsObject(), "fishType");
+                foreach (Mission mission in player.Missions.Concat(new[] { player.RookieMission, player.RealTime }).Where(m => m != null))
+                {
+                    if (!mission.Caught(type))
+                        continue;
+                    session.Push("onMission", mission.Info());
+                    if (mission == player.RealTime && mission.Status == Mission.Finished)
+                    {
+                        player.Add(mission.Row["award"].AsObject());
+                        session.Push("onModifyBag", player.Bag());
+                    }
+                }
+            }
+            if (player.RealTimeTable != player.Table)
+            {
+                player.RealTimeTable = player.Table;
+                player.RealTime = new Mission(Player.RealTimeMission);
+                player.RealTime.Deadline = DateTime.UtcNow.AddSeconds(Json.Int(player.RealTime.Row, "time"));
+                session.Push("onMission", player.RealTime.Info());
+            }
         }
     }
 }

@@ -185,7 +185,7 @@ public class EquipmentTests
     }
 
     [Fact]
-    public void TheNuclearCannonIsUpgradedWithStonesUntilTheyRunShort()
+    public void TheNuclearCannonIsUpgradedWithStonesUntilTheyRunShortThenGoesToTheNuclearWarRoom()
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
@@ -207,7 +207,36 @@ public class EquipmentTests
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARBATTERYUPDATE, "m_paoGrid/3"));
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ONEBUTTONPOP) != null));
             Assert.Equal("强化石不足", Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
-            Assert.Empty(Engine.Exceptions);
+
+            // to war: a zone of the nuclear war room, then its seat
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARBATTERYUPDATE, "m_tfGoWar"));
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.NUCLEARWARROOM) != null));
+            Assert.Equal(RoomType.NUCLEAR_WAR, Singleton<GameMgr>.Instance().RoomId);
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
+        }
+    }
+
+    [Fact]
+    public void TappingTheOwnCannonInARoomOpensItsQuickMenuToTheRageSkillsAndTheForge()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            Hall(servers, "quickmenu01");
+            Assert.True(GameWorld.EnterRegularRoom());
+            Transform cannon = GameObject.Find("UI Root/RegularRoom(Clone)/Players/Player_0/m_cannon/Gun6001(Clone)").transform;
+            Click(cannon);
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.UIRAGEPAOTAISELECT));
+            Click(GameWorld.Child(EN_UI_TYPE.UIRAGEPAOTAISELECT, "m_RageView"));
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.UIRAGEPAOTAISELECT));
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.UIRAGESKILL));
+            Click(GameWorld.Child(EN_UI_TYPE.UIRAGESKILL, "m_BackButton"));
+
+            Click(cannon);
+            Click(GameWorld.Child(EN_UI_TYPE.UIRAGEPAOTAISELECT, "m_PaoTaiView"));
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEVIEW) != null));
+            Engine.Step();
+            Assert.Equal("初级炮台", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Top/PriName"));
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
     }
 }

@@ -10,19 +10,14 @@ public class FishingTests
 {
     const string Room = "UI Root/RegularRoom(Clone)";
 
-    // from the hall: the regular kind, then the first room of its list, up to the seated room
+    // from the hall up to the seated room
     static Servers.GameServers InRoom(string account, int days = 0)
     {
         Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
         servers.PlayerDays = days;
         GameWorld.Boot(servers);
         Assert.True(GameWorld.EnterHall(account));
-        UICamera.Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1003").gameObject);
-        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST) != null));
-        Engine.Step();
-        UICamera.Click(GameWorld.Child(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1010").gameObject);
-        Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.REGULARROOM) != null));
-        Engine.RunSeconds(0.6f);
+        Assert.True(GameWorld.EnterRegularRoom());
         return servers;
     }
 

@@ -91,6 +91,18 @@ static class GameWorld
         return true;
     }
 
+    // after EnterHall: the regular kind, then the first room of its list, up to the seated room
+    public static bool EnterRegularRoom()
+    {
+        UICamera.Click(Child(EN_UI_TYPE.MAINVIEW, "Rooms/1003").gameObject);
+        if (!Pump(() => Screen(EN_UI_TYPE.REGULARROOMLIST) != null)) return false;
+        Engine.Step();
+        UICamera.Click(Child(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1010").gameObject);
+        if (!Pump(() => Engine.ActiveScene == "FishGame" && Screen(EN_UI_TYPE.REGULARROOM) != null)) return false;
+        Engine.RunSeconds(0.6f);
+        return true;
+    }
+
     public static bool Pump(Func<bool> done, int milliseconds = 30000)
     {
         long end = Environment.TickCount64 + milliseconds;

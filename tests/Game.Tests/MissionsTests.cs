@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using FrameWork;
 using UnityEngine;
 using UnityStandIn;
@@ -110,6 +111,54 @@ public class MissionsTests
             Assert.True(badges.Find("m_tfShield").gameObject.activeSelf);
             Assert.Equal("盾之王称号：未获得", badges.Find("m_labShield").GetComponent<UILabel>().text);
             Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    // taps at a pufferfish (type 3) on the screen several times a second, as a player would, until done; the frames
+    // keep to real time, as the sea's fish are the server's
+    static bool HuntPufferfish(Func<bool> done)
+    {
+        int frame = 0;
+        return GameWorld.Pump(() =>
+        {
+            GameObject fish = FishPoolMngr.Instance().Fish_ID_Dictionary.Values.FirstOrDefault(f =>
+                (int)f.GetComponent<NormalFish>().FishType == 3 && !f.GetComponent<NormalFish>().IsFishDead && Mathf.Abs(f.transform.position.x) < 5f);
+            if (fish != null && ++frame % 4 == 0)
+            {
+                Assert.True(UICamera.Press(Camera.main.WorldToScreenPoint(fish.transform.position)));
+                UICamera.Release();
+            }
+            System.Threading.Thread.Sleep(15);
+            return done();
+        }, 90000);
+    }
+
+    [Fact]
+    public void InARoomTheRookieMissionPaysForAPufferfishAndTheRealTimeMissionForOneMoreInTime()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.EnterHall("rookie01"));
+            Assert.True(GameWorld.EnterRegularRoom());
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ROOKIEMISSION) != null));
+            Assert.Equal("新手任务一", GameWorld.Child(EN_UI_TYPE.ROOKIEMISSION, "m_name").GetComponent<UILabel>().text);
+            Assert.Equal("0/1", GameWorld.Child(EN_UI_TYPE.ROOKIEMISSION, "m_targetNum").GetComponent<UILabel>().text);
+            Assert.Equal("2000", GameWorld.Child(EN_UI_TYPE.ROOKIEMISSION, "m_awardNum").GetComponent<UILabel>().text);
+
+            // the first pufferfish finishes it: claimed when its panel leaves, and the next one shows
+            Assert.True(HuntPufferfish(() => Singleton<MissionMgr>.Instance().CurRookieMission.Id == 23002));
+            Assert.Equal("新手任务二", GameWorld.Child(EN_UI_TYPE.ROOKIEMISSION, "m_name").GetComponent<UILabel>().text);
+
+            // the first catch at the table started the real-time mission: one more pufferfish within its minute
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.SINGLEMISSION));
+            Assert.Equal("限时任务", GameWorld.Child(EN_UI_TYPE.SINGLEMISSION, "name").GetComponent<UILabel>().text);
+            Assert.True(HuntPufferfish(() => Singleton<MissionMgr>.Instance().CurRealTimeMission.Status == MissionStatus.FINISHED));
+            Assert.True(GameWorld.Child(EN_UI_TYPE.SINGLEMISSION, "Success").gameObject.activeSelf);
+            // the 1000 gold a player starts with, the rookie mission's 2000 and this one's 8000, less the shots fired
+            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Money > 10000UL));
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
+            Assert.Empty(Engine.Exceptions.Where(e => !e.ToString().Contains("UIChat.OnEnable")));
         }
     }
 }

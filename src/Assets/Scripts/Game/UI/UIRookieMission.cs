@@ -117,9 +117,9 @@ public class UIRookieMission : MonoBehaviour
         Utils.SetActive(m_awardNum1, items.Count >= 2);
 
         if (items.Count == 1) {  
-            Utils.SetIcon(m_awardIcon1, items[0]);
-            Utils.ResizeSprit(m_awardIcon1, 36, 36);
-            m_awardNum1.text = items[0].Num.ToString();
+            Utils.SetIcon(m_awardIcon, items[0]);
+            Utils.ResizeSprit(m_awardIcon, 36, 36);
+            m_awardNum.text = items[0].Num.ToString();
         }
         else  if (items.Count == 2)
         {
