@@ -36,7 +36,6 @@ namespace Servers
                 ["昵称修改"] = true, ["邮寄道具"] = true, ["公会系统"] = true,
             });
             Bound("gameFrame.getRewardHandler.isXinShou", (player, msg) => new JsonObject { ["result"] = 0 });
-            Bound("plaza.plazaHandler.dealLuckyDraw", (player, msg) => new JsonObject { ["result"] = 0 });
             // the real-name check: status 0 and the age once a real name and a valid ID passed it, -1 before
             Bound("gameFrame.playerHandler.queryPreventAddictionInfo", (player, msg) =>
                 player.Age > 0 ? new JsonObject { ["status"] = 0, ["age"] = player.Age } : new JsonObject { ["status"] = -1 });

@@ -1,8 +1,10 @@
 // Stands in for the game's servers: the daily rewards' requests (UIDailyCardItem, UIActivityBoxItem, UITurnTable,
-// UITommorrowMgr/UITomorrowAward, LuckyPaketMgr, NetMgr's invite calls), from the signAward, active, lunpan,
-// luckyPacket and recomAward tables. Gold, diamonds and items go to the bag and are pushed to the client.
+// UITommorrowMgr/UITomorrowAward, LuckyPaketMgr, LotteryMgr/UILottery, NetMgr's invite calls), from the signAward,
+// active, lunpan, luckyPacket, lottery and recomAward tables. Gold, diamonds and items go to the bag and are
+// pushed to the client.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -105,6 +107,23 @@ namespace Servers
                 return new JsonObject { ["result"] = true, ["award"] = award };
             });
 
+            // the lottery opens (result 1) while the fish cards pay for its cheapest table; a draw pays one award of the table
+            Bound("plaza.plazaHandler.dealLuckyDraw", (player, msg) =>
+                new JsonObject { ["result"] = player.Count(Player.ExchangePointId) >= LotteryCost(0) ? 1 : 0 });
+            Bound("plaza.plazaHandler.rotatingDisk", (session, player, msg) =>
+            {
+                JsonObject table = Tables.Row("lottery", Json.Int(msg, "id"));
+                if (table == null || !player.Take(Player.ExchangePointId, LotteryCost(Json.Int(msg, "id"))))
+                    return new JsonObject();
+                JsonObject awards = table["award"].AsObject();
+                KeyValuePair<string, JsonNode> prize = awards.ElementAt(m_random.Next(awards.Count));
+                JsonObject award = new JsonObject { [prize.Key] = (long)prize.Value };
+                player.Add(award);
+                session.Push("onModifyBag", player.Bag());
+                session.Push("onModifyPlayers", new JsonObject { ["entityScore"] = player.Count(Player.ExchangePointId) });
+                return new JsonObject { ["award"] = award };
+            });
+
             Bound("gameFrame.playerHandler.recommendHomePage", (player, msg) => new JsonObject
             {
                 ["inviteCode"] = player.Uid.ToString(),
@@ -114,6 +133,12 @@ namespace Servers
             });
             Bound("gameFrame.playerHandler.beRecommend", (session, player, msg) => Recommend(session, player, msg));
             Bound("gameFrame.playerHandler.recommendToFriends", (session, player, msg) => Recommend(session, player, msg));
+        }
+
+        /// <summary>The fish cards a lottery table costs.</summary>
+        static long LotteryCost(int id)
+        {
+            return (long)Tables.Row("lottery", id)["cost"][Player.ExchangePointId.ToString()];
         }
 
         /// <summary>The lucky-packet round now: each opens at its start time and lasts until the next round's

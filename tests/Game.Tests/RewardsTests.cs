@@ -180,4 +180,31 @@ public class RewardsTests
             Assert.Empty(Engine.Exceptions);
         }
     }
+
+    [Fact]
+    public void Lottery_FromTheRoomsBar_ADrawPaysOneAwardOfItsTableForTheFishCards()
+    {
+        using (Hall("lottery01", 0))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Rooms/1003");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST) != null));
+            Engine.Step();
+            Click(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1010");
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.HALLBUTTONS) != null));
+            Assert.True(LotteryMgr.Instance().CanGet);
+
+            Click(EN_UI_TYPE.HALLBUTTONS, "Anchors/LotteryBar/Button");
+            Assert.Equal("[00FF00]150/100[-]", Text(EN_UI_TYPE.UILOTTERY, "Frame/SliderLabel/Label"));
+            Click(EN_UI_TYPE.UILOTTERY, "Frame/Button");
+            Click(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure");
+            Assert.True(GameWorld.Pump(() => GameWorld.Child(EN_UI_TYPE.UILOTTERY, "Lottery/Button").gameObject.activeSelf));
+            Click(EN_UI_TYPE.UILOTTERY, "Lottery/Button");
+            Engine.RunSeconds(3.5f);
+            Click(EN_UI_TYPE.UILOTTERY, "Lottery/Table/LotteryCard(Clone)");
+            string[] award = Awarded();
+            Assert.Contains(award[0], new[] { "5000", "1", "5" });
+            Assert.Equal(50, Self.ExchangePoint);
+            Assert.Equal(LotteryState.CanNotGet, LotteryMgr.Instance().m_State);
+        }
+    }
 }

@@ -167,8 +167,7 @@ public class ShopTests
             OpenExchangeTab();
             Click(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid/1/Buy");
             Click(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure");
-            Assert.True(GameWorld.Pump(() => Self.Money == 101000UL));
-            Assert.Equal(50, Self.ExchangePoint);
+            Assert.True(GameWorld.Pump(() => Self.Money == 101000UL && Self.ExchangePoint == 50));
 
             Click(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid/1/Buy");
             Assert.Equal(string.Format(Localization.Get("EXCHANGEHINT_009"), "渔卡"), GameWorld.PopText());
