@@ -314,4 +314,27 @@ public class HallTests
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIGUIDEARROW) != null && Label(EN_UI_TYPE.UIGUIDEARROW, "Info/Label") == Localization.Get("RANDOM_GUIDE_TIP_OPEN_GUILD")));
         }
     }
+
+    [Fact]
+    public void ReachingLevelSixInARegularRoomSuggestsThePrizeMatch_GoingLeavesTheRoomForItsList()
+    {
+        using (InHall("sixplayer"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Bottom/QuickStart");
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.REGULARROOM) != null));
+            Singleton<GameMgr>.Instance().Self.Level = 6;
+            // the level-up pop first, the suggestion after it
+            Engine.RunSeconds(0.5f);
+            UICamera.Click(GameWorld.Screen(EN_UI_TYPE.UPGRADEBOX).gameObject);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIROOMUNLOCKPOP) != null));
+            Assert.Equal(Localization.Get("REMIND_GUIDE001"), Label(EN_UI_TYPE.UIROOMUNLOCKPOP, "TweenRoot/TipMsg"));
+
+            Click(EN_UI_TYPE.UIROOMUNLOCKPOP, "TweenRoot/Ensure");
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && GameWorld.Screen(EN_UI_TYPE.MAINVIEW) != null));
+            Assert.False(Singleton<GameMgr>.Instance().IsPlaying);
+            // the hall asks for the prize match's rooms: their list, or word that none is open
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.AWARDSELECTROOM) != null || GameWorld.PopText() == Localization.Get("MATCH_NOT_OPEN")));
+            Assert.Equal(GameType.Room_Max, UIMainScene.BackFromAnotherGame);
+        }
+    }
 }
