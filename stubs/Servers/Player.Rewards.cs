@@ -22,6 +22,8 @@ namespace Servers
         public int BoxRewardId = 1;
         public bool BoxesDone;
         public bool TomorrowGiftTaken;
+        /// <summary>The online-time gift's next stage (onLine table).</summary>
+        public int OnlineRewardId;
         /// <summary>Whether this player has taken an inviter's (or promoter's) code, and how many took this player's.</summary>
         public bool Recommended;
         public int Recommends;

@@ -66,6 +66,7 @@ namespace Servers
                 ["isGetReward"] = DailyRewardTaken ? 1 : 0,
                 ["newUserPanTimes"] = PanTimes,
                 ["boxRewardId"] = BoxRewardId,
+                ["onLineRewardID"] = OnlineRewardId,
             };
         }
 

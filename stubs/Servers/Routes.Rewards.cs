@@ -57,6 +57,19 @@ namespace Servers
                 return new JsonObject { ["status"] = 0, ["boxRewardId"] = opened, ["data"] = award };
             });
 
+            // the wait is the client's own countdown (UIBoxView); the stages are paid in order, once each, doubled for VIPs
+            Bound("gameFrame.getRewardHandler.gainOnLineReward", (session, player, msg) =>
+            {
+                JsonObject stage = Tables.Row("onLine", player.OnlineRewardId);
+                if (stage == null || Json.Int(msg, "onLineRewardID") != player.OnlineRewardId)
+                    return new JsonObject { ["result"] = 1 };
+                foreach (KeyValuePair<string, JsonNode> item in stage["award"].AsObject())
+                    player.Add(int.Parse(item.Key), (long)item.Value * (player.Vip > 0 ? 2 : 1));
+                player.OnlineRewardId++;
+                session.Push("onModifyBag", player.Bag());
+                return new JsonObject { ["result"] = 0 };
+            });
+
             Bound("gameFrame.getRewardHandler.gainPanReward", (session, player, msg) =>
             {
                 if (!player.OnWheel || player.DailyRewardTaken)

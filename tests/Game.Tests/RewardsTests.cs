@@ -181,16 +181,42 @@ public class RewardsTests
         }
     }
 
+    // a regular room from the hall's room kinds and list; the room's button bar shows
+    static void EnterRoom()
+    {
+        Click(EN_UI_TYPE.MAINVIEW, "Rooms/1003");
+        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST) != null));
+        Engine.Step();
+        Click(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1010");
+        Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.HALLBUTTONS) != null));
+    }
+
+    [Fact]
+    public void OnlineGift_InTheRoomItsFirstStageIsPaidOnceItsMinuteHasPassed()
+    {
+        using (Hall("online01", 0))
+        {
+            EnterRoom();
+            Engine.RunSeconds(1.5f);
+            Click(EN_UI_TYPE.HALLBUTTONS, "Anchors/Box");
+            Click(EN_UI_TYPE.ONLINEAWARD, "GetButton");
+            Assert.Equal(Localization.Get("TIME_NOT_ENOUGRH"), GameWorld.PopText());
+
+            Engine.RunSeconds(61f);
+            Click(EN_UI_TYPE.ONLINEAWARD, "GetButton");
+            Click(EN_UI_TYPE.ONLINEDOUBLEAWARD, "Container/NormalButton");
+            Assert.Equal(new[] { "1000" }, Awarded());
+            Assert.Equal(1, Self.GetOnLineReward);
+            Assert.Null(GameWorld.Screen(EN_UI_TYPE.ONLINEAWARD));
+        }
+    }
+
     [Fact]
     public void Lottery_FromTheRoomsBar_ADrawPaysOneAwardOfItsTableForTheFishCards()
     {
         using (Hall("lottery01", 0))
         {
-            Click(EN_UI_TYPE.MAINVIEW, "Rooms/1003");
-            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOMLIST) != null));
-            Engine.Step();
-            Click(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1010");
-            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.HALLBUTTONS) != null));
+            EnterRoom();
             Assert.True(LotteryMgr.Instance().CanGet);
 
             Click(EN_UI_TYPE.HALLBUTTONS, "Anchors/LotteryBar/Button");
