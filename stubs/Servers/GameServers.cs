@@ -80,6 +80,20 @@ namespace Servers
             }
         }
 
+        /// <summary>For a test's own call: gives the player with that nickname a card (50000 week, 50001 month,
+        /// 50002 year) of so many days, which only a payment brings. False when there is no such player.</summary>
+        public bool SetCard(string nickName, string card, int days)
+        {
+            lock (m_store.Lock)
+            {
+                Player player = m_store.FindByNickName(nickName);
+                if (player == null)
+                    return false;
+                player.MonthCards[card] = new MonthCard { RemainDays = days };
+                return true;
+            }
+        }
+
         static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

@@ -1,7 +1,7 @@
 // Stands in for the game's servers: what the shop keeps of a player: the rookie package's start, the
 // week/month/year cards, exchange counts and records.
-// A new player here starts with exchange points, phone cards (Player's constructor) and a month card, so that the
-// exchange shop and the card's daily award can be tried; no payment ever succeeds here, so nothing else brings them.
+// A new player here starts with exchange points and phone cards (Player's constructor), so that the exchange shop
+// can be tried. A card is bought with money: no payment succeeds here, so only a test's own call gives one.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -24,7 +24,7 @@ namespace Servers
         /// <summary>When the player was made (ms): the rookie package runs from then.</summary>
         public readonly long Created = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         /// <summary>Cards by the client's type key (the card's goods id): 50000 week, 50001 month, 50002 year.</summary>
-        public readonly Dictionary<string, MonthCard> MonthCards = new Dictionary<string, MonthCard> { ["50001"] = new MonthCard { RemainDays = 30 } };
+        public readonly Dictionary<string, MonthCard> MonthCards = new Dictionary<string, MonthCard>();
         /// <summary>Times each exchange-shop goods was bought, and the records of those bought.</summary>
         public readonly Dictionary<int, int> Exchanged = new Dictionary<int, int>();
         public readonly JsonArray ExchangeRecords = new JsonArray();

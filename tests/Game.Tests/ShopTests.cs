@@ -113,8 +113,9 @@ public class ShopTests
     [Fact]
     public void MonthCard_TheHeldCardsDailyAwardIsClaimedOnce_AndCredited()
     {
-        using (Hall("shopper04"))
+        using (Servers.GameServers servers = Hall("shopper04"))
         {
+            Assert.True(servers.SetCard("shopper04", "50001", 30));
             Click(EN_UI_TYPE.MAINVIEW, "Left/MonthCard");
             Assert.True(GameWorld.Pump(() => Text(EN_UI_TYPE.UIMONTHCARD, "Go/50001/Days") == "30"));
             Assert.Equal(Localization.Get("TEXT_MONTHCARD_02"), Text(EN_UI_TYPE.UIMONTHCARD, "Go/50000/Button/Label"));
