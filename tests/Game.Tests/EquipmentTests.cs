@@ -217,7 +217,7 @@ public class EquipmentTests
     }
 
     [Fact]
-    public void TappingTheOwnCannonInARoomOpensItsQuickMenuToTheRageSkillsAndTheForge()
+    public void InARoomTheOwnCannonsQuickMenuAndTheEquipmentBarOpenTheRageSkillsAndTheForge()
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
@@ -236,6 +236,13 @@ public class EquipmentTests
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEVIEW) != null));
             Engine.Step();
             Assert.Equal("初级炮台", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Top/PriName"));
+
+            // the room's equipment bar: its button opens it; with no diamonds for a level, a tap on it opens the forge
+            Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Bnts/Close"));
+            Click(GameObject.Find("UI Root/RegularRoom(Clone)/EquipmentBar/mButton").transform);
+            Assert.Equal("升至2级", GameObject.Find("UI Root/RegularRoom(Clone)/EquipmentBar/mDiamondlabel").GetComponent<UILabel>().text);
+            Click(GameObject.Find("UI Root/RegularRoom(Clone)/EquipmentBar/mTp").transform);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEVIEW) != null));
             MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
     }
