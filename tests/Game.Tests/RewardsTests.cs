@@ -231,6 +231,8 @@ public class RewardsTests
             Assert.Contains(award[0], new[] { "5000", "1", "5" });
             Assert.Equal(50, Self.ExchangePoint);
             Assert.Equal(LotteryState.CanNotGet, LotteryMgr.Instance().m_State);
+            // the room's leave, so that the next start finds no game going on
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
     }
 }
