@@ -28,8 +28,18 @@ namespace Servers
             [1009] = "goal", [1010] = "goal", [1011] = "goal", [1012] = "goal",
         };
 
-        public TimeSpan RankRound = TimeSpan.FromDays(7);
+        TimeSpan m_rankRound = TimeSpan.FromDays(7);
         DateTime m_roundEnd = DateTime.MinValue;
+
+        /// <summary>The length of a round; setting it starts a new round now.</summary>
+        public TimeSpan RankRound
+        {
+            set
+            {
+                m_rankRound = value;
+                m_roundEnd = DateTime.Now + value;
+            }
+        }
         readonly Dictionary<int, JsonObject> m_champions = new Dictionary<int, JsonObject>();
         readonly Dictionary<int, long> m_lastPools = new Dictionary<int, long>();
 
@@ -88,7 +98,7 @@ namespace Servers
         public void Roll()
         {
             if (m_roundEnd == DateTime.MinValue)
-                m_roundEnd = DateTime.Now + RankRound;
+                m_roundEnd = DateTime.Now + m_rankRound;
             while (DateTime.Now >= m_roundEnd)
             {
                 foreach (Player player in m_players.Values)
@@ -115,7 +125,7 @@ namespace Servers
                 }
                 foreach (Player player in m_players.Values)
                     player.Goal = 0;
-                m_roundEnd += RankRound;
+                m_roundEnd += m_rankRound;
             }
         }
     }

@@ -27,6 +27,7 @@ namespace Servers
             AddGuild();
             AddPuzzle();
             AddRanks();
+            AddChat();
             AddMail();
             AddShop();
             AddBag();

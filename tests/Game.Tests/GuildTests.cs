@@ -21,6 +21,16 @@ public class GuildTests
         return servers;
     }
 
+    // the start as the host runs it, up to a new player in the hall, whose level on the client is the one given
+    internal static Servers.GameServers Hall(string account, int level = 10)
+    {
+        Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        GameWorld.Boot(servers);
+        Assert.True(GameWorld.EnterHall(account));
+        Singleton<GameMgr>.Instance().Self.Level = level;
+        return servers;
+    }
+
     static readonly System.Collections.Generic.HashSet<string> s_accounts = new System.Collections.Generic.HashSet<string>();
 
     // signs in, registering the account the first time; the player's level on the client is the one given
@@ -111,11 +121,8 @@ public class GuildTests
     [Fact]
     public void APlayerCreatesAGuildWithABadge_FromTheHallButton_AndArrivesInTheGuildHall()
     {
-        using (Boot())
+        using (Hall("founder1"))
         {
-            SignIn("founder1");
-            MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.MAINVIEW);
-            Engine.Step();
             Click(EN_UI_TYPE.MAINVIEW, "m_tfGuildIcon");
             Wait(() => View(EN_UI_TYPE.UIGUILDENTRY) != null);
 
@@ -431,16 +438,12 @@ public class GuildTests
     [Fact]
     public void ThePuzzleShowsTheCollectedPieces_PlacedOneByOne_AndTheFullBoardPaysItsAward()
     {
-        using (Boot())
+        using (Hall("puzzler1"))
         {
             // the guild's second mission box holds a full set of pieces
-            SignIn("puzzler1");
             Found("拼图会");
-            DoTasks();
-            Singleton<GuildMgr>.Instance().GetMissionBoxAward(1);
-            Wait(() => Singleton<Bag>.Instance().GetItemNum(9109) == 1);
-            MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.MAINVIEW);
-            Engine.Step();
+            Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, null);
+            EarnPieces();
             Click(EN_UI_TYPE.MAINVIEW, "Left/Puzzle");
             Wait(() => View(EN_UI_TYPE.UIPUZZLE) != null);
             Assert.Equal("1", Text(EN_UI_TYPE.UIPUZZLE, "mSelectView/grid/5/Label"));

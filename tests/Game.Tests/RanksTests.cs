@@ -16,13 +16,13 @@ public class RanksTests
     [Fact]
     public void TheHallsSimpleRankOpensTheLeaderboards_TheWealthBoardListsThePlayers_AndANewRoundNamesLastRoundsChampion()
     {
-        using (Servers.GameServers servers = GuildTests.Boot())
+        using (Servers.GameServers servers = GuildTests.Hall("poorer1"))
         {
             servers.RankRound = TimeSpan.FromSeconds(1);
-            GuildTests.SignIn("poorer1");
             GuildTests.Found("穷人会");
-            GuildTests.SignIn("richer1");
-            MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.MAINVIEW);
+            // the other player: back to the login screen, a new account
+            Singleton<GameMgr>.Instance().Logout();
+            Assert.True(GameWorld.EnterHall("richer1"));
             GuildTests.Wait(() => Find(EN_UI_TYPE.MAINVIEW, "Right/SimpleRank/mRankLabel").GetComponent<UILabel>().text == "未上榜");
             Assert.Equal("0", Find(EN_UI_TYPE.MAINVIEW, "Right/SimpleRank/mScoreLabel").GetComponent<UILabel>().text);
 
@@ -54,10 +54,8 @@ public class RanksTests
     [Fact]
     public void TheFishKingRankingShowsEachKingsInfo_AndItsEmptyBoard()
     {
-        using (GuildTests.Boot())
+        using (GuildTests.Hall("kingfan1"))
         {
-            GuildTests.SignIn("kingfan1");
-            MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.MAINVIEW);
             GuildTests.Click(EN_UI_TYPE.MAINVIEW, "Left/FishKing");
             GuildTests.Wait(() => GuildTests.View(EN_UI_TYPE.UIFISHKINGRANKING) != null && Find(EN_UI_TYPE.UIFISHKINGRANKING, "m_selfRank/m_labOrder").GetComponent<UILabel>().text != "");
             Assert.Equal("捕获金币鱼王赢取金币奖池", Find(EN_UI_TYPE.UIFISHKINGRANKING, "m_fishKingInfo/m_award").GetComponent<UILabel>().text);

@@ -107,9 +107,12 @@ public class UISpriteData
 {
 }
 
-// Art is blank: an atlas holds no sprites.
+// Art is blank: an atlas holds no sprite images, only the names a prefab stand-in gives it.
 public class UIAtlas : MonoBehaviour
 {
+    // the names of the atlas's sprites, where a prefab stand-in lists them (their art stays blank)
+    public List<string> spriteNames = new List<string>();
+
     public UISpriteData GetSprite(string name)
     {
         return null;
@@ -117,7 +120,7 @@ public class UIAtlas : MonoBehaviour
 
     public List<string> GetListOfSprites()
     {
-        return new List<string>();
+        return new List<string>(spriteNames);
     }
 }
 
