@@ -61,6 +61,7 @@ public class RankMgr:GameData<RankMgr,EN_RANKLSITTYPE,PlayerRankInfo> {
 		reqData[ "reqID" ] = ((int)rankType) + "";
 		if(!MonoSingleton<Net>.Instance().Request( RequestPro.requestRank, reqData, 
 			(json)=>{
+				if(!Data.ContainsKey(rankType)){ return; }	// logged out while the answer was on its way
 				var data = this.Data[rankType].rankData = new requestRank( json );
 				if(data.AnalysisDone){
 					this.Data[rankType].rankItems = new List<RankItem>();
