@@ -25,9 +25,12 @@ public class GuildTests
     internal static Servers.GameServers Hall(string account, int level = 10)
     {
         Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        UIPopBase.ClearAction();
         GameWorld.Boot(servers);
         Assert.True(GameWorld.EnterHall(account));
+        // the level-up pop plays out
         Singleton<GameMgr>.Instance().Self.Level = level;
+        Engine.RunSeconds(3.5f);
         return servers;
     }
 

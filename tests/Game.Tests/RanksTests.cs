@@ -54,7 +54,7 @@ public class RanksTests
     [Fact]
     public void TheFishKingRankingShowsEachKingsInfo_AndItsEmptyBoard()
     {
-        using (GuildTests.Hall("kingfan1"))
+        using (GuildTests.Hall("kingfan1", 1))
         {
             GuildTests.Click(EN_UI_TYPE.MAINVIEW, "Left/FishKing");
             GuildTests.Wait(() => GuildTests.View(EN_UI_TYPE.UIFISHKINGRANKING) != null && Find(EN_UI_TYPE.UIFISHKINGRANKING, "m_selfRank/m_labOrder").GetComponent<UILabel>().text != "");
@@ -63,10 +63,12 @@ public class RanksTests
             // nobody has caught a fish king: no rows, the player off the board, an empty gold pool
             Assert.Equal(0, Find(EN_UI_TYPE.UIFISHKINGRANKING, "m_grid").childCount);
             Assert.Equal("未上榜", Find(EN_UI_TYPE.UIFISHKINGRANKING, "m_selfRank/m_labOrder").GetComponent<UILabel>().text);
-            Assert.Equal("0", Find(EN_UI_TYPE.UIFISHKINGRANKING, "m_tfAwardPool/1/Label").GetComponent<UILabel>().text);
+            Assert.Equal("0", Find(EN_UI_TYPE.UIFISHKINGRANKING, "Pool/m_tfAwardPool/1/Label").GetComponent<UILabel>().text);
 
+            // the diamond king's tab: its info, and no gold pool
             GuildTests.Click(EN_UI_TYPE.UIFISHKINGRANKING, "m_toggleDiamond");
             Assert.Equal("捕获钻石鱼王赢取钻石", Find(EN_UI_TYPE.UIFISHKINGRANKING, "m_fishKingInfo/m_award").GetComponent<UILabel>().text);
+            GuildTests.Wait(() => !Find(EN_UI_TYPE.UIFISHKINGRANKING, "Pool").gameObject.activeSelf);
             Assert.Empty(Engine.Exceptions);
         }
     }
