@@ -67,8 +67,9 @@ public class ChatTests
     [Fact]
     public void AtATableAnEmojiAndAQuickPhraseShowOverThePlayersSeat_OneEveryFiveSeconds()
     {
-        using (FishingTests.InRoom("chatter1"))
+        using (GuildTests.Hall("chatter1", 1))
         {
+            Assert.True(GameWorld.EnterRegularRoom());
             // the game's clock starts at 0: past the first five seconds
             Engine.RunSeconds(5);
             OpenTableChat();
@@ -91,7 +92,8 @@ public class ChatTests
             GuildTests.Wait(() => bubble.Find("Label").gameObject.activeSelf);
             Assert.Equal("运气真好！", bubble.Find("Label").GetComponent<UILabel>().text);
             Assert.Empty(Engine.Exceptions);
-            FishingTests.Leave();
+            // leaving, so that the next start finds no game going on
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
     }
 }

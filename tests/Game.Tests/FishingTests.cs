@@ -11,7 +11,7 @@ public class FishingTests
     const string Room = "UI Root/RegularRoom(Clone)";
 
     // from the hall up to the seated room
-    internal static Servers.GameServers InRoom(string account, int days = 0)
+    static Servers.GameServers InRoom(string account, int days = 0)
     {
         Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
         servers.PlayerDays = days;
@@ -22,7 +22,7 @@ public class FishingTests
     }
 
     // the room's leave, as quitting it starts, so that the next start finds no game going on
-    internal static void Leave()
+    static void Leave()
     {
         MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         Assert.False(Singleton<GameMgr>.Instance().IsPlaying);
