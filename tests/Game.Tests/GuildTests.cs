@@ -393,6 +393,7 @@ public class GuildTests
             SignIn("founder9");
             Found("消息会");
             Join("founder9", "friend9");
+            Wait(() => Singleton<GuildMgr>.Instance().MessageQueue.Count == 2);
             Utils.Notify(UIGameMsgType.UINotify_Switch_GuildHall, true);
             Wait(() => View(EN_UI_TYPE.UIGUILDHALL) != null);
             Transform feed = View(EN_UI_TYPE.UIGUILDHALL).transform.Find("m_tfMessage/m_scrollview");
