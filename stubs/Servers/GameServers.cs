@@ -54,6 +54,20 @@ namespace Servers
             set { lock (m_store.Lock) m_store.NewPlayerDays = value; }
         }
 
+        /// <summary>The level new players start at (1 unless set).</summary>
+        public int PlayerLevel
+        {
+            get { lock (m_store.Lock) return m_store.NewPlayerLevel; }
+            set { lock (m_store.Lock) m_store.NewPlayerLevel = value; }
+        }
+
+        /// <summary>How long a boss room's boss stays before it gets away, in seconds (90 unless set).</summary>
+        public int BossSeconds
+        {
+            get { lock (m_store.Lock) return m_store.BossSeconds; }
+            set { lock (m_store.Lock) m_store.BossSeconds = value; }
+        }
+
         /// <summary>A maintenance window for that many minutes, from now on or from startsIn minutes on: logins answer 10
         /// while it lasts, and a player who enters before it is told when it starts.</summary>
         public void Maintain(int minutes, int startsIn = 0)

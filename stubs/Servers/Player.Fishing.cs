@@ -65,7 +65,7 @@ namespace Servers
         public DateTime Gone;
     }
 
-    internal sealed class Table
+    internal sealed partial class Table
     {
         /// <summary>How many fish paths the client has (the children of Path in Resources/PrefabsUI/FishPool/FishPool.prefab).</summary>
         public const int PathCount = 4;

@@ -56,6 +56,8 @@ namespace Servers
             Connector["gameFrame.frameHandler.hurtFish"] = (session, msg) =>
             {
                 Seat seat = PlayedSeat(session, msg);
+                if (seat != null && HitBoss(session, seat, msg))
+                    return null;
                 JsonObject dead = seat == null ? null : session.Player.Table.Hit(seat, Json.Int(msg, "gunID"), msg["fishes"] as JsonObject);
                 if (dead != null)
                     session.Push("onDeleteFish", dead, true);
@@ -104,6 +106,7 @@ namespace Servers
                 JsonObject shot = ++table.Ticks % 8 == 0 ? table.OtherShot() : null;
                 if (shot != null)
                     session.Push("otherGunShoot", shot, true);
+                TickBoss(session, table);
             }
         }
     }

@@ -13,6 +13,7 @@ namespace Servers
             [1006] = new[] { 1080 },
             [1007] = new[] { 1090 },
             [1015] = new[] { 1070 },
+            [BossFight.BossKind] = new[] { 2001, 2002 },
         };
 
         /// <summary>The gift codes the stand-in hands out (code -> gold), each once a player; packageCode's results.</summary>
@@ -30,7 +31,12 @@ namespace Servers
                 if (s_rooms.TryGetValue(kind, out rooms))
                 {
                     foreach (int id in rooms)
-                        list.Add(new JsonObject { ["id"] = id, ["gameKind"] = kind });
+                    {
+                        JsonObject room = new JsonObject { ["id"] = id, ["gameKind"] = kind };
+                        if (kind == BossFight.BossKind)
+                            room["specialPro"] = BossRoomStatus(player, id);
+                        list.Add(room);
+                    }
                 }
                 return new JsonObject { ["infoArray"] = list };
             });

@@ -200,7 +200,7 @@ public class ViewTests
         special["status"] = -2;
         special["roomLimit"] = limit;
         JsonObject room = new JsonObject();
-        room["id"] = 2001;
+        room["id"] = 3001;
         room["gameKind"] = (int)GameType.Prize_Room;
         room["minGunType"] = 100;
         room["maxGunType"] = 1000;
@@ -213,7 +213,7 @@ public class ViewTests
 
         GameObject view = MonoSingleton<UIMgr>.Instance().CreateUI(EN_UI_TYPE.AWARDSELECTROOM);
         Engine.Step();
-        Utils.Notify(UIGameMsgType.UINotify_Pop_PrizeRoom_TipEnter, Singleton<RoomMgr>.Instance().PrizeRoomById(2001));
+        Utils.Notify(UIGameMsgType.UINotify_Pop_PrizeRoom_TipEnter, Singleton<RoomMgr>.Instance().PrizeRoomById(3001));
         Engine.Step();
 
         GameObject tip = view.transform.Find("TipIsOrNot").gameObject;

@@ -113,6 +113,13 @@ public class NetMgr : MonoSingleton<NetMgr>
         Net.On(NotifyPro.ON_SysMatchTime, OnSysMatchTime);
         Net.On(NotifyPro.ON_PrizeRoomLastRank, OnPrizeRoomLastRank);
         Net.On(NotifyPro.ON_GetBOSSAward, OnGetBossAward);
+        Net.On(NotifyPro.ON_CreateBoss, OnCreateBoss);
+        Net.On(NotifyPro.ON_GetGoldByShootBOSS, OnGetGoldByShootBoss);
+        Net.On(NotifyPro.ON_ShootDownBossPart, OnShootDownBossPart);
+        Net.On(NotifyPro.ON_CatchBossPart, OnCatchBossPart);
+        Net.On(NotifyPro.ON_CatchBoss, OnCatchBoss);
+        Net.On(NotifyPro.ON_Skill, OnBossSkill);
+        Net.On(NotifyPro.ON_bossFled, OnBossFled);
     }
     #endregion
 
@@ -899,6 +906,112 @@ public class NetMgr : MonoSingleton<NetMgr>
     void OnGetBossAward(JsonObject js)
     {
         Utils.Notify(UIGameMsgType.UINotify_BossAwardMessage, js);
+    }
+
+    /// <summary>
+    /// boss出场：部件数、剩余时间，boss从它的路线游入
+    /// </summary>
+    void OnCreateBoss(JsonObject js)
+    {
+        ON_CreateBoss msg = new ON_CreateBoss(js);
+        BossRoomMgr boss = Singleton<BossRoomMgr>.Instance();
+        boss.PartNum = msg.partNum;
+        boss.CurBossId = msg.bossId;
+        boss.BossRoomTime = msg.leftTime;
+        if (FishPoolMngr.Instance() != null)
+        {
+            FishPoolMngr.Instance().CreateBossFish(msg.bossId, Vector3.zero, false, 0);
+        }
+    }
+
+    void OnGetGoldByShootBoss(JsonObject js)
+    {
+        ON_GetGoldByShootBOSS msg = new ON_GetGoldByShootBOSS(js);
+        if (FishPoolMngr.Instance() != null && FishPoolMngr.Instance().CurBoss != null)
+        {
+            FishPoolMngr.Instance().OnGetOnGetMoneyByShootBoss(msg.chairId, msg.money, msg.score, msg.exp, msg.award);
+        }
+    }
+
+    /// <summary>
+    /// boss被打掉一个部件，部件飞出
+    /// </summary>
+    void OnShootDownBossPart(JsonObject js)
+    {
+        ON_ShootDownBossPart msg = new ON_ShootDownBossPart(js);
+        Singleton<BossRoomMgr>.Instance().PartNum--;
+        Utils.Notify(UIGameMsgType.UINotify_Shoot_Down_Part, msg.partId);
+        if (FishPoolMngr.Instance() != null)
+        {
+            FishPoolMngr.Instance().CreateBossPart(msg.partId, Vector3.zero, false, 0);
+        }
+    }
+
+    void OnCatchBossPart(JsonObject js)
+    {
+        ON_CatchBossPart msg = new ON_CatchBossPart(js);
+        Player player = Singleton<GameMgr>.Instance().GetPlayer(msg.ChairId);
+        if (player != null)
+        {
+            player.Money = msg.money;
+            player.Score = msg.score;
+        }
+        Fish fish = new Fish();
+        fish.FishId = msg.FishId;
+        fish.ChairId = msg.ChairId;
+        if (FishPoolMngr.Instance() != null)
+        {
+            FishPoolMngr.Instance().OnCatchPart(fish, msg.award, msg.item ?? new JsonObject());
+        }
+    }
+
+    /// <summary>
+    /// boss被捕获
+    /// </summary>
+    void OnCatchBoss(JsonObject js)
+    {
+        ON_CatchBoss msg = new ON_CatchBoss(js);
+        Player player = Singleton<GameMgr>.Instance().GetPlayer(msg.ChairId);
+        if (player != null)
+        {
+            player.Money = msg.money;
+            player.Score = msg.score;
+        }
+        Singleton<BossRoomMgr>.Instance().IsBossAlive = false;
+        Fish fish = new Fish();
+        fish.FishId = Singleton<BossRoomMgr>.Instance().CurBossId;
+        fish.ChairId = msg.ChairId;
+        if (FishPoolMngr.Instance() != null)
+        {
+            FishPoolMngr.Instance().OnBossHitDie(fish, msg.award);
+        }
+    }
+
+    /// <summary>
+    /// boss对某个座位放技能
+    /// </summary>
+    void OnBossSkill(JsonObject js)
+    {
+        ON_Skill msg = new ON_Skill(js);
+        Skill skill = new Skill();
+        skill.ChairId = msg.ChairId;
+        skill.SkillId = msg.SkillId;
+        if (FishPoolMngr.Instance() != null)
+        {
+            FishPoolMngr.Instance().OnBossFire(skill);
+        }
+    }
+
+    /// <summary>
+    /// boss逃走
+    /// </summary>
+    void OnBossFled(JsonObject js)
+    {
+        Singleton<BossRoomMgr>.Instance().IsBossAlive = false;
+        if (FishPoolMngr.Instance() != null)
+        {
+            FishPoolMngr.Instance().OnBossEscape();
+        }
     }
     #endregion
 
