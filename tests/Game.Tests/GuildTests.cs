@@ -10,10 +10,17 @@ using static EN_UI_TYPE;
 // player being the same client signed in again with another account; or the start as the host runs it.
 public class GuildTests
 {
+    // a fresh game's guild settings (its operation clock is the game's time, which each start sets back to 0)
+    static void Fresh()
+    {
+        UIPopBase.ClearAction();
+        GuildConfig.Init(SimpleJson.SimpleJson.DeserializeObject<SimpleJson.JsonObject>(Resources.Load<TextAsset>("Json/guildconfig").text));
+    }
+
     internal static Servers.GameServers Boot()
     {
         GameWorld.Start();
-        UIPopBase.ClearAction();
+        Fresh();
         UIPopView.Count = 0;
         MonoSingleton<UIMgr>.Instance();
         Singleton<SensitiveWordMgr>.Instance().LoadWordFile(Resources.Load<TextAsset>("SensitiveWord").text);
@@ -27,8 +34,8 @@ public class GuildTests
     internal static Servers.GameServers Hall(string account, int level = 10)
     {
         Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
-        UIPopBase.ClearAction();
         GameWorld.Boot(servers);
+        Fresh();
         Assert.True(GameWorld.EnterHall(account));
         // the level-up pop plays out
         Self.Level = level;
@@ -420,6 +427,8 @@ public class GuildTests
             SignIn("founder9");
             Found("消息会");
             Join("founder9", "friend9");
+            // signed in again: the feed as fetched, with no live message racing it
+            SignIn("founder9");
             Wait(() => Guild.MessageQueue.Count == 2);
             Open(UIGameMsgType.UINotify_Switch_GuildHall, UIGUILDHALL);
             Transform feed = T(UIGUILDHALL, "m_tfMessage/m_scrollview");
