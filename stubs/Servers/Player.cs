@@ -39,6 +39,7 @@ namespace Servers
             Items[ExchangePointId] = StartingExchangePoints;
             Items[PhoneCardId] = StartingPhoneCards;
             Items[StrongStoneId] = StartingStrongStones;
+            Items[NuclearChipId] = StartingNuclearChips;
         }
 
         public JsonObject Info()
@@ -62,6 +63,8 @@ namespace Servers
                 ["achievementID"] = Title,
                 ["equipment"] = equipment,
                 ["nuclearGun"] = new JsonObject { [NuclearGunId.ToString()] = NuclearGunLevel },
+                ["batteryLv"] = NuclearGunLevel,
+                ["nuclear"] = Nuclear,
                 ["loginDays"] = LoginDays,
                 ["isGetReward"] = DailyRewardTaken ? 1 : 0,
                 ["newUserPanTimes"] = PanTimes,

@@ -35,6 +35,7 @@ namespace Servers
             AddProfile();
             AddFishing();
             AddRewards();
+            AddNuclear();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

@@ -468,6 +468,10 @@ public class NetMgr : MonoSingleton<NetMgr>
             {
                 player.Chips = Math.Max(0, player.Chips - bullet.Rate);
             }
+            else if (Singleton<GameMgr>.Instance().RoomId == RoomType.NUCLEAR_WAR)
+            {
+                player.NuclearEnergy = player.NuclearEnergy > (ulong)bullet.Rate ? player.NuclearEnergy - (ulong)bullet.Rate : 0;
+            }
             else
             {
                 player.Money = player.Money > (ulong)bullet.Rate ? player.Money - (ulong)bullet.Rate : 0;
