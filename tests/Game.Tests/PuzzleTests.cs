@@ -8,11 +8,10 @@ using static GuildTests;
 // The puzzle board from the hall and the guild's piece exchange, against the servers' stand-in.
 public class PuzzleTests
 {
-    // the signed-in member earns the guild's second mission box: one of each puzzle piece
+    // the signed-in member claims the sign-in task and the guild's first mission box: one of each puzzle piece
     static void EarnPieces()
     {
-        DoTasks();
-        Guild.GetMissionBoxAward(1);
+        Guild.GetMissionAward(1, ok => Guild.GetMissionBoxAward(0));
         Wait(() => Singleton<Bag>.Instance().GetItemNum(9109) == 1);
     }
 
@@ -42,7 +41,8 @@ public class PuzzleTests
 
             Click(UIPUZZLE, "mGetAwardBtn");
             Wait(() => View(GETITEMANI) != null);
-            Assert.Equal(100UL, Self.Diamond);
+            // the box's 50 diamonds and the puzzle's 100
+            Assert.Equal(150UL, Self.Diamond);
             Assert.False(Singleton<PuzzleMgr>.Instance().CheckSinglePuzzleIsDown(1));
             Assert.Empty(Engine.Exceptions);
         }
