@@ -47,6 +47,13 @@ namespace Servers
             set { lock (m_store.Lock) m_store.RankRound = value; }
         }
 
+        /// <summary>How long a nuclear match race day lasts (a calendar day unless set; a race week is seven): the day going on
+        /// ends that long from now.</summary>
+        public TimeSpan RaceDay
+        {
+            set { lock (m_store.Lock) m_store.RaceDayLength = value; }
+        }
+
         /// <summary>New players count as registered this many days before today (0: today).</summary>
         public int PlayerDays
         {

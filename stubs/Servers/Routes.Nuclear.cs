@@ -15,13 +15,19 @@ namespace Servers
 
         void AddNuclear()
         {
-            // at the nuclear war room the player's own seat pays its shots and takes its kills in energy
+            // at the nuclear war room the player's own seat pays its shots and takes its kills in energy, at the
+            // nuclear match in bullets and score
             Route shoot = Connector["gameFrame.frameHandler.gunShoot"];
             Connector["gameFrame.frameHandler.gunShoot"] = (session, msg) =>
             {
                 Seat seat = NuclearSeat(session, msg);
                 if (seat == null)
                     return shoot(session, msg);
+                if (session.Player.Table.RoomId == NuclearMatchRoom)
+                {
+                    RaceShot(seat, msg);
+                    return null;
+                }
                 long bet = Json.Int(msg, "gunValue", 0);
                 if (bet > 0 && seat.Player.Nuclear >= bet)
                 {
@@ -40,10 +46,20 @@ namespace Servers
                 JsonObject dead = session.Player.Table.Hit(seat, Json.Int(msg, "gunID"), msg["fishes"] as JsonObject);
                 if (dead != null)
                 {
-                    seat.Player.Nuclear += seat.Gold - gold;
-                    seat.Gold = gold;
+                    Player player = seat.Player;
                     dead.Remove("gold");
-                    dead["nuclear"] = seat.Player.Nuclear;
+                    if (player.Table.RoomId == NuclearMatchRoom)
+                    {
+                        player.RaceScore += seat.Gold - gold;
+                        dead["score"] = player.RaceScore;
+                        dead["token"] = player.RaceBullets;
+                    }
+                    else
+                    {
+                        player.Nuclear += seat.Gold - gold;
+                        dead["nuclear"] = player.Nuclear;
+                    }
+                    seat.Gold = gold;
                     session.Push("onDeleteFish", dead, true);
                     Caught(session, session.Player, dead["FishList"].AsArray());
                 }
@@ -108,11 +124,11 @@ namespace Servers
             });
         }
 
-        /// <summary>The player's own seat at the nuclear war room, for a shot or hit of it; else null.</summary>
+        /// <summary>The player's own seat at the nuclear war room or match, for a shot or hit of it; else null.</summary>
         static Seat NuclearSeat(Session session, JsonObject msg)
         {
             Table table = session.Player == null ? null : session.Player.Table;
-            Seat seat = table == null || table.RoomId != NuclearWarRoom ? null : table.Seat(Json.Int(msg, "chairID"));
+            Seat seat = table == null || (table.RoomId != NuclearWarRoom && table.RoomId != NuclearMatchRoom) ? null : table.Seat(Json.Int(msg, "chairID"));
             return seat != null && seat.Player == session.Player ? seat : null;
         }
 

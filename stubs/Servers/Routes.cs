@@ -36,6 +36,7 @@ namespace Servers
             AddFishing();
             AddRewards();
             AddNuclear();
+            AddNuclearMatch();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

@@ -173,4 +173,115 @@ public class NuclearTests
             MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
     }
+
+    // the nuclear match's entry from the hall (a player at its level), its challenge, and the round fired to its end
+    static Servers.GameServers Racing(string account)
+    {
+        Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        servers.PlayerLevel = 8;
+        GameWorld.Boot(servers);
+        Assert.True(GameWorld.EnterHall(account));
+        Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1014"));
+        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UINUCLEARRACEENTRY) != null
+            && Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_labDayTopScore") != "" && Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_labWeekTopScore") != ""));
+        return servers;
+    }
+
+    static void FireTheRound()
+    {
+        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOM) != null && Self.Chips == 30));
+        Engine.RunSeconds(4f);
+        Assert.True(UICamera.Press(new Vector3(640f, 500f, 0f)));
+        Assert.True(GameWorld.Pump(() =>
+        {
+            Engine.RunSeconds(0.2f);
+            return Self.Chips == 0;
+        }));
+        UICamera.Release();
+        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UINUCLEARRACESETTLE) != null));
+    }
+
+    [Fact]
+    public void TheNuclearMatch_AFreeChallengesRoundOfThirtyBulletsIsSettled_TheNextCostsDiamonds()
+    {
+        using (Racing("race01"))
+        {
+            Assert.Equal("今日最高积分：0", Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_labDayTopScore"));
+            Assert.Equal("免费挑战", Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfChallenge/Label"));
+            Assert.Equal("虚位以待", Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_rankGrid/1/m_labName"));
+            Assert.Equal("6-10名", Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_rankGrid/6/m_labRank"));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfChallenge"));
+            FireTheRound();
+            const string Hud = "UI Root/RegularRoom(Clone)/m_tfMatchRoomInfo/";
+            Assert.Equal("0", GameObject.Find(Hud + "m_labBullet").GetComponent<UILabel>().text);
+            Assert.Equal(Self.Score.ToString(), GameObject.Find(Hud + "m_labScore").GetComponent<UILabel>().text);
+            Assert.Equal("子弹已用完，点击屏幕继续", GameObject.Find(Hud + "m_labGameTips").GetComponent<UILabel>().text);
+            Assert.Equal("本轮积分：" + Self.Score, Text(EN_UI_TYPE.UINUCLEARRACESETTLE, "m_labRoundScore"));
+            Assert.Equal("1", Text(EN_UI_TYPE.UINUCLEARRACESETTLE, "m_labRank"));
+            Assert.True(GameWorld.Pump(() => Text(EN_UI_TYPE.UINUCLEARRACESETTLE, "m_labDiamodNum") == "20"));
+
+            // continue: the blocker's tap shows the entry again, now with the day's score and a paid challenge
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACESETTLE, "m_tfContinueGame"));
+            Assert.Null(GameObject.Find(Hud + "m_tfGameTips"));
+            Click(Hud + "m_tfCollider");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UINUCLEARRACEENTRY) != null
+                && Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_labDayTopScore") == "今日最高积分：" + Self.Score));
+            Assert.Equal("race01", Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_rankGrid/1/m_labName"));
+            Assert.Equal("今日排名：1", Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_labDayRank"));
+            Assert.Equal("20", Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfDiamondChallenge/Num"));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfChallenge"));
+            Assert.Equal("钻石不足", GameWorld.PopText());
+            Assert.Equal(RoomType.NUCLEAR_MATCH, Singleton<GameMgr>.Instance().RoomId);
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
+        }
+    }
+
+    [Fact]
+    public void AfterARound_TheWeekRanksThePlayer_TheDaysAwardIsClaimedOnceTheDayEnds_TheRulesShow()
+    {
+        using (Servers.GameServers servers = Racing("race02"))
+        {
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfChallenge"));
+            FireTheRound();
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACESETTLE, "m_tfContinueGame"));
+            Click("UI Root/RegularRoom(Clone)/m_tfMatchRoomInfo/m_tfCollider");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UINUCLEARRACEENTRY) != null
+                && Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_labWeekTopScore") == "本周最高积分：" + Self.Score));
+            Assert.Equal("race02", Text(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfWeekChampion/m_labName"));
+
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfWeekRank"));
+            Assert.Equal("本周排名：1", Text(EN_UI_TYPE.UINUCLEARRACERANK, "m_WeekRank"));
+            Assert.Equal("race02", Text(EN_UI_TYPE.UINUCLEARRACERANK, "m_rankGrid/1/m_labName"));
+            Assert.Equal("虚位以待", Text(EN_UI_TYPE.UINUCLEARRACERANK, "m_rankGrid/2/m_labName"));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACERANK, "m_tfClose"));
+
+            // the day ends: its first place's fragments wait in the award list, claimed once
+            servers.RaceDay = System.TimeSpan.FromSeconds(0.5);
+            Assert.True(GameWorld.Pump(() =>
+            {
+                Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfAward"));
+                Engine.RunSeconds(0.2f);
+                if (GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEAWARD, "m_awardGrid").childCount > 0)
+                    return true;
+                Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEAWARD, "m_tfClose"));
+                return false;
+            }));
+            Transform award = GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEAWARD, "m_awardGrid").GetChild(0);
+            Assert.Equal("日排行第1名", award.Find("m_labRank").GetComponent<UILabel>().text);
+            Assert.Equal("X100", award.Find("m_labAwardNum").GetComponent<UILabel>().text);
+            Click(award.Find("m_tfGetAward"));
+            Assert.True(GameWorld.Pump(() => Singleton<Bag>.Instance().GetItemNum(4022) == 130 && award.Find("m_tfStatusGained") != null
+                && award.Find("m_tfStatusGained").gameObject.activeSelf));
+            Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
+            Click(award.Find("m_tfGetAward"));
+            Assert.Equal(130, Singleton<Bag>.Instance().GetItemNum(4022));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEAWARD, "m_tfClose"));
+
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACEENTRY, "m_tfDes"));
+            Assert.Equal(Localization.Get("TEXT_RULE_CONTENT_JOINRULE"), Text(EN_UI_TYPE.UINUCLEARRACERULE, "m_labContent"));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARRACERULE, "m_btnBonus"));
+            Assert.Equal(Localization.Get("TEXT_RULE_CONTENT_AWARDRULE"), Text(EN_UI_TYPE.UINUCLEARRACERULE, "m_labContent"));
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
+        }
+    }
 }

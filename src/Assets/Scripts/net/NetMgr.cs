@@ -113,6 +113,7 @@ public class NetMgr : MonoSingleton<NetMgr>
         Net.On(NotifyPro.ON_SysMatchTime, OnSysMatchTime);
         Net.On(NotifyPro.ON_PrizeRoomLastRank, OnPrizeRoomLastRank);
         Net.On(NotifyPro.ON_GetBOSSAward, OnGetBossAward);
+        Net.On(NotifyPro.ON_MatchRoomSettle, js => Utils.Notify(UIGameMsgType.UINotify_Switch_NuclearRaceSettle, MatchRoomSettleAccount.CreateFromJsonObject(js)));
         Net.On(NotifyPro.ON_CreateBoss, OnCreateBoss);
         Net.On(NotifyPro.ON_GetGoldByShootBOSS, OnGetGoldByShootBoss);
         Net.On(NotifyPro.ON_ShootDownBossPart, OnShootDownBossPart);
@@ -467,6 +468,10 @@ public class NetMgr : MonoSingleton<NetMgr>
             if (kind == GameType.Prize_Room || kind == GameType.Free_Room)
             {
                 player.Chips = Math.Max(0, player.Chips - bullet.Rate);
+            }
+            else if (Singleton<GameMgr>.Instance().RoomId == RoomType.NUCLEAR_MATCH)
+            {
+                player.Chips = Math.Max(0, player.Chips - 1);
             }
             else if (Singleton<GameMgr>.Instance().RoomId == RoomType.NUCLEAR_WAR)
             {
