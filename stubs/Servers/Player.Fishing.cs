@@ -17,7 +17,7 @@ namespace Servers
     }
 
     /// <summary>A seat at a table: the session's player, or a seat the stand-in plays (Player is null).</summary>
-    internal sealed class Seat
+    internal sealed partial class Seat
     {
         public int Chair;
         public int Uid;
@@ -111,7 +111,7 @@ namespace Servers
 
         static int[] Kind(int type)
         {
-            return Array.Find(s_sea, k => k[0] == type);
+            return Array.Find(s_sea, k => k[0] == type) ?? SpecialKind(type);
         }
 
         /// <summary>Lets out the fish whose path has ended and, below MaxFish, lets in a new one: its onAddFish, else null.</summary>
@@ -126,7 +126,9 @@ namespace Servers
             gone.ForEach(id => Fish.Remove(id));
             if (Fish.Count >= MaxFish)
                 return null;
-            int[] kind = s_sea[m_random.Next(s_sea.Length)];
+            if (now < FrozenUntil)
+                return null;
+            int[] kind = Special() ?? s_sea[m_random.Next(s_sea.Length)];
             SwimmingFish born = new SwimmingFish { Id = m_nextFishId++, Type = kind[0], Gone = now.AddSeconds(kind[2] + 2) };
             Fish[born.Id] = born;
             return new JsonObject
@@ -144,6 +146,7 @@ namespace Servers
             if (bet <= 0 || seat.Gold < bet)
                 return false;
             seat.Gold -= bet;
+            seat.Bet = bet;
             seat.Bullets[bulletId] = bet;
             return true;
         }
@@ -169,7 +172,7 @@ namespace Servers
 
         /// <summary>A bullet of a seat hit these fish ({fishID: fishType}): the onDeleteFish of those it killed, or null
         /// when the bullet was never shot or killed none.</summary>
-        public JsonObject Hit(Seat seat, int bulletId, JsonObject fishes)
+        public JsonObject Hit(Seat seat, int bulletId, JsonObject fishes, JsonObject bombFishes = null)
         {
             int bet;
             if (!seat.Bullets.TryGetValue(bulletId, out bet))
@@ -193,7 +196,11 @@ namespace Servers
             }
             if (dead.Count == 0)
                 return null;
-            return new JsonObject { ["chairID"] = seat.Chair, ["gold"] = seat.Gold, ["FishList"] = dead };
+            JsonObject kill = new JsonObject { ["FishList"] = dead };
+            Burst(seat, bet, kill, bombFishes);
+            kill["chairID"] = seat.Chair;
+            kill["gold"] = seat.Gold;
+            return kill;
         }
     }
 }

@@ -56,6 +56,7 @@ namespace Servers
                 ["sex"] = Sex,
                 ["faceID"] = FaceId,
                 ["level"] = Level,
+                ["exp"] = Exp,
                 ["gold"] = Gold,
                 ["diamond"] = Diamond,
                 ["entityScore"] = Count(ExchangePointId),

@@ -58,9 +58,9 @@ namespace Servers
                 Seat seat = PlayedSeat(session, msg);
                 if (seat != null && HitBoss(session, seat, msg))
                     return null;
-                JsonObject dead = seat == null ? null : session.Player.Table.Hit(seat, Json.Int(msg, "gunID"), msg["fishes"] as JsonObject);
+                JsonObject dead = seat == null ? null : session.Player.Table.Hit(seat, Json.Int(msg, "gunID"), msg["fishes"] as JsonObject, msg["bombFishes"] as JsonObject);
                 if (dead != null)
-                    session.Push("onDeleteFish", dead, true);
+                    Killed(session, seat, dead);
                 if (dead != null && seat.Player == session.Player)
                     Caught(session, session.Player, dead["FishList"].AsArray());
                 return null;

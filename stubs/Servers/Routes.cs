@@ -37,6 +37,7 @@ namespace Servers
             AddRewards();
             AddNuclear();
             AddNuclearMatch();
+            AddProps();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

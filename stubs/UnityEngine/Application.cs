@@ -105,13 +105,15 @@ namespace UnityEngine
         public Vector2 position { get; set; }
     }
 
-    // there is no device: nothing is pressed or touched but the key the driver presses for a frame
+    // there is no device: nothing is pressed or touched but the key the driver presses for a frame, and the mouse
+    // (the touch) stands where the driver's last touch went down
     public static class Input
     {
         internal static KeyCode s_keyDown;
+        internal static Vector3 s_mouse;
 
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static Vector3 mousePosition { get { return s_mouse; } }
+        public static Touch GetTouch(int index) { return new Touch { position = s_mouse }; }
         public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == s_keyDown; }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetButtonDown(string name) { return false; }

@@ -82,6 +82,9 @@ namespace UnityStandIn
         // a key held down for the next frame (a phone's back key is Escape)
         public static void PressKey(KeyCode key) { Input.s_keyDown = key; }
 
+        // where the mouse (the touch) last went down on the screen, in pixels: Input.mousePosition
+        public static void Point(Vector3 screen) { Input.s_mouse = screen; }
+
         // the app goes to the background (true) or comes back (false): the scripts hear OnApplicationPause
         public static void Pause(bool paused) { World.SendToAll("OnApplicationPause", paused); }
 

@@ -82,6 +82,7 @@ public class UICamera : MonoBehaviour
             return false;
         }
         m_touch.pos = pos;
+        UnityStandIn.Engine.Point(pos);
         lastWorldPosition = m_currentCamera.ScreenToWorldPoint(pos);
         Notify(m_pressed, "OnPress", true);
         return true;

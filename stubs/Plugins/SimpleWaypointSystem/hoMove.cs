@@ -3,7 +3,8 @@
 // value the move started with); currentPoint is the waypoint last reached (where a move starts).
 // Disabling the mover (the game does so before it gives a fish back to its pool) stops it and
 // sends it back to the path's start. As on the game's fish and boss prefabs, a mover starts on its
-// own; the game calls Start() to set one going once it has given it a path.
+// own; the game calls Start() to set one going once it has given it a path. A path's last waypoint can
+// send a message to the mover's object (as SWS's waypoint messages do: the game's fish end with ObjDestroy).
 using SimpleWaypointSystem;
 using UnityEngine;
 
@@ -13,6 +14,7 @@ public class hoMove : MonoBehaviour
     public bool moveToPath;
     public int currentPoint;
     public float speed = 5f;
+    public string endMessage;
 
     readonly PathWalker m_walker = new PathWalker();
     float m_pathLength;
@@ -78,6 +80,11 @@ public class hoMove : MonoBehaviour
 
     void Update()
     {
+        bool moving = m_walker.moving;
         currentPoint = m_walker.Step(transform, Time.deltaTime, len => m_pathLength > 0f ? len * speed / m_pathLength : 0f, currentPoint);
+        if (moving && !m_walker.moving && !string.IsNullOrEmpty(endMessage))
+        {
+            SendMessage(endMessage, SendMessageOptions.DontRequireReceiver);
+        }
     }
 }

@@ -618,6 +618,33 @@ public class NetMgr : MonoSingleton<NetMgr>
                 case FishType.local_Bomb:
                     FishPoolMngr.Instance().OnLocalBombDie(fish, fishes.FindAll(f => f != fish), awards[i]);
                     break;
+                case FishType.fixScreen_Bomb:
+                    FishPoolMngr.Instance().OnFixScreenBombDie(fish, TemplateMgr<ItemTemplateMgr, ItemTemplate>.Dic[(int)PropType.Frezon_Screen_Bomb].EffectTime, awards[i]);
+                    break;
+                case FishType.Fish_Poker:
+                    FishPoolMngr.Instance().OnhitDie(fish, awards[i]);
+                    if (player != null && player.IsPlayer)
+                    {
+                        FishPokerData poker = new FishPokerData();
+                        poker.TypeId = Utils.GetInt((JsonObject)msg.list[i], "pokerType", 1);
+                        poker.Rate = Utils.GetInt((JsonObject)msg.list[i], "rate", 0);
+                        poker.Money = awards[i];
+                        poker.Awards = new List<Item>() { new Item(1001, awards[i]) };
+                        Singleton<FishActionMgr>.Instance().Add(() => FishActionMgr.PlayFishPokerAction(poker));
+                    }
+                    break;
+                case FishType.similarBomb_Shrimp:
+                case FishType.similarBomb_Grass:
+                case FishType.similarBomb_Zebra:
+                case FishType.similarBomb_BigEars:
+                case FishType.similarBomb_YellowSpot:
+                case FishType.similarBomb_Ugly:
+                case FishType.similarBomb_Hedgehog:
+                case FishType.similarBomb_BlueAlgae:
+                case FishType.similarBomb_Lamp:
+                case FishType.similarBomb_Turtle:
+                    FishPoolMngr.Instance().OnSimilarBombDie(fish, fish.FishType - FishType.similarBomb_Shrimp + FishType.Fish_Shrimp, awards[i]);
+                    break;
                 default:
                     FishPoolMngr.Instance().OnhitDie(fish, awards[i]);
                     break;

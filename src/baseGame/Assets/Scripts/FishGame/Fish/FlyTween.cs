@@ -9,6 +9,7 @@ public class FlyTween : MonoBehaviour
     private FlyTweenType m_type = FlyTweenType.WORLDPOSITON;
     private bool m_hasStartPos;
     private Vector3 m_startPos;
+    private bool m_hasEndPos;
     private Vector3 m_endPos;
     private float m_totalTime;
     private float m_delay;
@@ -56,6 +57,7 @@ public class FlyTween : MonoBehaviour
 
     public FlyTween SetEndPos(Vector3 pos)
     {
+        m_hasEndPos = true;
         m_endPos = pos;
         return this;
     }
@@ -177,7 +179,8 @@ public class FlyTween : MonoBehaviour
         {
             m_onValueChange(Value(m_fromValue, m_toValue, percent));
         }
-        if (m_type == FlyTweenType.VALUE)
+        // a tween of a value alone moves nothing
+        if (m_type == FlyTweenType.VALUE || !m_hasEndPos)
         {
             return;
         }

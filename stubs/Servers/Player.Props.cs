@@ -1,0 +1,166 @@
+// Stands in for the game's servers: what props, skills and special fish do at a fishing table. A player earns exp
+// as it earns gold from kills (twice that under the double-exp prop) and levels up by the level table, its award
+// paid. The sea now and then lets in a special fish of the fish table: bombs (a local bomb takes the fish the client
+// found around it, a full-screen bomb every fish but the kings, a freeze bomb stops the sea), similar bombs (every
+// fish of their kind), combination fish, the poker fish (its card hand sets its rate) and the crab (its roulette is
+// dealt after). The bomb props kill as the client rules: the torpedo fish worth up to 20, the full-screen bomb all
+// but bosses and kings, the nuclear bomb all but kings and super bosses.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace Servers
+{
+    internal sealed partial class Player
+    {
+        public long Exp;
+        /// <summary>Until when the double-exp prop doubles the exp of kills.</summary>
+        public DateTime DoubleExpUntil;
+        /// <summary>The crab's roulette the player won, while not yet drawn: its wheels and where they stop; else null.</summary>
+        public JsonObject Precious;
+
+        /// <summary>The crab's roulette for a kill at that bet: ten items (gold by the bet, diamonds, props) and six
+        /// multipliers, and where the two wheels stop.</summary>
+        public void WinPrecious(int bet, Random random)
+        {
+            int[][] items = { new[] { GoldId, 50 * bet }, new[] { DiamondId, 5 }, new[] { 4011, 1 }, new[] { GoldId, 100 * bet }, new[] { 4013, 1 },
+                new[] { GoldId, 200 * bet }, new[] { DiamondId, 20 }, new[] { 4012, 1 }, new[] { GoldId, 500 * bet }, new[] { 4014, 1 } };
+            JsonArray wheel = new JsonArray(), rates = new JsonArray();
+            foreach (int[] item in items)
+                wheel.Add(new JsonObject { [item[0].ToString()] = item[1] });
+            foreach (int rate in new[] { 1, 2, 3, 5, 10, 2 })
+                rates.Add(new JsonObject { ["value"] = rate });
+            Precious = new JsonObject { ["items"] = wheel, ["beilvs"] = rates, ["itemIndex"] = random.Next(10), ["beilvIndex"] = random.Next(6) };
+        }
+
+        /// <summary>Adds the exp of a kill; true when the player went up a level (each level's award is paid).</summary>
+        public bool Earn(long exp, DateTime now)
+        {
+            Exp += now < DoubleExpUntil ? exp * 2 : exp;
+            bool up = false;
+            JsonObject row;
+            while ((row = Tables.Row("level", Level)) != null && Tables.Row("level", Level + 1) != null && Exp >= Json.Int(row, "exp"))
+            {
+                Exp -= Json.Int(row, "exp");
+                Level++;
+                Add(Tables.Row("level", Level)["award"].AsObject());
+                up = true;
+            }
+            return up;
+        }
+    }
+
+    internal sealed partial class Seat
+    {
+        /// <summary>The bet of the seat's last shot: what its props and special fish pay by.</summary>
+        public int Bet = 1;
+    }
+
+    internal sealed partial class Table
+    {
+        public const int LocalBomb = 49, FreezeBomb = 50, FullScreenBomb = 51, Crab = 63, Poker = 73;
+        /// <summary>The special fish the sea lets in now and then (one spawn in SpecialOdds).</summary>
+        static readonly int[] s_specials = { 27, 28, 29, 30, 34, 35, 36, 37, 40, LocalBomb, FreezeBomb, FullScreenBomb, Crab, Poker };
+        const int SpecialOdds = 8, SpecialSeconds = 14;
+        /// <summary>The poker fish's rate by hand (1 high card ... 10 three aces), as the client names the hands.</summary>
+        static readonly int[] s_pokerRates = { 0, 20, 30, 40, 50, 80, 100, 120, 150, 200, 300 };
+
+        public DateTime FrozenUntil;
+
+        static bool King(int type)
+        {
+            return type >= 68 && type <= 71;
+        }
+
+        /// <summary>A special fish's kind (type, multiplier: its expMin, seconds on a path), or null for another type.</summary>
+        static int[] SpecialKind(int type)
+        {
+            JsonObject row = Tables.Row("fishtemplate", type);
+            return row == null ? null : new[] { type, Json.Int(row, "expMin"), SpecialSeconds };
+        }
+
+        int[] Special()
+        {
+            return m_random.Next(SpecialOdds) == 0 ? SpecialKind(s_specials[m_random.Next(s_specials.Length)]) : null;
+        }
+
+        /// <summary>Lets in a fish of that type now (the GM console's new fish): its onAddFish, or null.</summary>
+        public JsonObject Call(int type, DateTime now)
+        {
+            int[] kind = Kind(type);
+            if (kind == null)
+                return null;
+            SwimmingFish born = new SwimmingFish { Id = m_nextFishId++, Type = type, Gone = now.AddSeconds(kind[2] + 2) };
+            Fish[born.Id] = born;
+            return new JsonObject { ["fishType"] = type, ["fishIDs"] = new JsonArray(born.Id), ["fishPath"] = m_random.Next(PathCount), ["runTime"] = kind[2] };
+        }
+
+        /// <summary>The sea stops that long: no fish leaves or comes in.</summary>
+        public void Freeze(double seconds, DateTime now)
+        {
+            FrozenUntil = now.AddSeconds(seconds);
+            foreach (SwimmingFish fish in Fish.Values)
+                fish.Gone = fish.Gone.AddSeconds(seconds);
+        }
+
+        /// <summary>Kills those fish for a seat, each paying its multiplier x the bet x times, into the list.</summary>
+        long KillAll(Seat seat, Predicate<SwimmingFish> which, int times, JsonArray list)
+        {
+            long total = 0;
+            foreach (SwimmingFish fish in new List<SwimmingFish>(Fish.Values))
+            {
+                if (!which(fish))
+                    continue;
+                Fish.Remove(fish.Id);
+                long award = (long)Kind(fish.Type)[1] * seat.Bet * times;
+                total += award;
+                list.Add(new JsonObject { ["fishID"] = fish.Id, ["fishType"] = fish.Type, ["award"] = award });
+            }
+            seat.Gold += total;
+            return total;
+        }
+
+        /// <summary>What the special fish among a hit's kills do: bombs take other fish with them (into the kill's
+        /// FishList), the freeze bomb stops the sea, the poker fish deals its hand, the crab asks for its roulette.</summary>
+        void Burst(Seat seat, int bet, JsonObject kill, JsonObject bombFishes)
+        {
+            JsonArray dead = kill["FishList"].AsArray();
+            foreach (JsonObject fish in new List<JsonNode>(dead))
+            {
+                int type = Json.Int(fish, "fishType");
+                if (type == LocalBomb)
+                    KillAll(seat, f => bombFishes != null && bombFishes.ContainsKey(f.Id.ToString()) && !King(f.Type), 1, dead);
+                else if (type == FullScreenBomb)
+                    KillAll(seat, f => !King(f.Type), 1, dead);
+                else if (type >= 25 && type <= 34)
+                    KillAll(seat, f => f.Type == type - 24, 1, dead);
+                else if (type == FreezeBomb)
+                    Freeze(Json.Int(Tables.Row("item", 4013), "effectTime"), DateTime.UtcNow);
+                else if (type == Crab && seat.Player != null)
+                {
+                    seat.Player.WinPrecious(bet, m_random);
+                    kill["actions"] = new JsonArray(1001);
+                }
+                else if (type == Poker)
+                {
+                    int hand = m_random.Next(1, s_pokerRates.Length);
+                    fish["pokerType"] = hand;
+                    fish["rate"] = s_pokerRates[hand];
+                    long more = (long)(s_pokerRates[hand] - Kind(type)[1]) * bet;
+                    seat.Gold += more;
+                    fish["award"] = Json.Int(fish, "award") + more;
+                }
+            }
+        }
+
+        /// <summary>A bomb prop of a seat (torpedo, full-screen bomb, nuclear bomb), times bombs at once: the gold it won.</summary>
+        public long Bomb(Seat seat, int itemId, int times, JsonArray killed)
+        {
+            if (itemId == 4020)
+                return KillAll(seat, f => Kind(f.Type)[1] <= 20, times, killed);
+            if (itemId == 4014)
+                return KillAll(seat, f => !King(f.Type) && !(f.Type >= 21 && f.Type <= 24) && f.Type != 72 && f.Type != 75, times, killed);
+            return KillAll(seat, f => !King(f.Type) && f.Type != 72 && f.Type != 75, times, killed);
+        }
+    }
+}
