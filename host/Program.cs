@@ -29,7 +29,8 @@ namespace Host
             fishing.Add(new SceneObject("BGs"));
             Engine.RegisterScene("FishGame", fishing.ToArray());
             Engine.RegisterScene("MajorGame", Scene(typeof(UIMajorScene)));
-            Engine.RegisterScene("PopGame", Scene(typeof(UIPopScene)));
+            // the pop game's board is laid out in pixels too
+            Engine.RegisterScene("PopGame", Scene(typeof(UIPopScene), 2f / 720f));
         }
 
         // the stand-in's camera sees its local -1..1 in height: under a scaled UI Root it is scaled back
@@ -69,7 +70,7 @@ namespace Host
             reader.IsBackground = true;
             reader.Start();
 
-            Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
+            Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> | drag <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
             var clock = Stopwatch.StartNew();
             while (!Engine.QuitRequested)
             {
@@ -139,6 +140,12 @@ namespace Host
                     else if (!UICamera.Press(point)) Console.WriteLine("nothing to touch at " + rest);
                     else if (words[0] == "tap") UICamera.Release();
                     break;
+                case "drag":
+                    // the held touch moves to a screen point: what it comes onto is dragged over
+                    Vector2 to;
+                    if (!ScreenPoint(rest, out to)) Console.WriteLine("drag <x> <y>");
+                    else if (!UICamera.Move(to)) Console.WriteLine("no touch held");
+                    break;
                 case "release":
                     UICamera.Release();
                     break;
@@ -169,7 +176,7 @@ namespace Host
                     Engine.Pause(false);
                     break;
                 default:
-                    Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
+                    Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> | drag <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
                     break;
             }
             return true;

@@ -40,6 +40,7 @@ namespace Servers
             Items[PhoneCardId] = StartingPhoneCards;
             Items[StrongStoneId] = StartingStrongStones;
             Items[NuclearChipId] = StartingNuclearChips;
+            Items[FatigueId] = StartingFatigue;
         }
 
         public JsonObject Info()
@@ -61,6 +62,7 @@ namespace Servers
                 ["diamond"] = Diamond,
                 ["entityScore"] = Count(ExchangePointId),
                 ["vip_level"] = Vip,
+                ["fatigue"] = Count(FatigueId),
                 ["achievementID"] = Title,
                 ["equipment"] = equipment,
                 ["nuclearGun"] = new JsonObject { [NuclearGunId.ToString()] = NuclearGunLevel },

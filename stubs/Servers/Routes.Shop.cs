@@ -46,7 +46,7 @@ namespace Servers
         static void Changed(Session session, Player player)
         {
             session.Push("onModifyBag", player.Bag());
-            session.Push("onModifyPlayers", new JsonObject { ["entityScore"] = player.Count(Player.ExchangePointId) });
+            session.Push("onModifyPlayers", new JsonObject { ["entityScore"] = player.Count(Player.ExchangePointId), ["fatigue"] = player.Count(Player.FatigueId) });
         }
 
         /// <summary>Goods bought with diamonds (mallItemType 0): price in diamonds, realNums of its item.</summary>

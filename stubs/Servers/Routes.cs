@@ -38,6 +38,7 @@ namespace Servers
             AddNuclear();
             AddNuclearMatch();
             AddProps();
+            AddPop();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

@@ -140,6 +140,8 @@ public class ProfileTests
             // the others at the table are not VIP: one banner, gone after its 8 s
             Engine.RunSeconds(8.5f);
             Assert.Null(Object.FindObjectOfType<UIGlory>());
+            // the room is left, so that the next start finds no game going on
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
     }
 }

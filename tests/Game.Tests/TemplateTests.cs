@@ -97,7 +97,7 @@ public class TemplateTests
         }
         // tables read whole through JsonMgr by the templates above
         Assert.Equal(2, TemplateMgr<VipTemplateMgr, VipTemplate>.Dic[1].AwardList.Count);        // VIPinfo
-        Assert.Equal(2, TemplateMgr<PopGameDataTemplateMgr, PopGameDataTemplate>.Dic[1].AwardList.Count); // PopGameAward
+        Assert.Equal(4, TemplateMgr<PopGameDataTemplateMgr, PopGameDataTemplate>.Dic[1].AwardList.Count); // PopGameAward
         Assert.All(Rows("PopSquare"), id => Assert.True(TemplateMgr<PopLineTemplateMgr, PopLineTemplate>.Dic.CheckID(id)));
         Assert.All(Rows("rankAwardPool"), id => Assert.True(TemplateMgr<AwardRankTemplateMgr, AwardRankTemplate>.Dic.CheckID(id)));
     }

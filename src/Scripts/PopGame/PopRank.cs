@@ -41,7 +41,7 @@ public class PopRank : MonoBehaviour
 		}
 		else
 		{
-			mRankNum.text = "TEXT_LABEL_RANK01";	//暂无排名
+			mRankNum.text = Localization.Get("TEXT_LABEL_RANK01");	//暂无排名
 		}
 		
 		mPlayerName.text = rankData.nickName;

@@ -2,7 +2,7 @@
 // and UIEventListener (per-object delegates).
 // A host or a test taps an object with UICamera.Click(go): the object gets OnPress(true), OnPress(false), OnClick;
 // or touches a screen point with Press(pos) ... Release(): the UI object under it gets the same, the touch stays
-// at pos while held.
+// at pos while held, and Move(pos) drags it on (OnDragOver to what it comes onto).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -71,12 +71,15 @@ public class UICamera : MonoBehaviour
     }
 
     static GameObject m_pressed;
+    static GameObject m_hovered;
+    static bool m_dragged;
 
     // A touch held down at a screen point (pixels): the object it hits gets OnPress(true); false when none is hit.
     public static bool Press(Vector2 pos)
     {
         m_currentCamera = mainCamera;
         m_pressed = m_currentCamera != null ? Hit(m_currentCamera, pos) : null;
+        m_dragged = false;
         if (m_pressed == null)
         {
             return false;
@@ -88,13 +91,41 @@ public class UICamera : MonoBehaviour
         return true;
     }
 
-    // The held touch lifts: the object it pressed gets OnPress(false) and OnClick.
+    // The held touch moves to a screen point: the first move starts a drag, and the pressed object gets OnDragOver;
+    // then each object the touch comes onto gets OnDragOver. False when no touch is held.
+    public static bool Move(Vector2 pos)
+    {
+        if (m_pressed == null)
+        {
+            return false;
+        }
+        if (!m_dragged)
+        {
+            m_dragged = true;
+            m_hovered = m_pressed;
+            Notify(m_pressed, "OnDragOver", m_pressed);
+        }
+        m_touch.pos = pos;
+        lastWorldPosition = m_currentCamera.ScreenToWorldPoint(pos);
+        GameObject go = Hit(m_currentCamera, pos);
+        if (go != m_hovered)
+        {
+            m_hovered = go;
+            Notify(go, "OnDragOver", m_pressed);
+        }
+        return true;
+    }
+
+    // The held touch lifts: the object it pressed gets OnPress(false), and OnClick unless the touch was dragged.
     public static void Release()
     {
         GameObject go = m_pressed;
         m_pressed = null;
         Notify(go, "OnPress", false);
-        Notify(go, "OnClick", null);
+        if (!m_dragged)
+        {
+            Notify(go, "OnClick", null);
+        }
     }
 
     // The UI object whose box collider holds the point: of several, the last in the UI's order (drawn on top).
@@ -160,6 +191,14 @@ public class UIEventListener : MonoBehaviour
         if (onPress != null)
         {
             onPress(gameObject, isPressed);
+        }
+    }
+
+    void OnDragOver(GameObject draggedObject)
+    {
+        if (onDragOver != null)
+        {
+            onDragOver(gameObject);
         }
     }
 }
