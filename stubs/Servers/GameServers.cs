@@ -68,6 +68,13 @@ namespace Servers
             set { lock (m_store.Lock) m_store.NewPlayerLevel = value; }
         }
 
+        /// <summary>How long a round of a prize or free match lasts, in seconds (60 unless set).</summary>
+        public int MatchSeconds
+        {
+            get { lock (m_store.Lock) return m_store.MatchSeconds; }
+            set { lock (m_store.Lock) m_store.MatchSeconds = value; }
+        }
+
         /// <summary>How long a boss room's boss stays before it gets away, in seconds (90 unless set).</summary>
         public int BossSeconds
         {

@@ -24,15 +24,17 @@ namespace Servers
         public string NickName;
         public bool Robot;
         public Player Player;
+        /// <summary>At a prize or free match the seat plays with the match's chips (its token) instead of gold.</summary>
+        public bool PlaysChips;
         long m_gold;
 
-        /// <summary>The seat's gold: the player's own, for the session's player.</summary>
+        /// <summary>The seat's gold (or chips): the player's own gold, for the session's player.</summary>
         public long Gold
         {
-            get { return Player != null ? Player.Gold : m_gold; }
+            get { return Player != null && !PlaysChips ? Player.Gold : m_gold; }
             set
             {
-                if (Player != null)
+                if (Player != null && !PlaysChips)
                     Player.Gold = value;
                 else
                     m_gold = value;
@@ -53,6 +55,8 @@ namespace Servers
                 ["equipment"] = new JsonObject { [Player.FirstGun.ToString()] = 1 },
             };
             info["chairID"] = Chair;
+            if (PlaysChips)
+                info["token"] = m_gold;
             return info;
         }
     }

@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N --maintenance MINUTES --maintenance-in MINUTES --days N --rank-minutes N --level N --boss-seconds N --race-minutes N.
+// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N --maintenance MINUTES --maintenance-in MINUTES --days N --rank-minutes N --level N --boss-seconds N --race-minutes N --match-seconds N.
 using System;
 using System.Threading;
 
@@ -8,7 +8,7 @@ namespace Servers
     {
         static int Main(string[] args)
         {
-            int update = 0, maintenance = 0, maintenanceIn = 0, days = 0, rankMinutes = 0, level = 1, bossSeconds = 90, raceMinutes = 0, http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
+            int update = 0, maintenance = 0, maintenanceIn = 0, days = 0, rankMinutes = 0, level = 1, bossSeconds = 90, raceMinutes = 0, matchSeconds = 60, http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
@@ -25,8 +25,9 @@ namespace Servers
                     case "--level": level = int.Parse(value); i++; break;
                     case "--boss-seconds": bossSeconds = int.Parse(value); i++; break;
                     case "--race-minutes": raceMinutes = int.Parse(value); i++; break;
+                    case "--match-seconds": matchSeconds = int.Parse(value); i++; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2] [--maintenance MINUTES] [--maintenance-in MINUTES] [--days N] [--rank-minutes N] [--level N] [--boss-seconds N] [--race-minutes N]");
+                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2] [--maintenance MINUTES] [--maintenance-in MINUTES] [--days N] [--rank-minutes N] [--level N] [--boss-seconds N] [--race-minutes N] [--match-seconds N]");
                         return 1;
                 }
             }
@@ -40,6 +41,7 @@ namespace Servers
                 servers.BossSeconds = bossSeconds;
                 if (raceMinutes > 0)
                     servers.RaceDay = TimeSpan.FromMinutes(raceMinutes);
+                servers.MatchSeconds = matchSeconds;
                 // a window that starts later lasts half an hour unless --maintenance says how long
                 if (maintenance > 0 || maintenanceIn > 0)
                     servers.Maintain(maintenance > 0 ? maintenance : 30, maintenanceIn);

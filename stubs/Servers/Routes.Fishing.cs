@@ -17,6 +17,9 @@ namespace Servers
             Bound("gameFrame.frameHandler.entryRoom", (player, msg) =>
             {
                 int roomId = Json.Int(msg, "roomID");
+                JsonObject match = EnterMatch(player, roomId);
+                if (match != null)
+                    return match;
                 foreach (KeyValuePair<int, int[]> kind in s_rooms)
                 {
                     if (Array.IndexOf(kind.Value, roomId) >= 0)
@@ -31,6 +34,7 @@ namespace Servers
                 Leave(session.Player);
                 Table table = new Table(Json.Int(msg, "roomID"), session.Player);
                 session.Player.Table = table;
+                StartMatch(session, table);
                 session.Push("sitDownSuccess", new JsonObject
                 {
                     ["roomID"] = table.RoomId,
@@ -60,7 +64,7 @@ namespace Servers
                     return null;
                 JsonObject dead = seat == null ? null : session.Player.Table.Hit(seat, Json.Int(msg, "gunID"), msg["fishes"] as JsonObject, msg["bombFishes"] as JsonObject);
                 if (dead != null)
-                    Killed(session, seat, dead);
+                    Killed(session, seat, MatchKill(session, seat, dead));
                 if (dead != null && seat.Player == session.Player)
                     Caught(session, session.Player, dead["FishList"].AsArray());
                 return null;
@@ -87,6 +91,7 @@ namespace Servers
             if (player.Table != null)
             {
                 player.Table.Timer.Dispose();
+                KeepChips(player);
                 player.Table = null;
             }
         }
@@ -107,6 +112,7 @@ namespace Servers
                 if (shot != null)
                     session.Push("otherGunShoot", shot, true);
                 TickBoss(session, table);
+                TickMatch(session, table);
             }
         }
     }

@@ -39,6 +39,7 @@ namespace Servers
                         list.Add(room);
                     }
                 }
+                MatchRooms(player, kind, list);
                 return new JsonObject { ["infoArray"] = list };
             });
             Bound("gameFrame.frameHandler.leaveServer", (player, msg) => new JsonObject { ["result"] = 0 });

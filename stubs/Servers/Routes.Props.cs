@@ -99,7 +99,7 @@ namespace Servers
                     won += Json.Int(fish.AsObject(), "award");
                 Gained(session, seat.Player, won, DateTime.UtcNow);
                 kill["exp"] = seat.Player.Exp;
-                kill["gold"] = seat.Gold;
+                kill[seat.PlaysChips ? "token" : "gold"] = seat.Gold;
             }
             session.Push("onDeleteFish", kill, true);
         }

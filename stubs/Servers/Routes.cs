@@ -34,6 +34,7 @@ namespace Servers
             AddStart();
             AddProfile();
             AddFishing();
+            AddPrizeMatch();
             AddRewards();
             AddNuclear();
             AddNuclearMatch();

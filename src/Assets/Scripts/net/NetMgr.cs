@@ -121,6 +121,7 @@ public class NetMgr : MonoSingleton<NetMgr>
         Net.On(NotifyPro.ON_CatchBoss, OnCatchBoss);
         Net.On(NotifyPro.ON_Skill, OnBossSkill);
         Net.On(NotifyPro.ON_bossFled, OnBossFled);
+        Net.On(NotifyPro.ON_NewGameStart, OnNewGameStart);
     }
     #endregion
 
@@ -220,6 +221,11 @@ public class NetMgr : MonoSingleton<NetMgr>
         if (callBack != null)
         {
             callBack(res);
+        }
+        if (msg.result == EnterRoomResult.CHALLENGE_AGAIN)
+        {
+            Utils.Notify(UIGameMsgType.UINotify_EnterPrizeRoomAgain, roomId);
+            return;
         }
         if (msg.result != EnterRoomResult.SUCCESS)
         {
@@ -937,6 +943,18 @@ public class NetMgr : MonoSingleton<NetMgr>
         Singleton<GrandPrixMgr>.Instance().RoomTopScore = msg.selfscore;
         Singleton<GrandPrixMgr>.Instance().Award = msg.award;
         Utils.Notify(UIGameMsgType.UINotify_LastRankPrizeRoom, msg.roomId);
+    }
+
+    /// <summary>
+    /// 比赛即将开始的提示
+    /// </summary>
+    void OnNewGameStart(JsonObject js)
+    {
+        ON_NewGameStart msg = new ON_NewGameStart(js);
+        PrizeRoom room = new PrizeRoom();
+        room.RoomID = msg.RoomID;
+        room.RoomName = msg.RoomName;
+        Utils.Notify(UIGameMsgType.UINotify_MatchStart, room);
     }
 
     void OnGetBossAward(JsonObject js)

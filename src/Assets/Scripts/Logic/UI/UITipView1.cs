@@ -76,7 +76,7 @@ public class UITipView1 : MonoBehaviour
 
     private void OnEnsure(GameObject go)
     {
-        MonoSingleton<NetMgr>.Instance().RequestRegistration(prizeRoom.RoomID, true);
+        MonoSingleton<NetMgr>.Instance().RequestRegistration(prizeRoom.RoomID, prizeRoom.Type == PrizeMatchType.WHOLE_DAY_OPEN);
         gameObject.SetActive(false);
     }
 

@@ -1,0 +1,200 @@
+using FrameWork;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+// The prize and free matches from the start, against the servers' stand-in: the room list with its award table,
+// registering and cancelling, the room that fills and is about to open, a fee the player can't pay, a round played to
+// its result and award, and entering again once the chips are spent.
+public class PrizeMatchTests
+{
+    const string List = "UI Root/AwardSelectRoom(Clone)/";
+    const string Room = "UI Root/GrandPrix(Clone)/";
+    const string End = "UI Root/UIGrandGameOver(Clone)/";
+
+    static Servers.GameServers InList(string account, int matchSeconds = 60)
+    {
+        Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0);
+        servers.PlayerLevel = 6;
+        servers.MatchSeconds = matchSeconds;
+        GameWorld.Boot(servers);
+        Assert.True(GameWorld.EnterHall(account));
+        UICamera.Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1002").gameObject);
+        Assert.True(GameWorld.Pump(() => Shown(List + "ListBg/UIGrid/3101")));
+        return servers;
+    }
+
+    static bool Shown(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    static void Click(string path)
+    {
+        Assert.True(Shown(path), path);
+        UICamera.Click(GameObject.Find(path));
+        Engine.Step();
+    }
+
+    static void Tab(int tab, int roomId)
+    {
+        Click(List + "Tab/" + tab);
+        Assert.True(GameWorld.Pump(() => Shown(List + "ListBg/UIGrid/" + roomId)));
+    }
+
+    // the room's cell shows this button, and that count of players
+    static bool Cell(int roomId, string button, string players)
+    {
+        string cell = List + "ListBg/UIGrid/" + roomId + "/";
+        return Shown(cell + button) && Label(cell + "MatcherNum") == players;
+    }
+
+    // clicks there and waits for the list the game asks for again after the answer
+    static void ClickAndRelist(string path, int roomId)
+    {
+        PrizeRoom listed = Singleton<RoomMgr>.Instance().PrizeRoomById(roomId);
+        UICamera.Click(GameObject.Find(path));
+        Assert.True(GameWorld.Pump(() => Singleton<RoomMgr>.Instance().PrizeRoomById(roomId) != listed));
+        Engine.Step();
+    }
+
+    // from the free room's cell, signing up at the tip, up to the seated room
+    static void EnterTheFreeRoom()
+    {
+        Click(List + "ListBg/UIGrid/3101/JoinBtn");
+        Assert.Equal("免费赛", Label(List + "TipIsOrNot/RoomName"));
+        Click(List + "TipIsOrNot/Ensure");
+        Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.GRANDPRIX) != null));
+    }
+
+    static Player Self
+    {
+        get { return Singleton<GameMgr>.Instance().Self; }
+    }
+
+    [Fact]
+    public void TheListShowsTheRoomsAndAwards_SigningUpAndCancellingChangeTheState_AFullRoomIsAboutToOpen()
+    {
+        using (InList("prizelist"))
+        {
+            Assert.Equal("免费赛", Label(List + "ListBg/UIGrid/3101/MatchName"));
+            Assert.Equal("可挑战3次", Label(List + "ListBg/UIGrid/3101/ChallengeCount"));
+            Click(List + "ListBg/UIGrid/3101/DescBtn");
+            Assert.True(GameWorld.Pump(() => Shown(List + "RoomDesc")));
+            Assert.Equal("每次挑战获得500代币，比赛结束时按积分排名发放奖励", Label(List + "RoomDesc/DescBg/List1/content"));
+            Assert.Equal("第2-3名", Label(List + "RoomDesc/DescBg/List2/1/rank"));
+            Assert.Equal("2000", Label(List + "RoomDesc/DescBg/List2/1/Grid/Item(Clone)/Num"));
+            Click(List + "RoomDesc/CloseBtn");
+
+            Tab(1, 3201);
+            Assert.True(Cell(3201, "ApplyBtn", "2/4"));
+            Click(List + "ListBg/UIGrid/3201/ApplyBtn");
+            Assert.True(GameWorld.Pump(() => Shown(List + "TipIsOrNot")));
+            Assert.Equal("等级达到6级", Label(List + "TipIsOrNot/Condition"));
+            ClickAndRelist(List + "TipIsOrNot/Ensure", 3201);
+            Assert.True(Cell(3201, "CancelApplyBtn", "3/4"));
+            Assert.Equal(500UL, Self.Money);
+
+            Click(List + "ListBg/UIGrid/3201/CancelApplyBtn");
+            Assert.Equal("确定取消报名吗？报名费将退还", GameWorld.Child(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg").GetComponent<UILabel>().text);
+            ClickAndRelist("UI Root/TwoButtonPopView(Clone)/TweenRoot/Ensure", 3201);
+            Assert.True(Cell(3201, "ApplyBtn", "2/4"));
+            Assert.Equal(1000UL, Self.Money);
+
+            // signed up again, the last seat is taken a few seconds later
+            Click(List + "ListBg/UIGrid/3201/ApplyBtn");
+            Assert.True(GameWorld.Pump(() => Shown(List + "TipIsOrNot")));
+            Click(List + "TipIsOrNot/Ensure");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.MATCHSTARTTIP) != null));
+            Assert.Equal("千元争霸赛即将开赛，快去参加吧！", GameWorld.Child(EN_UI_TYPE.MATCHSTARTTIP, "bg/TipMsg").GetComponent<UILabel>().text);
+            Assert.True(GameWorld.Pump(() => Cell(3201, "JoinBtn", "4/4")));
+        }
+    }
+
+    [Fact]
+    public void SigningUpWithoutTheEntryFee_GivesTheGamesMessage()
+    {
+        using (InList("nodiamonds"))
+        {
+            Tab(3, 3301);
+            Click(List + "ListBg/UIGrid/3301/JoinBtn");
+            Click(List + "TipIsOrNot/Ensure");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.TWOBUTTONPOPVIEW) != null));
+            Assert.Equal("钻石不足", GameWorld.Child(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/TipMsg").GetComponent<UILabel>().text);
+            Assert.Equal(0, Singleton<RoomMgr>.Instance().PrizeRoomById(3301).IsRegistration);
+        }
+    }
+
+    [Fact]
+    public void ARoundIsPlayedWithTheMatchChips_WhenItsTimeIsUpTheResultShowsTheRankAndAnAwardThatReachesTheBag()
+    {
+        using (InList("roundplayer", 6))
+        {
+            EnterTheFreeRoom();
+            Assert.Equal("免费赛", Label(Room + "NameAndTime/RoomName"));
+            Assert.Equal(500, Self.Chips);
+            Assert.Equal(1000UL, Self.Money);
+            Assert.True(GameWorld.Pump(() => Label(Room + "NameAndTime/LeftTime") != ""));
+
+            // a held press spends chips, not gold
+            Assert.True(UICamera.Press(new Vector3(640f, 460f, 0f)));
+            Assert.True(GameWorld.Pump(() => Self.Chips < 500));
+            UICamera.Release();
+            Assert.Equal(1000UL, Self.Money);
+
+            Assert.True(GameWorld.Pump(() => Shown(End + "TimeUp/Success")));
+            int rank = Singleton<GrandPrixMgr>.Instance().RoomRank;
+            Assert.Equal(rank.ToString(), Label(End + "TimeUp/Success/MingCiLabel"));
+            Assert.Equal(rank.ToString(), Label(Room + "NameAndTime/Rank"));
+            int award = int.Parse(Label(End + "TimeUp/Success/BottomLabel/JiangLi/JiangLi(Clone)/Num"));
+            Assert.True(GameWorld.Pump(() => Self.Money == 1000UL + (ulong)award));
+
+            Click(End + "TimeUp/Success/EnsureButton");
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && Shown(List + "ListBg/UIGrid/3101")));
+        }
+    }
+
+    // a bet of 100 held at the sea until the chips are spent
+    static void SpendTheChips()
+    {
+        for (int i = 0; i < 9; i++)
+            Click(Room + "Players/Player_0/m_cannon/Gun6001(Clone)/PlussGun");
+        Assert.True(UICamera.Press(new Vector3(640f, 460f, 0f)));
+        Assert.True(GameWorld.Pump(() => Shown(End + "ChipsUseUp/1_ButtonAgain")));
+        UICamera.Release();
+    }
+
+    [Fact]
+    public void SpentChipsOfferAnotherChallenge_FromTheListAndFromTheRoomWhileChallengesAreLeft()
+    {
+        using (InList("againplayer"))
+        {
+            EnterTheFreeRoom();
+            SpendTheChips();
+            Assert.Equal("2", Label(End + "ChipsUseUp/1_CanChallengeNum"));
+            Click(End + "ChipsUseUp/1_ButtonQuit");
+
+            // from the list: a challenge again, with the challenges left
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && Shown(List + "ListBg/UIGrid/3101/JoinBtn")));
+            Engine.Step();
+            Click(List + "ListBg/UIGrid/3101/JoinBtn");
+            Assert.True(GameWorld.Pump(() => Shown(List + "ReStartGame(Clone)/ReStart")));
+            Assert.Equal("2", Label(List + "ReStartGame(Clone)/CanChallengeNum"));
+            Click(List + "ReStartGame(Clone)/ReStart");
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.GRANDPRIX) != null && Self.Chips == 500));
+
+            // from the room's end view: the next challenge's chips at once
+            SpendTheChips();
+            Assert.Equal("1", Label(End + "ChipsUseUp/1_CanChallengeNum"));
+            Click(End + "ChipsUseUp/1_ButtonAgain");
+            Assert.True(GameWorld.Pump(() => Self.Chips == 500 && Singleton<GrandPrixMgr>.Instance().ChallengeNum == 0));
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
+        }
+    }
+}
