@@ -38,7 +38,7 @@ namespace Servers
                 skills[kind.ToString()] = new JsonObject
                 {
                     ["lv"] = RageLevels[kind],
-                    ["value"] = 0,
+                    ["value"] = RageEnergy,
                     ["unlock"] = RageUnlocked(kind) ? 1 : 0,
                     ["state"] = kind == RageSkill ? 1 : 0,
                 };

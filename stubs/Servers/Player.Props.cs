@@ -3,7 +3,8 @@
 // paid. The sea now and then lets in a special fish of the fish table: bombs (a local bomb takes the fish the client
 // found around it, a full-screen bomb every fish but the kings, a freeze bomb stops the sea), similar bombs (every
 // fish of their kind), combination fish, the poker fish (its card hand sets its rate) and the crab (its roulette is
-// dealt after). The bomb props kill as the client rules: the torpedo fish worth up to 20, the full-screen bomb all
+// dealt after). The installed rage skill fills with the player's shots (2 a shot), then lasts its time, while its
+// bullets kill the fish they touch at its chance. The bomb props kill as the client rules: the torpedo fish worth up to 20, the full-screen bomb all
 // but bosses and kings, the nuclear bomb all but kings and super bosses.
 using System;
 using System.Collections.Generic;
@@ -16,6 +17,16 @@ namespace Servers
         public long Exp;
         /// <summary>Until when the double-exp prop doubles the exp of kills.</summary>
         public DateTime DoubleExpUntil;
+        /// <summary>The installed rage skill's energy, which each shot raises; and until when the skill, once full, lasts.</summary>
+        public int RageEnergy;
+        public DateTime RageUntil;
+
+        /// <summary>The installed rage skill's row (pubSkill), or null.</summary>
+        public JsonObject RageRow()
+        {
+            return RageSkill == 0 ? null : Tables.Row("pubSkill", RageSkill * 1000 + RageLevels[RageSkill]);
+        }
+
         /// <summary>The crab's roulette the player won, while not yet drawn: its wheels and where they stop; else null.</summary>
         public JsonObject Precious;
 
@@ -54,6 +65,10 @@ namespace Servers
     {
         /// <summary>The bet of the seat's last shot: what its props and special fish pay by.</summary>
         public int Bet = 1;
+        /// <summary>The gun skill the seat holds (bought, or activated by its kills) until its bullet's hit is paid; 0: none.</summary>
+        public int Skill;
+        /// <summary>The seat's kills since its skill was last activated by them.</summary>
+        public int Kills;
     }
 
     internal sealed partial class Table
@@ -151,6 +166,28 @@ namespace Servers
                     fish["award"] = Json.Int(fish, "award") + more;
                 }
             }
+        }
+
+        /// <summary>A skill bullet of a seat hit these fish: it kills them (kings aside), each paying its multiplier x the bet
+        /// x the skill's bet; the onDeleteFish that says so (skillGold), or null when the seat holds no skill.</summary>
+        public JsonObject SkillHit(Seat seat, JsonObject fishes)
+        {
+            JsonObject skill = Tables.Row("Skill", seat.Skill);
+            int id = seat.Skill;
+            if (skill == null)
+                return null;
+            seat.Skill = 0;
+            JsonArray dead = new JsonArray();
+            long won = KillAll(seat, f => fishes != null && fishes.ContainsKey(f.Id.ToString()) && !King(f.Type), Json.Int(skill, "skillBet"), dead);
+            return new JsonObject { ["chairID"] = seat.Chair, ["FishList"] = dead, ["skillID"] = id, ["skillGold"] = won };
+        }
+
+        /// <summary>A rage bullet of a seat: each of the fish it touched dies at that chance (kings aside). The kill, or null.</summary>
+        public JsonObject RageHit(Seat seat, JsonObject fishes, double chance)
+        {
+            JsonArray dead = new JsonArray();
+            KillAll(seat, f => fishes != null && fishes.ContainsKey(f.Id.ToString()) && !King(f.Type) && m_random.NextDouble() < chance, 1, dead);
+            return dead.Count == 0 ? null : new JsonObject { ["chairID"] = seat.Chair, ["FishList"] = dead };
         }
 
         /// <summary>A bomb prop of a seat (torpedo, full-screen bomb, nuclear bomb), times bombs at once: the gold it won.</summary>

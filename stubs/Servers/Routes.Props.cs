@@ -7,7 +7,8 @@ namespace Servers
 {
     internal sealed partial class Routes
     {
-        const int PropsShort = -10;
+        const int PropsShort = -10, SkillKills = 20, RagePerShot = 2, RageHold = 3;
+        const double RageChance = 0.1;
         /// <summary>The props used at a fishing table: double exp, lock, energy, freeze, full-screen bomb, torpedo, nuclear bomb.</summary>
         static readonly int[] s_tableProps = { 4001, 4011, 4012, 4013, 4014, 4020, 4021 };
 
@@ -21,6 +22,29 @@ namespace Servers
                     : UseProps(session, Json.Int(msg, "itemID"), 1, Json.Int(msg, "num") == 1, msg["data"] as JsonObject);
             Connector["gameFrame.playerHandler.useMultiProps"] = (session, msg) =>
                 UseProps(session, Json.Int(msg, "itemID"), Math.Max(1, Json.Int(msg, "num")), false, null);
+            // the gun skill: bought (its price from the Skill table), fired (releaseGunSkill), its bullet's hit paid (skillCal)
+            Bound("gameFrame.frameHandler.buyGunSkill", (player, msg) =>
+            {
+                Seat seat = player.Table == null ? null : player.Table.Seats[0];
+                JsonObject skill = Tables.Row("Skill", Json.Int(msg, "skillID"));
+                if (seat == null || skill == null)
+                    return new JsonObject { ["result"] = -1 };
+                if (seat.Skill != 0)
+                    return new JsonObject { ["result"] = -9, ["info"] = new JsonObject { ["skillID"] = seat.Skill, ["isRelease"] = false } };
+                if (!Pay(player, skill["price"] as JsonObject ?? new JsonObject()))
+                    return new JsonObject { ["result"] = -8 };
+                seat.Skill = Json.Int(msg, "skillID");
+                return new JsonObject { ["result"] = 0 };
+            });
+            Connector["gameFrame.frameHandler.releaseGunSkill"] = (session, msg) => null;
+            Connector["gameFrame.frameHandler.skillCal"] = (session, msg) =>
+            {
+                Seat seat = PlayedSeat(session, msg);
+                JsonObject dead = seat == null ? null : session.Player.Table.SkillHit(seat, msg["fishes"] as JsonObject);
+                if (dead != null)
+                    Killed(session, seat, dead);
+                return null;
+            };
             // the crab's roulette: type 1 deals it, type 2 pays where it stopped (the item times the multiplier)
             Bound("gameFrame.frameHandler.dealLateAction", (player, msg) =>
             {
@@ -38,6 +62,21 @@ namespace Servers
                 }
                 return new JsonObject { ["code"] = 0, ["actionId"] = 1001, ["info"] = wheel.DeepClone() };
             });
+            // the rage skill: the player's shots fill it, its bullets' hits may kill what they touched (and slow or
+            // freeze it: onRageSkillFish); the table's own routes answer first
+            Route shoot = Connector["gameFrame.frameHandler.gunShoot"], hurt = Connector["gameFrame.frameHandler.hurtFish"];
+            Connector["gameFrame.frameHandler.gunShoot"] = (session, msg) =>
+            {
+                JsonObject answer = shoot(session, msg);
+                Rage(session, PlayedSeat(session, msg));
+                return answer;
+            };
+            Connector["gameFrame.frameHandler.hurtFish"] = (session, msg) =>
+            {
+                JsonObject answer = hurt(session, msg);
+                RageHit(session, PlayedSeat(session, msg), msg);
+                return answer;
+            };
             Bound("gameFrame.gmHandler.callFishByType", (session, player, msg) =>
             {
                 JsonObject fish = player.Table == null ? null : player.Table.Call(Json.Int(msg, "fishType"), DateTime.UtcNow);
@@ -78,6 +117,54 @@ namespace Servers
             return new JsonObject { ["result"] = 0 };
         }
 
+        /// <summary>A shot of the session's player raises its rage energy; full, the rage skill starts: both pushed
+        /// (onNotifyRageSkill: skillTime the ms it lasts, -1 while it fills).</summary>
+        void Rage(Session session, Seat seat)
+        {
+            Player player = seat == null ? null : seat.Player;
+            JsonObject row = player == null ? null : player.RageRow();
+            DateTime now = DateTime.UtcNow;
+            if (row == null || now < player.RageUntil)
+                return;
+            player.RageEnergy += RagePerShot;
+            int time = -1;
+            if (player.RageEnergy >= Json.Int(row, "energy"))
+            {
+                player.RageEnergy = 0;
+                time = Json.Int(row, "skillLastTime") * 1000;
+                player.RageUntil = now.AddMilliseconds(time);
+            }
+            session.Push("onNotifyRageSkill", new JsonObject
+            {
+                ["chairID"] = seat.Chair,
+                ["skillID"] = player.RageSkill * 1000 + player.RageLevels[player.RageSkill],
+                ["skillTime"] = time,
+                ["skillValue"] = player.RageEnergy,
+            }, true);
+        }
+
+        /// <summary>A rage bullet's hit while the player's rage lasts: the fish it touched (rageFishes) die at the skill's
+        /// chance; a slowing or freezing skill holds the others for a while (onRageSkillFish).</summary>
+        void RageHit(Session session, Seat seat, JsonObject msg)
+        {
+            Player player = seat == null ? null : seat.Player;
+            JsonObject row = player == null ? null : player.RageRow();
+            JsonObject fishes = msg["rageFishes"] as JsonObject;
+            if (row == null || Json.Int(msg, "rageSkillId") <= 0 || DateTime.UtcNow >= player.RageUntil || fishes == null)
+                return;
+            string chance = Json.Str(row, "Probabilty");
+            JsonObject dead = session.Player.Table.RageHit(seat, fishes, chance.Length > 0 ? double.Parse(chance) : RageChance);
+            if (dead != null)
+                Killed(session, seat, dead);
+            if (player.RageSkill != 201 && fishes.Count > 1)
+            {
+                JsonObject held = new JsonObject();
+                foreach (System.Collections.Generic.KeyValuePair<string, JsonNode> fish in fishes)
+                    held[fish.Key] = RageHold;
+                session.Push("onRageSkillFish", new JsonObject { ["fishIDs"] = held, ["skillType"] = player.RageSkill * 1000, ["skillID"] = Json.Int(msg, "rageSkillId"), ["fishID"] = int.Parse(System.Linq.Enumerable.First(fishes).Key) });
+            }
+        }
+
         /// <summary>The exp of the gold a kill won, for the session's own player: pushes the new level when it went up.
         /// Answers the exp gained.</summary>
         long Gained(Session session, Player player, long won, DateTime now)
@@ -94,6 +181,15 @@ namespace Servers
         {
             if (seat.Player != null)
             {
+                // every 20th kill activates the player's gun skill, when it holds none
+                int skill = seat.Player.Guns[seat.Player.EquippedGun].SkillId;
+                if (!kill.ContainsKey("skillGold") && ++seat.Kills >= SkillKills && seat.Skill == 0 && Tables.Row("Skill", skill) != null)
+                {
+                    seat.Kills = 0;
+                    seat.Skill = skill;
+                    kill["skillID"] = skill;
+                    kill["skillValue"] = Json.Int(Tables.Row("Skill", skill), "skillBet");
+                }
                 long won = 0;
                 foreach (JsonNode fish in kill["FishList"].AsArray())
                     won += Json.Int(fish.AsObject(), "award");

@@ -270,4 +270,70 @@ public class PropsTests
             Leave();
         }
     }
+
+    [Fact]
+    public void TheGunSkillIsBoughtWithDiamonds_ATapFiresItsBullet_WhoseHitIsPaidAndEndsIt()
+    {
+        using (InRoom("skillplayer", 1))
+        {
+            UIPlayer seat = Singleton<GameMgr>.Instance().UIPlayerList[0];
+            // no diamonds: the skill can't be bought
+            Click(Room + "/Right/BulletSkill");
+            Assert.True(GameWorld.Pump(() => GameWorld.PopText() == Localization.Get("TEXT_BUY_SKILL_-8")));
+            UICamera.Click(GameWorld.Child(EN_UI_TYPE.RECHARGEVIEW, "BgFrame/Head/BackButton").gameObject);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.RECHARGEVIEW) == null));
+
+            JsonObject diamonds = new JsonObject();
+            diamonds["userParam"] = new JsonObject { ["diamond"] = 100 };
+            Request("gameFrame.gmHandler.setPlayerInfo", diamonds);
+            Assert.True(GameWorld.Pump(() => Self.Diamond == 100));
+            Engine.RunSeconds(1.1f);
+            Click(Room + "/Right/BulletSkill");
+            Assert.True(GameWorld.Pump(() => Self.CurSkill.curType == EN_SKILL_STATUS.CLICK && Self.Diamond == 90));
+            Assert.NotNull(seat.CurSkill);
+            Assert.True(GameObject.Find(Room + "/Right/BulletSkill/CanUse").activeSelf);
+            Assert.Equal("30", GameObject.Find(Room + "/Right/BulletSkill/Time").GetComponent<UILabel>().text);
+
+            // a tap fires the skill's bullet; its hit is paid, and the skill ends
+            Tap(Vector3.zero);
+            Assert.Equal(EN_SKILL_STATUS.FIRE, Self.CurSkill.curType);
+            Assert.Null(seat.CurSkill);
+            Assert.True(GameWorld.Pump(() => Self.CurSkill.curType == EN_SKILL_STATUS.END));
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheRageSkillFillsWithShots_ThenItsIconCoolsDownWhileItsBulletsHitTheFish()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.EnterHall("rageplayer"));
+            // the cannon to level 2 (2000 gold, as the forge asks), which installs the first rage skill
+            JsonObject gold = new JsonObject();
+            gold["userParam"] = new JsonObject { ["money"] = 5000 };
+            Request("gameFrame.gmHandler.setPlayerInfo", gold);
+            JsonObject gun = new JsonObject();
+            gun["gunId"] = 6001;
+            Request(RequestPro.equipmentLevelUp, gun);
+            bool known = false;
+            Singleton<RageSkillMgr>.Instance().GetSkillInfo(() => known = true);
+            Assert.True(GameWorld.Pump(() => known && Self.CurRageSkill != null));
+            Assert.True(GameWorld.EnterRegularRoom());
+
+            // held fire fills the energy bar, then the skill starts: its icon and cooldown show, its bullets go out
+            SinglRageSkill rage = Self.CurRageSkill;
+            Assert.True(UICamera.Press(Camera.main.WorldToScreenPoint(new Vector3(0f, 1f, 0f))));
+            Assert.True(GameWorld.Pump(() => rage.time < 0 && rage.energy > 0));
+            Assert.True(GameWorld.Pump(() => rage.time > 0));
+            UICamera.Release();
+            Assert.Equal(rage.template.Name, GameObject.Find(Room + "/RageSkillIcon/Main/Label").GetComponent<UILabel>().text);
+            UISprite cd = GameObject.Find(Room + "/RageSkillIcon/Main/cd").GetComponent<UISprite>();
+            Engine.RunSeconds(2f);
+            Assert.InRange(cd.fillAmount, 0.05f, 0.5f);
+            Assert.True(GameWorld.Pump(() => rage.time < 0));
+            Leave();
+        }
+    }
 }

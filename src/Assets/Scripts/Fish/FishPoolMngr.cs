@@ -1671,7 +1671,7 @@ public class FishPoolMngr : MonoBehaviour
         if (Singleton<GameMgr>.Instance().IsPlaying && UIMgr.Instance().IsShow(EN_UI_TYPE.REGULARROOM))
         {
             fs.UpdateShow();
-            buffList.ForEach(i => { i.Update(); });
+            new List<FishThunderBuff>(buffList).ForEach(i => { i.Update(); });
         }
     }
 

@@ -674,6 +674,22 @@ public class NetMgr : MonoSingleton<NetMgr>
         {
             Singleton<FishDeadActionMgr>.Instance().Refresh(js);
         }
+        // 技能子弹的收获结束技能；击杀激活技能
+        if (player.IsPlayer && (msg.isSkill || msg.skillID > 0))
+        {
+            if (msg.isSkill)
+            {
+                player.CurSkill.curType = EN_SKILL_STATUS.END;
+            }
+            else
+            {
+                player.CurSkill.skillId = msg.skillID;
+                player.CurSkill.skillRate = msg.skillRate;
+                player.CurSkill.isGetFromBuy = false;
+                player.CurSkill.curType = EN_SKILL_STATUS.ACTIVE;
+            }
+            Utils.Notify(UIGameMsgType.UINotify_Refresh_SKill, player.ChairId);
+        }
     }
 
     void OnClearFish(JsonObject js)
@@ -808,7 +824,13 @@ public class NetMgr : MonoSingleton<NetMgr>
         {
             return;
         }
-        FishPoolMngr.Instance().AddThunderBuff(Utils.GetJson(js, "fishIDs"), (EN_RAGESKILL_TYPE)Utils.GetInt(js, "skillType", 0), Utils.GetInt(js, "fishID", -1));
+        JsonObject fishes = Utils.GetJson(js, "fishIDs");
+        FishPoolMngr.Instance().AddThunderBuff(fishes, (EN_RAGESKILL_TYPE)Utils.GetInt(js, "skillType", 0), Utils.GetInt(js, "fishID", -1));
+        RageSkillTemplate rage = TemplateMgr<RageSkillTemplateMgr, RageSkillTemplate>.Dic[Utils.GetInt(js, "skillID", -1)];
+        if (rage != null)
+        {
+            Utils.ForEach(fishes, (k, v) => FishPoolMngr.Instance().AddBuffOnFish(Utils.TryParseInt(k), rage, Utils.TryParseFloat(v)));
+        }
     }
 
     void OnDealLateAction(JsonObject js)
