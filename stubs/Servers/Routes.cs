@@ -40,6 +40,7 @@ namespace Servers
             AddNuclearMatch();
             AddProps();
             AddPop();
+            AddMajor();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

@@ -52,9 +52,11 @@ static class GameWorld
         Engine.LoadScene(Host.Scenes.First);
     }
 
-    // what the game works out once a run: the hot-fix checks of each type, the build type
+    // what the game works out once a run: the hot-fix checks of each type, the build type; and a room the last
+    // test sat in (the room kind stays while playing)
     static void ForgetTheLastRun()
     {
+        Singleton<GameMgr>.Instance().IsPlaying = false;
         const System.Reflection.BindingFlags Static = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
         foreach (string once in new[] { "checkFixOver", "alreadyCheckThisTime" })
             ((System.Collections.IDictionary)typeof(HotFix).GetField(once, Static).GetValue(null)).Clear();

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 武器世界、玛丽世界里的一个格子：图标类型，动画状态（normal、gray、flash、celebrate），边框
+/// 武器世界、玛丽世界里的一个格子：图标类型（格子的图片名），动画状态（normal、gray、flash、celebrate），边框
 /// </summary>
 public class Cell : MonoBehaviour
 {
@@ -21,6 +21,11 @@ public class Cell : MonoBehaviour
     public CellType CellType
     {
         get { return m_cellType; }
+        private set
+        {
+            m_cellType = value;
+            GetComponent<UISprite>().spriteName = value.ToString();
+        }
     }
 
     void Awake()
@@ -33,18 +38,17 @@ public class Cell : MonoBehaviour
         //转动中，不停换图标
         if (m_rolling)
         {
-            m_cellType = MajorDefine.RandomType;
+            CellType = MajorDefine.RandomType;
         }
     }
 
     /// <summary>
-    /// 设置格子的图标，停止转动，播放常规动画
+    /// 停止转动，播放常规动画，type 不为 None 时换成该图标
     /// </summary>
     public void ResetCell(CellType type)
     {
         m_rolling = false;
-        m_cellType = type;
-        PlayState(MajorDefine.NORMAL);
+        PlayState(MajorDefine.NORMAL, type);
     }
 
     /// <summary>
@@ -54,7 +58,7 @@ public class Cell : MonoBehaviour
     {
         if (type != CellType.None)
         {
-            m_cellType = type;
+            CellType = type;
         }
         CancelInvoke("CelebrateEnd");
         if (state == MajorDefine.CELEBRATE)
