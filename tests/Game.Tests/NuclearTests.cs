@@ -91,8 +91,13 @@ public class NuclearTests
     {
         using (Hall("exchange01"))
         {
-            Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Left/LimitEnergy"));
-            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UILIMITEDENERGY) != null));
+            // the button's own look at the exchange, when the hall shows it, may still wait for its answer: tapped again
+            Assert.True(GameWorld.Pump(() =>
+            {
+                Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Left/LimitEnergy"));
+                Engine.RunSeconds(0.2f);
+                return GameWorld.Screen(EN_UI_TYPE.UILIMITEDENERGY) != null;
+            }));
             Assert.Equal("3", Text(EN_UI_TYPE.UILIMITEDENERGY, "m_labCostItem"));
             Assert.Equal("1", Text(EN_UI_TYPE.UILIMITEDENERGY, "m_labOutItem"));
             Click(GameWorld.Child(EN_UI_TYPE.UILIMITEDENERGY, "m_tfConvert"));

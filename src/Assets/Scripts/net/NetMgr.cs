@@ -299,6 +299,7 @@ public class NetMgr : MonoSingleton<NetMgr>
             gameMgr.RefreshPlyerList(msg.playerlist_msg);
         }
         Singleton<InviteRoomMgr>.Instance().TotalFishScore = msg.totalFishScore;
+        Singleton<InviteRoomMgr>.Instance().OwnerUid = msg.ownerUid;
         if (msg.skillID > 0)
         {
             Self.CurSkill.skillId = msg.skillID;
