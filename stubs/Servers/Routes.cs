@@ -38,13 +38,10 @@ namespace Servers
             AddRewards();
             AddNuclear();
             AddNuclearMatch();
-<<<<<<< HEAD
             AddProps();
             AddPop();
             AddMajor();
-=======
             AddInviteRoom();
->>>>>>> edc4f10 (Invite room: the guild hall's treasure (or the bag's voucher) opens the room page; a voucher, or one bought for diamonds, makes a room whose 6-digit code shows, is copied and sent to the guild's feed, whose invite opens the keypad with it; the keypad's code (short or wrong ones refused) seats a player at the room; the room shows its code, the table's fish score, the players' ranking and the score levels; the owner puts a guest out, who is told so in the hall; the game takes the room's owner from the sit-down; servers' stand-in: invite tables shared by their players (shots, catches, score, leaving, kick), the guild invite; the voucher's exchange goods; tests)
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>
