@@ -134,6 +134,17 @@ public class NuclearTests
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfConvert"));
             Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 100000UL && Singleton<Bag>.Instance().GetItemNum(4021) == 0));
             Assert.Equal("10.0万", Text(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_labEnergyNum"));
+            Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
+            // and back, the other way round; then, without the energy for a bomb, not again
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfBulletBtn"));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfConvert"));
+            Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 0UL && Singleton<Bag>.Instance().GetItemNum(4021) == 1));
+            Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfConvert"));
+            Assert.Equal("核能不足，无法转换", Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfEnergyBtn"));
+            Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfConvert"));
+            Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 100000UL));
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfClose"));
             Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
 
