@@ -231,7 +231,7 @@ public class NuclearTests
             const string Hud = "UI Root/RegularRoom(Clone)/m_tfMatchRoomInfo/";
             Assert.Equal("0", GameObject.Find(Hud + "m_labBullet").GetComponent<UILabel>().text);
             Assert.Equal(Self.Score.ToString(), GameObject.Find(Hud + "m_labScore").GetComponent<UILabel>().text);
-            Assert.Equal("子弹已用完，点击屏幕继续", GameObject.Find(Hud + "m_labGameTips").GetComponent<UILabel>().text);
+            Assert.Equal("子弹已用完，点击屏幕继续", GameObject.Find(Hud + "m_tfGameTips/m_labGameTips").GetComponent<UILabel>().text);
             Assert.Equal("本轮积分：" + Self.Score, Text(EN_UI_TYPE.UINUCLEARRACESETTLE, "m_labRoundScore"));
             Assert.Equal("1", Text(EN_UI_TYPE.UINUCLEARRACESETTLE, "m_labRank"));
             Assert.True(GameWorld.Pump(() => Text(EN_UI_TYPE.UINUCLEARRACESETTLE, "m_labDiamodNum") == "20"));
