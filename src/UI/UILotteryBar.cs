@@ -114,10 +114,12 @@ public class UILotteryBar : MonoBehaviour
         else
         {
             int level = LotteryMgr.Instance().GetMaxCanGetLevelOfLottery();
+            // 房间可抽的最高档（同 LotteryMgr：最后一档只在邀请赛）
+            int top = LotteryMgr.Instance().m_lottery.Count - (GameMgr.Instance().RoomKindId == GameType.Inivite_Room ? 1 : 2);
             m_uiSlider.value = Mathf.Clamp( (float)m_player.ExchangePoint / (float)TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic[level].CostItem.Num, 0, 1);
-            if (m_player.ExchangePoint > TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic[TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic.Count - 1].CostItem.Num)
+            if (m_player.ExchangePoint > TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic[top].CostItem.Num)
             {
-                m_silderLabel.text = string.Format(Localization.Get("TEXT_UILOTTERBAR_02"), TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic[TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic.Count - 1].CostItem.Num, TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic[level].CostItem.Num);
+                m_silderLabel.text = string.Format(Localization.Get("TEXT_UILOTTERBAR_02"), TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic[top].CostItem.Num, TemplateMgr<LotteryTemplateMgr, LotteryTemplate>.Dic[level].CostItem.Num);
             }
             else
             {

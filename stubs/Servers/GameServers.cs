@@ -82,6 +82,13 @@ namespace Servers
             set { lock (m_store.Lock) m_store.BossSeconds = value; }
         }
 
+        /// <summary>How long a fish king the GM console calls stays, in seconds (0, its table's time, unless set).</summary>
+        public int KingSeconds
+        {
+            get { lock (m_store.Lock) return m_store.KingSeconds; }
+            set { lock (m_store.Lock) m_store.KingSeconds = value; }
+        }
+
         /// <summary>A maintenance window for that many minutes, from now on or from startsIn minutes on: logins answer 10
         /// while it lasts, and a player who enters before it is told when it starts.</summary>
         public void Maintain(int minutes, int startsIn = 0)

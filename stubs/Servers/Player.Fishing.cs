@@ -130,6 +130,9 @@ namespace Servers
             gone.ForEach(id => Fish.Remove(id));
             if (Fish.Count >= MaxFish)
                 return null;
+            JsonObject king = King(now);
+            if (king != null)
+                return king;
             if (now < FrozenUntil)
                 return null;
             int[] kind = Special() ?? s_sea[m_random.Next(s_sea.Length)];

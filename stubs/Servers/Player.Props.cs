@@ -4,7 +4,8 @@
 // found around it, a full-screen bomb every fish but the kings, a freeze bomb stops the sea), similar bombs (every
 // fish of their kind), combination fish, the poker fish (its card hand sets its rate) and the crab (its roulette is
 // dealt after). The installed rage skill fills with the player's shots (2 a shot), then lasts its time, while its
-// bullets kill the fish they touch at its chance. The bomb props kill as the client rules: the torpedo fish worth up to 20, the full-screen bomb all
+// bullets kill the fish they touch at its chance. A fish king visits the table now and then (its pool to the seat
+// that bet most on it). The bomb props kill as the client rules: the torpedo fish worth up to 20, the full-screen bomb all
 // but bosses and kings, the nuclear bomb all but kings and super bosses.
 using System;
 using System.Collections.Generic;
@@ -29,6 +30,8 @@ namespace Servers
 
         /// <summary>The crab's roulette the player won, while not yet drawn: its wheels and where they stop; else null.</summary>
         public JsonObject Precious;
+        /// <summary>The gold of fish kings' pools the player won and has not claimed yet.</summary>
+        public long KingAward;
 
         /// <summary>The crab's roulette for a kill at that bet: ten items (gold by the bet, diamonds, props) and six
         /// multipliers, and where the two wheels stop.</summary>
@@ -61,6 +64,12 @@ namespace Servers
         }
     }
 
+    internal sealed partial class Store
+    {
+        /// <summary>How long a fish king called by the GM console stays, in seconds (0: its table's time).</summary>
+        public int KingSeconds;
+    }
+
     internal sealed partial class Seat
     {
         /// <summary>The bet of the seat's last shot: what its props and special fish pay by.</summary>
@@ -81,6 +90,78 @@ namespace Servers
         static readonly int[] s_pokerRates = { 0, 20, 30, 40, 50, 80, 100, 120, 150, 200, 300 };
 
         public DateTime FrozenUntil;
+
+        /// <summary>The fish king of the room (the fishKing table's king of its room name): when it comes next (a minute
+        /// after the player sits, then every three), its fish while it swims, until when, its gold pool (grown by
+        /// the hits on it) and each seat's score (its bets on it).</summary>
+        public const int KingPool = 5000;
+        public static readonly TimeSpan KingFirst = TimeSpan.FromMinutes(1), KingEvery = TimeSpan.FromMinutes(3);
+        public DateTime KingAt = DateTime.UtcNow + KingFirst;
+        public int KingId;
+        public DateTime KingUntil;
+        /// <summary>How long the king stays, in seconds (0: its appearTime in the fishKing table).</summary>
+        public int KingStay;
+        public long Pool;
+        public readonly long[] Scores = new long[4];
+
+        public int KingType
+        {
+            get { return RoomId == 1030 ? 70 : RoomId == 1020 ? 69 : 68; }
+        }
+
+        /// <summary>The king comes in when its time has come (its onAddFish, on a king's path); once caught or gone, the
+        /// seat that scored most on it wins the pool (the player's waits to be claimed).</summary>
+        JsonObject King(DateTime now)
+        {
+            if (KingId != 0 && (now >= KingUntil || !Fish.ContainsKey(KingId)))
+            {
+                int best = Array.IndexOf(Scores, Math.Max(Math.Max(Scores[0], Scores[1]), Math.Max(Scores[2], Scores[3])));
+                if (Scores[best] > 0 && Seats[best] != null && Seats[best].Player != null)
+                    Seats[best].Player.KingAward += Pool;
+                Fish.Remove(KingId);
+                KingId = 0;
+                KingAt = now + KingEvery;
+            }
+            if (KingId != 0 || now < KingAt)
+                return null;
+            int seconds = Json.Int(Tables.Row("fishKing", KingType), "appearTime");
+            SwimmingFish king = new SwimmingFish { Id = m_nextFishId++, Type = KingType, Gone = now.AddSeconds(seconds + 2) };
+            Fish[king.Id] = king;
+            KingId = king.Id;
+            KingUntil = now.AddSeconds(KingStay > 0 ? KingStay : seconds);
+            Pool = KingPool;
+            Array.Clear(Scores, 0, Scores.Length);
+            return new JsonObject { ["fishType"] = KingType, ["fishIDs"] = new JsonArray(king.Id), ["fishPath"] = m_random.Next(4), ["runTime"] = seconds };
+        }
+
+        /// <summary>A seat's bet on the fish it hit: on the king, it scores and grows the pool.</summary>
+        public void HitKing(Seat seat, JsonObject fishes, int bet)
+        {
+            if (KingId != 0 && fishes != null && fishes.ContainsKey(KingId.ToString()))
+            {
+                Scores[seat.Chair] += bet;
+                Pool += bet;
+            }
+        }
+
+        /// <summary>requestFishKingRoomInfo: the king's time left, pool, the top scores and the player's rank and score.</summary>
+        public JsonObject KingInfo(int type, DateTime now)
+        {
+            if (KingId == 0 || type != KingType)
+                return new JsonObject { ["remainTime"] = -1 };
+            List<long> ranks = new List<long>(Scores);
+            ranks.Sort((a, b) => b.CompareTo(a));
+            JsonArray top = new JsonArray();
+            foreach (long score in ranks)
+                if (score > 0) top.Add(score);
+            return new JsonObject
+            {
+                ["remainTime"] = (int)Math.Ceiling((KingUntil - now).TotalSeconds),
+                ["awardPool"] = Pool,
+                ["selfRank"] = new JsonObject { ["rank"] = Scores[0] > 0 ? ranks.IndexOf(Scores[0]) + 1 : -1, ["score"] = Scores[0] },
+                ["rankList"] = top,
+            };
+        }
 
         static bool King(int type)
         {

@@ -69,8 +69,6 @@ namespace Servers
                     Caught(session, session.Player, dead["FishList"].AsArray());
                 return null;
             };
-            // the fish king's gold chest (FishKingMgr.GetGoldAward): none is waiting here (code 0 or 1 would carry it)
-            Bound("gameFrame.getRewardHandler.getBonusAward", (player, msg) => new JsonObject { ["code"] = 2 });
             Bound("gameFrame.frameHandler.leaveRoom", (player, msg) =>
             {
                 Leave(player);

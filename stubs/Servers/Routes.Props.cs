@@ -73,10 +73,47 @@ namespace Servers
             };
             Connector["gameFrame.frameHandler.hurtFish"] = (session, msg) =>
             {
+                Seat hit = PlayedSeat(session, msg);
+                if (hit != null)
+                    session.Player.Table.HitKing(hit, msg["fishes"] as JsonObject, Json.Int(msg, "gunValue"));
                 JsonObject answer = hurt(session, msg);
                 RageHit(session, PlayedSeat(session, msg), msg);
                 return answer;
             };
+            // the fish king: when it comes next (at a table; the hall's answer elsewhere), its room info, its pool claimed
+            Route kingTime = Connector["plaza.plazaHandler.requestFishKingTime"];
+            Connector["plaza.plazaHandler.requestFishKingTime"] = (session, msg) =>
+            {
+                Table table = session.Player == null ? null : session.Player.Table;
+                if (table == null)
+                    return kingTime(session, msg);
+                int seconds = table.KingId != 0 ? -1 : (int)Math.Ceiling((table.KingAt - DateTime.UtcNow).TotalSeconds);
+                return new JsonObject { ["howLong"] = seconds, ["fishType"] = new JsonArray(table.KingType) };
+            };
+            Bound("plaza.plazaHandler.requestFishKingRoomInfo", (player, msg) =>
+                player.Table == null ? new JsonObject { ["remainTime"] = -1 } : player.Table.KingInfo(Json.Int(msg, "fishType"), DateTime.UtcNow));
+            Bound("gameFrame.getRewardHandler.getBonusAward", (session, player, msg) =>
+            {
+                if (player.KingAward <= 0)
+                    return new JsonObject { ["code"] = 2 };
+                JsonObject award = new JsonObject { ["award"] = new JsonObject { [Player.GoldId.ToString()] = player.KingAward } };
+                if (Json.Str(msg, "isGetReward") != "true")
+                    return new JsonObject { ["code"] = 1, ["data"] = award };
+                player.Add(Player.GoldId, player.KingAward);
+                player.KingAward = 0;
+                session.Push("onModifyBag", player.Bag());
+                return new JsonObject { ["code"] = 0, ["data"] = award };
+            });
+            // the GM console's new fish king: it comes at once
+            Bound("gameFrame.gmHandler.startFishKingSystem", (player, msg) =>
+            {
+                if (player.Table != null)
+                {
+                    player.Table.KingAt = DateTime.UtcNow;
+                    player.Table.KingStay = m_store.KingSeconds;
+                }
+                return new JsonObject { ["result"] = player.Table != null ? 0 : -1 };
+            });
             Bound("gameFrame.gmHandler.callFishByType", (session, player, msg) =>
             {
                 JsonObject fish = player.Table == null ? null : player.Table.Call(Json.Int(msg, "fishType"), DateTime.UtcNow);

@@ -336,4 +336,59 @@ public class PropsTests
             Leave();
         }
     }
+
+    [Fact]
+    public void TheFishKingComes_ItsPoolAndRanksShow_TheBestBetterClaimsItsPool()
+    {
+        using (Servers.GameServers servers = InRoom("kingplayer", 5))
+        {
+            // the GM console's king, staying 6 s here: its view shows the pool and, once this player's bets land on it, its rank
+            servers.KingSeconds = 6;
+            JsonObject js = new JsonObject();
+            js["fishType"] = (int)FishType.FishKing_Gold;
+            Request("gameFrame.gmHandler.startFishKingSystem", js);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIFISHKINGROOMINFO) != null));
+            Assert.True(Singleton<FishKingMgr>.Instance().IsAlive);
+            Transform view = GameWorld.Screen(EN_UI_TYPE.UIFISHKINGROOMINFO).transform;
+            Assert.True(GameWorld.Pump(() => view.Find("m_labGoldNum").GetComponent<UILabel>().text == "5000"));
+            Lock();
+            GameObject king = null;
+            Assert.True(GameWorld.Pump(() =>
+            {
+                king = new List<GameObject>(Fish.Values).Find(f => f.GetComponent<NormalFish>().FishType == FishType.FishKing_Gold && Mathf.Abs(f.transform.position.x) < 5f);
+                return king != null;
+            }));
+            Tap(king.transform.Find("Fish").position);
+            Assert.True(GameWorld.Pump(() => view.Find("m_labSelfRank").GetComponent<UILabel>().text == "1"));
+
+            // its time out, the pool waits for this player: claimed, it comes into the gold
+            Assert.True(GameWorld.Pump(() => view.gameObject.activeInHierarchy && view.Find("m_tfGetAward").gameObject.activeSelf));
+            ulong pool = ulong.Parse(view.Find("m_labGoldAward").GetComponent<UILabel>().text), gold = Self.Money;
+            Assert.True(pool > 5000);
+            UICamera.Click(view.Find("m_tfGetAward").gameObject);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.GETITEMANI) != null && Self.Money >= gold + pool));
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheRoomsLotteryBarShowsTheFishCardsTowardsTheNextDraw_ThenFoldsAway()
+    {
+        using (InRoom("barplayer", 1))
+        {
+            // a new player's 150 fish cards, past the bronze draw's 100: the bar slides out with its name and the tip
+            Transform bar = GameWorld.Child(EN_UI_TYPE.HALLBUTTONS, "Anchors/LotteryBar");
+            Assert.True(GameWorld.Pump(() => LotteryMgr.Instance().CanGet && bar.Find("Button").GetComponent<BoxCollider>().enabled));
+            Assert.Equal("150/100", bar.Find("Button/InFormation/Slider/Label").GetComponent<UILabel>().text);
+            Assert.Equal("青铜抽奖", bar.Find("Button/InFormation/Label").GetComponent<UILabel>().text);
+            Assert.True(bar.Find("Button/InFormation/Tip").gameObject.activeSelf);
+            // it folds back by itself, and its label opens it again
+            Engine.RunSeconds(5.5f);
+            Assert.False(bar.Find("Button").GetComponent<BoxCollider>().enabled);
+            UICamera.Click(bar.Find(VersionSwitch.Instance().ShowVoucherLottery ? "Label" : "Label2").gameObject);
+            Assert.True(bar.Find("Button").GetComponent<BoxCollider>().enabled);
+            Assert.False(bar.Find("Button/InFormation/Tip").gameObject.activeSelf);
+            Leave();
+        }
+    }
 }
