@@ -21,7 +21,11 @@ namespace Servers
             else if (path.EndsWith("/ConfigurationFiles/notice/notice.txt"))
                 file = new JsonObject
                 {
-                    ["0"] = new JsonObject { ["title"] = "欢迎", ["content"] = "欢迎来到捕鱼！每日登录即可领取奖励。" },
+                    ["0"] = new JsonObject
+                    {
+                        ["title"] = "欢迎",
+                        ["content"] = "欢迎来到捕鱼！每日登录即可领取奖励。[url=http://127.0.0.1:" + HttpPort + "/help]游戏帮助[/url]",
+                    },
                 };
             else if (path.EndsWith("/ConfigurationFiles/message/message.txt"))
                 file = new JsonObject

@@ -42,6 +42,7 @@ namespace Servers
             AddPop();
             AddMajor();
             AddInviteRoom();
+            AddShare();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

@@ -1,6 +1,6 @@
-// Stands in for UniWebView. There is no web view here: Load answers, on the next frame, through
-// OnLoadComplete with success false; Show, Hide and Stop change nothing on screen; no page ever
-// sends a message or asks to close. UniWebViewHelper gives the screen size.
+// Stands in for UniWebView. There is no web view here: Load writes the address it was given to the log and
+// answers, on the next frame, through OnLoadComplete with success false; Show, Hide and Stop change nothing
+// on screen; no page ever sends a message or asks to close. UniWebViewHelper gives the screen size.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,6 +28,7 @@ public class UniWebView : MonoBehaviour
 
     public void Load()
     {
+        Debug.Log("UniWebView: no web view here to load " + url);
         m_loading = true;
     }
 

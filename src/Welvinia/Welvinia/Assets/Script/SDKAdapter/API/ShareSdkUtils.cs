@@ -124,6 +124,7 @@ public class ShareSdkUtils : MonoSingleton<ShareSdkUtils>
     }
     public void SharePlatform(cn.sharesdk.unity3d.PlatformType type, string messge, ContentType messageType)
     {
+        TryShareMessage(type, messge, messageType, ShareResultHandler);
     }
     void TryShareMessage(PlatformType type, string text, ContentType messageType, ShareResultEvent ShareResultHandler)
     {
