@@ -70,7 +70,7 @@ namespace Host
             reader.IsBackground = true;
             reader.Start();
 
-            Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> | drag <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
+            Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> or <path> | drag <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
             var clock = Stopwatch.StartNew();
             while (!Engine.QuitRequested)
             {
@@ -135,8 +135,11 @@ namespace Host
                 case "tap":
                 case "press":
                     // a touch at a screen point (pixels from the bottom left): the UI object under it gets it
+                    // or press <path>: that object held down until release
                     Vector2 point;
-                    if (!ScreenPoint(rest, out point)) Console.WriteLine(words[0] + " <x> <y>");
+                    GameObject held;
+                    if (words[0] == "press" && !ScreenPoint(rest, out point) && (held = Find(rest)) != null) UICamera.Press(held);
+                    else if (!ScreenPoint(rest, out point)) Console.WriteLine(words[0] + " <x> <y>");
                     else if (!UICamera.Press(point)) Console.WriteLine("nothing to touch at " + rest);
                     else if (words[0] == "tap") UICamera.Release();
                     break;
@@ -176,7 +179,7 @@ namespace Host
                     Engine.Pause(false);
                     break;
                 default:
-                    Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> | drag <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
+                    Console.WriteLine("commands: tree | click <path> | tap <x> <y> | press <x> <y> or <path> | drag <x> <y> | release | type <path> <text> | wait <seconds> | back | pause <seconds> | quit");
                     break;
             }
             return true;

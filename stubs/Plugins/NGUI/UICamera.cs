@@ -91,6 +91,17 @@ public class UICamera : MonoBehaviour
         return true;
     }
 
+    // A touch held down on go, where the UI camera sees it, until Release.
+    public static void Press(GameObject go)
+    {
+        m_currentCamera = mainCamera;
+        m_pressed = go;
+        m_dragged = false;
+        lastWorldPosition = go.transform.position;
+        m_touch.pos = m_currentCamera != null ? (Vector2)m_currentCamera.WorldToScreenPoint(lastWorldPosition) : (Vector2)lastWorldPosition;
+        Notify(go, "OnPress", true);
+    }
+
     // The held touch moves to a screen point: the first move starts a drag, and the pressed object gets OnDragOver;
     // then each object the touch comes onto gets OnDragOver. False when no touch is held.
     public static bool Move(Vector2 pos)
