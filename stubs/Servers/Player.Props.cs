@@ -113,15 +113,7 @@ namespace Servers
         /// seat that scored most on it wins the pool (the player's waits to be claimed).</summary>
         JsonObject King(DateTime now)
         {
-            if (KingId != 0 && (now >= KingUntil || !Fish.ContainsKey(KingId)))
-            {
-                int best = Array.IndexOf(Scores, Math.Max(Math.Max(Scores[0], Scores[1]), Math.Max(Scores[2], Scores[3])));
-                if (Scores[best] > 0 && Seats[best] != null && Seats[best].Player != null)
-                    Seats[best].Player.KingAward += Pool;
-                Fish.Remove(KingId);
-                KingId = 0;
-                KingAt = now + KingEvery;
-            }
+            Settle(now);
             if (KingId != 0 || now < KingAt)
                 return null;
             int seconds = Json.Int(Tables.Row("fishKing", KingType), "appearTime");
@@ -132,6 +124,19 @@ namespace Servers
             Pool = KingPool;
             Array.Clear(Scores, 0, Scores.Length);
             return new JsonObject { ["fishType"] = KingType, ["fishIDs"] = new JsonArray(king.Id), ["fishPath"] = m_random.Next(4), ["runTime"] = seconds };
+        }
+
+        /// <summary>A king whose time is up (or that was caught) leaves: its pool goes to the seat that bet most on it.</summary>
+        public void Settle(DateTime now)
+        {
+            if (KingId == 0 || (now < KingUntil && Fish.ContainsKey(KingId)))
+                return;
+            int best = Array.IndexOf(Scores, Math.Max(Math.Max(Scores[0], Scores[1]), Math.Max(Scores[2], Scores[3])));
+            if (Scores[best] > 0 && Seats[best] != null && Seats[best].Player != null)
+                Seats[best].Player.KingAward += Pool;
+            Fish.Remove(KingId);
+            KingId = 0;
+            KingAt = now + KingEvery;
         }
 
         /// <summary>A seat's bet on the fish it hit: on the king, it scores and grows the pool.</summary>

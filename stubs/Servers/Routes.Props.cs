@@ -94,6 +94,8 @@ namespace Servers
                 player.Table == null ? new JsonObject { ["remainTime"] = -1 } : player.Table.KingInfo(Json.Int(msg, "fishType"), DateTime.UtcNow));
             Bound("gameFrame.getRewardHandler.getBonusAward", (session, player, msg) =>
             {
+                if (player.Table != null)
+                    player.Table.Settle(DateTime.UtcNow);
                 if (player.KingAward <= 0)
                     return new JsonObject { ["code"] = 2 };
                 JsonObject award = new JsonObject { ["award"] = new JsonObject { [Player.GoldId.ToString()] = player.KingAward } };

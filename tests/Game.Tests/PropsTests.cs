@@ -299,6 +299,11 @@ public class PropsTests
             Assert.Equal(EN_SKILL_STATUS.FIRE, Self.CurSkill.curType);
             Assert.Null(seat.CurSkill);
             Assert.True(GameWorld.Pump(() => Self.CurSkill.curType == EN_SKILL_STATUS.END));
+            // the cannon fires its own bullets again
+            Engine.RunSeconds(3f);
+            ulong gold = Self.Money;
+            Tap(Vector3.zero);
+            Assert.Equal(gold - 1, Self.Money);
             Leave();
         }
     }
