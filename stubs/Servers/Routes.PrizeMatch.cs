@@ -209,7 +209,7 @@ namespace Servers
             if (seat.Player == null || round.Over)
                 return dead;
             foreach (JsonNode fish in (JsonArray)dead["FishList"])
-                round.Score += (int)fish["award"];
+                round.Score += long.Parse(fish["award"].ToString());
             dead["score"] = round.Score;
             string champion;
             long championScore;
