@@ -153,6 +153,9 @@ namespace Servers
         JsonObject SettleRace(Player player)
         {
             player.RaceSettleAt = DateTime.MaxValue;
+            // the round is over: a bullet still flying scores no more
+            if (player.Table != null && player.Table.RoomId == NuclearMatchRoom)
+                player.Table.Seats[0].Bullets.Clear();
             double vipAdd = player.Vip * 0.01, timesAdd = Math.Min(0.2, (player.RaceTimes - 1) * 0.05);
             long final = (long)(player.RaceScore * (1 + vipAdd + timesAdd));
             m_store.RaceScore(player, final);

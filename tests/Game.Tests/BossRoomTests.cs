@@ -39,20 +39,6 @@ public class BossRoomTests
         return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
-    // frames at the pace of real time, as the host runs them (the robot this client fires for shoots no faster than
-    // the stand-in's clock runs), until done
-    static bool RealTime(System.Func<bool> done)
-    {
-        for (int frame = 0; frame < 30 / Engine.FrameTime; frame++)
-        {
-            if (done())
-                return true;
-            Engine.Step();
-            System.Threading.Thread.Sleep((int)(Engine.FrameTime * 1000));
-        }
-        return false;
-    }
-
     static string Parts()
     {
         return Label(Room + "/Rank/Tween/BossMsg/componentNum");
@@ -132,10 +118,10 @@ public class BossRoomTests
             Assert.NotEqual(from, mermaid.position);
 
             UIPlayer seat = GameObject.Find(Room + "/Players/Player_0").GetComponent<UIPlayer>();
-            Assert.True(RealTime(() => !seat.CanFire));
+            Assert.True(GameWorld.RealTime(() => !seat.CanFire));
             Assert.True(Singleton<BossRoomMgr>.Instance().IsBossAlive);
             long gold = (long)Singleton<GameMgr>.Instance().Self.Money;
-            Assert.True(RealTime(() => !Singleton<BossRoomMgr>.Instance().IsBossAlive));
+            Assert.True(GameWorld.RealTime(() => !Singleton<BossRoomMgr>.Instance().IsBossAlive));
             GameObject end = null;
             Assert.True(GameWorld.Pump(() => (end = GameWorld.Screen(EN_UI_TYPE.UIBOSSROOMENDVIEW)) != null && end.transform.Find("BossFail").gameObject.activeSelf));
             Assert.Equal("美人鱼", end.transform.Find("BossFail/BossTaoZou/BossNameLabel").GetComponent<UILabel>().text);

@@ -90,7 +90,15 @@ static class GameWorld
         UICamera.Click(Child(EN_UI_TYPE.UIUSERAGREEMENT, "m_tfMainView/m_btnConfirm").gameObject);
         if (!Pump(() => { everyFrame?.Invoke(); return Engine.ActiveScene == "MainMenu" && Screen(EN_UI_TYPE.MAINVIEW) != null; })) return false;
         Engine.RunSeconds(0.1f);
-        return true;
+        return Pump(Answered);
+    }
+
+    // the requests the screens sent as they opened have their answers: a tap that sends one of them again before
+    // then is dropped, as the game drops a request still waiting for its answer
+    public static bool Answered()
+    {
+        System.Reflection.FieldInfo pending = typeof(Net).GetField("m_pending", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        return ((System.Collections.ICollection)pending.GetValue(MonoSingleton<Net>.Instance())).Count == 0;
     }
 
     // after EnterHall: the regular kind, then the first room of its list, up to the seated room
@@ -102,7 +110,7 @@ static class GameWorld
         UICamera.Click(Child(EN_UI_TYPE.REGULARROOMLIST, "Tween/Rooms/1010").gameObject);
         if (!Pump(() => Engine.ActiveScene == "FishGame" && Screen(EN_UI_TYPE.REGULARROOM) != null)) return false;
         Engine.RunSeconds(0.6f);
-        return true;
+        return Pump(Answered);
     }
 
     public static bool Pump(Func<bool> done, int milliseconds = 30000)
@@ -113,6 +121,20 @@ static class GameWorld
             if (Environment.TickCount64 > end) return false;
             Engine.Step();
             Thread.Sleep(1);
+        }
+        return true;
+    }
+
+    // frames at the pace of real time, as the host runs them, until done: what the servers' stand-in times (the fish
+    // of its sea, which a faster game would see swim out long before the next comes in) keeps step with the game
+    public static bool RealTime(Func<bool> done, int milliseconds = 30000)
+    {
+        long end = Environment.TickCount64 + milliseconds;
+        while (!done())
+        {
+            if (Environment.TickCount64 > end) return false;
+            Engine.Step();
+            Thread.Sleep((int)(Engine.FrameTime * 1000));
         }
         return true;
     }

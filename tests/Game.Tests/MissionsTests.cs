@@ -88,9 +88,11 @@ public class MissionsTests
             Assert.Equal("领取首个任务奖励", detail.Find("ScrollView1/unlockDes").GetComponent<UILabel>().text);
             Assert.True(detail.Find("equipBtn").gameObject.activeSelf);
 
+            // the answer's pop and the broadcast's push come apart: the pop may have faded when the broadcast shows
             Click(detail.Find("equipBtn"));
-            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.ACHIEVEBROADCAST) != null && GameWorld.PopText() != null));
-            Assert.Equal("装备成功", GameWorld.PopText());
+            string pop = null;
+            Assert.True(GameWorld.Pump(() => (pop = pop ?? GameWorld.PopText()) != null && GameWorld.Screen(EN_UI_TYPE.ACHIEVEBROADCAST) != null));
+            Assert.Equal("装备成功", pop);
             Assert.True(Existing(scroll, "1").Find("equipTag").gameObject.activeSelf);
             Assert.Equal(1, Singleton<GameMgr>.Instance().Self.Title);
             Assert.Equal("【achieve01】捕鱼新手", GameWorld.Child(EN_UI_TYPE.ACHIEVEBROADCAST, "Tween/Label1").GetComponent<UILabel>().text);

@@ -207,14 +207,15 @@ public class NuclearTests
     {
         Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOM) != null && Self.Chips == 30));
         Engine.RunSeconds(4f);
+        // held until the settlement: a kill's count of bullets, sent before the last shots reached the stand-in, may
+        // give back a bullet that the held touch then fires
         Assert.True(UICamera.Press(new Vector3(640f, 500f, 0f)));
         Assert.True(GameWorld.Pump(() =>
         {
             Engine.RunSeconds(0.2f);
-            return Self.Chips == 0;
+            return Self.Chips == 0 && GameWorld.Screen(EN_UI_TYPE.UINUCLEARRACESETTLE) != null;
         }));
         UICamera.Release();
-        Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UINUCLEARRACESETTLE) != null));
     }
 
     [Fact]

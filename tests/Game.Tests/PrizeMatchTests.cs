@@ -160,13 +160,13 @@ public class PrizeMatchTests
         }
     }
 
-    // a bet of 100 held at the sea until the chips are spent
+    // a bet of 100 held at the sea until the chips are spent (and the bullets have landed on the fish)
     static void SpendTheChips()
     {
         for (int i = 0; i < 9; i++)
             Click(Room + "Players/Player_0/m_cannon/Gun6001(Clone)/PlussGun");
         Assert.True(UICamera.Press(new Vector3(640f, 460f, 0f)));
-        Assert.True(GameWorld.Pump(() => Shown(End + "ChipsUseUp/1_ButtonAgain")));
+        Assert.True(GameWorld.RealTime(() => Shown(End + "ChipsUseUp/1_ButtonAgain")));
         UICamera.Release();
     }
 

@@ -88,8 +88,9 @@ public class StartTests
                     {
                         StreamReader request = new StreamReader(client.GetStream());
                         while (request.ReadLine() != "") { }
-                        client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\n\r\n"));
+                        // counted before the answer, which the game may act on at once
                         Interlocked.Increment(ref asked);
+                        client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\n\r\n"));
                     }
             }
             catch (Exception) { }
