@@ -1,6 +1,6 @@
 // Stands in for the game's servers: the CDN files ResourceMgr and UILoginView read, under any host and folder:
-// .../ConfigurationFiles/version/version.txt (this stand-in's addresses, the version switches, the hot-fix
-// notice), .../notice/notice.txt (the announcements) and .../message/message.txt (the marquee's loop messages).
+// .../ConfigurationFiles/version/version.txt (this stand-in's addresses, the service contact, the version
+// switches, the hot-fix notice), .../notice/notice.txt (the announcements) and .../message/message.txt (the marquee's loop messages).
 using System.Text;
 using System.Text.Json.Nodes;
 
@@ -47,6 +47,7 @@ namespace Servers
                 ["exchangeweb"] = web + "/exchange",
                 ["hotfixweb"] = web + "/source",
                 ["rechargeRegister"] = web + "/recharge",
+                ["extendinfo"] = "客服电话：400-000-0000",
                 ["versionSwitch"] = new JsonObject { ["OpenAppraisal"] = false, ["ShowAnnoucement"] = true, ["ShowBroadCast"] = true },
                 ["hotFix"] = new JsonObject
                 {

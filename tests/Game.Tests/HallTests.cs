@@ -88,6 +88,7 @@ public class HallTests
         {
             Click(EN_UI_TYPE.MAINVIEW, "Top/Setting");
             Assert.Equal("V2.0.19", Label(EN_UI_TYPE.SETTING, "Frame/versionNum"));
+            Assert.Equal("客服电话：400-000-0000", Label(EN_UI_TYPE.SETTING, "Help/Contact/BaseContact"));
             Assert.True(GameWorld.Child(EN_UI_TYPE.SETTING, "Set/music/ON_OFF").GetComponent<UIToggle>().value);
             Click(EN_UI_TYPE.SETTING, "Set/music/ON_OFF/Thumb");
             Click(EN_UI_TYPE.SETTING, "Set/sound/ON_OFF/Thumb");
