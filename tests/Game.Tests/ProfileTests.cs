@@ -36,7 +36,7 @@ public class ProfileTests
             Assert.Equal("profile01", Label(Info("Right/Name/name")));
             Assert.Equal(self.Uid.ToString(), Label(Info("Right/ID/Content")));
             Assert.Equal(Utils.FormartGoldNum(1000UL), Label(Info("Right/Money/Num")));
-            Assert.Equal("TEXT_MALE", Label(Info("Right/Sex/SexName")));
+            Assert.Equal("男", Label(Info("Right/Sex/SexName")));
 
             Click(Info("Right/Name/changeName"));
             Assert.True(GameWorld.Pump(() => Info("Pops/ChangeName").gameObject.activeSelf));
@@ -58,7 +58,7 @@ public class ProfileTests
             Click(Info("Pops/ChangeName/ensure"));
             Assert.True(GameWorld.Pump(() => GameWorld.PopText() == "修改成功"));
             Assert.Equal("海盗船长", Label(Info("Right/Name/name")));
-            Assert.Equal("TEXT_FEMALE", Label(Info("Right/Sex/SexName")));
+            Assert.Equal("女", Label(Info("Right/Sex/SexName")));
             Assert.Equal("海盗船长", Label(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Top/PlayerInfo/name")));
             // the next costs 100 diamonds, which a new player has not
             Click(Info("Right/Name/changeName"));
