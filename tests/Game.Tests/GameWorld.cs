@@ -139,6 +139,15 @@ static class GameWorld
         return true;
     }
 
+    // a request the servers' stand-in answers in turn after what the game sent before it: once it is answered, what those
+    // pushed back (a kill's chips) is in
+    public static bool RoundTrip()
+    {
+        bool answered = false;
+        return MonoSingleton<Net>.Instance().Request("gameFrame.skillHandler.getSkillInfo", new SimpleJson.JsonObject(), res => answered = true,
+            false, true, "RoundTrip") && RealTime(() => answered);
+    }
+
     // the text of the game's one-line pop, while it shows
     public static string PopText()
     {

@@ -121,7 +121,7 @@ public class MissionsTests
     static bool HuntPufferfish(Func<bool> done)
     {
         int frame = 0;
-        return GameWorld.Pump(() =>
+        return GameWorld.RealTime(() =>
         {
             GameObject fish = FishPoolMngr.Instance().Fish_ID_Dictionary.Values.FirstOrDefault(f =>
                 (int)f.GetComponent<NormalFish>().FishType == 3 && !f.GetComponent<NormalFish>().IsFishDead && Mathf.Abs(f.transform.position.x) < 5f);
@@ -130,7 +130,6 @@ public class MissionsTests
                 Assert.True(UICamera.Press(Camera.main.WorldToScreenPoint(fish.transform.position)));
                 UICamera.Release();
             }
-            System.Threading.Thread.Sleep(15);
             return done();
         }, 90000);
     }

@@ -98,6 +98,8 @@ public class NuclearTests
                 Engine.RunSeconds(0.2f);
                 return GameWorld.Screen(EN_UI_TYPE.UILIMITEDENERGY) != null;
             }));
+            // a tap's look that came after: answered, or the exchange, asked under the same route, is dropped
+            Assert.True(GameWorld.Pump(GameWorld.Answered));
             Assert.Equal("3", Text(EN_UI_TYPE.UILIMITEDENERGY, "m_labCostItem"));
             Assert.Equal("1", Text(EN_UI_TYPE.UILIMITEDENERGY, "m_labOutItem"));
             Click(GameWorld.Child(EN_UI_TYPE.UILIMITEDENERGY, "m_tfConvert"));
@@ -132,19 +134,21 @@ public class NuclearTests
             Assert.Equal("没有核弹可以转换", Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
             Give(4021, 1);
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfConvert"));
-            Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 100000UL && Singleton<Bag>.Instance().GetItemNum(4021) == 0));
+            Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 100000UL && Singleton<Bag>.Instance().GetItemNum(4021) == 0
+                && GameWorld.Screen(EN_UI_TYPE.GETITEMANI) != null));
             Assert.Equal("10.0万", Text(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_labEnergyNum"));
             Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
             // and back, the other way round; then, without the energy for a bomb, not again
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfBulletBtn"));
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfConvert"));
-            Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 0UL && Singleton<Bag>.Instance().GetItemNum(4021) == 1));
+            Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 0UL && Singleton<Bag>.Instance().GetItemNum(4021) == 1
+                && GameWorld.Screen(EN_UI_TYPE.GETITEMANI) != null));
             Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfConvert"));
             Assert.Equal("核能不足，无法转换", Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfEnergyBtn"));
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfConvert"));
-            Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 100000UL));
+            Assert.True(GameWorld.Pump(() => Self.NuclearEnergy == 100000UL && GameWorld.Screen(EN_UI_TYPE.GETITEMANI) != null));
             Click(GameWorld.Child(EN_UI_TYPE.UINUCLEARENERGYCONVERT, "m_tfClose"));
             Click(GameWorld.Child(EN_UI_TYPE.GETITEMANI, "SureBtn"));
 
@@ -208,12 +212,13 @@ public class NuclearTests
         Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.REGULARROOM) != null && Self.Chips == 30));
         Engine.RunSeconds(4f);
         // held until the settlement: a kill's count of bullets, sent before the last shots reached the stand-in, may
-        // give back a bullet that the held touch then fires
+        // give back a bullet that the held touch then fires; the settlement's own request (the next challenge's cost)
+        // answered, or the blocker's tap that asks the same is dropped
         Assert.True(UICamera.Press(new Vector3(640f, 500f, 0f)));
         Assert.True(GameWorld.Pump(() =>
         {
             Engine.RunSeconds(0.2f);
-            return Self.Chips == 0 && GameWorld.Screen(EN_UI_TYPE.UINUCLEARRACESETTLE) != null;
+            return Self.Chips == 0 && GameWorld.Screen(EN_UI_TYPE.UINUCLEARRACESETTLE) != null && GameWorld.Answered();
         }));
         UICamera.Release();
     }

@@ -160,13 +160,16 @@ public class PrizeMatchTests
         }
     }
 
-    // a bet of 100 held at the sea until the chips are spent (and the bullets have landed on the fish)
+    // a bet of 100 held at the sea until the chips are spent (and the bullets have landed on the fish); the game shows
+    // the end as the last bullets land, before their kills may pay chips back, which the held touch spends in turn
     static void SpendTheChips()
     {
         for (int i = 0; i < 9; i++)
             Click(Room + "Players/Player_0/m_cannon/Gun6001(Clone)/PlussGun");
+        UIPlayer seat = GameObject.Find(Room + "Players/Player_0").GetComponent<UIPlayer>();
+        System.Func<bool> spent = () => Shown(End + "ChipsUseUp/1_ButtonAgain") && Self.Chips == 0 && seat.BulletAmount == 0;
         Assert.True(UICamera.Press(new Vector3(640f, 460f, 0f)));
-        Assert.True(GameWorld.RealTime(() => Shown(End + "ChipsUseUp/1_ButtonAgain")));
+        Assert.True(GameWorld.RealTime(() => spent() && GameWorld.RoundTrip() && spent()));
         UICamera.Release();
     }
 
