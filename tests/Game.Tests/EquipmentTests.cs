@@ -179,7 +179,7 @@ public class EquipmentTests
             Assert.Equal("狂怒飞弹升至2星", Text(EN_UI_TYPE.FORGEPOP, "Title"));
             Assert.Equal(2, Singleton<RageSkillMgr>.Instance().Get(EN_RAGESKILL_TYPE.KUANG_NU_FEI_DAN).level);
             Assert.Equal(2000UL, Singleton<GameMgr>.Instance().Self.Money);
-            Assert.Equal("TEXT_RAGESKILL_017", Text(EN_UI_TYPE.UIRAGESKILL, "m_upLabel"));
+            Assert.Equal(Localization.Get("TEXT_RAGESKILL_017"), Text(EN_UI_TYPE.UIRAGESKILL, "m_upLabel"));
             Assert.Empty(Engine.Exceptions);
         }
     }
