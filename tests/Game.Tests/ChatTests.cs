@@ -37,7 +37,8 @@ public class ChatTests
             Click(MAINVIEW, "Bottom/WorldChat");
             Assert.Equal("X2", Text(UIWORLDCHAT, "Nums"));
             Send("大家好傻逼");
-            Wait(() => Singleton<Bag>.Instance().GetItemNum(3101) == 1);
+            // the line's answer (its pop) comes after the bag's push
+            Wait(() => Singleton<Bag>.Instance().GetItemNum(3101) == 1 && GameWorld.Answered());
             // the line runs as danmaku (the hall's default)
             Wait(() => GameObject.Find("PaoMaDengPool") != null);
             Transform pool = GameObject.Find("PaoMaDengPool").transform;

@@ -159,9 +159,17 @@ public class StartTests
             Assert.Equal(Localization.Get("TEXT_LEAVE_GAME"), TwoButtonPopText());
             UICamera.Click(GameWorld.Child(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Cancel").gameObject);
 
-            Assert.True(GameWorld.EnterHall("backplayer"));
-            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.LOADSCENE));
-            Back();
+            // pressed as the hall shows under the loading bar (which may be gone once the hall's requests are answered)
+            bool pressed = false;
+            Assert.True(GameWorld.EnterHall("backplayer", () =>
+            {
+                if (!pressed && GameWorld.Screen(EN_UI_TYPE.MAINVIEW) != null && GameWorld.Screen(EN_UI_TYPE.LOADSCENE) != null)
+                {
+                    pressed = true;
+                    Back();
+                }
+            }));
+            Assert.True(pressed);
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.LOADSCENE) == null));
             Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.UINOVICEAWARD));
             Back();
