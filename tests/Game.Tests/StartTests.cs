@@ -87,9 +87,12 @@ public class StartTests
                     using (TcpClient client = refusing.AcceptTcpClient())
                     {
                         StreamReader request = new StreamReader(client.GetStream());
+                        // the version file's (a web request an earlier test left may come through the proxy too)
+                        bool version = request.ReadLine().Contains("/version/version.txt");
                         while (request.ReadLine() != "") { }
                         // counted before the answer, which the game may act on at once
-                        Interlocked.Increment(ref asked);
+                        if (version)
+                            Interlocked.Increment(ref asked);
                         client.GetStream().Write(Encoding.ASCII.GetBytes("HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\n\r\n"));
                     }
             }
