@@ -159,7 +159,7 @@ public class MissionsTests
             // the 1000 gold a player starts with, the rookie mission's 2000 and this one's 8000, less the shots fired
             Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Money > 10000UL));
             MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
-            Assert.Empty(Engine.Exceptions.Where(e => !e.ToString().Contains("UIChat.OnEnable")));
+            Assert.Empty(Engine.Exceptions);
         }
     }
 }

@@ -578,7 +578,8 @@ public class NetMgr : MonoSingleton<NetMgr>
     #region 房间推送
     void OnAddFish(JsonObject js)
     {
-        if (FishPoolMngr.Instance() == null)
+        // the room's scene still loading: its fish pool comes in a few frames before the paths (GameUtils) fish swim on
+        if (FishPoolMngr.Instance() == null || FishPathMngr.Instance() == null)
         {
             return;
         }
