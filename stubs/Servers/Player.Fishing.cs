@@ -2,7 +2,9 @@
 // The player of the session sits at chair 0; the stand-in fills chair 1 with a robot (the client fires for it,
 // onAdminRobot) and chair 2 with another player it fires for itself. Fish swim in from a small sea, each shot
 // costs its bet, and a fish dies at its multiplier-th hit (its n-th hit for a fish worth n times the bet), paying
-// multiplier x bet to the seat whose bullet hit it.
+// multiplier x bet to the seat whose bullet hit it. Now and then a tide comes (onClearFish): the sea is cleared and the
+// client's formation swims some seventy seconds (the roll, the pause and its slowest fish), its fish numbered from
+// 1000 (the sea's own stay below), each hit on one taken as a fish of the type the hit names.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -89,6 +91,14 @@ namespace Servers
         int m_nextFishId = 1;
         int m_nextBulletId;
 
+        /// <summary>The tide: when it comes next (four minutes after the player sits, then every five), the formation it
+        /// brings (0: one at random, of the client's FISH_FORMATION 1-11) and until when it swims, no fish coming in.</summary>
+        public static readonly TimeSpan TideFirst = TimeSpan.FromMinutes(4), TideEvery = TimeSpan.FromMinutes(5), TideLength = TimeSpan.FromSeconds(70);
+        public const int FormationFishId = 1000;
+        public DateTime TideAt = DateTime.UtcNow + TideFirst;
+        public DateTime TideUntil;
+        public int TideFormation;
+
         public Table(int roomId, Player player)
         {
             RoomId = roomId;
@@ -128,7 +138,7 @@ namespace Servers
                     gone.Add(fish.Id);
             }
             gone.ForEach(id => Fish.Remove(id));
-            if (Fish.Count >= MaxFish)
+            if (Fish.Count >= MaxFish || now < TideUntil)
                 return null;
             JsonObject king = King(now);
             if (king != null)
@@ -136,7 +146,7 @@ namespace Servers
             if (now < FrozenUntil)
                 return null;
             int[] kind = Special() ?? s_sea[m_random.Next(s_sea.Length)];
-            SwimmingFish born = new SwimmingFish { Id = m_nextFishId++, Type = kind[0], Gone = now.AddSeconds(kind[2] + 2) };
+            SwimmingFish born = new SwimmingFish { Id = NextFishId(), Type = kind[0], Gone = now.AddSeconds(kind[2] + 2) };
             Fish[born.Id] = born;
             return new JsonObject
             {
@@ -145,6 +155,37 @@ namespace Servers
                 ["fishPath"] = m_random.Next(PathCount),
                 ["runTime"] = kind[2],
             };
+        }
+
+        /// <summary>The sea's own fish ids, 1 to 999 and round again, below the formation's.</summary>
+        int NextFishId()
+        {
+            int id = m_nextFishId;
+            m_nextFishId = id % (FormationFishId - 1) + 1;
+            return id;
+        }
+
+        /// <summary>The tide once its time has come: the sea cleared (a king in it leaves), its onClearFish; else null.</summary>
+        public JsonObject Tide(DateTime now)
+        {
+            if (now < TideAt)
+                return null;
+            Fish.Clear();
+            Settle(now);
+            TideUntil = now + TideLength;
+            TideAt = now + TideEvery;
+            int formation = TideFormation != 0 ? TideFormation : m_random.Next(1, 12);
+            TideFormation = 0;
+            return new JsonObject { ["sceneID"] = m_random.Next(3), ["fishArrayID"] = formation };
+        }
+
+        /// <summary>A fish of the formation hit while the tide swims: in the sea from now, of the type the hit names; else null.</summary>
+        SwimmingFish TideFish(int id, JsonNode type)
+        {
+            int kind;
+            if (id < FormationFishId || DateTime.UtcNow >= TideUntil || !int.TryParse(Convert.ToString(type), out kind) || Kind(kind) == null)
+                return null;
+            return Fish[id] = new SwimmingFish { Id = id, Type = kind, Gone = TideUntil };
         }
 
         /// <summary>A shot of a seat: false when its gold can't pay the bet. The bullet is kept until it hits.</summary>
@@ -190,7 +231,7 @@ namespace Servers
             {
                 SwimmingFish fish;
                 int id;
-                if (!int.TryParse(hit.Key, out id) || !Fish.TryGetValue(id, out fish))
+                if (!int.TryParse(hit.Key, out id) || (!Fish.TryGetValue(id, out fish) && (fish = TideFish(id, hit.Value)) == null))
                     continue;
                 int multiplier = Kind(fish.Type)[1];
                 if (++fish.Hits < multiplier)

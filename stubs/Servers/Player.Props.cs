@@ -117,7 +117,7 @@ namespace Servers
             if (KingId != 0 || now < KingAt)
                 return null;
             int seconds = Json.Int(Tables.Row("fishKing", KingType), "appearTime");
-            SwimmingFish king = new SwimmingFish { Id = m_nextFishId++, Type = KingType, Gone = now.AddSeconds(seconds + 2) };
+            SwimmingFish king = new SwimmingFish { Id = NextFishId(), Type = KingType, Gone = now.AddSeconds(seconds + 2) };
             Fish[king.Id] = king;
             KingId = king.Id;
             KingUntil = now.AddSeconds(KingStay > 0 ? KingStay : seconds);
@@ -191,7 +191,7 @@ namespace Servers
             int[] kind = Kind(type);
             if (kind == null)
                 return null;
-            SwimmingFish born = new SwimmingFish { Id = m_nextFishId++, Type = type, Gone = now.AddSeconds(kind[2] + 2) };
+            SwimmingFish born = new SwimmingFish { Id = NextFishId(), Type = type, Gone = now.AddSeconds(kind[2] + 2) };
             Fish[born.Id] = born;
             return new JsonObject { ["fishType"] = type, ["fishIDs"] = new JsonArray(born.Id), ["fishPath"] = m_random.Next(PathCount), ["runTime"] = kind[2] };
         }

@@ -2,7 +2,8 @@
 // down (answered, then pushed: sitDownSuccess, onAdminRobot), shots (gunShoot -> otherGunShoot for seats the client
 // does not play itself), hits (hurtFish -> onDeleteFish) and leaving. Once a player sits, the table's timer ticks
 // four times a second: it lets a fish in (onAddFish) while the sea has room, and every two seconds fires the other
-// player's shot.
+// player's shot; at a regular room's table it brings the tide when its time comes (onClearFish; the GM console's
+// -setfishgroup N, clearScreen, brings formation N at once).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -12,6 +13,9 @@ namespace Servers
 {
     internal sealed partial class Routes
     {
+        /// <summary>The regular rooms' game kind (s_rooms), whose tables have tides.</summary>
+        const int RegularKind = 1003;
+
         void AddFishing()
         {
             Bound("gameFrame.frameHandler.entryRoom", (player, msg) =>
@@ -69,6 +73,15 @@ namespace Servers
                     Caught(session, session.Player, dead["FishList"].AsArray());
                 return null;
             };
+            Bound("gameFrame.gmHandler.clearScreen", (player, msg) =>
+            {
+                if (player.Table != null)
+                {
+                    player.Table.TideAt = DateTime.UtcNow;
+                    player.Table.TideFormation = Json.Int(msg, "fishArrayID", 0);
+                }
+                return new JsonObject { ["result"] = player.Table != null ? 0 : -1 };
+            });
             Bound("gameFrame.frameHandler.leaveRoom", (player, msg) =>
             {
                 Leave(player);
@@ -103,6 +116,9 @@ namespace Servers
                     table.Timer.Dispose();
                     return;
                 }
+                JsonObject tide = Array.IndexOf(s_rooms[RegularKind], table.RoomId) >= 0 ? table.Tide(DateTime.UtcNow) : null;
+                if (tide != null)
+                    session.Push("onClearFish", tide);
                 JsonObject fish = table.Spawn(DateTime.UtcNow);
                 if (fish != null)
                     session.Push("onAddFish", fish, true);

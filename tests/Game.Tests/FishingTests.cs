@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using FrameWork;
+using SimpleJson;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
 // The regular fishing room from the start, against the servers' stand-in: entering and sitting, the fish it lets in,
-// firing, hits and kills, the bet, the other seats, running out of gold; and the fish catalogue.
+// firing, hits and kills, the bet, the other seats, running out of gold, the tide; and the fish catalogue.
 public class FishingTests
 {
     const string Room = "UI Root/RegularRoom(Clone)";
@@ -135,6 +136,47 @@ public class FishingTests
             Assert.True(Chair(0).Money >= before + (ulong)award);
             Engine.Step();
             Assert.Equal(Utils.FormartGoldNum(Chair(0).Money), Label(Seat(0) + "/m_PlayerInfo/money"));
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void ATideClearsTheSea_ItsFormationSwimsIn_AKillOfAFormationFishPays()
+    {
+        using (InRoom("tideplayer"))
+        {
+            Fish killed = null;
+            ulong before = 0;
+            GameObject listener = new GameObject("listener");
+            Utils.Register(UIGameMsgType.UINotify_Hit_To_Client, listener, o =>
+            {
+                if (((Fish)o).ChairId == 0 && ((Fish)o).FishId >= 1000 && killed == null)
+                {
+                    killed = (Fish)o;
+                    before = Chair(0).Money;
+                }
+            });
+            Assert.True(GameWorld.Pump(() => Fish.Count > 0));
+
+            // the GM console's tide (-setfishgroup 4) comes at once: the sea's fish go, the pool formation's (1000 on) come
+            bool answered = false;
+            JsonObject js = new JsonObject();
+            js["fishArrayID"] = (int)FISH_FORMATION.Formation_Pool;
+            MonoSingleton<Net>.Instance().Request("gameFrame.gmHandler.clearScreen", js, res => answered = true);
+            Assert.True(GameWorld.Pump(() => answered && Fish.ContainsKey(1000)));
+            Assert.True(new List<int>(Fish.Keys).TrueForAll(id => id >= 1000));
+
+            // tapping at the formation's fish until one dies of this player's bullets: it pays as any fish
+            Assert.True(GameWorld.Pump(() =>
+            {
+                GameObject f = new List<GameObject>(Fish.Values).Find(g => g.GetComponent<NormalFish>().FishId > 1000 && !g.GetComponent<NormalFish>().IsFishDead);
+                Tap(f.transform.position);
+                Engine.RunSeconds(0.2f);
+                return killed != null;
+            }));
+            Assert.False(Fish.ContainsKey(killed.FishId));
+            int award = TemplateMgr<FishTemplateMgr, FishTemplate>.Dic[(int)killed.FishType].FishExpMin;
+            Assert.True(Chair(0).Money >= before + (ulong)award);
             Leave();
         }
     }
