@@ -131,7 +131,7 @@ public class PropsTests
 
             // double exp, then the torpedo: the fish worth up to 20 die, their gold comes in with twice its exp
             Click(Bar + "DoubleExp(Clone)");
-            Assert.True(GameWorld.Pump(() => Singleton<Bag>.Instance().GetItemNum(4001) == 0 && Fish.Count >= 2));
+            Assert.True(GameWorld.Pump(() => Singleton<Bag>.Instance().GetItemNum(4001) == 0 && new List<GameObject>(Fish.Values).Exists(f => Rate(f) <= 20)));
             List<int> small = new List<int>();
             foreach (KeyValuePair<int, GameObject> fish in Fish)
                 if (Rate(fish.Value) <= 20) small.Add(fish.Key);
