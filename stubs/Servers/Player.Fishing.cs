@@ -199,12 +199,12 @@ namespace Servers
             return true;
         }
 
-        /// <summary>The other player's shot, as otherGunShoot carries it; null when its gold is out.</summary>
+        /// <summary>The other player's shot, as otherGunShoot carries it; null when its gold is out or its seat is empty.</summary>
         public JsonObject OtherShot()
         {
             Seat seat = Seats[2];
             int bulletId = m_nextBulletId++ % 127;
-            if (!Shoot(seat, bulletId, 1))
+            if (seat == null || !Shoot(seat, bulletId, 1))
                 return null;
             seat.Bullets.Remove(bulletId);
             return new JsonObject

@@ -127,6 +127,7 @@ namespace Servers
                     session.Push("otherGunShoot", shot, true);
                 TickBoss(session, table);
                 TickMatch(session, table);
+                TickRace(session, table);
             }
         }
     }

@@ -56,7 +56,7 @@ namespace Servers
                 {
                     ["roomID"] = NuclearMatchRoom, ["tableID"] = table.TableId, ["chairID"] = 0, ["sceneID"] = 0, ["list"] = new JsonArray(self),
                 });
-                table.Timer = new Timer(state => RaceTick(session, table), null, 250, 250);
+                table.Timer = new Timer(state => Tick(session, table), null, 250, 250);
                 return new JsonObject { ["result"] = 0 };
             };
 
@@ -167,21 +167,11 @@ namespace Servers
             return new JsonObject { ["finalScore"] = final, ["vip_add"] = vipAdd, ["times_add"] = timesAdd, ["dailyRank"] = rank };
         }
 
-        void RaceTick(Session session, Table table)
+        /// <summary>A nuclear match table's tick: the round is settled once its time after the last bullet has come.</summary>
+        void TickRace(Session session, Table table)
         {
-            lock (m_store.Lock)
-            {
-                if (session.Closed || session.Player == null || session.Player.Table != table)
-                {
-                    table.Timer.Dispose();
-                    return;
-                }
-                JsonObject fish = table.Spawn(DateTime.UtcNow);
-                if (fish != null)
-                    session.Push("onAddFish", fish, true);
-                if (session.Player.RaceSettleAt <= DateTime.UtcNow)
-                    session.Push("onRaceCalculate", SettleRace(session.Player));
-            }
+            if (table.RoomId == NuclearMatchRoom && session.Player.RaceSettleAt <= DateTime.UtcNow)
+                session.Push("onRaceCalculate", SettleRace(session.Player));
         }
     }
 }
