@@ -73,6 +73,15 @@ public class LoginTests
             Assert.True(InHallAs("otherplayer"));
             Restart(servers, data);
             Click(EN_UI_TYPE.UILOGIN, "Btn_NormalLogIn");
+            // the change button turns the account login to the nickname logins (none here), and back
+            UILabel loginType = GameWorld.Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/AccountLabel/change/Label").GetComponent<UILabel>();
+            string shown = Input(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/AccountLabel").value;
+            Click(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/AccountLabel/change");
+            Assert.Equal(Localization.Get("TEXT_UILOGINANDRE_03"), loginType.text);
+            Assert.Equal("", Input(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/AccountLabel").value);
+            Click(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/AccountLabel/change");
+            Assert.Equal(Localization.Get("TEXT_UILOGINANDRE_01"), loginType.text);
+            Assert.Equal(shown, Input(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/AccountLabel").value);
             Assert.False(GameWorld.Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/ListContainer").gameObject.activeSelf);
             Click(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/AccountLabel/ListButton");
             Transform grid = GameWorld.Child(EN_UI_TYPE.UILOGINANDREGISTER, "Toggle_NormalLogIn/ListContainer/ScrollList/UIGrid");
