@@ -16,7 +16,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void ThePuzzleShowsTheCollectedPieces_PlacedOneByOne_AndTheFullBoardPaysItsAward()
+    public void ThePuzzleShowsTheCollectedPieces_PlacedOneByOneOrAllAtOnce_AndTheFullBoardPaysItsAward()
     {
         using (Hall("puzzler1"))
         {
@@ -28,12 +28,15 @@ public class PuzzleTests
             Assert.Equal("1", Text(UIPUZZLE, "mSelectView/grid/5/Label"));
             // the claim shows once the board is full
             Assert.False(Shown(UIPUZZLE, "mGetAwardBtn"));
-            for (int i = 1; i <= 9; i++)
+            for (int i = 1; i <= 2; i++)
             {
                 Click(UIPUZZLE, "mSelectView/grid/" + i);
                 Click(UIPUZZLE, "mPutBtn");
                 Wait(() => Text(UIPUZZLE, "mSelectView/grid/" + i + "/Label") == "0");
             }
+            // one key places every piece still held, each asked for while the others wait for their answers
+            Click(UIPUZZLE, "m_btnOneKeyPlace");
+            Wait(() => Shown(UIPUZZLE, "mGetAwardBtn"));
             Assert.Equal(Color.white, T(UIPUZZLE, "mMainGrid/9").GetComponent<UITexture>().color);
             Click(UIPUZZLE, "mSelectView/grid/1");
             Click(UIPUZZLE, "mPutBtn");

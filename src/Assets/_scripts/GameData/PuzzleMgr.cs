@@ -231,7 +231,7 @@ public class PuzzleMgr : GameData<PuzzleMgr, int, PuzzleMgr.SinglePuzzleData>
 				default:
 					break;
 			}
-		});
+		}, false, false, RequestPro.clickImagePiece + index);
 	}
 	public void GetAward(int puzzleId, Action<JsonObject> cb)
 	{
