@@ -373,7 +373,8 @@ namespace Servers
                     {
                         ["id"] = deal.Id, ["uid"] = deal.Uid, ["gid"] = guild.Id, ["status"] = 1, ["customer"] = deal.Customer,
                         ["date"] = deal.Date.ToString("yyyy-MM-dd HH:mm:ss"),
-                        ["consume"] = deal.Consume.DeepClone(), ["income"] = deal.Income.DeepClone(),
+                        // the record is the taker's side (what he gave, what he got), as its cell names the taker first
+                        ["consume"] = deal.Income.DeepClone(), ["income"] = deal.Consume.DeepClone(),
                     });
                     foreach (int uid in new[] { deal.Uid, deal.Customer })
                         players[uid.ToString()] = new JsonObject { ["nickName"] = m_store.GetPlayer(uid).NickName };

@@ -91,13 +91,17 @@ public class PuzzleTests
 
             Open(UIGameMsgType.UINotify_Switch_PuzzleExchange, UIPUZZLEEXCHANGE);
             Wait(() => T(UIPUZZLEEXCHANGE, "m_grid").childCount == 1);
-            Assert.Equal("用海洋拼图1x1成功交换", Text(UIPUZZLEEXCHANGE, "m_grid/1/m_labConsumeItemName"));
+            // each row reads "<taker> gave X for <offerer>'s Y", the viewer named 我
+            Assert.Equal("用海洋拼图2x1成功交换", Text(UIPUZZLEEXCHANGE, "m_grid/1/m_labConsumeItemName"));
             Assert.Equal("trader1", Text(UIPUZZLEEXCHANGE, "m_grid/1/m_labIncomeName"));
+            Assert.Equal("海洋拼图1x1", Text(UIPUZZLEEXCHANGE, "m_grid/1/m_labIncomeItemName"));
             Utils.Notify(UIGameMsgType.UINotify_Switch_PuzzleExchange, null);
             SignIn("trader1");
             Assert.Equal(2, Singleton<Bag>.Instance().GetItemNum(9102));
             Open(UIGameMsgType.UINotify_Switch_PuzzleExchange, UIPUZZLEEXCHANGE);
             Wait(() => Text(UIPUZZLEEXCHANGE, "m_grid/1/m_labConsumeName") == "trader2");
+            Assert.Equal("用海洋拼图2x1成功交换", Text(UIPUZZLEEXCHANGE, "m_grid/1/m_labConsumeItemName"));
+            Assert.Equal("我", Text(UIPUZZLEEXCHANGE, "m_grid/1/m_labIncomeName"));
             Assert.Empty(Engine.Exceptions);
         }
     }
