@@ -317,12 +317,15 @@ public class HallTests
     }
 
     [Fact]
-    public void ReachingLevelSixInARegularRoomSuggestsThePrizeMatch_GoingLeavesTheRoomForItsList()
+    public void ReachingLevelFiveInARegularRoomPointsAtThePuzzle_LevelSixSuggestsThePrizeMatch_GoingLeavesTheRoomForItsList()
     {
         using (InHall("sixplayer"))
         {
             Click(EN_UI_TYPE.MAINVIEW, "Bottom/QuickStart");
             Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.REGULARROOM) != null));
+            Singleton<GameMgr>.Instance().Self.Level = 5;
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIGUIDEARROW) != null && Label(EN_UI_TYPE.UIGUIDEARROW, "Info/Label") == "拼图已解锁，集齐碎片领取奖励"));
+            UICamera.Click(GameWorld.Screen(EN_UI_TYPE.UPGRADEBOX).gameObject);
             Singleton<GameMgr>.Instance().Self.Level = 6;
             // the level-up pop first, the suggestion after it
             Engine.RunSeconds(0.5f);
