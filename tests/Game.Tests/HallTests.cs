@@ -341,4 +341,29 @@ public class HallTests
             Assert.Equal(GameType.Room_Max, UIMainScene.BackFromAnotherGame);
         }
     }
+
+    [Fact]
+    public void TheHallsShareAndExchangeButtonsOpenTheShareViewAndTheExchangePage_TheTipsShowOneAtATime()
+    {
+        using (InHall("tipplayer"))
+        {
+            Click(EN_UI_TYPE.MAINVIEW, "Left/ShareView");
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.SHAREVIEW) != null && GameWorld.Child(EN_UI_TYPE.SHAREVIEW, "Scroll View/Grid").childCount == 2));
+            Assert.Equal("微信好友", GameWorld.Child(EN_UI_TYPE.SHAREVIEW, "Scroll View/Grid").GetChild(0).Find("Name").GetComponent<UILabel>().text);
+
+            Click(EN_UI_TYPE.MAINVIEW, "Left/Exchange");
+            Assert.True(GameWorld.Pump(() => GameObject.Find("webview") != null && GameObject.Find("webview").GetComponent<UniWebView>().url != null));
+            Assert.StartsWith(Define.EXCHANGE_WEB + "/exchange?token=", GameObject.Find("webview").GetComponent<UniWebView>().url);
+
+            // the tips come in turn, one at a time
+            Transform tips = GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Tips");
+            Func<string> shown = () => (tips.Find("1").gameObject.activeSelf ? "1" : "") + (tips.Find("2").gameObject.activeSelf ? "2" : "") + (tips.Find("3").gameObject.activeSelf ? "3" : "");
+            Assert.True(GameWorld.Pump(() => shown() != ""));
+            string first = shown();
+            Assert.True(GameWorld.Pump(() => shown() != first));
+            Assert.Equal("", shown());
+            Assert.True(GameWorld.Pump(() => shown() != ""));
+            Assert.Equal((int.Parse(first) % 3 + 1).ToString(), shown());
+        }
+    }
 }
