@@ -2,6 +2,7 @@
 // player's wheel (one spin a day, lunpan table by day), the days after them the daily sign-in (signAward, one card
 // a day in turn) with the activity boxes (active table, paid with activity points); either is "today's reward".
 // The tomorrow gift is shown the first two days and can be taken from the second; an invite code is taken once.
+// A new player holds the novice gift's items (Player's constructor), which the client shows on the first arrival.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -12,6 +13,8 @@ namespace Servers
     {
         public const int ActivityId = 1301;
         const int WheelDays = 7;
+        /// <summary>The novice gift (the client's UINoviceAward): what a new player holds of locks and rage, besides the first cannon.</summary>
+        public const int LockId = 4011, RageId = 4012, StartingLocks = 5, StartingRage = 5;
 
         /// <summary>The day the player registered (GameServers.PlayerDays makes new players older).</summary>
         public DateTime Registered = DateTime.Today;

@@ -41,6 +41,9 @@ namespace Servers
             Items[StrongStoneId] = StartingStrongStones;
             Items[NuclearChipId] = StartingNuclearChips;
             Items[FatigueId] = StartingFatigue;
+            Items[LockId] = StartingLocks;
+            Items[RageId] = StartingRage;
+            Items[FirstGun] = 1;
         }
 
         public JsonObject Info()

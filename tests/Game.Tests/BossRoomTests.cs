@@ -81,6 +81,7 @@ public class BossRoomTests
             Engine.RunSeconds(1.5f);
             Assert.NotEqual(time, Label(Room + "/Rank/Tween/BossMsg/Time"));
 
+            int locks = Singleton<Bag>.Instance().GetItemNum(4011);
             // a held press at the bull, where he stays
             Assert.True(UICamera.Press(Camera.main.WorldToScreenPoint(FishPoolMngr.Instance().CurBoss.transform.position)));
             Assert.True(GameWorld.Pump(() => Parts() == "2/3"));
@@ -91,7 +92,7 @@ public class BossRoomTests
             UICamera.Release();
             Assert.Equal("1", end.transform.Find("BossSuccess/BossSuccess/MingCiLabel").GetComponent<UILabel>().text);
             Assert.Equal(2, end.transform.Find("BossSuccess/BottomLabel").childCount);
-            Assert.Equal(1, Singleton<Bag>.Instance().GetItemNum(4011));
+            Assert.Equal(locks + 1, Singleton<Bag>.Instance().GetItemNum(4011));
             Assert.True(Singleton<GameMgr>.Instance().Self.Money >= 10000);
 
             // back in the hall the bull's room is done

@@ -52,8 +52,9 @@ public class PropsTests
         JsonObject js = new JsonObject();
         js["award"] = award;
         bool answered = false;
+        int had = Singleton<Bag>.Instance().GetItemNum(itemId);
         MonoSingleton<Net>.Instance().Request("gameFrame.gmHandler.gainAward", js, res => answered = true);
-        Assert.True(GameWorld.Pump(() => answered && Singleton<Bag>.Instance().GetItemNum(itemId) == count));
+        Assert.True(GameWorld.Pump(() => answered && Singleton<Bag>.Instance().GetItemNum(itemId) == had + count));
     }
 
     // a tap at a point of the sea, on the screen

@@ -139,6 +139,10 @@ public class RewardsTests
         using (Hall("novice01", 0))
         {
             Assert.Equal(string.Format(Localization.Get("TEXT_NOVICEAWARD_003"), 10, 1), Text(EN_UI_TYPE.UINOVICEAWARD, "m_voucherNumLabel"));
+            // gold, locks, rage, the first cannon and the vouchers
+            string[] cells = new string[5];
+            for (int i = 0; i < cells.Length; i++) cells[i] = Text(EN_UI_TYPE.UINOVICEAWARD, "m_awardGrid/Item" + i + "/Num");
+            Assert.Equal(new[] { "1000", "5", "5", "1", "10" }, cells);
             Click(EN_UI_TYPE.UINOVICEAWARD, "m_quickStart");
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.UIVOUCHERPOP) != null));
             Assert.Null(GameWorld.Screen(EN_UI_TYPE.UINOVICEAWARD));
