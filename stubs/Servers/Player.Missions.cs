@@ -1,5 +1,5 @@
 // Stands in for the game's servers: a player's missions (getAllMissions, getRookieMissionId, getMissionAward, the
-// onMission pushes of catches), read from the game's mission table, and achievements (getAchievementList,
+// onMission pushes of catches, props used and fish cards got), read from the game's mission table, and achievements (getAchievementList,
 // changeAchievement).
 using System;
 using System.Collections.Generic;
@@ -14,6 +14,10 @@ namespace Servers
         public const int Valid = 1, Finished = 2, Gained = 3;
         /// <summary>The missions that count every fish caught (the others that count catches name a fishType).</summary>
         static readonly int[] AnyFish = { 21002, 22001, 22002 };
+        /// <summary>The missions that count every prop used (the others that count a use name a useItemId).</summary>
+        static readonly int[] AnyProp = { 21003 };
+        /// <summary>The rookieMissionType of the missions that count the fish cards got (the client shows item 3001 for it).</summary>
+        const int CardsKind = 5;
 
         public readonly int Id;
         /// <summary>Its row of the mission table: progress (the goal), award, next, fishType, time.</summary>
@@ -49,6 +53,18 @@ namespace Servers
         public bool Caught(int fishType)
         {
             return (Json.Int(Row, "fishType") == fishType || Array.IndexOf(AnyFish, Id) >= 0) && Add(1);
+        }
+
+        /// <summary>Props of this item were used: count when the mission asks for it (or for any prop).</summary>
+        public bool Used(int itemId, int count)
+        {
+            return (Json.Int(Row, "useItemId") == itemId || Array.IndexOf(AnyProp, Id) >= 0) && Add(count);
+        }
+
+        /// <summary>Items were got: fish cards count for the missions that ask for them.</summary>
+        public bool Got(int itemId, long count)
+        {
+            return itemId == Player.ExchangePointId && Json.Int(Row, "rookieMissionType") == CardsKind && Add((int)count);
         }
 
         public JsonObject Info()

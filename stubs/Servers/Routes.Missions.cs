@@ -1,4 +1,4 @@
-// Stands in for the game's servers: missions (list, claim an award, the catches that count) and achievements (list,
+// Stands in for the game's servers: missions (list, claim an award, the catches, props used and fish cards got that count) and achievements (list,
 // seen, equip as a title).
 using System;
 using System.Collections.Generic;
@@ -69,25 +69,14 @@ namespace Servers
             });
         }
 
-        /// <summary>The player's own catches in a room (onDeleteFish's FishList): they count for the daily, achievement,
-        /// rookie and real-time missions that ask for them, each change pushed (onMission). The first catch at a table
-        /// starts its real-time mission, which pays its award itself when finished in time.</summary>
+        /// <summary>The player's own catches in a room (onDeleteFish's FishList): they count for the missions that ask for
+        /// them. The first catch at a table starts its real-time mission, which pays its award itself when finished in time.</summary>
         void Caught(Session session, Player player, JsonArray fishList)
         {
             foreach (JsonNode fish in fishList)
             {
                 int type = Json.Int(fish.AsObject(), "fishType");
-                foreach (Mission mission in player.Missions.Concat(new[] { player.RookieMission, player.RealTime }).Where(m => m != null))
-                {
-                    if (!mission.Caught(type))
-                        continue;
-                    session.Push("onMission", mission.Info());
-                    if (mission == player.RealTime && mission.Status == Mission.Finished)
-                    {
-                        player.Add(mission.Row["award"].AsObject());
-                        session.Push("onModifyBag", player.Bag());
-                    }
-                }
+                Count(session, player, mission => mission.Caught(type));
             }
             if (player.RealTimeTable != player.Table)
             {
@@ -95,6 +84,23 @@ namespace Servers
                 player.RealTime = new Mission(Player.RealTimeMission);
                 player.RealTime.Deadline = DateTime.UtcNow.AddSeconds(Json.Int(player.RealTime.Row, "time"));
                 session.Push("onMission", player.RealTime.Info());
+            }
+        }
+
+        /// <summary>What the player did counts for the daily, achievement, rookie and real-time missions whose counts
+        /// says so, each change pushed (onMission); a real-time mission finished in time pays its award.</summary>
+        void Count(Session session, Player player, Func<Mission, bool> counts)
+        {
+            foreach (Mission mission in player.Missions.Concat(new[] { player.RookieMission, player.RealTime }).Where(m => m != null))
+            {
+                if (!counts(mission))
+                    continue;
+                session.Push("onMission", mission.Info());
+                if (mission == player.RealTime && mission.Status == Mission.Finished)
+                {
+                    player.Add(mission.Row["award"].AsObject());
+                    session.Push("onModifyBag", player.Bag());
+                }
             }
         }
     }

@@ -153,6 +153,8 @@ namespace Servers
                 use["data"] = new JsonObject { ["gold"] = won, ["exp"] = Gained(session, player, won, now), ["bet"] = seat.Bet };
             }
             session.Push("onUseProps", use);
+            if (!target)
+                Count(session, player, mission => mission.Used(itemId, count));
             return new JsonObject { ["result"] = 0 };
         }
 

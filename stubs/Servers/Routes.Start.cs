@@ -1,5 +1,6 @@
 // Stands in for the game's servers: the GM console's requests that change the player (UIGM, debug builds):
 // -additem gives items, -setmoney and -setdiamond set the counts; the bag goes back to the client as onModifyBag.
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace Servers
@@ -11,8 +12,12 @@ namespace Servers
             // {award: {itemId: count}}
             Bound("gameFrame.gmHandler.gainAward", (session, player, msg) =>
             {
-                player.Add(msg["award"] as JsonObject ?? new JsonObject());
+                JsonObject award = msg["award"] as JsonObject ?? new JsonObject();
+                player.Add(award);
                 session.Push("onModifyBag", player.Bag());
+                // the one way to get fish cards here, which a rookie mission counts
+                foreach (KeyValuePair<string, JsonNode> item in award)
+                    Count(session, player, mission => mission.Got(int.Parse(item.Key), long.Parse(item.Value.ToString())));
                 return new JsonObject { ["result"] = 0 };
             });
             // {userParam: {money | diamond: count}}; what this stand-in doesn't hold (nuclear, vip_exp) stays as it is

@@ -135,10 +135,12 @@ public class MissionsTests
     }
 
     [Fact]
-    public void InARoomTheRookieMissionPaysForAPufferfishAndTheRealTimeMissionForOneMoreInTime()
+    public void InARoomTheRookieMissionsPayForAPufferfishThenALockUsed_AndTheRealTimeMissionForOneMorePufferfishInTime()
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
+            // the lock opens at level 2
+            servers.PlayerLevel = 2;
             GameWorld.Boot(servers);
             Assert.True(GameWorld.EnterHall("rookie01"));
             Assert.True(GameWorld.EnterRegularRoom());
@@ -158,6 +160,13 @@ public class MissionsTests
             Assert.True(GameWorld.Child(EN_UI_TYPE.SINGLEMISSION, "Success").gameObject.activeSelf);
             // the 1000 gold a player starts with, the rookie mission's 2000 and this one's 8000, less the shots fired
             Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Money > 10000UL));
+
+            // a lock used finishes the second, which is claimed, and the third shows; the daily prop mission counts it
+            PropsTests.Give(4011, 1);
+            Click(GameObject.Find("UI Root/RegularRoom(Clone)/m_propLockFish").transform);
+            Assert.True(GameWorld.Pump(() => Singleton<MissionMgr>.Instance().CurRookieMission.Id == 23003));
+            Assert.Equal("新手任务三", GameWorld.Child(EN_UI_TYPE.ROOKIEMISSION, "m_name").GetComponent<UILabel>().text);
+            Assert.Equal(1, Singleton<MissionMgr>.Instance().Data[21003].Progress);
             MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
             Assert.Empty(Engine.Exceptions);
         }

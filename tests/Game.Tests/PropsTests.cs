@@ -45,7 +45,7 @@ public class PropsTests
     }
 
     // items into the bag, as the GM console gives them
-    static void Give(int itemId, int count)
+    internal static void Give(int itemId, int count)
     {
         JsonObject award = new JsonObject();
         award[itemId.ToString()] = count;
