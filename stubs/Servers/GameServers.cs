@@ -68,6 +68,13 @@ namespace Servers
             set { lock (m_store.Lock) m_store.NewPlayerLevel = value; }
         }
 
+        /// <summary>The SBD activity's titles new players hold, by kind: 1 spear, 2 shield (none unless set).</summary>
+        public int[] PlayerTitles
+        {
+            get { lock (m_store.Lock) return m_store.NewPlayerTitles; }
+            set { lock (m_store.Lock) m_store.NewPlayerTitles = value; }
+        }
+
         /// <summary>How long a round of a prize or free match lasts, in seconds (60 unless set).</summary>
         public int MatchSeconds
         {

@@ -1,6 +1,6 @@
 // Stands in for the game's servers: a player's missions (getAllMissions, getRookieMissionId, getMissionAward, the
-// onMission pushes of catches, props used and fish cards got), read from the game's mission table, and achievements (getAchievementList,
-// changeAchievement).
+// onMission pushes of catches, props used and fish cards got), read from the game's mission table, achievements (getAchievementList,
+// changeAchievement) and the SBD activity's spear and shield titles.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,8 +79,17 @@ namespace Servers
         public bool Equipped;
     }
 
+    internal sealed partial class Store
+    {
+        /// <summary>The SBD activity's titles new players hold, by kind: 1 spear, 2 shield (GameServers.PlayerTitles).</summary>
+        public int[] NewPlayerTitles = new int[0];
+    }
+
     internal sealed partial class Player
     {
+        /// <summary>The SBD activity's titles held, by kind (1 spear, 2 shield).</summary>
+        public int[] ActivityTitles = new int[0];
+
         /// <summary>The daily login mission: finished by entering the game.</summary>
         public const int LoginMission = 21001;
         /// <summary>The first achievement (捕鱼新手): had by claiming a first mission award.</summary>

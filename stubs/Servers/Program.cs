@@ -1,4 +1,4 @@
-// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N --maintenance MINUTES --maintenance-in MINUTES --days N --rank-minutes N --level N --boss-seconds N --race-minutes N --match-seconds N.
+// Stands in for the game's servers: the program that starts them. Arguments: --http N --gate N --connector N --update N --maintenance MINUTES --maintenance-in MINUTES --days N --rank-minutes N --level N --boss-seconds N --race-minutes N --match-seconds N --titles KINDS.
 using System;
 using System.Threading;
 
@@ -8,6 +8,7 @@ namespace Servers
     {
         static int Main(string[] args)
         {
+            int[] titles = new int[0];
             int update = 0, maintenance = 0, maintenanceIn = 0, days = 0, rankMinutes = 0, level = 1, bossSeconds = 90, raceMinutes = 0, matchSeconds = 60, http = GameServers.DefaultHttpPort, gate = GameServers.DefaultGatePort, connector = GameServers.DefaultConnectorPort;
             for (int i = 0; i < args.Length; i++)
             {
@@ -26,8 +27,9 @@ namespace Servers
                     case "--boss-seconds": bossSeconds = int.Parse(value); i++; break;
                     case "--race-minutes": raceMinutes = int.Parse(value); i++; break;
                     case "--match-seconds": matchSeconds = int.Parse(value); i++; break;
+                    case "--titles": titles = Array.ConvertAll(value.Split(','), int.Parse); i++; break;
                     default:
-                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2] [--maintenance MINUTES] [--maintenance-in MINUTES] [--days N] [--rank-minutes N] [--level N] [--boss-seconds N] [--race-minutes N] [--match-seconds N]");
+                        Console.Error.WriteLine("usage: Servers [--http N] [--gate N] [--connector N] [--update 0|1|2] [--maintenance MINUTES] [--maintenance-in MINUTES] [--days N] [--rank-minutes N] [--level N] [--boss-seconds N] [--race-minutes N] [--match-seconds N] [--titles 1|2|1,2]");
                         return 1;
                 }
             }
@@ -42,6 +44,7 @@ namespace Servers
                 if (raceMinutes > 0)
                     servers.RaceDay = TimeSpan.FromMinutes(raceMinutes);
                 servers.MatchSeconds = matchSeconds;
+                servers.PlayerTitles = titles;
                 // a window that starts later lasts half an hour unless --maintenance says how long
                 if (maintenance > 0 || maintenanceIn > 0)
                     servers.Maintain(maintenance > 0 ? maintenance : 30, maintenanceIn);

@@ -1,5 +1,5 @@
-// Stands in for the game's servers: missions (list, claim an award, the catches, props used and fish cards got that count) and achievements (list,
-// seen, equip as a title).
+// Stands in for the game's servers: missions (list, claim an award, the catches, props used and fish cards got that count),
+// achievements (list, seen, equip as a title) and the SBD activity's titles.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,6 +67,40 @@ namespace Servers
                 }
                 return new JsonObject { ["result"] = true };
             });
+        }
+
+        /// <summary>The SBD activity's titles (TitleOnlineQueryMgr): a holder who logs in is told to the players online,
+        /// one who sits down to the players at that table (onActivityTitleOnline, onActivityTitleSitDown). Added after
+        /// every room's sit-down.</summary>
+        void AddActivityTitles()
+        {
+            Route entry = Connector["connector.entryHandler.newEntry"], sitDown = Connector["gameFrame.frameHandler.requestSitDown"];
+            Connector["connector.entryHandler.newEntry"] = (session, msg) =>
+            {
+                JsonObject answer = entry(session, msg);
+                if (Json.Int(answer, "result") == Success)
+                    PushTitles(session.Player, "onActivityTitleOnline", m_store.Sessions);
+                return answer;
+            };
+            Connector["gameFrame.frameHandler.requestSitDown"] = (session, msg) =>
+            {
+                JsonObject answer = sitDown(session, msg);
+                Table table = session.Player == null ? null : session.Player.Table;
+                if (table != null && Json.Int(answer, "result") == 0)
+                    PushTitles(session.Player, "onActivityTitleSitDown", m_store.Sessions.Where(s => s.Player != null && s.Player.Table == table));
+                return answer;
+            };
+        }
+
+        /// <summary>The holder's titles ({uid, nickName, kind: [kinds]}, without achievementID) to those sessions.</summary>
+        void PushTitles(Player holder, string route, IEnumerable<Session> sessions)
+        {
+            if (holder.ActivityTitles.Length == 0)
+                return;
+            foreach (Session session in sessions.ToList())
+            {
+                session.Push(route, new JsonObject { ["uid"] = holder.Uid, ["nickName"] = holder.NickName, ["kind"] = new JsonArray(holder.ActivityTitles.Select(kind => (JsonNode)kind).ToArray()) });
+            }
         }
 
         /// <summary>The player's own catches in a room (onDeleteFish's FishList): they count for the missions that ask for

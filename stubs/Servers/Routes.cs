@@ -43,6 +43,7 @@ namespace Servers
             AddMajor();
             AddInviteRoom();
             AddShare();
+            AddActivityTitles();
         }
 
         /// <summary>Adds a connector route that needs a player bound by the entry; without one it answers code 500.</summary>

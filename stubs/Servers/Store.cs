@@ -77,7 +77,7 @@ namespace Servers
             m_accounts[name] = account;
             m_accountsByUid[account.Uid] = account;
             string nickName = type == Account.DeviceType ? "游客" + account.Uid : name;
-            m_players[account.Uid] = new Player(account.Uid, nickName) { Registered = DateTime.Today.AddDays(-NewPlayerDays), Level = NewPlayerLevel };
+            m_players[account.Uid] = new Player(account.Uid, nickName) { Registered = DateTime.Today.AddDays(-NewPlayerDays), Level = NewPlayerLevel, ActivityTitles = NewPlayerTitles };
             return account;
         }
 

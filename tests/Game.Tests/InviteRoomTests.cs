@@ -24,7 +24,7 @@ public class InviteRoomTests
     }
 
     // the connection of the player signed in now, kept open while the game signs in another
-    static PomeloClient KeepConnection()
+    internal static PomeloClient KeepConnection()
     {
         FieldInfo field = typeof(Net).GetField("m_client", BindingFlags.NonPublic | BindingFlags.Instance);
         PomeloClient client = (PomeloClient)field.GetValue(MonoSingleton<Net>.Instance());
@@ -32,7 +32,7 @@ public class InviteRoomTests
         return client;
     }
 
-    static JsonObject Ask(PomeloClient client, string route, params object[] fields)
+    internal static JsonObject Ask(PomeloClient client, string route, params object[] fields)
     {
         JsonObject msg = new JsonObject();
         for (int i = 0; i < fields.Length; i += 2)

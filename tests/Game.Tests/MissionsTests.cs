@@ -96,6 +96,8 @@ public class MissionsTests
             Assert.True(Existing(scroll, "1").Find("equipTag").gameObject.activeSelf);
             Assert.Equal(1, Singleton<GameMgr>.Instance().Self.Title);
             Assert.Equal("【achieve01】捕鱼新手", GameWorld.Child(EN_UI_TYPE.ACHIEVEBROADCAST, "Tween/Label1").GetComponent<UILabel>().text);
+            // the banner plays out: the game's broadcast queue is free again (for the next start in this process too)
+            Engine.RunSeconds(4);
             Assert.Empty(Engine.Exceptions);
         }
     }
@@ -112,6 +114,54 @@ public class MissionsTests
             UIEventListener.Get(badges.Find("m_spShield").gameObject).onPress(badges.Find("m_spShield").gameObject, true);
             Assert.True(badges.Find("m_tfShield").gameObject.activeSelf);
             Assert.Equal("盾之王称号：未获得", badges.Find("m_labShield").GetComponent<UILabel>().text);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    // a player signed in before, whose connection was kept open, enters again on it with the token of that sign-in, as
+    // Main's entry sends it
+    static void EnterAgain(Pomelo.DotNetClient.PomeloClient client, int uid, string token)
+    {
+        SimpleJson.JsonObject info = new SimpleJson.JsonObject();
+        info["uid"] = uid;
+        info["token"] = token;
+        info["times"] = 1;
+        string data = Singleton<SecurityUtils>.Instance().Encry_RSA(info.ToString());
+        string time = Clock.TIMERequestId;
+        SimpleJson.JsonObject tokenInfo = new SimpleJson.JsonObject();
+        tokenInfo["time"] = time;
+        tokenInfo["sign"] = Singleton<SecurityUtils>.Instance().Encry_MD5(time + data);
+        tokenInfo["data"] = data;
+        Assert.Equal(0, Utils.GetInt(InviteRoomTests.Ask(client, "connector.entryHandler.newEntry", "tokenInfo", tokenInfo), "result"));
+    }
+
+    [Fact]
+    public void AnSbdTitleHolderSeesTheBadgeLitWithItsTip_AndTheHoldersLoginIsBroadcastToAPlayerOnline()
+    {
+        using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
+        {
+            // new players hold the spear
+            servers.PlayerTitles = new[] { 1 };
+            GameWorld.Boot(servers);
+            Assert.True(GameWorld.EnterHall("sbd02"));
+            Transform badges = GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Top/SBDTitle");
+            Assert.Equal(Color.white, badges.Find("m_spSpear").GetComponent<UISprite>().color);
+            Assert.Equal(Define.Gray, badges.Find("m_spShield").GetComponent<UISprite>().color);
+            UIEventListener.Get(badges.Find("m_spSpear").gameObject).onPress(badges.Find("m_spSpear").gameObject, true);
+            Assert.Equal("矛之王称号：已获得", badges.Find("m_labSpeark").GetComponent<UILabel>().text);
+
+            // the holder stays online while this client signs in a player who holds none, then enters again
+            int uid = MonoSingleton<Main>.Instance().Uid;
+            string token = MonoSingleton<Main>.Instance().Token;
+            Pomelo.DotNetClient.PomeloClient holder = InviteRoomTests.KeepConnection();
+            servers.PlayerTitles = new int[0];
+            GuildTests.SignIn("sbd03");
+            EnterAgain(holder, uid, token);
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.SBDACHIEVEBROADCAST) != null));
+            Assert.Equal("【sbd02】", GameWorld.Child(EN_UI_TYPE.SBDACHIEVEBROADCAST, "m_labPlayerName").GetComponent<UILabel>().text);
+            Assert.Equal("矛之王", GameWorld.Child(EN_UI_TYPE.SBDACHIEVEBROADCAST, "OneName/m_labActivityName").GetComponent<UILabel>().text);
+            // the banner plays out, as the one above
+            Engine.RunSeconds(4);
             Assert.Empty(Engine.Exceptions);
         }
     }
