@@ -133,7 +133,10 @@ namespace Servers
                 return;
             int best = Array.IndexOf(Scores, Math.Max(Math.Max(Scores[0], Scores[1]), Math.Max(Scores[2], Scores[3])));
             if (Scores[best] > 0 && Seats[best] != null && Seats[best].Player != null)
+            {
                 Seats[best].Player.KingAward += Pool;
+                Seats[best].Player.KingWon[KingType] = Seats[best].Player.KingWon.GetValueOrDefault(KingType) + Pool;
+            }
             Fish.Remove(KingId);
             KingId = 0;
             KingAt = now + KingEvery;

@@ -1,9 +1,10 @@
 // Stands in for the game's servers: the leaderboards of a round (a week unless the program says otherwise).
-// Each board ranks players by one value: the gold won from fish this round (1001, and the fish-king boards,
-// which have no fish king here and stay empty), medals held (1002), gold (1003), level (1004), skill score (1006:
-// none is kept). A board with a prize pool (Resources/Json/rankAwardPool.json) grows it by its rate of the
-// board's total; when the round ends the pool is shared out by the table's award rates, gold to the winners,
-// and each board keeps its champion and pool as last week's.
+// Each board ranks players by one value: the gold won from fish this round (1001), the gold won this round from
+// the pools of one kind of fish king (1009 gold, 1010 diamond, 1011 bomb, 1012 nuclear: the kings 68 to 71), medals
+// held (1002), gold (1003), level (1004), skill score (1006: none is kept). A board with a prize pool
+// (Resources/Json/rankAwardPool.json) grows it by its rate of the board's total; when the round ends the pool is
+// shared out by the table's award rates, gold to the winners, and each board keeps its champion and pool as last
+// week's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,8 @@ namespace Servers
     {
         /// <summary>Gold won from fish this round.</summary>
         public long Goal;
+        /// <summary>Gold won from fish kings' pools this round, by the king's fish type.</summary>
+        public readonly Dictionary<int, long> KingWon = new Dictionary<int, long>();
         /// <summary>Last round's prize-pool shares {rankListId, rank, gainFromAwardPool}.</summary>
         public readonly List<JsonObject> LastRankAwards = new List<JsonObject>();
     }
@@ -51,6 +54,7 @@ namespace Servers
                 case 1002: return player.Count(5002);
                 case 1003: return player.Gold;
                 case 1004: return player.Level;
+                case 1009: case 1010: case 1011: case 1012: return player.KingWon.GetValueOrDefault(board - 1009 + 68);
                 default: return 0;
             }
         }
@@ -94,7 +98,7 @@ namespace Servers
             return (int)(m_roundEnd - DateTime.Now).TotalSeconds;
         }
 
-        /// <summary>Ends the rounds that are over: champions and pools kept, pools paid out, the round's gold from fish reset.</summary>
+        /// <summary>Ends the rounds that are over: champions and pools kept, pools paid out, the round's gold from fish and kings reset.</summary>
         public void Roll()
         {
             if (m_roundEnd == DateTime.MinValue)
@@ -124,7 +128,10 @@ namespace Servers
                     }
                 }
                 foreach (Player player in m_players.Values)
+                {
                     player.Goal = 0;
+                    player.KingWon.Clear();
+                }
                 m_roundEnd += m_rankRound;
             }
         }

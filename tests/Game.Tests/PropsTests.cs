@@ -34,7 +34,7 @@ public class PropsTests
         get { return Singleton<GameMgr>.Instance().Self; }
     }
 
-    static Dictionary<int, GameObject> Fish
+    internal static Dictionary<int, GameObject> Fish
     {
         get { return FishPoolMngr.Instance().Fish_ID_Dictionary; }
     }
@@ -58,13 +58,13 @@ public class PropsTests
     }
 
     // a tap at a point of the sea, on the screen
-    static void Tap(Vector3 sea)
+    internal static void Tap(Vector3 sea)
     {
         Assert.True(UICamera.Press(Camera.main.WorldToScreenPoint(sea)));
         UICamera.Release();
     }
 
-    static void Request(string route, JsonObject js)
+    internal static void Request(string route, JsonObject js)
     {
         bool answered = false;
         MonoSingleton<Net>.Instance().Request(route, js, res => answered = true);
@@ -106,7 +106,7 @@ public class PropsTests
     }
 
     // the lock prop on (the robot, whose shots could take the fish, out of gold as if spent)
-    static void Lock()
+    internal static void Lock()
     {
         Singleton<GameMgr>.Instance().GetPlayer(1).Money = 0;
         Give(4011, 1);
