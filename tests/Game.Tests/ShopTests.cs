@@ -161,6 +161,34 @@ public class ShopTests
     }
 
     [Fact]
+    public void ExchangeShop_ARealGoodAsksForTheReceiver_ThenIsOrderedAndRecordedWithIt()
+    {
+        using (Hall("shopper07"))
+        {
+            OpenExchangeTab();
+            Click(EN_UI_TYPE.RECHARGEVIEW, "ScrollView1/Grid/3/Buy");
+            Assert.True(GameWorld.Child(EN_UI_TYPE.EXCHANGEPHONE, "m_type3").gameObject.activeSelf);
+            GameWorld.Child(EN_UI_TYPE.EXCHANGEPHONE, "m_Phone_type3").GetComponent<UIInput>().value = "13800138000";
+            GameWorld.Child(EN_UI_TYPE.EXCHANGEPHONE, "m_Phone_Again_type3").GetComponent<UIInput>().value = "13800138000";
+            GameWorld.Child(EN_UI_TYPE.EXCHANGEPHONE, "m_Name_type3").GetComponent<UIInput>().value = "张三";
+            Click(EN_UI_TYPE.EXCHANGEPHONE, "m_Confirm_type3");
+            Assert.Equal(Localization.Get("TEXT_ERRO_ADDRESS"), GameWorld.PopText());
+
+            GameWorld.Child(EN_UI_TYPE.EXCHANGEPHONE, "m_Address_type3").GetComponent<UIInput>().value = "北京市海淀区1号";
+            Click(EN_UI_TYPE.EXCHANGEPHONE, "m_Confirm_type3");
+            Assert.True(GameWorld.Pump(() => View(EN_UI_TYPE.ONEBUTTONPOP) != null));
+            Assert.Equal(Localization.Get("EXCHANGEHINT_008"), Text(EN_UI_TYPE.ONEBUTTONPOP, "Frame/TipText"));
+            Assert.Equal(5, Singleton<Bag>.Instance().GetItemNum(8201));
+
+            Click(EN_UI_TYPE.RECHARGEVIEW, "EntityConversionPart/recordButton");
+            Assert.True(GameWorld.Pump(() => View(EN_UI_TYPE.EXCHANGERECORDVIEW) != null));
+            Transform grid = GameWorld.Child(EN_UI_TYPE.EXCHANGERECORDVIEW, "Container/Scroll View/Grid");
+            Assert.Equal(string.Format(Localization.Get("EXCHANGEPHONERECORD_002"), "张三", "13800138000", "北京市海淀区1号"), grid.GetChild(1).GetComponent<UILabel>().text);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+
+    [Fact]
     public void ExchangeShop_GoldForExchangePoints_IsRedeemedUntilThePointsRunShort()
     {
         using (Hall("shopper06"))
