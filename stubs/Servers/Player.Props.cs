@@ -90,6 +90,8 @@ namespace Servers
         static readonly int[] s_pokerRates = { 0, 20, 30, 40, 50, 80, 100, 120, 150, 200, 300 };
 
         public DateTime FrozenUntil;
+        /// <summary>A bomb prop's warning (1.5 s) and fall (1 s) in the game, and some time for a slow frame.</summary>
+        static readonly TimeSpan BombFall = TimeSpan.FromSeconds(4);
 
         /// <summary>The fish king of the room (the fishKing table's king of its room name): when it comes next (a minute
         /// after the player sits, then every three), its fish while it swims, until when, its gold pool (grown by
@@ -279,9 +281,12 @@ namespace Servers
             return dead.Count == 0 ? null : new JsonObject { ["chairID"] = seat.Chair, ["FishList"] = dead };
         }
 
-        /// <summary>A bomb prop of a seat (torpedo, full-screen bomb, nuclear bomb), times bombs at once: the gold it won.</summary>
+        /// <summary>A bomb prop of a seat (torpedo, full-screen bomb, nuclear bomb), times bombs at once: the gold it won.
+        /// The game kills what is in its sea once the bomb has fallen (BombFall): no fish comes in till then.</summary>
         public long Bomb(Seat seat, int itemId, int times, JsonArray killed)
         {
+            if (FrozenUntil < DateTime.UtcNow + BombFall)
+                FrozenUntil = DateTime.UtcNow + BombFall;
             if (itemId == 4020)
                 return KillAll(seat, f => Kind(f.Type)[1] <= 20, times, killed);
             if (itemId == 4014)

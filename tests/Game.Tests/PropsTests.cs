@@ -143,9 +143,32 @@ public class PropsTests
             Assert.Equal(exp + 2 * (Self.Money - gold), Self.Exp);
             Assert.Equal(0, Singleton<Bag>.Instance().GetItemNum(4020));
 
-            // energy: the cannon turns to the energy cannon
+            // energy: the cannon turns to the energy cannon, whose bullets (as many as the room lets fly) end on the fish
+            UIPlayer seat = Singleton<GameMgr>.Instance().UIPlayerList[0];
             Click(Bar + "EnergyState(Clone)");
-            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().UIPlayerList[0].EnergySkill.IsEnergyState));
+            Assert.True(GameWorld.Pump(() => seat.EnergySkill.IsEnergyState));
+            for (int shot = 0; shot < 11; shot++)
+            {
+                Tap(Vector3.zero);
+                Engine.RunSeconds(0.25f);
+            }
+            Assert.True(GameWorld.RealTime(() => seat.BulletAmount == 0) && GameWorld.RoundTrip());
+
+            // ten full-screen bombs from the bomb's count bar: every fish dies, ten times its gold comes in
+            Click(Bar + "BombSelect(Clone)/m_tween/FullScreenBomb");
+            Assert.True(GameWorld.Pump(() => Fish.Count > 0));
+            gold = Self.Money;
+            ulong worth = 0;
+            foreach (GameObject fish in Fish.Values)
+                worth += (ulong)Rate(fish) * 10;
+            List<int> sea = new List<int>(Fish.Keys);
+            Click(Bar + "BombSelect(Clone)/m_tween/FullScreenBomb/SelectBar/Grid/10");
+            Assert.True(GameWorld.RealTime(() => !sea.Exists(Fish.ContainsKey)));
+            Assert.True(Self.Money - gold >= worth);
+            Assert.Equal(0, Singleton<Bag>.Instance().GetItemNum(4014));
+            // the sea fills again within a few seconds
+            List<int> left = new List<int>(Fish.Keys);
+            Assert.True(GameWorld.RealTime(() => new List<int>(Fish.Keys).Exists(id => !left.Contains(id)), 5000));
 
             // the freeze: the fish stop where they are, the sea's countdown shows
             Assert.True(GameWorld.Pump(() => Fish.Count > 0));
@@ -155,18 +178,6 @@ public class PropsTests
             Vector3 at = frozen.transform.position;
             Engine.RunSeconds(1f);
             Assert.Equal(at, frozen.transform.position);
-
-            // ten full-screen bombs from the bomb's count bar: every fish dies, ten times its gold comes in
-            Click(Bar + "BombSelect(Clone)/m_tween/FullScreenBomb");
-            Assert.True(GameWorld.Pump(() => Fish.Count > 0));
-            gold = Self.Money;
-            ulong worth = 0;
-            foreach (GameObject fish in Fish.Values)
-                worth += (ulong)Rate(fish) * 10;
-            Click(Bar + "BombSelect(Clone)/m_tween/FullScreenBomb/SelectBar/Grid/10");
-            Assert.True(GameWorld.Pump(() => Self.Money > gold));
-            Assert.True(Self.Money - gold >= worth);
-            Assert.Equal(0, Singleton<Bag>.Instance().GetItemNum(4014));
             Leave();
         }
     }
@@ -214,6 +225,15 @@ public class PropsTests
             // no torpedo, and no shop sells one
             Click(Bar + "BombSelect(Clone)/m_tween/Torpedo");
             Assert.Equal("道具数量不足", GameWorld.PopText());
+            // with the diamonds, the double exp is bought, and used: its cool-down runs
+            JsonObject diamonds = new JsonObject();
+            diamonds["userParam"] = new JsonObject { ["diamond"] = 10 };
+            Request("gameFrame.gmHandler.setPlayerInfo", diamonds);
+            Assert.True(GameWorld.Pump(() => Self.Diamond == 10));
+            Click(Bar + "DoubleExp(Clone)");
+            UISprite cd = GameObject.Find(Bar + "DoubleExp(Clone)/CD").GetComponent<UISprite>();
+            Assert.True(GameWorld.Pump(() => cd.fillAmount > 0));
+            Assert.Equal(0UL, Self.Diamond);
             Leave();
         }
     }
