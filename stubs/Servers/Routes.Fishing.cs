@@ -1,5 +1,6 @@
 // Stands in for the game's servers: the regular fishing rooms (NetMgr): entering a room of the hall's room list and sitting
-// down (answered, then pushed: sitDownSuccess, onAdminRobot), shots (gunShoot -> otherGunShoot for seats the client
+// down (answered, then pushed: sitDownSuccess, onAdminRobot; after a reconnect, entryRoom -1 and back at the table the
+// player sits at), shots (gunShoot -> otherGunShoot for seats the client
 // does not play itself), hits (hurtFish -> onDeleteFish) and leaving. Once a player sits, the table's timer ticks
 // four times a second: it lets a fish in (onAddFish) while the sea has room, and every two seconds fires the other
 // player's shot; at a regular room's table it brings the tide when its time comes (onClearFish; the GM console's
@@ -21,13 +22,21 @@ namespace Servers
             Bound("gameFrame.frameHandler.entryRoom", (player, msg) =>
             {
                 int roomId = Json.Int(msg, "roomID");
+                // a reconnect asks for the room the player sits in (-1): back to its table
+                Table table = roomId == -1 ? player.Table : null;
+                if (table != null)
+                    roomId = table.RoomId;
                 JsonObject match = EnterMatch(player, roomId);
                 if (match != null)
                     return match;
                 foreach (KeyValuePair<int, int[]> kind in s_rooms)
                 {
-                    if (Array.IndexOf(kind.Value, roomId) >= 0)
-                        return new JsonObject { ["result"] = 0, ["kindID"] = kind.Key, ["roomID"] = roomId, ["chairID"] = 0 };
+                    if (Array.IndexOf(kind.Value, roomId) < 0)
+                        continue;
+                    JsonObject entered = new JsonObject { ["result"] = 0, ["kindID"] = kind.Key, ["roomID"] = roomId, ["chairID"] = 0 };
+                    if (table != null)
+                        entered["tableID"] = table.TableId;
+                    return entered;
                 }
                 return new JsonObject { ["result"] = -7 };
             });
@@ -35,10 +44,17 @@ namespace Servers
             {
                 if (session.Player == null)
                     return new JsonObject { ["code"] = 500 };
-                Leave(session.Player);
-                Table table = new Table(Json.Int(msg, "roomID"), session.Player);
-                session.Player.Table = table;
-                StartMatch(session, table);
+                // the table the player sits at, as it stands, when asked for by its id (a reconnect); else a new one
+                Table table = session.Player.Table;
+                if (table != null && table.TableId == Json.Int(msg, "tableID"))
+                    table.Timer.Dispose();
+                else
+                {
+                    Leave(session.Player);
+                    table = new Table(Json.Int(msg, "roomID"), session.Player);
+                    session.Player.Table = table;
+                    StartMatch(session, table);
+                }
                 session.Push("sitDownSuccess", new JsonObject
                 {
                     ["roomID"] = table.RoomId,

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -187,9 +188,10 @@ public class StartTests
     }
 
     // a lost connection (Main hands it to Net.Reconnect): the reconnect view shows while the game connects again,
-    // and the stand-in taking its token back, the view closes with the player still in the hall
+    // and the stand-in taking its token back, the view closes with the player still in the hall; in a room, the
+    // game asks for the room it was in and the player is back at the same table, with its gold and the fish
     [Fact]
-    public void AfterALostConnectionTheGameReconnectsBehindItsViewAndThePlayerStaysInTheHall()
+    public void AfterALostConnectionTheGameReconnectsBehindItsViewAndThePlayerStaysInTheHallOrAtItsTable()
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
@@ -201,7 +203,24 @@ public class StartTests
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.RECONNECTINGTIP) == null));
             Assert.Equal(GameStatus.GameStatus_Reconnected, MonoSingleton<Main>.Instance().GameStatus);
             Assert.Equal("MainMenu", Engine.ActiveScene);
+
+            GameMgr gameMgr = Singleton<GameMgr>.Instance();
+            Assert.True(GameWorld.EnterRegularRoom());
+            Assert.True(GameWorld.Pump(() => FishPoolMngr.Instance().Fish_ID_Dictionary.Count > 0));
+            int table = gameMgr.TableId;
+            MonoSingleton<Net>.Instance().Reconnect();
+            Assert.NotNull(GameWorld.Screen(EN_UI_TYPE.RECONNECTINGTIP));
+
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.RECONNECTINGTIP) == null));
+            Assert.Equal("FishGame", Engine.ActiveScene);
+            Assert.True(gameMgr.IsPlaying);
+            Assert.Equal(table, gameMgr.TableId);
+            Assert.Equal("1000", GameObject.Find("UI Root/RegularRoom(Clone)/Players/Player_0/m_PlayerInfo/money").GetComponent<UILabel>().text);
+            // the table's fish come on after the ones the player saw
+            int seen = FishPoolMngr.Instance().Fish_ID_Dictionary.Keys.Max();
+            Assert.True(GameWorld.Pump(() => FishPoolMngr.Instance().Fish_ID_Dictionary.Keys.Any(id => id > seen)));
             Assert.Empty(Engine.Exceptions);
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
     }
 

@@ -306,6 +306,11 @@ public class NetMgr : MonoSingleton<NetMgr>
         }
         gameMgr.IsPlaying = true;
         m_fishArray = 0;
+        if (isReconnect)
+        {
+            // 断线重连回到原桌：重连成功
+            MonoSingleton<Main>.Instance().ChangeGameStatus(GameStatus.GameStatus_Reconnected);
+        }
 
         string scene = SceneName.FISH;
         if (gameMgr.RoomKindId == GameType.Major_Room)
