@@ -57,8 +57,12 @@ namespace Servers
                 ["equipment"] = new JsonObject { [Player.FirstGun.ToString()] = 1 },
             };
             info["chairID"] = Chair;
+            // a seat playing chips sits down as its round starts: no score yet (MatchKill sends it as it grows)
             if (PlaysChips)
+            {
                 info["token"] = m_gold;
+                info["score"] = 0;
+            }
             return info;
         }
     }

@@ -5,7 +5,7 @@ using Xunit;
 
 // The prize and free matches from the start, against the servers' stand-in: the room list with its award table,
 // registering and cancelling, the room that fills and is about to open, a fee the player can't pay, a round played to
-// its result and award, and entering again once the chips are spent.
+// its result and award, a challenge again whose seat starts with no score, and entering again once the chips are spent.
 public class PrizeMatchTests
 {
     const string List = "UI Root/AwardSelectRoom(Clone)/";
@@ -131,10 +131,31 @@ public class PrizeMatchTests
         }
     }
 
+    // taps at the fish in the middle of the sea that dies of the fewest hits until a kill of the player's scores: its
+    // seat shows the round's score
+    static void ScoreAKill()
+    {
+        Assert.True(GameWorld.Pump(() =>
+        {
+            NormalFish fish = null;
+            foreach (GameObject f in FishPoolMngr.Instance().Fish_ID_Dictionary.Values)
+            {
+                NormalFish swimming = f.GetComponent<NormalFish>();
+                if (Mathf.Abs(f.transform.position.x) < 5f && !swimming.IsFishDead && (fish == null || swimming.FishType < fish.FishType))
+                    fish = swimming;
+            }
+            if (fish != null && UICamera.Press(Camera.main.WorldToScreenPoint(fish.transform.position)))
+                UICamera.Release();
+            Engine.RunSeconds(0.2f);
+            return Self.Score > 0;
+        }));
+        Assert.Equal(Self.Score.ToString(), Label(Room + "Players/Player_0/m_PlayerInfo/score"));
+    }
+
     [Fact]
     public void ARoundIsPlayedWithTheMatchChips_WhenItsTimeIsUpTheResultShowsTheRankAndAnAwardThatReachesTheBag()
     {
-        using (InList("roundplayer", 6))
+        using (InList("roundplayer", 10))
         {
             EnterTheFreeRoom();
             Assert.Equal("免费赛", Label(Room + "NameAndTime/RoomName"));
@@ -147,6 +168,7 @@ public class PrizeMatchTests
             Assert.True(GameWorld.Pump(() => Self.Chips < 500));
             UICamera.Release();
             Assert.Equal(1000UL, Self.Money);
+            ScoreAKill();
 
             Assert.True(GameWorld.Pump(() => Shown(End + "TimeUp/Success")));
             int rank = Singleton<GrandPrixMgr>.Instance().RoomRank;
@@ -156,8 +178,24 @@ public class PrizeMatchTests
             Assert.True(GameWorld.Pump(() => Self.Money == 1000UL + (ulong)award));
 
             Click(End + "TimeUp/Success/EnsureButton");
-            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && Shown(List + "ListBg/UIGrid/3101")));
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && Shown(List + "ListBg/UIGrid/3101/JoinBtn")));
+
+            // challenged again: the new round's seat starts with no score
+            ChallengeAgainFromTheList();
+            Assert.Equal("0", Label(Room + "Players/Player_0/m_PlayerInfo/score"));
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
+    }
+
+    // from the free room's cell, with the challenges left, up to the next challenge's seat
+    static void ChallengeAgainFromTheList()
+    {
+        Engine.Step();
+        Click(List + "ListBg/UIGrid/3101/JoinBtn");
+        Assert.True(GameWorld.Pump(() => Shown(List + "ReStartGame(Clone)/ReStart")));
+        Assert.Equal("2", Label(List + "ReStartGame(Clone)/CanChallengeNum"));
+        Click(List + "ReStartGame(Clone)/ReStart");
+        Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.GRANDPRIX) != null && Self.Chips == 500));
     }
 
     // a bet of 100 held at the sea until the chips are spent (and the bullets have landed on the fish); the game shows
@@ -183,14 +221,9 @@ public class PrizeMatchTests
             Assert.Equal("2", Label(End + "ChipsUseUp/1_CanChallengeNum"));
             Click(End + "ChipsUseUp/1_ButtonQuit");
 
-            // from the list: a challenge again, with the challenges left
+            // from the list: a challenge again
             Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && Shown(List + "ListBg/UIGrid/3101/JoinBtn")));
-            Engine.Step();
-            Click(List + "ListBg/UIGrid/3101/JoinBtn");
-            Assert.True(GameWorld.Pump(() => Shown(List + "ReStartGame(Clone)/ReStart")));
-            Assert.Equal("2", Label(List + "ReStartGame(Clone)/CanChallengeNum"));
-            Click(List + "ReStartGame(Clone)/ReStart");
-            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.GRANDPRIX) != null && Self.Chips == 500));
+            ChallengeAgainFromTheList();
 
             // from the room's end view: the next challenge's chips at once
             SpendTheChips();
