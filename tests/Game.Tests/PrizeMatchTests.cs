@@ -131,22 +131,26 @@ public class PrizeMatchTests
         }
     }
 
-    // taps at the fish in the middle of the sea that dies of the fewest hits until a kill of the player's scores: its
-    // seat shows the round's score
+    // taps at the fish on the screen that dies of the fewest hits, at the pace of real time (the stand-in's sea keeps
+    // step), until a kill of the player's scores: its seat shows the round's score
     static void ScoreAKill()
     {
-        Assert.True(GameWorld.Pump(() =>
+        Assert.True(GameWorld.RealTime(() =>
         {
             NormalFish fish = null;
+            Vector3 at = Vector3.zero;
             foreach (GameObject f in FishPoolMngr.Instance().Fish_ID_Dictionary.Values)
             {
                 NormalFish swimming = f.GetComponent<NormalFish>();
-                if (Mathf.Abs(f.transform.position.x) < 5f && !swimming.IsFishDead && (fish == null || swimming.FishType < fish.FishType))
+                Vector3 point = Camera.main.WorldToScreenPoint(f.transform.position);
+                if (point.x > 100f && point.x < 1180f && point.y > 150f && point.y < 650f && !swimming.IsFishDead && (fish == null || swimming.FishType < fish.FishType))
+                {
                     fish = swimming;
+                    at = point;
+                }
             }
-            if (fish != null && UICamera.Press(Camera.main.WorldToScreenPoint(fish.transform.position)))
+            if (fish != null && UICamera.Press(at))
                 UICamera.Release();
-            Engine.RunSeconds(0.2f);
             return Self.Score > 0;
         }));
         Assert.Equal(Self.Score.ToString(), Label(Room + "Players/Player_0/m_PlayerInfo/score"));
@@ -155,7 +159,7 @@ public class PrizeMatchTests
     [Fact]
     public void ARoundIsPlayedWithTheMatchChips_WhenItsTimeIsUpTheResultShowsTheRankAndAnAwardThatReachesTheBag()
     {
-        using (InList("roundplayer", 10))
+        using (InList("roundplayer", 20))
         {
             EnterTheFreeRoom();
             Assert.Equal("免费赛", Label(Room + "NameAndTime/RoomName"));
