@@ -38,7 +38,6 @@ namespace Servers
         /// <summary>The client's FishType of a hit on the boss and on one of its parts.</summary>
         public const int BossType = 19, PartType = 20;
         public const int PartLife = 200;
-        const int LockId = 4011;
         /// <summary>The gold of each rank's award, from the first; a caught boss pays twice as much.</summary>
         static readonly int[] s_rankGold = { 5000, 3000, 2000, 1000 };
 
@@ -113,7 +112,7 @@ namespace Servers
             }
             JsonObject award = new JsonObject { [Player.GoldId.ToString()] = s_rankGold[rank - 1] * (Caught ? 2 : 1) };
             if (Caught)
-                award[LockId.ToString()] = 1;
+                award[Player.LockId.ToString()] = 1;
             return new JsonObject { ["rank"] = rank, ["score"] = Score(player), ["Award"] = award };
         }
     }
