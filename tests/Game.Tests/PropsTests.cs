@@ -353,12 +353,21 @@ public class PropsTests
             Assert.True(UICamera.Press(Camera.main.WorldToScreenPoint(new Vector3(0f, 1f, 0f))));
             Assert.True(GameWorld.Pump(() => rage.time < 0 && rage.energy > 0));
             Assert.True(GameWorld.Pump(() => rage.time > 0));
-            UICamera.Release();
             Assert.Equal(rage.template.Name, GameObject.Find(Room + "/RageSkillIcon/Main/Label").GetComponent<UILabel>().text);
             UISprite cd = GameObject.Find(Room + "/RageSkillIcon/Main/cd").GetComponent<UISprite>();
             Engine.RunSeconds(2f);
+            UICamera.Release();
             Assert.InRange(cd.fillAmount, 0.05f, 0.5f);
             Assert.True(GameWorld.Pump(() => rage.time < 0));
+            // its missiles ended on the fish they met; the cannon fires (and pays) again, and its shots fill the bar again
+            UIPlayer seat = Singleton<GameMgr>.Instance().UIPlayerList[0];
+            Assert.True(GameWorld.RealTime(() => seat.BulletAmount == 0) && GameWorld.RoundTrip());
+            ulong money = Self.Money;
+            Tap(Vector3.zero);
+            Assert.Equal(money - 1, Self.Money);
+            Assert.True(UICamera.Press(Camera.main.WorldToScreenPoint(new Vector3(0f, 1f, 0f))));
+            Assert.True(GameWorld.Pump(() => rage.time > 0));
+            UICamera.Release();
             Leave();
         }
     }
