@@ -57,11 +57,11 @@ namespace Servers
                 ["equipment"] = new JsonObject { [Player.FirstGun.ToString()] = 1 },
             };
             info["chairID"] = Chair;
-            // a seat playing chips sits down as its round starts: no score yet (MatchKill sends it as it grows)
+            // a seat playing chips sits down with its player's score in the round: none as it starts (MatchKill sends it as it grows)
             if (PlaysChips)
             {
                 info["token"] = m_gold;
-                info["score"] = 0;
+                info["score"] = Player != null ? Player.Table.Round.Score : 0;
             }
             return info;
         }

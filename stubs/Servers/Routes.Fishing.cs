@@ -26,19 +26,15 @@ namespace Servers
                 Table table = roomId == -1 ? player.Table : null;
                 if (table != null)
                     roomId = table.RoomId;
-                JsonObject match = EnterMatch(player, roomId);
-                if (match != null)
-                    return match;
+                JsonObject entered = EnterMatch(player, roomId);
                 foreach (KeyValuePair<int, int[]> kind in s_rooms)
                 {
-                    if (Array.IndexOf(kind.Value, roomId) < 0)
-                        continue;
-                    JsonObject entered = new JsonObject { ["result"] = 0, ["kindID"] = kind.Key, ["roomID"] = roomId, ["chairID"] = 0 };
-                    if (table != null)
-                        entered["tableID"] = table.TableId;
-                    return entered;
+                    if (entered == null && Array.IndexOf(kind.Value, roomId) >= 0)
+                        entered = new JsonObject { ["result"] = 0, ["kindID"] = kind.Key, ["roomID"] = roomId, ["chairID"] = 0 };
                 }
-                return new JsonObject { ["result"] = -7 };
+                if (entered != null && table != null)
+                    entered["tableID"] = table.TableId;
+                return entered ?? new JsonObject { ["result"] = -7 };
             });
             Connector["gameFrame.frameHandler.requestSitDown"] = (session, msg) =>
             {

@@ -169,7 +169,17 @@ namespace Servers
             MatchEntry entry = player.Match(room);
             int result = !entry.Registered ? NotRegistered : room.Type == PrizeMatchRoom.ByPeople && !entry.Started ? NotOpen
                 : entry.Token <= 0 ? (entry.Challenges > 0 ? ChallengeAgain : OutOfChallenge) : 0;
-            return result == 0 ? Entered(room, entry) : new JsonObject { ["result"] = result, ["kindID"] = room.Kind, ["roomID"] = roomId };
+            if (result != 0)
+                return new JsonObject { ["result"] = result, ["kindID"] = room.Kind, ["roomID"] = roomId };
+            JsonObject entered = Entered(room, entry);
+            // back at the table of its round under way (a reconnect): the round's rank and score
+            MatchRound round = player.Table != null ? player.Table.Round : null;
+            if (round != null && round.Room == room && !round.Over)
+            {
+                entered["lastRank"] = room.Rank(round.Score, player.NickName, out string champion, out long championScore);
+                entered["mostScore"] = round.Score;
+            }
+            return entered;
         }
 
         /// <summary>At a match room's table every seat plays with chips, the player's the challenge's: the round starts.</summary>

@@ -24,7 +24,7 @@ public class PrizeMatchTests
         return servers;
     }
 
-    static bool Shown(string path)
+    internal static bool Shown(string path)
     {
         GameObject go = GameObject.Find(path);
         return go != null && go.activeInHierarchy;
@@ -65,7 +65,7 @@ public class PrizeMatchTests
     }
 
     // from the free room's cell, signing up at the tip, up to the seated room
-    static void EnterTheFreeRoom()
+    internal static void EnterTheFreeRoom()
     {
         Click(List + "ListBg/UIGrid/3101/JoinBtn");
         Assert.Equal("免费赛", Label(List + "TipIsOrNot/RoomName"));
@@ -133,7 +133,7 @@ public class PrizeMatchTests
 
     // taps at the fish on the screen that dies of the fewest hits, at the pace of real time (the stand-in's sea keeps
     // step), until a kill of the player's scores: its seat shows the round's score
-    static void ScoreAKill()
+    internal static void ScoreAKill()
     {
         Assert.True(GameWorld.RealTime(() =>
         {

@@ -195,6 +195,7 @@ public class StartTests
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
+            servers.PlayerLevel = 6;
             GameWorld.Boot(servers);
             Assert.True(GameWorld.EnterHall("reconnectplayer"));
             MonoSingleton<Net>.Instance().Reconnect();
@@ -220,6 +221,25 @@ public class StartTests
             int seen = FishPoolMngr.Instance().Fish_ID_Dictionary.Keys.Max();
             Assert.True(GameWorld.Pump(() => FishPoolMngr.Instance().Fish_ID_Dictionary.Keys.Any(id => id > seen)));
             Assert.Empty(Engine.Exceptions);
+            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
+
+            // at a prize match's table, the same table and round: its chips and its score go on
+            MonoSingleton<SceneLoadManager>.Instance().LoadSceneRightNow("MainMenu");
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && GameWorld.Screen(EN_UI_TYPE.MAINVIEW) != null));
+            UICamera.Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1002").gameObject);
+            Assert.True(GameWorld.Pump(() => PrizeMatchTests.Shown("UI Root/AwardSelectRoom(Clone)/ListBg/UIGrid/3101")));
+            PrizeMatchTests.EnterTheFreeRoom();
+            PrizeMatchTests.ScoreAKill();
+            Assert.True(GameWorld.RealTime(() => gameMgr.UIPlayerList[0].BulletAmount == 0) && GameWorld.RoundTrip());
+            table = gameMgr.TableId;
+            int chips = gameMgr.Self.Chips;
+            ulong score = gameMgr.Self.Score;
+            MonoSingleton<Net>.Instance().Reconnect();
+            Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.RECONNECTINGTIP) == null && GameWorld.Screen(EN_UI_TYPE.GRANDPRIX) != null));
+            Assert.Equal(table, gameMgr.TableId);
+            Assert.Equal(chips, gameMgr.Self.Chips);
+            Assert.Equal(score.ToString(), GameObject.Find("UI Root/GrandPrix(Clone)/Players/Player_0/m_PlayerInfo/score").GetComponent<UILabel>().text);
+            Assert.Equal(score.ToString(), GameObject.Find("UI Root/GrandPrix(Clone)/NameAndTime/Score").GetComponent<UILabel>().text);
             MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
         }
     }
