@@ -1,12 +1,11 @@
 using System;
-using System.Collections.Generic;
 using FrameWork;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
 // The game's web view, the share SDK and the device SDK's calls from the hall, against the servers' stand-in:
-// there is no web view, share service or channel SDK here, so each runs to the stand-in's "not available".
+// there is no web view or channel SDK here, so each runs to the stand-in's "not available"; a share succeeds.
 public class WebShareTests
 {
     static Servers.GameServers InHall(string account)
@@ -75,25 +74,21 @@ public class WebShareTests
     }
 
     // the share view opens on a page's message (no page here sends one); a card shares a screenshot, which the
-    // share SDK refuses: the game logs the failure and asks for no award
+    // share SDK takes: the game asks for the share award, which pays the card's 2000 gold
     [Fact]
-    public void ACardOfTheShareViewSharesAndTheFailureIsLogged_NoAwardIsAskedFor()
+    public void ACardOfTheShareViewSharesAndTheAwardIsPaid()
     {
         using (InHall("shareplayer"))
         {
-            List<string> log = new List<string>();
-            Engine.Log = log.Add;
-            UnityEngine.Debug.logger.logEnabled = true;
             ulong gold = Singleton<GameMgr>.Instance().Self.Money;
             Utils.Notify(UIGameMsgType.UINotify_Switch_ShareView, true);
             Assert.True(GameWorld.Pump(() => GameWorld.Child(EN_UI_TYPE.SHAREVIEW, "Scroll View/Grid").childCount > 0));
             UICamera.Click(GameWorld.Child(EN_UI_TYPE.SHAREVIEW, "Scroll View/Grid").GetChild(0).Find("Sure").gameObject);
-            Engine.RunSeconds(1f);
 
-            Assert.Contains(log, line => line.Contains("fail! error code = -1; error msg = no share service is available"));
-            Assert.DoesNotContain(log, line => line.Contains("Send Share to Server"));
-            Assert.Null(GameWorld.PopText());
-            Assert.Equal(gold, Singleton<GameMgr>.Instance().Self.Money);
+            Assert.True(GameWorld.Pump(() => GameWorld.PopText() == Localization.Get("ShareSucess")));
+            Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Money == gold + 2000));
+            // the game looked up the share view that shows (ShareView(Clone)), and made no empty one beside it
+            Assert.Null(GameObject.Find("UI Root/ShareView"));
             Assert.Empty(Engine.Exceptions);
         }
     }

@@ -1,6 +1,6 @@
-// Stands in for ShareSDK (namespace cn.sharesdk.unity3d). There is no share service here:
-// open and setPlatformConfig keep nothing, and every shareContent answers its callback with
-// ResponseState.fail and an error table (error_code, error_msg). ShareMiniJSON writes JSON.
+// Stands in for ShareSDK (namespace cn.sharesdk.unity3d). There is no share service here and nothing is posted:
+// open and setPlatformConfig keep nothing; shareContent writes what it was given (platform, title, text, address,
+// image file) to the log and answers its callback with ResponseState.success and that content. ShareMiniJSON writes JSON.
 using System.Collections;
 using UnityEngine;
 
@@ -44,10 +44,9 @@ namespace cn.sharesdk.unity3d
 
         public static void shareContent(PlatformType type, Hashtable content, ShareResultEvent resultHandler)
         {
-            Hashtable error = new Hashtable();
-            error["error_code"] = -1;
-            error["error_msg"] = "no share service is available";
-            resultHandler(ResponseState.fail, type, null, error, true);
+            Debug.Log("ShareSDK: share to " + type + " (no share service here, nothing is posted): title " + content["title"] + ", text " + content["content"]
+                + ", url " + content["url"] + ", image " + content["image"]);
+            resultHandler(ResponseState.success, type, content, null, true);
         }
     }
 

@@ -167,7 +167,7 @@ public class ShareSdkUtils : MonoSingleton<ShareSdkUtils>
             NGUIDebug.Log("分享成功");
             NGUIDebug.Log(ShareMiniJSON.jsonEncode(shareInfo));
             Transform ui_root = GameObject.Find("UI Root").transform;
-            Transform ShareView = ui_root.FindChild("ShareView");
+            Transform ShareView = ui_root.FindChild("ShareView(Clone)");
             if (m_contentType == ContentType.IMAGE && ShareView.gameObject.activeInHierarchy)
             {
                 RequestShare(type);
