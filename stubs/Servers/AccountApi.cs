@@ -1,5 +1,6 @@
 // Stands in for the game's servers: the account HTTP API under Define.LOGIN_URL that Main.cs posts to. Each post
-// carries time, data (RSA-encrypted JSON) and sign = MD5(time+data); the answer is JSON with a "result" code.
+// carries time, data (RSA-encrypted JSON) and sign = MD5(time+data); the answer is JSON with a "result" code. The
+// SDK login (SDKManager.IESdkLogin) posts its RSA-encrypted loginInfo unsigned instead.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -8,6 +9,13 @@ namespace Servers
 {
     internal sealed class AccountApi
     {
+        /// <summary>The SDK login's path, what a device's meta-data WM_GAME_LOGIN_URL names.</summary>
+        public const string SdkLoginPath = "/sdkLogin";
+
+        /// <summary>The channels whose SDK login the account servers check: those the client names, QA 0, the test
+        /// channels 1 and 2 (SDKManager.ChannelID) and the release build's 1001 (Resources/DefineConfig.txt).</summary>
+        static readonly int[] SdkChannels = { 0, 1, 2, 1001 };
+
         delegate JsonObject Handler(Dictionary<string, string> form, JsonObject data, string host);
 
         readonly Store m_store;
@@ -32,6 +40,7 @@ namespace Servers
                 ["/phoneResetPassword"] = PhoneResetPassword,
                 ["/unBindPhone"] = UnBindPhone,
                 ["/forgetPassword"] = ForgetPassword,
+                [SdkLoginPath] = SdkLogin,
             };
         }
 
@@ -40,10 +49,10 @@ namespace Servers
             return m_paths.ContainsKey(path);
         }
 
-        /// <summary>Opens the signed data field; a bad sign or data gives result 1.</summary>
+        /// <summary>Opens the signed data field (the SDK login's loginInfo); a bad sign or data gives result 1.</summary>
         public JsonObject Handle(string path, Dictionary<string, string> form, string host)
         {
-            string text = Crypto.Open(Field(form, "time"), Field(form, "sign"), Field(form, "data"));
+            string text = path == SdkLoginPath ? Crypto.Open(Field(form, "loginInfo")) : Crypto.Open(Field(form, "time"), Field(form, "sign"), Field(form, "data"));
             if (text == null)
             {
                 return Result(1);
@@ -83,6 +92,12 @@ namespace Servers
                 return Result(3);
             if (account.Password != Json.Str(data, "PW"))
                 return Result(2);
+            return Entered(account, host);
+        }
+
+        /// <summary>A logged-in account's answer: 0 with the gate's address and a new token.</summary>
+        JsonObject Entered(Account account, string host)
+        {
             account.Token = m_store.NewToken();
             return new JsonObject
             {
@@ -95,6 +110,20 @@ namespace Servers
                 ["everBind"] = account.EverBind ? 1 : 0,
                 ["registerType"] = account.Type,
             };
+        }
+
+        /// <summary>The SDK login: code 0 with what a login answers, for the channel's user (its account made on its first
+        /// login); code 1 for an unknown channel or no user id.</summary>
+        JsonObject SdkLogin(Dictionary<string, string> form, JsonObject data, string host)
+        {
+            string userId = Json.Str(data, "userId");
+            int channel = Json.Int(data, "channelId");
+            if (userId.Length == 0 || Array.IndexOf(SdkChannels, channel) < 0)
+                return new JsonObject { ["code"] = 1 };
+            string name = "sdk:" + channel + ":" + userId;
+            JsonObject answer = Entered(m_store.Find(name) ?? m_store.Create(name, m_store.NewPassword(), Account.DeviceType), host);
+            answer["code"] = 0;
+            return answer;
         }
 
         /// <summary>The device's account (made on its first quick login) and its password.</summary>

@@ -47,7 +47,13 @@ namespace Servers
         /// <summary>Opens a signed packet {time, sign, data}: null when the sign is not MD5(time+data) or data does not decrypt.</summary>
         public static string Open(string time, string sign, string data)
         {
-            if (string.IsNullOrEmpty(data) || !string.Equals(Md5(time + data), sign, StringComparison.OrdinalIgnoreCase))
+            return string.Equals(Md5(time + data), sign, StringComparison.OrdinalIgnoreCase) ? Open(data) : null;
+        }
+
+        /// <summary>Opens an encrypted field: null when it is empty or does not decrypt.</summary>
+        public static string Open(string data)
+        {
+            if (string.IsNullOrEmpty(data))
             {
                 return null;
             }

@@ -147,10 +147,11 @@ public class LoginTests
     }
 
     [Fact]
-    public void OnADeviceWhoseChannelLogsInThroughItsSdk_QuickLoginFindsTheSdkUninitialised()
+    public void OnADeviceWhoseChannelLogsInThroughItsSdk_TheQuickStartEntersTheHallAsTheDevicesPlayer_AndAgainAsTheSame()
     {
         using (Servers.GameServers servers = Servers.GameServers.Start(0, 0, 0))
         {
+            // a test channel inits its SDK only at the first login, which asks to try again
             Environment.SetEnvironmentVariable("ANDROID_META_DATA", "WM_GAME_CHANNEL_ID=1,WM_GAME_HAS_LOGIN=true,WM_GAME_SDK_QUICKLOGIN_TYPE=1");
             try
             {
@@ -160,6 +161,19 @@ public class LoginTests
                 Click(EN_UI_TYPE.UILOGIN, "Btn_QuickLogIn");
                 Assert.Equal("SDK正在重新初始化,请稍后尝试登录", GameWorld.PopText());
                 Assert.Equal(GameStatus.GameStatus_AccountUnLogin, MonoSingleton<Main>.Instance().GameStatus);
+
+                // a release channel's SDK logs the device's user in and the account servers' SDK login makes its player,
+                // which the next start finds
+                Environment.SetEnvironmentVariable("ANDROID_META_DATA", "WM_GAME_CHANNEL_ID=1001,WM_GAME_HAS_LOGIN=true,WM_GAME_SDK_QUICKLOGIN_TYPE=1,WM_GAME_LOGIN_URL=/sdkLogin");
+                string data = Engine.PersistentDataPath;
+                Restart(servers, data);
+                Click(EN_UI_TYPE.UILOGIN, "Btn_QuickLogIn");
+                Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && GameWorld.Screen(EN_UI_TYPE.MAINVIEW) != null));
+                int uid = Singleton<GameMgr>.Instance().Self.Uid;
+                Restart(servers, data);
+                Click(EN_UI_TYPE.UILOGIN, "Btn_QuickLogIn");
+                Assert.True(InHallAs("游客" + uid));
+                Assert.Empty(Engine.Exceptions);
             }
             finally
             {

@@ -1,11 +1,12 @@
 using System;
+using System.Collections.Generic;
 using FrameWork;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
 // The game's web view, the share SDK and the device SDK's calls from the hall, against the servers' stand-in:
-// there is no web view or channel SDK here, so each runs to the stand-in's "not available"; a share succeeds.
+// there is no web view here, so a load runs to the stand-in's "not available"; a share succeeds, and a device's channel SDK answers.
 public class WebShareTests
 {
     static Servers.GameServers InHall(string account)
@@ -93,10 +94,10 @@ public class WebShareTests
         }
     }
 
-    // a channel whose SDK quits, logs out and takes the role's reports: the calls reach the device, which has no
-    // such SDK, so nothing answers: the game stays where it is
+    // a channel whose SDK quits, logs out and takes the role's reports: the device's SDK quits the app, logs out to
+    // the login screen and writes the reports and the copied UID to the log
     [Fact]
-    public void OnAChannelWithAnSdkQuitLogOutReportAndCopyGoToTheDevice_NothingAnswersAndNothingBreaks()
+    public void OnAChannelWithAnSdkQuitLogOutReportAndCopyGoToTheDevice_ItQuitsLogsOutAndLogsTheRest()
     {
         Environment.SetEnvironmentVariable("ANDROID_META_DATA", "WM_GAME_HAS_LOGOUT=true,WM_GAME_HAS_REPORT=true,WM_GAME_HAS_EXIT=true");
         try
@@ -108,18 +109,21 @@ public class WebShareTests
                 Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && GameWorld.Screen(EN_UI_TYPE.UILOGIN) != null));
                 Back();
                 Assert.Null(GameWorld.Screen(EN_UI_TYPE.TWOBUTTONPOPVIEW));
-                Assert.False(Engine.QuitRequested);
+                Assert.True(Engine.QuitRequested);
 
+                GameWorld.Boot(servers);
                 Assert.True(GameWorld.EnterHall("sdkplayer"));
+                List<string> log = new List<string>();
+                Engine.Log = log.Add;
                 Assert.True(MonoSingleton<SDKManager>.Instance().GAME_HAS_REPORT);
                 Click(EN_UI_TYPE.MAINVIEW, "Top/PlayerInfo/Icon");
                 Click(EN_UI_TYPE.PLAYERMSG, "Info/Right/ID/CopyBtn");
+                Assert.Contains("doCopy: " + Singleton<GameMgr>.Instance().Self.Uid, log);
                 Click(EN_UI_TYPE.MAINVIEW, "Top/Setting");
                 Click(EN_UI_TYPE.SETTING, "Help/Logout");
                 Click(EN_UI_TYPE.TWOBUTTONPOPVIEW, "TweenRoot/Ensure");
-                Engine.RunSeconds(1f);
-                Assert.Equal("MainMenu", Engine.ActiveScene);
-                Assert.NotNull(Singleton<GameMgr>.Instance().Self);
+                Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "Login" && GameWorld.Screen(EN_UI_TYPE.UILOGIN) != null));
+                Assert.Contains(log, line => line.StartsWith("doReport: "));
                 Assert.Empty(Engine.Exceptions);
             }
         }
