@@ -176,7 +176,7 @@ namespace Servers
             MatchRound round = player.Table != null ? player.Table.Round : null;
             if (round != null && round.Room == room && !round.Over)
             {
-                entered["lastRank"] = room.Rank(round.Score, player.NickName, out string champion, out long championScore);
+                entered["lastRank"] = room.Rank(round.Score, player.NickName, out _, out _);
                 entered["mostScore"] = round.Score;
             }
             return entered;
