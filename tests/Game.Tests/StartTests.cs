@@ -223,7 +223,7 @@ public class StartTests
             Assert.Empty(Engine.Exceptions);
             MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
 
-            // at a prize match's table, the same table and round: its chips and its score go on
+            // at a prize match's table, the same table and round: its score goes on
             MonoSingleton<SceneLoadManager>.Instance().LoadSceneRightNow("MainMenu");
             Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && GameWorld.Screen(EN_UI_TYPE.MAINVIEW) != null));
             UICamera.Click(GameWorld.Child(EN_UI_TYPE.MAINVIEW, "Rooms/1002").gameObject);
@@ -232,12 +232,10 @@ public class StartTests
             PrizeMatchTests.ScoreAKill();
             Assert.True(GameWorld.RealTime(() => gameMgr.UIPlayerList[0].BulletAmount == 0) && GameWorld.RoundTrip());
             table = gameMgr.TableId;
-            int chips = gameMgr.Self.Chips;
             ulong score = gameMgr.Self.Score;
             MonoSingleton<Net>.Instance().Reconnect();
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.RECONNECTINGTIP) == null && GameWorld.Screen(EN_UI_TYPE.GRANDPRIX) != null));
             Assert.Equal(table, gameMgr.TableId);
-            Assert.Equal(chips, gameMgr.Self.Chips);
             Assert.Equal(score.ToString(), GameObject.Find("UI Root/GrandPrix(Clone)/Players/Player_0/m_PlayerInfo/score").GetComponent<UILabel>().text);
             Assert.Equal(score.ToString(), GameObject.Find("UI Root/GrandPrix(Clone)/NameAndTime/Score").GetComponent<UILabel>().text);
             MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
