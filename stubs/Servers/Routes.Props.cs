@@ -217,9 +217,11 @@ namespace Servers
             return player.Level == level ? player.Exp - before : 0;
         }
 
-        /// <summary>A hit's kills, to the client: the session's own player earns their exp.</summary>
+        /// <summary>A hit's kills, to the client: the session's own player earns their exp, and a level-up follows the kill
+        /// that brought it (the client adds a kill's award to its own seat, which paid the shots still on their way).</summary>
         void Killed(Session session, Seat seat, JsonObject kill)
         {
+            JsonObject levelUp = null;
             if (seat.Player != null)
             {
                 // every 20th kill activates the player's gun skill, when it holds none
@@ -234,11 +236,16 @@ namespace Servers
                 long won = 0;
                 foreach (JsonNode fish in kill["FishList"].AsArray())
                     won += Json.Int(fish.AsObject(), "award");
-                Gained(session, seat.Player, won, DateTime.UtcNow);
+                levelUp = seat.Player.Earn(won, DateTime.UtcNow) ? seat.Player.Info() : null;
                 kill["exp"] = seat.Player.Exp;
                 kill[seat.PlaysChips ? "token" : "gold"] = seat.Gold;
             }
             session.Push("onDeleteFish", kill, true);
+            // a seat playing chips is told no gold: the client would take the bag's gold for its chips
+            if (levelUp != null && seat.PlaysChips)
+                levelUp.Remove("gold");
+            if (levelUp != null)
+                session.Push("onModifyPlayers", levelUp);
         }
     }
 }
