@@ -5,7 +5,8 @@ using Xunit;
 
 // The prize and free matches from the start, against the servers' stand-in: the room list with its award table,
 // registering and cancelling, the room that fills and is about to open, a fee the player can't pay, a round played to
-// its result and award, a challenge again whose seat starts with no score, and entering again once the chips are spent.
+// its result and award, a challenge again whose seat starts with no score and, after kills answered late, shows the
+// chips the stand-in holds, left and spent, and entering again once the chips are spent.
 public class PrizeMatchTests
 {
     const string List = "UI Root/AwardSelectRoom(Clone)/";
@@ -131,26 +132,38 @@ public class PrizeMatchTests
         }
     }
 
-    // taps at the fish on the screen that dies of the fewest hits, at the pace of real time (the stand-in's sea keeps
-    // step), until a kill of the player's scores: its seat shows the round's score
+    // the fish on the screen that dies of the fewest hits, and where it is; null when there is none
+    static NormalFish CheapestFish(out Vector3 at)
+    {
+        NormalFish fish = null;
+        at = Vector3.zero;
+        foreach (GameObject f in FishPoolMngr.Instance().Fish_ID_Dictionary.Values)
+        {
+            NormalFish swimming = f.GetComponent<NormalFish>();
+            Vector3 point = Camera.main.WorldToScreenPoint(f.transform.position);
+            if (point.x > 100f && point.x < 1180f && point.y > 150f && point.y < 650f && !swimming.IsFishDead && (fish == null || swimming.FishType < fish.FishType))
+            {
+                fish = swimming;
+                at = point;
+            }
+        }
+        return fish;
+    }
+
+    static void TapTheCheapestFish()
+    {
+        Vector3 at;
+        if (CheapestFish(out at) != null && UICamera.Press(at))
+            UICamera.Release();
+    }
+
+    // taps at the cheapest fish at the pace of real time (the stand-in's sea keeps step), until a kill of the player's
+    // scores: its seat shows the round's score
     internal static void ScoreAKill()
     {
         Assert.True(GameWorld.RealTime(() =>
         {
-            NormalFish fish = null;
-            Vector3 at = Vector3.zero;
-            foreach (GameObject f in FishPoolMngr.Instance().Fish_ID_Dictionary.Values)
-            {
-                NormalFish swimming = f.GetComponent<NormalFish>();
-                Vector3 point = Camera.main.WorldToScreenPoint(f.transform.position);
-                if (point.x > 100f && point.x < 1180f && point.y > 150f && point.y < 650f && !swimming.IsFishDead && (fish == null || swimming.FishType < fish.FishType))
-                {
-                    fish = swimming;
-                    at = point;
-                }
-            }
-            if (fish != null && UICamera.Press(at))
-                UICamera.Release();
+            TapTheCheapestFish();
             return Self.Score > 0;
         }));
         Assert.Equal(Self.Score.ToString(), Label(Room + "Players/Player_0/m_PlayerInfo/score"));
@@ -159,7 +172,7 @@ public class PrizeMatchTests
     [Fact]
     public void ARoundIsPlayedWithTheMatchChips_WhenItsTimeIsUpTheResultShowsTheRankAndAnAwardThatReachesTheBag()
     {
-        using (InList("roundplayer", 20))
+        using (Servers.GameServers servers = InList("roundplayer", 20))
         {
             EnterTheFreeRoom();
             Assert.Equal("免费赛", Label(Room + "NameAndTime/RoomName"));
@@ -184,11 +197,56 @@ public class PrizeMatchTests
             Click(End + "TimeUp/Success/EnsureButton");
             Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && Shown(List + "ListBg/UIGrid/3101/JoinBtn")));
 
-            // challenged again: the new round's seat starts with no score
+            // challenged again (a round of a minute): the new round's seat starts with no score
+            servers.MatchSeconds = 60;
             ChallengeAgainFromTheList();
             Assert.Equal("0", Label(Room + "Players/Player_0/m_PlayerInfo/score"));
-            MonoSingleton<NetMgr>.Instance().OnQuitFromRoom(null);
+
+            // fifteen shots at bet 10 at the cheapest fish (one that dies of ten hits at most) while the stand-in is held up
+            // (a slow network) until their bullets have landed, then its answers, again till they bring a kill: the seat
+            // shows what the stand-in holds, which the list reads when the player leaves and Join seats it with; so at the
+            // chips' end
+            UIPlayer seat = GameObject.Find(Room + "Players/Player_0").GetComponent<UIPlayer>();
+            while (Self.Score == 0)
+            {
+                int until = Self.Chips - 150;
+                Assert.True(until > 0 && GameWorld.RealTime(() => CheapestFish(out Vector3 at)?.FishType < FishType.Fish_Ugly));
+                lock (StandIn(servers))
+                {
+                    Assert.True(GameWorld.RealTime(() =>
+                    {
+                        if (Self.Chips > until)
+                            TapTheCheapestFish();
+                        return Self.Chips <= until && seat.BulletAmount == 0;
+                    }));
+                }
+                Assert.True(GameWorld.RoundTrip());
+            }
+            int chips = Self.Chips;
+            LeaveForTheList(chips, () => Singleton<GameMgr>.Instance().QuitRoom());
+            Click(List + "ListBg/UIGrid/3101/JoinBtn");
+            Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "FishGame" && GameWorld.Screen(EN_UI_TYPE.GRANDPRIX) != null && Self.Chips == chips));
+            SpendTheChips();
+            LeaveForTheList(Self.Chips, () => Click(End + "ChipsUseUp/1_ButtonQuit"));
         }
+    }
+
+    // leaves the room as the action does, for the list, whose free room shows the chips the stand-in holds: the seat's
+    static void LeaveForTheList(int chips, System.Action leave)
+    {
+        PrizeRoom listed = Singleton<RoomMgr>.Instance().PrizeRoomById(3101);
+        leave();
+        Assert.True(GameWorld.Pump(() => Engine.ActiveScene == "MainMenu" && Singleton<RoomMgr>.Instance().PrizeRoomById(3101) != listed));
+        Assert.Equal(chips, Singleton<RoomMgr>.Instance().PrizeRoomById(3101).Token);
+    }
+
+    // the stand-in's lock: while it is held the stand-in stops where it stands, as with a slow network, and then answers
+    // in turn what the game sent meanwhile
+    static object StandIn(Servers.GameServers servers)
+    {
+        const System.Reflection.BindingFlags Field = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        object store = typeof(Servers.GameServers).GetField("m_store", Field).GetValue(servers);
+        return store.GetType().GetField("Lock").GetValue(store);
     }
 
     // from the free room's cell, with the challenges left, up to the next challenge's seat

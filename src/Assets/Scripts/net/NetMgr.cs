@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using FrameWork;
 using UnityEngine;
 using SimpleJson;
@@ -668,11 +669,14 @@ public class NetMgr : MonoSingleton<NetMgr>
         {
             return;
         }
-        if (js.ContainsKey("gold")) player.Money = msg.money;
-        if (js.ContainsKey("token")) player.Chips = msg.chips;
+        // the own seat paid its shots as it fired them, and the answer's values miss those still on their way: the seat
+        // gains the kill's award instead (the nuclear match's bullets gain none)
+        int award = awards.Sum();
+        if (js.ContainsKey("gold")) player.Money = player.IsPlayer ? player.Money + (ulong)award : msg.money;
+        if (js.ContainsKey("token")) player.Chips = !player.IsPlayer ? msg.chips : Singleton<GameMgr>.Instance().RoomId == RoomType.NUCLEAR_MATCH ? player.Chips : player.Chips + award;
         if (js.ContainsKey("score")) player.Score = msg.score;
         if (js.ContainsKey("exp")) player.Exp = msg.exp;
-        if (js.ContainsKey("nuclear")) player.NuclearEnergy = msg.nuclear;
+        if (js.ContainsKey("nuclear")) player.NuclearEnergy = player.IsPlayer ? player.NuclearEnergy + (ulong)award : msg.nuclear;
         if (js.ContainsKey("totalFishScore"))
         {
             Singleton<InviteRoomMgr>.Instance().TotalFishScore = msg.totalFishScore;
