@@ -132,7 +132,7 @@ public class LockLine : MonoBehaviour
                 //然后创建对应的普通的粒子特效
                 if (m_isEnergyState == true)
                 {
-                    m_lineEndEffect.gameObject.SetActive(false);
+                    PoolManager.Pools["LiLianChangEffect"].Despawn(m_lineEndEffect);
                     m_lineEndEffect = null;
                     m_lineEndEffect = EffectMngr.Instance().PropsEffect(PropType.Lock_Fish, EN_PREFAB_TYPE.LILIANCHANG_SUODINGONLINEEND_NORMAL);
                     m_lineEndEffect.position = endPos;
