@@ -1016,7 +1016,7 @@ namespace PopGame
             Debuger.Log("EndTouch");
             if (status == EN_POP_GAME_STUTAS.TOUCHING)
             {
-                StartCoroutine(IEndTouch());
+                StartCoroutine("IEndTouch");
             }
         }
 
