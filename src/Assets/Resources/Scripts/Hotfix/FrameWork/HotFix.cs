@@ -479,6 +479,7 @@ public class HotFix : MonoBehaviour {
                 fs.Dispose();
                 fs.Close();
                 curLength += size;
+                m_fixSuccess = true;
                 if ( m_hasLoadSecen )
                 {
                     m_loadScene.SetPress((float)curLength / (float)totalLength, string.Format(downLoadLoadStr, curLength / (Mathf.Pow(1024, 2)), totalLength / (Mathf.Pow(1024, 2))));
