@@ -129,7 +129,7 @@ public class RobotMgr:GameData<RobotMgr,int,RobotData>
         {
             return;
         }
-        foreach (var kv in data)
+        foreach (var kv in new List<KeyValuePair<int, RobotData>>(data))
         {
                 kv.Value.shootClock += Time.deltaTime;
                 if (kv.Value.reCaculateTime > 0f)
