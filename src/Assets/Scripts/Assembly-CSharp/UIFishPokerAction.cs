@@ -239,7 +239,8 @@ public class UIFishPokerAction : MonoBehaviour
 			}
 		}
 		m_cardNumber[1] = GetNumberFromList();
-		m_cardNumber[2] = random.Next(0, 13);
+		m_listNumber.Remove(m_cardNumber[1]);
+		m_cardNumber[2] = GetNumberFromList();
 		int colorFromList = GetColorFromList();
 		for (int j = 0; j < m_cardColor.Length; j++)
 		{
