@@ -284,7 +284,7 @@ public class RoomMgr:Singleton<RoomMgr>
         }
             
             //进入大师场，直接发sitdown
-        if (showUI)
+        if (showUI && m_majorRoom != null)
         {
             RoomTemplate temp = RoomTemplateMgr.Dic[m_majorRoom.RoomID];
             ulong needMoney = 0;
