@@ -306,22 +306,33 @@ public class EffectMngr : MonoSingleton<EffectMngr>
         RemoveFromList(PoolName.POPJIANGLIPOOL, tf, time);
     }
 
+    private Coroutine shakeRoutine;
+    private Vector3 shakeOrigin;
+
     /// <summary>
     /// 震屏
     /// </summary>
     public void ShakeCamera(float strength, float time)
     {
-        StartCoroutine(Shake(Camera.main.transform, strength, time));
+        Transform cam = Camera.main.transform;
+        if (shakeRoutine != null)
+        {
+            StopCoroutine(shakeRoutine);
+            cam.localPosition = shakeOrigin;
+        }
+        shakeRoutine = StartCoroutine(Shake(cam, strength, time));
     }
 
     IEnumerator Shake(Transform cam, float strength, float time)
     {
         Vector3 origin = cam.localPosition;
+        shakeOrigin = origin;
         for (float t = 0; t < time; t += Time.deltaTime)
         {
             cam.localPosition = origin + new Vector3(Random.Range(-strength, strength), Random.Range(-strength, strength), 0);
             yield return null;
         }
         cam.localPosition = origin;
+        shakeRoutine = null;
     }
 }
