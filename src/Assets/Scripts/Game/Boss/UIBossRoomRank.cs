@@ -88,6 +88,7 @@ public class UIBossRoomRank : MonoBehaviour
 
     private void OnInitTime(object obj)
     {
+        m_isBossDie = false;
         if (!gameObject.activeInHierarchy)
             return;
         Debuger.Log("OnInitTime==="+ Singleton<BossRoomMgr>.Instance().BossRoomTime);
