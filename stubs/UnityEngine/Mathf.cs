@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         public const float PI = 3.14159274f;
         public const float Rad2Deg = 57.29578f;
+        public const float Deg2Rad = 0.0174532924f;
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }

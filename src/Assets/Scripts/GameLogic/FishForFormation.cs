@@ -100,11 +100,10 @@ public class FishForFormation : MonoBehaviour {
 		if (firstIn == true)   
 		{   
 			Speed = Time.time;   
-			Index++;
 			firstIn = false;   
 			stage = 1;   
 			
-			Rot = 360/20*Index;   
+			Rot = 360/20*Index*Mathf.Deg2Rad;   
 			
 			radius_x = Radius * Mathf.Sin(Rot);   
 			radius_y = Radius * Mathf.Cos(Rot);  
