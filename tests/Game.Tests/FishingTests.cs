@@ -177,6 +177,14 @@ public class FishingTests
             Assert.False(Fish.ContainsKey(killed.FishId));
             int award = TemplateMgr<FishTemplateMgr, FishTemplate>.Dic[(int)killed.FishType].FishExpMin;
             Assert.True(Chair(0).Money >= before + (ulong)award);
+
+            // the big fishes' tide queues its four rows outside the screen, left and right: all 64 swim in
+            answered = false;
+            js["fishArrayID"] = (int)FISH_FORMATION.Formation_BigFishes;
+            MonoSingleton<Net>.Instance().Request("gameFrame.gmHandler.clearScreen", js, res => answered = true);
+            Assert.True(GameWorld.Pump(() => answered && Fish.ContainsKey(1000) && Fish[1000].GetComponent<NormalFish>().FishType == FishType.Fish_HeadGoldenShark));
+            Engine.RunSeconds(0.1f);
+            Assert.Equal(64, Fish.Count);
             Leave();
         }
     }

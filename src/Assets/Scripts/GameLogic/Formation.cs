@@ -49,8 +49,8 @@ public class Formation : Singleton<Formation>
                 Ring(FishType.Fish_Shrimp, 0, 0, 0, 177, 29);
                 break;
             case FISH_FORMATION.Formation_RedCarpet:
-                Block(FishType.Fish_Shrimp, -halfW + 1, halfH + 1, 1, 12, 0.9f, 0, Mathf.PI / 2);
-                Block(FishType.Fish_Shrimp, -halfW + 1, -halfH - 1, 1, 12, 0.9f, 0, -Mathf.PI / 2);
+                Block(FishType.Fish_Shrimp, -halfW + 1, halfH + 1, 1, 12, -0.9f, 0, Mathf.PI / 2);
+                Block(FishType.Fish_Shrimp, -halfW + 1, -halfH - 1, 1, 12, -0.9f, 0, -Mathf.PI / 2);
                 Block(FishType.Fish_Turtle, -halfW - 1, 0, 1, 4, 2f, 0, 0);
                 Block(FishType.Fish_Butterfly, halfW + 1, 0.8f, 1, 4, -2f, 0, Mathf.PI);
                 break;
@@ -59,10 +59,10 @@ public class Formation : Singleton<Formation>
                 TwoCirclesSide(halfW / 2 - 0.5f);
                 break;
             case FISH_FORMATION.Formation_BigFishes:
-                Block(FishType.Fish_HeadGoldenShark, -halfW - 2, 1.5f, 1, 15, -2f, 0, 0);
-                Block(FishType.Fish_HeadSilverShark, -halfW - 2, -1.5f, 1, 17, -2f, 0, 0);
-                Block(FishType.Fish_GoldShark, halfW + 2, 1.5f, 1, 16, 2f, 0, Mathf.PI);
-                Block(FishType.Fish_Bat, halfW + 2, -1.5f, 1, 16, 2f, 0, Mathf.PI);
+                Block(FishType.Fish_HeadGoldenShark, -halfW - 2, 1.5f, 1, 15, 2f, 0, 0);
+                Block(FishType.Fish_HeadSilverShark, -halfW - 2, -1.5f, 1, 17, 2f, 0, 0);
+                Block(FishType.Fish_GoldShark, halfW + 2, 1.5f, 1, 16, -2f, 0, Mathf.PI);
+                Block(FishType.Fish_Bat, halfW + 2, -1.5f, 1, 16, -2f, 0, Mathf.PI);
                 break;
             case FISH_FORMATION.Formation_NineCircle:
                 FishType[] types = { FishType.Fish_Shrimp, FishType.Fish_YellowSpot, FishType.Fish_Ugly, FishType.Fish_Hedgehog, FishType.Fish_Lamp,
