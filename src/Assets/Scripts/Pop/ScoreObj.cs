@@ -8,7 +8,7 @@ public class ScoreObj : MonoBehaviour {
     {
         pos += new Vector3(0, 0.5f, 0);
         if (mScore < 500) transform.localScale = new Vector3(0.2f, 0.2f, 1);
-        else if (mScore >= 1000 && mScore < 1500) transform.localScale = new Vector3(0.3f, 0.3f, 1);
+        else if (mScore >= 500 && mScore < 1500) transform.localScale = new Vector3(0.3f, 0.3f, 1);
         else if (mScore >= 1500 && mScore < 2000) transform.localScale = Vector3.one;
         else transform.localScale = new Vector3(1.5f, 1.5f, 1);
         pos.x = Mathf.Clamp(pos.x, -5.6f, 5.6f);
