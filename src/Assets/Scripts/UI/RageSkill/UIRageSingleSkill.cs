@@ -59,7 +59,7 @@ public class UIRageSingleSkill : MonoBehaviour {
             RageSkillTemplate rt = FrameWork.TemplateMgr<RageSkillTemplateMgr,RageSkillTemplate>.Dic[(int)m_type + m_CurSkill.level];
             Utils.SetActive(m_upStar.transform, Singleton<RageSkillMgr>.Instance().CheckUpGradeItem(m_type, m_CurSkill.level) &&  m_CurSkill.level != rt.MaxLevel);
         }
-        Utils.SetActive<Transform>(m_plag, (newSkillMsg != null && Singleton<GameMgr>.Instance().Self.CurRageSkill.type == m_type));
+        Utils.SetActive<Transform>(m_plag, (newSkillMsg != null && Singleton<GameMgr>.Instance().Self.CurRageSkill != null && Singleton<GameMgr>.Instance().Self.CurRageSkill.type == m_type));
     } 
 
     public void Init(EN_RAGESKILL_TYPE type = EN_RAGESKILL_TYPE.KUANG_NU_FEI_DAN, int level = 1, float energy = 0,  bool unLock = false, bool isFirstGuide = false, bool isSkipGuide = false)
