@@ -256,7 +256,7 @@ public class MusicMngr : MonoBehaviour
         {
             regualerSound[soundType] = new List<SoundPlay>();
         }
-        for (int i = 0; i < regualerSound[soundType].Count; i++)
+        for (int i = regualerSound[soundType].Count - 1; i >= 0; i--)
         {
             if (regualerSound[soundType][i] != null)
             {
@@ -354,6 +354,7 @@ public class MusicMngr : MonoBehaviour
         if (mSoundUIList.Contains(sound)) { mSoundUIList.Remove(sound); }
         if (mSoundFishList.Contains(sound)) { mSoundFishList.Remove(sound); }
         if (mSoundSpecialList.Contains(sound)) { mSoundSpecialList.Remove(sound); }
+        foreach (List<SoundPlay> list in regualerSound.Values) { list.Remove(sound); }
 
         PoolManager.Pools["SoundPool"].Despawn(sound.transform);
     }
