@@ -117,7 +117,7 @@ public class RankMgr:GameData<RankMgr,EN_RANKLSITTYPE,PlayerRankInfo> {
 	public void getPopRankListInfo(EN_RANKLSITTYPE rankType, Action<requestPopRank> response = null, bool RefreshDataNow = false)
 	{
 		if(!Data.ContainsKey(rankType)){ Data[rankType] = new PlayerRankInfo();}
-		if(Data[rankType].rankData == null || RefreshDataNow )
+		if(Data[rankType].popRankData == null || RefreshDataNow )
 		{
 			SimpleJson.JsonObject reqData = new SimpleJson.JsonObject();
 			reqData[  "type" ] = (int)rankType;
@@ -136,7 +136,7 @@ public class RankMgr:GameData<RankMgr,EN_RANKLSITTYPE,PlayerRankInfo> {
 				}
 			}, false, true, string.Empty, null, 60.0f );
 		}
-		else if( Data[rankType].rankData.AnalysisDone )
+		else if( Data[rankType].popRankData.AnalysisDone )
 		{
 			Set_PopPlayerInfo(rankType,response);
 		}
