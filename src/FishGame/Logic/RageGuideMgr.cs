@@ -78,10 +78,11 @@ public class RageGuideMgr : Singleton<RageGuideMgr>
 
     public void Clear()
     {
-        SetGuideData(RAGEGUIDEUI, 0);
-        SetGuideData(RAGEGUIDESCENCE, 0);
-        SetGuideData(RAGEGUIDEUPSTARSCENES, 0);
-        SetGuideData(RAGEGUIDEUPSTARSELECT, 0);
-        SetGuideData(RAGEGUIDEUPSTARUI, 0);
+        PlayerPrefs.SetInt(RAGEGUIDEUI, 0);
+        PlayerPrefs.SetInt(RAGEGUIDESCENCE, 0);
+        PlayerPrefs.SetInt(RAGEGUIDEUPSTARSCENES, 0);
+        PlayerPrefs.SetInt(RAGEGUIDEUPSTARSELECT, 0);
+        PlayerPrefs.SetInt(RAGEGUIDEUPSTARUI, 0);
+        AccountDic.Clear();
     }
 }
