@@ -47,6 +47,7 @@ public class UIAchieveBroadcast : MonoBehaviour
     {
         int id = Convert.ToInt32(json["achievementID"]);
         string nickName = json["nickName"].ToString();
+        m_achieveParent.DestoryAllChild();
         Transform singleAchive = Instantiate(m_singleAchive) as Transform;		
         singleAchive.parent = m_achieveParent;
         singleAchive.localScale = Vector3.one;
