@@ -351,6 +351,7 @@ public class PopChallengeSucceed:MonoBehaviour
 	/// <param name="itemList"></param>
 	private void initAwardList(List<Item> itemList)
 	{
+		mSimplePool.DestoryAll();
 		int index = 0;
 		itemList.ForEach((go) =>
 		{
