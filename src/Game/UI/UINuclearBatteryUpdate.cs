@@ -38,7 +38,7 @@ public class UINuclearBatteryUpdate : UIPopView
 
     int SortNuclearUpdateRank(Transform a, Transform b)
     {
-        return Utils.TryParseInt(a.name) < Utils.TryParseInt(b.name) ? -1 : 0;
+        return Utils.TryParseInt(a.name).CompareTo(Utils.TryParseInt(b.name));
     }
 
     void OnChange(object obj)
