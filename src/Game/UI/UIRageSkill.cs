@@ -280,6 +280,8 @@ public class UIRageSkill : UIPopView
                 m_upLabel.text = "TEXT_RAGESKILL_008";
                 if (num < m_rageSkill.UpGradeConsume.Num)
                 {
+                    Utils.SetActive(m_MaterialIcon, true);
+                    Utils.SetIcon(m_MaterialIcon, m_rageSkill.UpGradeConsume);
                     m_upLabel.color = Define.Gray;
                     m_UpButton.color = Define.Gray;
                 }
