@@ -781,6 +781,7 @@ public class UIBarrel : MonoBehaviour
 
     private void RageGuide(object obj)
     {
+        if (m_player == null) return;
         if (GameMgr.Instance().IsInRegularRooms && m_player.IsPlayer && GameMgr.Instance().Self.CurRageSkill != null)
         {
             int times = (int)obj;
