@@ -115,6 +115,8 @@ public class Equipments : GameData<Equipments, int, Equipment>
     {
         GunAttitudeTemplate attitude = null;
         SkillTemplate attitudeSkill;
+        m_CanGetGunAward = false;
+        m_CanGetSkillAward = false;
         if (eq.EquipmentState == EquipmentState.NotHave)
         {
             attitude = TemplateMgr<GunAttitudeTemplateMgr, GunAttitudeTemplate>.Dic[Utils.TryParseInt(eq.GunTemplate.ID.ToString() + (eq.EquipmentGetAwardLevel + 2).ToString())];
