@@ -449,6 +449,7 @@ public static class Utils
         if (!int.TryParse(target, out ret))
         {
             Debuger.Log("@WARNING ParseIntError");  //会有大量输出
+            ret = defualt;
         }
 
         return ret;
@@ -961,7 +962,7 @@ public static class Utils
 
         if (now.Year == time.Year)
         {
-            if (now.Day == time.Day)
+            if (now.Month == time.Month && now.Day == time.Day)
             {
                 return time.ToString(Localization.Get("TEXT_FORMAT_DATETIME_01"));
             }
@@ -1499,7 +1500,7 @@ public static class Utils
         TimeSpan t1 = new TimeSpan(dateBegin.Ticks);
         TimeSpan t2 = new TimeSpan(dateEnd.Ticks);
         TimeSpan currTime = t1.Subtract(t2).Duration();
-        return (int)(currTime.TotalMilliseconds) / 1000;
+        return (int)(currTime.TotalMilliseconds / 1000);
     }
 
 
