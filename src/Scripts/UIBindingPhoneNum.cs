@@ -84,6 +84,9 @@ public class UIBindingPhoneNum : MonoBehaviour
         m_password.value = string.Empty;
         m_verificationCode.value = string.Empty;
         m_state = VerState.None;
+        m_countdown = 60;
+        m_time = 0;
+        OnChangeButtonState(m_state);
     }
 
     private void OnChangeButtonState(VerState state)
