@@ -557,7 +557,7 @@ public class UIForgeView : UIPopView
     }
     void RechargeSucess(object obj)
     {
-        if (mLevelUpEquipment.Count > 0)
+        if (mLevelUpEquipment.Count > 0 && mLevelUpEquipment[0].ItemTemplateId == 2001)
         {
             mUILabelSpendCount.text = Singleton<GameMgr>.Instance().Self.Diamond + "/" + mLevelUpEquipment[0].Num;
             int mCurRes = Singleton<GameMgr>.Instance().Self.Diamond.TryParseInt() > mLevelUpEquipment[0].Num ? mLevelUpEquipment[0].Num : Singleton<GameMgr>.Instance().Self.Diamond.TryParseInt();

@@ -1,4 +1,5 @@
 using FrameWork;
+using SimpleJson;
 using UnityEngine;
 using UnityStandIn;
 using Xunit;
@@ -69,6 +70,14 @@ public class EquipmentTests
         }
     }
 
+    static void SetDiamond(ulong diamond)
+    {
+        JsonObject param = new JsonObject();
+        param["userParam"] = new JsonObject { ["diamond"] = diamond };
+        MonoSingleton<Net>.Instance().Request("gameFrame.gmHandler.setPlayerInfo", param);
+        Assert.True(GameWorld.Pump(() => Singleton<GameMgr>.Instance().Self.Diamond == diamond));
+    }
+
     [Fact]
     public void TheForgeLevelsUpACannonWithGoldAndAsksForDiamondsAndMaterialsItLacks()
     {
@@ -79,6 +88,10 @@ public class EquipmentTests
             OpenForge();
             Assert.Equal("初级炮台", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Top/PriName"));
             Assert.Equal("6000/2000", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriSpendIcon/PriSpendCount"));
+            // diamonds coming and going leave a level paid with gold as it is
+            SetDiamond(50);
+            Assert.Equal("6000/2000", Text(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriSpendIcon/PriSpendCount"));
+            SetDiamond(0);
 
             Click(GameWorld.Child(EN_UI_TYPE.FORGEVIEW, "Equipment/Bottom/RightBottom/PriLevelUpBtn"));
             Assert.True(GameWorld.Pump(() => GameWorld.Screen(EN_UI_TYPE.FORGEPOP) != null && Singleton<GameMgr>.Instance().Self.CurRageSkill != null));
