@@ -36,13 +36,13 @@ public class ChatTests
             Wait(() => Singleton<Bag>.Instance().GetItemNum(3101) == 2);
             Click(MAINVIEW, "Bottom/WorldChat");
             Assert.Equal("X2", Text(UIWORLDCHAT, "Nums"));
-            Send("大家好傻逼");
+            Send("大家好{笑}傻逼");
             // the line's answer (its pop) comes after the bag's push
             Wait(() => Singleton<Bag>.Instance().GetItemNum(3101) == 1 && GameWorld.Answered());
             // the line runs as danmaku (the hall's default)
             Wait(() => GameObject.Find("PaoMaDengPool") != null);
             Transform pool = GameObject.Find("PaoMaDengPool").transform;
-            Assert.Equal("[FFFFFF]talker1:大家好**[-]", pool.GetChild(pool.childCount - 1).GetComponent<UILabel>().text);
+            Assert.Equal("[FFFFFF]talker1:大家好{笑}**[-]", pool.GetChild(pool.childCount - 1).GetComponent<UILabel>().text);
 
             // the horn cools down before the next line
             Click(MAINVIEW, "Bottom/WorldChat");

@@ -154,7 +154,7 @@ public class UIWorldChat : MonoBehaviour {
             string ss = Singleton<SensitiveWordMgr>.Instance().Filter(mInput.value);
             ss = ClearColor(ss);
             ss = ss.Replace("\n", string.Empty);
-            json["chatMsg"] = string.Format("[{0}]" + Singleton<GameMgr>.Instance().Self.NickName + ":" + ss + "[-]", curColor);
+            json["chatMsg"] = string.Format("[{0}]{1}:{2}[-]", curColor, Singleton<GameMgr>.Instance().Self.NickName, ss);
             mUseItem.StartUse(json);
             }
             else
