@@ -185,6 +185,11 @@ public class Main :MonoSingleton<Main>
                     GameStatus = GameStatus.GameStatus_ConnectorConnecting;
                     MonoSingleton<Net>.Instance().Connect(re.host, re.port);
                 }
+                else
+                {
+                    Singleton<UIPopsMgr>.Instance().CreateNormalPop("Connect_Exception");
+                    GameStatus = GameStatus.GameStatus_AccountUnLogin;
+                }
             }, true, true, null, delegate()
             {
                 //超时回调
@@ -1249,6 +1254,13 @@ public class Main :MonoSingleton<Main>
        WWW getData = new WWW(url, form);
 
        yield return getData;
+
+       if (getData.error != null)
+       {
+           Debuger.Log(getData.error);
+           Singleton<UIPopsMgr>.Instance().CreateNormalPop("Connect_Exception");
+           yield break;
+       }
 
        JsonObject obj = SimpleJson.SimpleJson.DeserializeObject(getData.text) as JsonObject;
        NGUIDebug.Log("forgetPassword return=>" + obj.ToString());
