@@ -68,7 +68,7 @@ public abstract class ISwimObj : MonoBehaviour
     {
         mIsInScreen = true;
     }
-    void OnBecameInVisible()
+    void OnBecameInvisible()
     {
         mIsInScreen = false;
     }
@@ -263,7 +263,7 @@ public class NormalFish : ISwimObj
 
     protected float m_onFrezonTime = 0f;
     protected float m_onSpeedDownTime = 0f;
-    void OnEnable()
+    protected void OnEnable()
     {
         IsFishDead = false;
         m_onSpeedDownTime = 0;
@@ -597,8 +597,9 @@ public class SimilarBombFish : NormalFish
         }
     }
 
-    private void OnEnable()
+    private new void OnEnable()
     {
+        base.OnEnable();
         //把鱼的颜色还原成正常
         if (m_childFish.GetComponent<tk2dSprite>())
         {
