@@ -470,7 +470,7 @@ public class UIForgeView : UIPopView
                         mUILabelLevelUpName.text = "TEXT_EUQIPGOW_14"; 
                     }
                 }
-                else if (mLevelUpEquipment[0].ItemTemplateId == 2001)
+                else if (mLevelUpEquipment[0].ItemTemplateId == SpecialItemId.Diamond)
                 {
                     mUILabelSpendCount.text = Singleton<GameMgr>.Instance().Self.Diamond + "/" + mLevelUpEquipment[0].Num;
                     mCurRes = Singleton<GameMgr>.Instance().Self.Diamond.TryParseInt() > mLevelUpEquipment[0].Num ? mLevelUpEquipment[0].Num : Singleton<GameMgr>.Instance().Self.Diamond.TryParseInt();
@@ -557,7 +557,7 @@ public class UIForgeView : UIPopView
     }
     void RechargeSucess(object obj)
     {
-        if (mLevelUpEquipment.Count > 0 && mLevelUpEquipment[0].ItemTemplateId == 2001)
+        if (mLevelUpEquipment.Count > 0 && mLevelUpEquipment[0].ItemTemplateId == SpecialItemId.Diamond)
         {
             mUILabelSpendCount.text = Singleton<GameMgr>.Instance().Self.Diamond + "/" + mLevelUpEquipment[0].Num;
             int mCurRes = Singleton<GameMgr>.Instance().Self.Diamond.TryParseInt() > mLevelUpEquipment[0].Num ? mLevelUpEquipment[0].Num : Singleton<GameMgr>.Instance().Self.Diamond.TryParseInt();
