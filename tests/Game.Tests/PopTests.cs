@@ -158,6 +158,8 @@ public class PopTests
             Assert.Equal("6", Label(Hud("Goals/GoalItem(Clone)/Count")));
             Assert.Equal("暂无排名", Label(Hud("SelfRank/Rank")));
             Assert.Equal("5/999", Label(Hud("Top/Fatigue/Num")));
+            // a crit's score pop says so
+            Assert.Equal("暴击150", Label(PopScore.Create.SetPopScore(150, Cells()[0].position, true).transform));
 
             // a bubble joins a touching one of its colour, not another colour; back onto the last takes it off;
             // let go with fewer than three, the chain undoes and no step is spent
@@ -286,6 +288,11 @@ public class PopTests
     {
         using (Servers.GameServers servers = InPopWorld("pop03"))
         {
+            // a cost in a prop the player lacks is named, and its level not entered
+            bool entered = false;
+            Utils.CheckLimitInPopGame(new JsonObject { ["4019"] = 1 }, true, type => entered = type == CHARGE_TYPE.None);
+            Assert.Equal("炸弹不足，需要炸弹1", GameWorld.PopText());
+            Assert.False(entered);
             StartLevel(1);
             Drag(Chain(id => id != 1).Take(3).ToList());
             Click(Hud("Buttons/Back"));

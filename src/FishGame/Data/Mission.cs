@@ -268,9 +268,9 @@ public class MissionMgr : GameData<MissionMgr, int, Mission>
                     OnTipMissionFinished(data[id].Template.Name);
                     
                 }
+                Singleton<GameMgr>.Instance().Notify(UIGameMsgType.UINotify_Change_Mission_Status, data[id]);
+                Singleton<GameMgr>.Instance().Notify(UIGameMsgType.UINotify_Change_Mission_Progress, data[id]);
             }
-            Singleton<GameMgr>.Instance().Notify(UIGameMsgType.UINotify_Change_Mission_Status, data[id]);
-            Singleton<GameMgr>.Instance().Notify(UIGameMsgType.UINotify_Change_Mission_Progress, data[id]);
         }
     }
 

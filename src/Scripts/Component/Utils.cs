@@ -694,6 +694,12 @@ public static class Utils
             }
         }
 
+        if (!string.IsNullOrEmpty(ret) && chargeType == CHARGE_TYPE.None)
+        {
+            Singleton<UIPopsMgr>.Instance().CreateNormalPop(ret);
+            return;
+        }
+
         if (chargeType != CHARGE_TYPE.None)
         {
             if (chargeType == CHARGE_TYPE.Shop)

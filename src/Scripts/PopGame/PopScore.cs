@@ -42,7 +42,7 @@ namespace PopGame
 		public PopScore SetPopScore(int score, Pos _positon, bool isCrit = false)
 		{
 			gameObject.SetActive(true);
-			mScoreLabel.text = (isCrit ? "TEXT_CRIT" : string.Empty) + score.ToString();
+			mScoreLabel.text = (isCrit ? Localization.Get("TEXT_CRIT") : string.Empty) + score.ToString();
 			TweenPosition tp = mTPosition;
 			var realPos = SinglePop.PositionToRealPositon(_positon);
 			gameObject.transform.localPosition = realPos;

@@ -40,7 +40,7 @@ public class UIInviteRoomRanking : UIPopView
     {
         Singleton<InviteRoomMgr>.Instance().OnRequestRankData(() =>
         {
-            m_gridRanking.GetChildList().Clear();
+            m_poolRanking.DestoryAll();
             int index = 1;
 
             foreach (var uid in Singleton<InviteRoomMgr>.Instance().RankingDataDic.Keys)

@@ -58,8 +58,8 @@ public class UIMgr : MonoSingleton<UIMgr>
             if (isNeedInstantiate)
             {	
 				go = Utils.Clone(go.transform,UIRoot,Vector3.zero).gameObject;
+                MyAdd(uiType, go);
             }
-            MyAdd(uiType, go);
         }
         return go;
     }
